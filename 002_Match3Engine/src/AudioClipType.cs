@@ -1,0 +1,16 @@
+public enum AudioClipType
+{
+    Custom,
+    DefaultButton,
+    DefaultClick,
+    DefaultCloseButton,
+    DefaultWindowOpen,
+    DefaultWindowClose,
+    /// <summary>
+    /// None is 6, not 0, so a default-valued field means Custom.
+    /// </summary>
+    None,
+    AppearObject,
+    AppearRoads,
+    ApprearPlants
+}

@@ -1,0 +1,9 @@
+using UnityEngine.EventSystems;
+
+public class AudioTrigger : AudioEmitter, IPointerClickHandler
+{                
+    public void OnPointerClick(PointerEventData eventData) 
+    {         
+        PlayUISound();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty MonoBehaviour base.
+/// </summary>
+public class BaseAI : MonoBehaviour
+{
+
+}

@@ -1,0 +1,9 @@
+public enum CurrencyType
+{
+    /// <summary>
+    /// RealMoney is 0, so a default value means real money.
+    /// </summary>
+    RealMoney,
+    GameMoney,
+    Group
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Match3Engine.FUE
+{
+	/// <summary>
+	/// Marker attribute for special step fields.
+	/// </summary>
+	public class SpecialStepFieldDataAttribute : PropertyAttribute
+	{
+	}
+}

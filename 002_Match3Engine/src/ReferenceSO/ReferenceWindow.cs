@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ReferenceSO
+{
+    /// <summary>
+    /// Ссылка на окно
+    /// </summary>
+    public abstract class ReferenceWindow : BaseReference<UIBaseWindow>
+    {
+    }
+}

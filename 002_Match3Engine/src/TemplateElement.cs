@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Pairs a name with a quest element template for serialized lists.
+/// </summary>
+[Serializable]
+public class TemplateElement
+{
+    public string name;
+    public UIQuestElement template;
+}

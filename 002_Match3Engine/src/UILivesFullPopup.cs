@@ -1,0 +1,9 @@
+using Business;
+using Energy;
+
+/// <summary>
+/// Declared with no body of its own; all behaviour comes from UIPopupWindow.
+/// </summary>
+public class UILivesFullPopup : UIPopupWindow
+{
+}
