@@ -14,17 +14,11 @@ namespace UnityEngine
 
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
-        public static float Tan(float f) => (float)Math.Tan(f);
-        public static float Asin(float f) => (float)Math.Asin(f);
         public static float Acos(float f) => (float)Math.Acos(f);
         public static float Atan(float f) => (float)Math.Atan(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-        public static float Exp(float power) => (float)Math.Exp(power);
-        public static float Log(float f) => (float)Math.Log(f);
-        public static float Log(float f, float p) => (float)Math.Log(f, p);
-        public static float Log10(float f) => (float)Math.Log10(f);
 
         public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int value) => Math.Abs(value);
@@ -33,38 +27,6 @@ namespace UnityEngine
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
-
-        public static float Min(params float[] values)
-        {
-            if (values.Length == 0) return 0f;
-            float m = values[0];
-            for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i];
-            return m;
-        }
-
-        public static int Min(params int[] values)
-        {
-            if (values.Length == 0) return 0;
-            int m = values[0];
-            for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i];
-            return m;
-        }
-
-        public static float Max(params float[] values)
-        {
-            if (values.Length == 0) return 0f;
-            float m = values[0];
-            for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i];
-            return m;
-        }
-
-        public static int Max(params int[] values)
-        {
-            if (values.Length == 0) return 0;
-            int m = values[0];
-            for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i];
-            return m;
-        }
 
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
 
@@ -94,14 +56,6 @@ namespace UnityEngine
             Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
 
         public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
-
-        public static float PingPong(float t, float length)
-        {
-            t = Repeat(t, length * 2f);
-            return length - Math.Abs(t - length);
-        }
-
-        public static bool IsPowerOfTwo(int value) => value > 0 && (value & (value - 1)) == 0;
 
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
         {

@@ -1,0 +1,76 @@
+// Stand-in for UnityEngine.AnimationCurve and Keyframe: keys evaluated by cubic Hermite interpolation using the keys' tangents, clamped outside the key range.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Keyframe
+    {
+        public float time { get; set; }
+        public float value { get; set; }
+        public float inTangent { get; set; }
+        public float outTangent { get; set; }
+
+        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time;
+            this.value = value;
+            this.inTangent = inTangent;
+            this.outTangent = outTangent;
+        }
+    }
+
+    [Serializable]
+    public class AnimationCurve
+    {
+        private Keyframe[] m_Keys;
+
+        public AnimationCurve(params Keyframe[] keys)
+        {
+            this.keys = keys;
+        }
+
+        public AnimationCurve() : this(new Keyframe[0]) { }
+
+        public Keyframe[] keys
+        {
+            get { return (Keyframe[])m_Keys.Clone(); }
+            set
+            {
+                m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
+                Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
+            }
+        }
+
+        public int length => m_Keys.Length;
+
+        public Keyframe this[int index] => m_Keys[index];
+
+        public float Evaluate(float time)
+        {
+            int n = m_Keys.Length;
+            if (n == 0) return 0f;
+            if (time <= m_Keys[0].time) return m_Keys[0].value;
+            if (time >= m_Keys[n - 1].time) return m_Keys[n - 1].value;
+
+            int i = 0;
+            while (time > m_Keys[i + 1].time) i++;
+            Keyframe k0 = m_Keys[i];
+            Keyframe k1 = m_Keys[i + 1];
+            float dt = k1.time - k0.time;
+            if (dt <= 0f) return k1.value;
+            if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) return k0.value;
+
+            float t = (time - k0.time) / dt;
+            float t2 = t * t;
+            float t3 = t2 * t;
+            float h00 = 2f * t3 - 3f * t2 + 1f;
+            float h10 = t3 - 2f * t2 + t;
+            float h01 = -2f * t3 + 3f * t2;
+            float h11 = t3 - t2;
+            return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
+        }
+    }
+}
