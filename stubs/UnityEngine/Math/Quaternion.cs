@@ -34,7 +34,7 @@ namespace UnityEngine
                 // Inverse of Euler for the Y*X*Z order; angles brought into [0, 360).
                 float sinX = 2f * (w * x - y * z);
                 float ex, ey, ez;
-                if (Math.Abs(sinX) >= 0.99999f)
+                if (Math.Abs(sinX) >= 0.9999995f)
                 {
                     ex = (float)(Math.PI / 2) * Math.Sign(sinX);
                     ey = (float)Math.Atan2(2f * (w * y - x * z), 1f - 2f * (y * y + z * z));
