@@ -1,0 +1,292 @@
+// The stand-in's host API: Unity's player loop, driven by the host (example/, tests) one frame at a time.
+// A frame: time steps by PlayerLoop.frameDeltaTime; pending scene loads; FixedUpdate; Start; Update; Invoke;
+// coroutines; LateUpdate; delayed Destroy; WaitForEndOfFrame coroutines.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class PlayerLoop
+    {
+        // Seconds of game time one frame takes (unscaled).
+        public static float frameDeltaTime = 1f / 60f;
+
+        internal static readonly List<GameObject> s_GameObjects = new List<GameObject>();
+        static readonly List<Component> s_Behaviours = new List<Component>();
+        static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
+        static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
+        static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
+        static readonly List<Action> s_FrameActions = new List<Action>();
+
+        class InvokeEntry
+        {
+            public MonoBehaviour target;
+            public string method;
+            public float time;
+            public float repeat;
+        }
+
+        public static void RunFrames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                RunFrame();
+            }
+        }
+
+        // Runs frames until the given game time (seconds) has passed.
+        public static void RunFor(float seconds)
+        {
+            float end = Time.unscaledTime + seconds;
+            while (Time.unscaledTime < end - 1e-5f)
+            {
+                RunFrame();
+            }
+        }
+
+        // Runs frames until the condition holds; false if it still does not hold after maxFrames.
+        public static bool RunUntil(Func<bool> condition, int maxFrames = 100000)
+        {
+            for (int i = 0; i < maxFrames; i++)
+            {
+                if (condition())
+                {
+                    return true;
+                }
+                RunFrame();
+            }
+            return condition();
+        }
+
+        public static void RunFrame()
+        {
+            Time.Step(frameDeltaTime);
+            SceneManagement.SceneManager.ProcessPending();
+            foreach (Action a in s_FrameActions.ToArray())
+            {
+                a();
+            }
+            while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)
+            {
+                Time.fixedTime += Time.fixedDeltaTime;
+                CallAll("FixedUpdate");
+            }
+            Component[] active = ActiveBehaviours();
+            foreach (Component c in active)
+            {
+                if (!c.m_Started && c.m_OnEnableCalled && !c.m_Destroyed)
+                {
+                    c.m_Started = true;
+                    Messages.Call(c, "Start");
+                }
+            }
+            foreach (Component c in active)
+            {
+                if (c.m_Started && c.m_OnEnableCalled && !c.m_Destroyed)
+                {
+                    Messages.Call(c, "Update");
+                }
+            }
+            RunInvokes();
+            ResumeCoroutines(c => !(c.m_Wait is WaitForEndOfFrame));
+            foreach (Component c in ActiveBehaviours())
+            {
+                if (c.m_Started && c.m_OnEnableCalled && !c.m_Destroyed)
+                {
+                    Messages.Call(c, "LateUpdate");
+                }
+            }
+            ResumeCoroutines(c => c.m_Wait is WaitForEndOfFrame);
+            RunDestroys();
+        }
+
+        // Stand-ins that advance with the frame (tweens, animations, web requests) register here.
+        internal static void AddFrameAction(Action action)
+        {
+            s_FrameActions.Add(action);
+        }
+
+        internal static void RemoveFrameAction(Action action)
+        {
+            s_FrameActions.Remove(action);
+        }
+
+        // Back to a fresh start: every object destroyed, time and frame count zeroed, scenes and prefs forgotten.
+        public static void Reset()
+        {
+            foreach (GameObject go in s_GameObjects.ToArray())
+            {
+                if (go && go.transform.m_Parent == null)
+                {
+                    go.DestroyNow();
+                }
+            }
+            s_GameObjects.Clear();
+            s_Behaviours.Clear();
+            s_Coroutines.Clear();
+            s_Invokes.Clear();
+            s_Destroys.Clear();
+            Time.Reset();
+            SceneManagement.SceneManager.Reset();
+        }
+
+        static Component[] ActiveBehaviours()
+        {
+            s_Behaviours.RemoveAll(c => c.m_Destroyed);
+            return s_Behaviours.Where(c => c.m_OnEnableCalled).ToArray();
+        }
+
+        // The host tells the game it went to the background (true) or came back (false).
+        public static void SendApplicationPause(bool paused)
+        {
+            CallAll("OnApplicationPause", paused);
+        }
+
+        public static void SendApplicationFocus(bool focused)
+        {
+            CallAll("OnApplicationFocus", focused);
+        }
+
+        internal static void CallAll(string message, object arg = null)
+        {
+            foreach (Component c in ActiveBehaviours())
+            {
+                if (c.m_OnEnableCalled && !c.m_Destroyed)
+                {
+                    Messages.Call(c, message, arg);
+                }
+            }
+        }
+
+        internal static void Register(Component c)
+        {
+            if (!s_Behaviours.Contains(c))
+            {
+                s_Behaviours.Add(c);
+            }
+        }
+
+        #region Destroy
+
+        internal static void ScheduleDestroy(Object obj, float delay)
+        {
+            s_Destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+        }
+
+        static void RunDestroys()
+        {
+            foreach (var pair in s_Destroys.ToArray())
+            {
+                if (pair.Value <= Time.time)
+                {
+                    s_Destroys.Remove(pair);
+                    if (pair.Key)
+                    {
+                        pair.Key.DestroyNow();
+                    }
+                }
+            }
+        }
+
+        #endregion
+
+        #region Invoke
+
+        internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
+        {
+            s_Invokes.Add(new InvokeEntry { target = target, method = method, time = Time.time + time, repeat = repeat });
+        }
+
+        internal static void CancelInvokes(Component target, string method)
+        {
+            s_Invokes.RemoveAll(e => e.target == (object)target && (method == null || e.method == method));
+        }
+
+        internal static bool IsInvoking(MonoBehaviour target, string method)
+        {
+            return s_Invokes.Any(e => e.target == (object)target && (method == null || e.method == method));
+        }
+
+        static void RunInvokes()
+        {
+            foreach (InvokeEntry e in s_Invokes.OrderBy(i => i.time).ToArray())
+            {
+                if (e.time > Time.time || !s_Invokes.Contains(e))
+                {
+                    continue;
+                }
+                if (!e.target)
+                {
+                    s_Invokes.Remove(e);
+                    continue;
+                }
+                if (e.repeat > 0f)
+                {
+                    e.time += e.repeat;
+                }
+                else
+                {
+                    s_Invokes.Remove(e);
+                }
+                if (!Messages.Call(e.target, e.method))
+                {
+                    Debug.LogError("Trying to Invoke method: " + e.target.GetType().Name + "." + e.method + " couldn't be called.");
+                }
+            }
+        }
+
+        #endregion
+
+        #region Coroutines
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        {
+            var c = new Coroutine(owner, routine, methodName);
+            s_Coroutines.Add(c);
+            c.Step();
+            return c;
+        }
+
+        internal static void StopCoroutine(MonoBehaviour owner, Func<Coroutine, bool> match)
+        {
+            foreach (Coroutine c in s_Coroutines.ToArray())
+            {
+                if (c.m_Owner == (object)owner && match(c))
+                {
+                    c.Stop();
+                }
+            }
+        }
+
+        internal static void StopCoroutines(Component owner)
+        {
+            foreach (Coroutine c in s_Coroutines.ToArray())
+            {
+                if (c.m_Owner == (object)owner)
+                {
+                    c.Stop();
+                }
+            }
+        }
+
+        internal static void Finished(Coroutine c)
+        {
+            s_Coroutines.Remove(c);
+        }
+
+        static void ResumeCoroutines(Func<Coroutine, bool> phase)
+        {
+            foreach (Coroutine c in s_Coroutines.ToArray())
+            {
+                if (!c.m_Done && phase(c) && (c.m_Wait is WaitForEndOfFrame || c.m_LastStepFrame != Time.frameCount) && c.Ready())
+                {
+                    c.Step();
+                }
+            }
+        }
+
+        #endregion
+    }
+}
