@@ -60,7 +60,21 @@ namespace UnityEngine
             }
         }
 
-        public static string streamingAssetsPath { get; set; } = DataFolders.Find("StreamingAssets");
+        static string s_DataPath;
+        static string s_StreamingAssetsPath;
+
+        // The shipped data folder (002_Match3Engine/Assets), found by walking up from the working and base directories.
+        public static string dataPath
+        {
+            get { return s_DataPath ?? (s_DataPath = FindDataPath()); }
+            set { s_DataPath = value; }
+        }
+
+        public static string streamingAssetsPath
+        {
+            get { return s_StreamingAssetsPath ?? Path.Combine(dataPath, "StreamingAssets"); }
+            set { s_StreamingAssetsPath = value; }
+        }
 
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 
@@ -106,6 +120,21 @@ namespace UnityEngine
             }
         }
 
+        static string FindDataPath()
+        {
+            foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+            {
+                for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+                {
+                    if (Directory.Exists(Path.Combine(dir.FullName, "002_Match3Engine")))
+                    {
+                        return Path.Combine(dir.FullName, "002_Match3Engine", "Assets");
+                    }
+                }
+            }
+            return Path.Combine(Directory.GetCurrentDirectory(), "Assets");
+        }
+
         internal static void Report(string condition, string stackTrace, LogType type)
         {
             if (type == LogType.Log)
@@ -117,26 +146,6 @@ namespace UnityEngine
                 Console.Error.WriteLine(type + ": " + condition);
             }
             logMessageReceived?.Invoke(condition, stackTrace, type);
-        }
-    }
-
-    // The shipped data folder (002_Match3Engine/Assets), found by walking up from the working and base directories.
-    static class DataFolders
-    {
-        internal static string Find(string sub)
-        {
-            foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-            {
-                for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
-                {
-                    string candidate = Path.Combine(dir.FullName, "002_Match3Engine", "Assets");
-                    if (Directory.Exists(candidate))
-                    {
-                        return Path.Combine(candidate, sub);
-                    }
-                }
-            }
-            return Path.Combine(Directory.GetCurrentDirectory(), "Assets", sub);
         }
     }
 }

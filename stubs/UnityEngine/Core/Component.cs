@@ -144,7 +144,7 @@ namespace UnityEngine
         // Brings the component's lifecycle in line with its GameObject's activeInHierarchy and its enabled flag.
         internal void RefreshState()
         {
-            if (m_Destroyed || m_GameObject == null)
+            if (m_Destroyed || m_GameObject == null || m_GameObject.m_IsAsset)
             {
                 return;
             }

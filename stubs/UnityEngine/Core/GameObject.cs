@@ -10,17 +10,19 @@ namespace UnityEngine
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_ActiveSelf = true;
         internal SceneManagement.Scene m_Scene;
+        // A prefab: outside every scene, no lifecycle messages.
+        internal bool m_IsAsset;
         string m_Tag = "Untagged";
 
         public GameObject() : this("New Game Object")
         {
         }
 
-        public GameObject(string name) : this(name, false, true)
+        public GameObject(string name) : this(name, false)
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform)), true)
+        public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform)))
         {
             foreach (Type t in components)
             {
@@ -31,14 +33,18 @@ namespace UnityEngine
             }
         }
 
-        internal GameObject(string name, bool rect, bool register)
+        internal GameObject(string name, bool rect)
         {
             this.name = name;
             var tr = rect ? new RectTransform() : new Transform();
             tr.m_GameObject = this;
             m_Components.Add(tr);
             m_Scene = SceneManagement.SceneManager.Target;
-            PlayerLoop.s_GameObjects.Add(this);
+            m_IsAsset = AssetFiles.s_BuildingAsset > 0;
+            if (!m_IsAsset)
+            {
+                PlayerLoop.s_GameObjects.Add(this);
+            }
         }
 
         public Transform transform

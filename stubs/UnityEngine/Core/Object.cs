@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
+#pragma warning disable SYSLIB0050 // Unity's serialization rules read [Serializable] and [NonSerialized]
+
 namespace UnityEngine
 {
     [Flags]
@@ -24,7 +26,7 @@ namespace UnityEngine
     public class Object
     {
         static int s_NextId;
-        readonly int m_InstanceId = ++s_NextId;
+        int m_InstanceId;
         string m_Name = "";
         internal bool m_Destroyed;
 
@@ -38,7 +40,7 @@ namespace UnityEngine
 
         public int GetInstanceID()
         {
-            return m_InstanceId;
+            return m_InstanceId != 0 ? m_InstanceId : (m_InstanceId = ++s_NextId);
         }
 
         public override string ToString()
@@ -58,7 +60,7 @@ namespace UnityEngine
 
         public override int GetHashCode()
         {
-            return m_InstanceId;
+            return GetInstanceID();
         }
 
         static bool IsNull(Object o)
@@ -290,7 +292,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.name, src.transform is RectTransform, false);
+            var go = new GameObject(src.name, src.transform is RectTransform);
             go.m_ActiveSelf = src.activeSelf;
             go.tag = src.tag;
             go.layer = src.layer;
@@ -322,9 +324,14 @@ namespace UnityEngine
             return go;
         }
 
+        // Like Unity, a type without a parameterless constructor is still made (fields left at their defaults).
         internal static object CreateLike(Type type)
         {
-            return Activator.CreateInstance(type, true);
+            if (type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+            {
+                return Activator.CreateInstance(type, true);
+            }
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
         }
 
         static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
@@ -338,8 +345,13 @@ namespace UnityEngine
                 return result;
             }
             var list = new List<FieldInfo>();
+            var chain = new List<Type>();
             for (Type t = type; t != null && t != typeof(object) && t != typeof(Object) && t != typeof(Component)
                  && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
+            {
+                chain.Insert(0, t);
+            }
+            foreach (Type t in chain)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
@@ -358,7 +370,7 @@ namespace UnityEngine
             return result;
         }
 
-        static bool Serializes(Type t)
+        internal static bool Serializes(Type t)
         {
             if (t.IsArray)
             {
@@ -368,7 +380,8 @@ namespace UnityEngine
             {
                 return Serializes(t.GetGenericArguments()[0]);
             }
-            return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.IsValueType
+            return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
+                || (t.IsValueType && t.Assembly != typeof(object).Assembly)
                 || (t.IsClass && !t.IsAbstract && t.IsSerializable && t.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(t));
         }
 

@@ -100,6 +100,7 @@ namespace UnityEngine
             }
             ResumeCoroutines(c => c.m_Wait is WaitForEndOfFrame);
             RunDestroys();
+            Input.EndFrame();
         }
 
         // Stand-ins that advance with the frame (tweens, animations, web requests) register here.
