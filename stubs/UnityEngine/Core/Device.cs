@@ -117,10 +117,6 @@ namespace UnityEngine
         public static void DrawSphere(Vector3 center, float radius)
         {
         }
-
-        public static void DrawMesh(Mesh mesh)
-        {
-        }
     }
 
     public class GUIContent
