@@ -92,6 +92,10 @@ namespace UnityEngine
             Type type = ((FieldInfo)member).FieldType;
             Type element = type.IsArray ? type.GetElementType() : type.IsGenericType ? type.GetGenericArguments()[0] : null;
             property.Converter = typeof(Object).IsAssignableFrom(type) ? s_Reference : null;
+            if (type == typeof(string))
+            {
+                property.ValueProvider = new NullStringValueProvider(property.ValueProvider);
+            }
             property.ItemConverter = element != null && typeof(Object).IsAssignableFrom(element) ? s_Reference : null;
             return property;
         }
@@ -112,6 +116,27 @@ namespace UnityEngine
                 contract.OnDeserializedCallbacks.Add((o, c) => ((ISerializationCallbackReceiver)o).OnAfterDeserialize());
             }
             return contract;
+        }
+    }
+
+    // Unity writes a null string as "".
+    class NullStringValueProvider : IValueProvider
+    {
+        readonly IValueProvider m_Inner;
+
+        internal NullStringValueProvider(IValueProvider inner)
+        {
+            m_Inner = inner;
+        }
+
+        public object GetValue(object target)
+        {
+            return m_Inner.GetValue(target) ?? "";
+        }
+
+        public void SetValue(object target, object value)
+        {
+            m_Inner.SetValue(target, value);
         }
     }
 

@@ -1,12 +1,11 @@
 // Stand-in for UnityEngine.Networking (UnityWebRequest, download handlers) and WWW. Real HTTP through HttpClient, but
 // only to this machine (127.0.0.1, localhost): any other host fails as unreachable without a packet sent. A URL
-// without a scheme or with file:// reads the file. The transfer runs in the background; a UnityWebRequest's
-// operation completes on the player loop, a WWW is done as soon as its transfer is.
+// without a scheme or with file:// reads the file. The transfer is made at once (so the host's server must answer
+// from another thread); a UnityWebRequest's operation then completes on the next frame, a WWW is done at once.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
@@ -16,20 +15,13 @@ namespace UnityEngine.Networking
     {
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
-        readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
-        internal readonly Task m_Task;
         internal long m_Code;
         internal byte[] m_Data = new byte[0];
         internal string m_NetworkError;
 
         internal Transfer(string url, string method, byte[] body, IDictionary<string, string> headers)
         {
-            m_Task = Task.Run(() => Run(url, method, body, headers));
-        }
-
-        internal void Abort()
-        {
-            m_Cancel.Cancel();
+            Task.Run(() => Run(url, method, body, headers)).GetAwaiter().GetResult();
         }
 
         async Task Run(string url, string method, byte[] body, IDictionary<string, string> headers)
@@ -71,7 +63,7 @@ namespace UnityEngine.Networking
                         }
                     }
                 }
-                using (HttpResponseMessage response = await s_Client.SendAsync(message, m_Cancel.Token))
+                using (HttpResponseMessage response = await s_Client.SendAsync(message))
                 {
                     m_Data = await response.Content.ReadAsByteArrayAsync();
                     m_Code = (long)response.StatusCode;
@@ -79,7 +71,7 @@ namespace UnityEngine.Networking
             }
             catch (OperationCanceledException)
             {
-                m_NetworkError = m_Cancel.IsCancellationRequested ? "Request aborted" : "Request timeout";
+                m_NetworkError = "Request timeout";
             }
             catch (Exception e)
             {
@@ -130,20 +122,17 @@ namespace UnityEngine.Networking
             {
                 m_Operation = new UnityWebRequestAsyncOperation { webRequest = this };
                 m_Transfer = new Transfer(url, method, null, m_Headers);
-                Action poll = null;
-                poll = () =>
+                if (downloadHandler != null)
                 {
-                    if (m_Transfer.m_Task.IsCompleted)
-                    {
-                        PlayerLoop.RemoveFrameAction(poll);
-                        if (downloadHandler != null)
-                        {
-                            downloadHandler.m_Data = m_Transfer.m_Data;
-                        }
-                        m_Operation.Complete();
-                    }
+                    downloadHandler.m_Data = m_Transfer.m_Data;
+                }
+                Action complete = null;
+                complete = () =>
+                {
+                    PlayerLoop.RemoveFrameAction(complete);
+                    m_Operation.Complete();
                 };
-                PlayerLoop.AddFrameAction(poll);
+                PlayerLoop.AddFrameAction(complete);
             }
             return m_Operation;
         }
@@ -185,9 +174,9 @@ namespace UnityEngine.Networking
             get { return isDone ? 1f : m_Operation == null ? -1f : 0f; }
         }
 
+        // The transfer has already been made.
         public void Abort()
         {
-            m_Transfer?.Abort();
         }
 
         public void Dispose()
@@ -244,29 +233,25 @@ namespace UnityEngine
 
         public bool isDone
         {
-            get { return m_Transfer.m_Task.IsCompleted; }
+            get { return true; }
         }
 
         public override bool keepWaiting
         {
-            get { return !isDone; }
+            get { return false; }
         }
 
         public string error
         {
             get
             {
-                if (!isDone)
-                {
-                    return null;
-                }
                 return m_Transfer.m_NetworkError ?? (m_Transfer.m_Code >= 400 ? m_Transfer.m_Code.ToString() : null);
             }
         }
 
         public byte[] bytes
         {
-            get { return isDone ? m_Transfer.m_Data : new byte[0]; }
+            get { return m_Transfer.m_Data; }
         }
 
         public string text
