@@ -6,26 +6,31 @@ namespace UnityEngine
     [Serializable]
     public struct Keyframe
     {
-        public float time { get; set; }
-        public float value { get; set; }
-        public float inTangent { get; set; }
-        public float outTangent { get; set; }
+        [SerializeField] private float m_Time;
+        [SerializeField] private float m_Value;
+        [SerializeField] private float m_InTangent;
+        [SerializeField] private float m_OutTangent;
 
         public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
 
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
-            this.time = time;
-            this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
+            m_Time = time;
+            m_Value = value;
+            m_InTangent = inTangent;
+            m_OutTangent = outTangent;
         }
+
+        public float time { get => m_Time; set => m_Time = value; }
+        public float value { get => m_Value; set => m_Value = value; }
+        public float inTangent { get => m_InTangent; set => m_InTangent = value; }
+        public float outTangent { get => m_OutTangent; set => m_OutTangent = value; }
     }
 
     [Serializable]
     public class AnimationCurve
     {
-        private Keyframe[] m_Keys;
+        [SerializeField] private Keyframe[] m_Keys;
 
         public AnimationCurve(params Keyframe[] keys)
         {

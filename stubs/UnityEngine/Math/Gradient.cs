@@ -19,7 +19,7 @@ namespace UnityEngine
     [Serializable]
     public class Gradient
     {
-        private GradientColorKey[] m_ColorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
+        [SerializeField] private GradientColorKey[] m_ColorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
 
         public GradientColorKey[] colorKeys
         {

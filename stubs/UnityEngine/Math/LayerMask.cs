@@ -6,7 +6,7 @@ namespace UnityEngine
     [Serializable]
     public struct LayerMask
     {
-        private int m_Mask;
+        [SerializeField] private int m_Mask;
 
         public int value { get => m_Mask; set => m_Mask = value; }
 

@@ -6,20 +6,25 @@ namespace UnityEngine
     [Serializable]
     public class RectOffset
     {
-        public int left { get; set; }
-        public int right { get; set; }
-        public int top { get; set; }
-        public int bottom { get; set; }
+        [SerializeField] private int m_Left;
+        [SerializeField] private int m_Right;
+        [SerializeField] private int m_Top;
+        [SerializeField] private int m_Bottom;
 
         public RectOffset() { }
 
         public RectOffset(int left, int right, int top, int bottom)
         {
-            this.left = left;
-            this.right = right;
-            this.top = top;
-            this.bottom = bottom;
+            m_Left = left;
+            m_Right = right;
+            m_Top = top;
+            m_Bottom = bottom;
         }
+
+        public int left { get => m_Left; set => m_Left = value; }
+        public int right { get => m_Right; set => m_Right = value; }
+        public int top { get => m_Top; set => m_Top = value; }
+        public int bottom { get => m_Bottom; set => m_Bottom = value; }
 
         public int horizontal => left + right;
         public int vertical => top + bottom;
