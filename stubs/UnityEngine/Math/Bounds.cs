@@ -17,8 +17,5 @@ namespace UnityEngine
 
         public Vector3 center { get => m_Center; set => m_Center = value; }
         public Vector3 size { get => m_Extents * 2f; set => m_Extents = value * 0.5f; }
-        public Vector3 extents { get => m_Extents; set => m_Extents = value; }
-        public Vector3 min => m_Center - m_Extents;
-        public Vector3 max => m_Center + m_Extents;
     }
 }

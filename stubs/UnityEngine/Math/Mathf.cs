@@ -6,8 +6,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
-        public const float Infinity = float.PositiveInfinity;
-        public const float NegativeInfinity = float.NegativeInfinity;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
         public static readonly float Epsilon = float.Epsilon;
@@ -34,7 +32,6 @@ namespace UnityEngine
         public static int RoundToInt(float f) => (int)Math.Round(f);
         public static float Floor(float f) => (float)Math.Floor(f);
         public static int FloorToInt(float f) => (int)Math.Floor(f);
-        public static float Ceil(float f) => (float)Math.Ceiling(f);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
 
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
@@ -42,7 +39,6 @@ namespace UnityEngine
         public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
 
         public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0f;
 
