@@ -1,7 +1,6 @@
 using BuildingChildItems;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Rendering;
 
 public class BuildingSmartGameObject : BuildingGameObject
 {

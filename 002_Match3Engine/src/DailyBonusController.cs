@@ -5,7 +5,6 @@ using Assets.Scripts.UI.Windows;
 using Assets.Scripts.Utils.Extensions;
 using SubscriberUtils;
 using UnityEngine;
-using UnityEngine.Diagnostics;
 using Debug = UnityEngine.Debug;
 
 /// <summary>

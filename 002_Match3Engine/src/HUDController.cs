@@ -5,7 +5,6 @@ using TMPro;
 using Match3Engine.SessionState;
 using Match3Internal;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine.SocialPlatforms;
-using UnityEngine.SocialPlatforms.GameCenter;
 
 public interface ISocialServicePlatform
 {

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using Assets.Scripts.Quests;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace Assets.Scripts.Cutscene
 {
