@@ -80,7 +80,6 @@ namespace UnityEngine
         public bool GetBool(int id) { return Get(id, false); }
         public void SetInteger(string name, int value) { m_Values[StringToHash(name)] = value; }
         public void SetInteger(int id, int value) { m_Values[id] = value; }
-        public int GetInteger(string name) { return Get(StringToHash(name), 0); }
         public void SetFloat(string name, float value) { m_Values[StringToHash(name)] = value; }
         public void SetFloat(int id, float value) { m_Values[id] = value; }
         public float GetFloat(string name) { return Get(StringToHash(name), 0f); }
@@ -104,8 +103,6 @@ namespace UnityEngine
         }
 
         public void Update(float deltaTime) { m_StateTime += deltaTime * speed; }
-
-        public void Rebind() { m_Values.Clear(); m_State = string.Empty; m_StateTime = 0; }
 
         private float StateLength()
         {
@@ -206,8 +203,6 @@ namespace UnityEngine
         public void Stop() { m_Queue.Clear(); foreach (var s in m_States) Stop(s); }
 
         public void Stop(string name) { AnimationState s = this[name]; if (s != null) Stop(s); }
-
-        public void Sample() { }
 
         private static void Stop(AnimationState s) { s.playing = false; s.time = 0; }
 

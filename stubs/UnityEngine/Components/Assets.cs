@@ -39,11 +39,8 @@ namespace UnityEngine
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            format = textureFormat;
             Resize(width, height);
         }
-
-        public TextureFormat format { get; private set; }
 
         public bool Resize(int width, int height)
         {
@@ -62,6 +59,8 @@ namespace UnityEngine
         }
 
         public void Apply() { }
+
+        public void Compress(bool highQuality) { }
 
         // Takes the size from a PNG's header; the pixels are not decoded and read as clear.
         public bool LoadImage(byte[] data)
@@ -167,7 +166,6 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
     public class Material : Object

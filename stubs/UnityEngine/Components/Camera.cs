@@ -5,7 +5,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         [field: SerializeField] public float orthographicSize { get; set; } = 5f;
-        [field: SerializeField] public bool orthographic { get; set; } = true;
         [field: SerializeField] public int cullingMask { get; set; } = -1;
 
         public float aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }

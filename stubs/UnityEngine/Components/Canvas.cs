@@ -11,8 +11,6 @@ namespace UnityEngine
         [field: SerializeField] public int sortingOrder { get; set; }
         [field: SerializeField] public bool overrideSorting { get; set; }
         [field: SerializeField] public float scaleFactor { get; set; } = 1f;
-
-        public static void ForceUpdateCanvases() { }
     }
 
     public sealed class CanvasGroup : Behaviour
@@ -20,7 +18,6 @@ namespace UnityEngine
         [field: SerializeField] public float alpha { get; set; } = 1f;
         [field: SerializeField] public bool interactable { get; set; } = true;
         [field: SerializeField] public bool blocksRaycasts { get; set; } = true;
-        [field: SerializeField] public bool ignoreParentGroups { get; set; }
     }
 
     public static class RectTransformUtility

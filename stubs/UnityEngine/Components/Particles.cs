@@ -62,7 +62,6 @@ namespace UnityEngine
         [SerializeField] private bool m_Emitting = true;
         private bool m_Playing;
         private float m_PlayStart;
-        private int m_ParticleCount;
 
         public MainModule main { get { return new MainModule(this); } }
         public EmissionModule emission { get { return new EmissionModule(this); } }
@@ -77,8 +76,6 @@ namespace UnityEngine
         }
 
         public bool isStopped { get { return !isPlaying; } }
-
-        public int particleCount { get { return isPlaying ? m_ParticleCount : 0; } }
 
         public void Play() { Play(true); }
 
@@ -96,16 +93,10 @@ namespace UnityEngine
 
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting)
         {
-            foreach (var ps in Systems(withChildren))
-            {
-                ps.m_Playing = false;
-                if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) ps.m_ParticleCount = 0;
-            }
+            foreach (var ps in Systems(withChildren)) ps.m_Playing = false;
         }
 
-        public void Clear(bool withChildren = true) { foreach (var ps in Systems(withChildren)) ps.m_ParticleCount = 0; }
-
-        public void SetParticles(Particle[] particles, int size) { m_ParticleCount = System.Math.Min(System.Math.Min(size, particles.Length), m_MaxParticles); }
+        public void SetParticles(Particle[] particles, int size) { }
 
         private IEnumerable<ParticleSystem> Systems(bool withChildren)
         {

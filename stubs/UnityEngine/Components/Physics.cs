@@ -14,7 +14,6 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         [field: SerializeField] public Vector3 center { get; set; }
-        [field: SerializeField] public Vector3 size { get; set; } = Vector3.one;
     }
 
     public abstract class Collider2D : Component
@@ -59,7 +58,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
 
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
@@ -74,7 +72,7 @@ namespace UnityEngine
             foreach (var c in Object.FindObjectsOfType<Collider2D>())
                 if (c.OverlapPoint(point)) hits.Add(c);
             hits.Sort((a, b) => a.transform.position.z.CompareTo(b.transform.position.z));
-            return hits.ConvertAll(c => new RaycastHit2D { collider = c, point = point });
+            return hits.ConvertAll(c => new RaycastHit2D { collider = c });
         }
 
         // The game casts only with a zero direction, which hits the colliders at the origin.

@@ -73,9 +73,8 @@ namespace UnityEngine
 
         [field: SerializeField] public Color startColor { get; set; } = Color.white;
         [field: SerializeField] public Color endColor { get; set; } = Color.white;
-        public int positionCount { get { return m_Positions.Length; } set { System.Array.Resize(ref m_Positions, value); } }
 
-        public void SetVertexCount(int count) { positionCount = count; }
+        public void SetVertexCount(int count) { System.Array.Resize(ref m_Positions, count); }
 
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
 
@@ -83,8 +82,6 @@ namespace UnityEngine
         {
             System.Array.Copy(positions, m_Positions, Mathf.Min(positions.Length, m_Positions.Length));
         }
-
-        public Vector3 GetPosition(int index) { return m_Positions[index]; }
     }
 
     public sealed class TrailRenderer : Renderer { }

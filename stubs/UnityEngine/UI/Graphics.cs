@@ -10,30 +10,20 @@ namespace UnityEngine.UI
 {
     public enum CanvasUpdate { Prelayout = 0, Layout = 1, PostLayout = 2, PreRender = 3, LatePreRender = 4, MaxUpdateValue = 5 }
 
-    public interface ICanvasElement
-    {
-        void Rebuild(CanvasUpdate executing);
-        Transform transform { get; }
-    }
-
     [Serializable]
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
-        public Vector4 tangent;
         public Color32 color;
         public Vector2 uv0;
-        public Vector2 uv1;
     }
 
-    public class VertexHelper : IDisposable
+    public class VertexHelper
     {
         private readonly List<UIVertex> m_Verts = new List<UIVertex>();
         private readonly List<int> m_Indices = new List<int>();
 
         public int currentVertCount { get { return m_Verts.Count; } }
-        public int currentIndexCount { get { return m_Indices.Count; } }
 
         public void Clear() { m_Verts.Clear(); m_Indices.Clear(); }
 
@@ -41,7 +31,7 @@ namespace UnityEngine.UI
 
         public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
         {
-            m_Verts.Add(new UIVertex { position = position, color = color, uv0 = uv0, normal = Vector3.back, tangent = new Vector4(1, 0, 0, -1) });
+            m_Verts.Add(new UIVertex { position = position, color = color, uv0 = uv0 });
         }
 
         public void AddTriangle(int idx0, int idx1, int idx2) { m_Indices.Add(idx0); m_Indices.Add(idx1); m_Indices.Add(idx2); }
@@ -64,8 +54,6 @@ namespace UnityEngine.UI
             stream.Clear();
             foreach (int i in m_Indices) stream.Add(m_Verts[i]);
         }
-
-        public void Dispose() { Clear(); }
     }
 
     public interface ICanvasRaycastFilter
@@ -73,7 +61,7 @@ namespace UnityEngine.UI
         bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
     }
 
-    public abstract class Graphic : UIBehaviour, ICanvasElement
+    public abstract class Graphic : UIBehaviour
     {
         [SerializeField] private Color m_Color = Color.white;
         [SerializeField] private bool m_RaycastTarget = true;
@@ -104,16 +92,6 @@ namespace UnityEngine.UI
 
         public virtual void SetNativeSize() { }
 
-        public virtual void Rebuild(CanvasUpdate update) { }
-
-        // What the canvas would send to the renderer: the graphic's own mesh, then each mesh effect on it in order.
-        public void PopulateMesh(VertexHelper vh)
-        {
-            OnPopulateMesh(vh);
-            foreach (var effect in GetComponents<BaseMeshEffect>())
-                if (effect.enabled) effect.ModifyMesh(vh);
-        }
-
         protected virtual void OnPopulateMesh(VertexHelper vh)
         {
             Rect r = rectTransform != null ? rectTransform.rect : new Rect();
@@ -131,10 +109,6 @@ namespace UnityEngine.UI
             vh.AddTriangle(0, 1, 2);
             vh.AddTriangle(2, 3, 0);
         }
-
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { color = targetColor; }
-
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { Color c = color; c.a = alpha; color = c; }
 
         protected override void OnEnable() { SetAllDirty(); }
     }
@@ -154,20 +128,16 @@ namespace UnityEngine.UI
         [SerializeField] private float m_FillAmount = 1f;
 
         public Sprite sprite { get { return m_Sprite; } set { if (m_Sprite == value) return; m_Sprite = value; SetAllDirty(); } }
-        public Sprite overrideSprite { get; set; }
         public Type type { get { return m_Type; } set { m_Type = value; SetVerticesDirty(); } }
         public FillMethod fillMethod { get { return m_FillMethod; } set { m_FillMethod = value; SetVerticesDirty(); } }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); SetVerticesDirty(); } }
         [field: SerializeField] public bool fillClockwise { get; set; } = true;
         [field: SerializeField] public bool fillCenter { get; set; } = true;
-        [field: SerializeField] public int fillOrigin { get; set; }
         [field: SerializeField] public bool preserveAspect { get; set; }
-
-        private Sprite activeSprite { get { return overrideSprite != null ? overrideSprite : sprite; } }
 
         public override void SetNativeSize()
         {
-            Sprite s = activeSprite;
+            Sprite s = sprite;
             if (s == null || rectTransform == null) return;
             rectTransform.anchorMax = rectTransform.anchorMin;
             rectTransform.sizeDelta = new Vector2(s.rect.width, s.rect.height);
@@ -179,7 +149,7 @@ namespace UnityEngine.UI
         protected override void OnPopulateMesh(VertexHelper toFill)
         {
             Rect r = rectTransform != null ? rectTransform.rect : new Rect();
-            AddQuad(toFill, r, activeSprite != null ? Sprites.DataUtility.GetOuterUV(activeSprite) : new Vector4(0, 0, 1, 1));
+            AddQuad(toFill, r, sprite != null ? Sprites.DataUtility.GetOuterUV(sprite) : new Vector4(0, 0, 1, 1));
         }
     }
 
@@ -205,8 +175,6 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : BaseRaycaster
     {
-        public bool ignoreReversedGraphics { get; set; } = true;
-
         public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
             Canvas canvas = GetComponent<Canvas>();

@@ -30,11 +30,7 @@ namespace UnityEngine.UI
             for (Transform t = transform; t != null; t = t.parent)
             {
                 CanvasGroup group = t.GetComponent<CanvasGroup>();
-                if (group != null && group.enabled)
-                {
-                    if (!group.interactable) return false;
-                    if (group.ignoreParentGroups) break;
-                }
+                if (group != null && group.enabled && !group.interactable) return false;
             }
             return true;
         }
@@ -90,7 +86,6 @@ namespace UnityEngine.UI
 
         [SerializeField] private float m_MinValue;
         [SerializeField] private float m_MaxValue = 1f;
-        [SerializeField] private bool m_WholeNumbers;
         [SerializeField] protected float m_Value;
 
         [field: SerializeField] public RectTransform handleRect { get; set; }
@@ -99,9 +94,8 @@ namespace UnityEngine.UI
 
         public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value, false); } }
         public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value, false); } }
-        public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value, false); } }
 
-        public virtual float value { get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; } set { Set(value, true); } }
+        public virtual float value { get { return m_Value; } set { Set(value, true); } }
 
         public float normalizedValue
         {
@@ -112,7 +106,6 @@ namespace UnityEngine.UI
         protected virtual void Set(float input, bool sendCallback)
         {
             float v = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
-            if (m_WholeNumbers) v = Mathf.Round(v);
             if (m_Value == v) return;
             m_Value = v;
             if (sendCallback) onValueChanged.Invoke(v);
@@ -131,23 +124,12 @@ namespace UnityEngine.UI
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
         public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-        [field: SerializeField] public bool horizontal { get; set; } = true;
-        [field: SerializeField] public bool vertical { get; set; } = true;
-        public Vector2 velocity { get; set; }
 
         [field: SerializeField] public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
-
-        public Vector2 normalizedPosition
-        {
-            get { return m_NormalizedPosition; }
-            set { SetNormalizedPosition(value.x, 0); SetNormalizedPosition(value.y, 1); }
-        }
 
         public float horizontalNormalizedPosition { get { return m_NormalizedPosition.x; } set { SetNormalizedPosition(value, 0); } }
 
         public float verticalNormalizedPosition { get { return m_NormalizedPosition.y; } set { SetNormalizedPosition(value, 1); } }
-
-        public void StopMovement() { velocity = Vector2.zero; }
 
         private void SetNormalizedPosition(float value, int axis)
         {
