@@ -56,9 +56,19 @@ namespace UnityEngine.UI
         public abstract void SetLayoutHorizontal();
         public abstract void SetLayoutVertical();
 
-        protected override void OnEnable() { SetDirty(); }
+        internal static readonly List<LayoutGroup> s_Enabled = new List<LayoutGroup>();
+        internal int m_LaidOutChildren = -1;
 
-        protected override void OnDisable() { m_Tracker.Clear(); }
+        protected override void OnEnable() { s_Enabled.Add(this); SetDirty(); }
+
+        protected override void OnDisable() { s_Enabled.Remove(this); m_Tracker.Clear(); }
+
+        internal int ActiveChildCount()
+        {
+            int n = 0;
+            foreach (Transform child in transform) if (child.gameObject.activeSelf) n++;
+            return n;
+        }
 
         protected float GetStartOffset(int axis, float requiredSpaceWithoutPadding)
         {
@@ -155,11 +165,28 @@ namespace UnityEngine.UI
         }
     }
 
+    // As Unity's canvas update does before drawing, layouts marked dirty (or whose groups gained or lost active
+    // children) are rebuilt on the next frame; a layout that nothing changed is left alone.
     public static class LayoutRebuilder
     {
         private static readonly HashSet<RectTransform> s_Dirty = new HashSet<RectTransform>();
+        private static bool s_Hooked;
 
-        public static void MarkLayoutForRebuild(RectTransform rect) { if (rect != null) s_Dirty.Add(rect); }
+        public static void MarkLayoutForRebuild(RectTransform rect)
+        {
+            if (rect == null) return;
+            s_Dirty.Add(rect);
+            if (!s_Hooked) { s_Hooked = true; PlayerLoop.AddFrameAction(RebuildDirty); }
+        }
+
+        private static void RebuildDirty()
+        {
+            foreach (var g in LayoutGroup.s_Enabled.ToArray())
+                if (g && g.m_LaidOutChildren != g.ActiveChildCount()) s_Dirty.Add(g.GetComponent<RectTransform>());
+            var dirty = new List<RectTransform>(s_Dirty);
+            s_Dirty.Clear();
+            foreach (var rect in dirty) if (rect) ForceRebuildLayoutImmediate(rect);
+        }
 
         // Inner groups are laid out before outer ones, horizontal pass then vertical pass.
         public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot)
@@ -170,7 +197,7 @@ namespace UnityEngine.UI
             for (int i = groups.Length - 1; i >= 0; i--) if (groups[i].isActiveAndEnabled) groups[i].CalculateLayoutInputHorizontal();
             foreach (var g in groups) if (g.isActiveAndEnabled) g.SetLayoutHorizontal();
             for (int i = groups.Length - 1; i >= 0; i--) if (groups[i].isActiveAndEnabled) groups[i].CalculateLayoutInputVertical();
-            foreach (var g in groups) if (g.isActiveAndEnabled) g.SetLayoutVertical();
+            foreach (var g in groups) if (g.isActiveAndEnabled) { g.SetLayoutVertical(); g.m_LaidOutChildren = g.ActiveChildCount(); }
         }
     }
 
