@@ -159,6 +159,11 @@ namespace UnityEngine
         private float m_LastTime;
 
         [field: SerializeField] public AnimationClip clip { get; set; }
+        [field: SerializeField] public bool playAutomatically { get; set; } = true;
+
+        private void OnEnable() { if (playAutomatically) Play(); }
+
+        private void OnDisable() { Stop(); }
 
         public AnimationState this[string name] { get { return m_States.Find(s => s.name == name); } }
 

@@ -60,6 +60,7 @@ namespace UnityEngine
         [SerializeField] private MinMaxCurve m_StartLifetime = 5f;
         [SerializeField] private int m_MaxParticles = 1000;
         [SerializeField] private bool m_Emitting = true;
+        [SerializeField] private bool m_PlayOnAwake = true;
         private bool m_Playing;
         private float m_PlayStart;
 
@@ -76,6 +77,10 @@ namespace UnityEngine
         }
 
         public bool isStopped { get { return !isPlaying; } }
+
+        private void OnEnable() { if (m_PlayOnAwake) Play(false); }
+
+        private void OnDisable() { m_Playing = false; }
 
         public void Play() { Play(true); }
 
