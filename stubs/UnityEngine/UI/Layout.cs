@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine.TextAnchor and UnityEngine.UI layout: LayoutGroup, GridLayoutGroup, LayoutElement, LayoutRebuilder, RectMask2D
-// and CanvasScaler. Layout runs when LayoutRebuilder.ForceRebuildLayoutImmediate is called: each group sizes and
-// places its children along both axes with Unity's anchor rules.
+// Stand-in for UnityEngine.TextAnchor and UnityEngine.UI layout: LayoutGroup, GridLayoutGroup, LayoutElement,
+// LayoutRebuilder, RectMask2D and CanvasScaler. A layout runs on the frame after it changes, or at once through
+// LayoutRebuilder.ForceRebuildLayoutImmediate: each group sizes and places its children with Unity's anchor rules.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
