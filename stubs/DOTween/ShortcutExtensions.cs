@@ -92,10 +92,16 @@ namespace DG.Tweening
                 Vector3 e = end;
                 if (mode == RotateMode.Fast)
                 {
-                    e = new Vector3(s.x + Mathf.DeltaAngle(s.x, end.x), s.y + Mathf.DeltaAngle(s.y, end.y), s.z + Mathf.DeltaAngle(s.z, end.z));
+                    e = new Vector3(s.x + Turn(s.x, end.x), s.y + Turn(s.y, end.y), s.z + Turn(s.z, end.z));
                 }
                 return p => s + (e - s) * p;
             }, duration);
+        }
+
+        static float Turn(float from, float to)
+        {
+            float d = (to - from) % 360f;
+            return d > 180f ? d - 360f : d < -180f ? d + 360f : d;
         }
 
         public static Tweener DOShakeRotation(this Transform target, float duration, float strength = 90f, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
