@@ -51,8 +51,10 @@ namespace DG.Tweening
             {
                 return;
             }
-            tween.SetTarget(gameObject).SetDelay(delay).SetEase(easeType).SetLoops(loops, loopType).SetAutoKill(autoKill);
+            tween.SetDelay(delay).SetEase(easeType).SetLoops(loops, loopType);
+            tween.target = gameObject;
             tween.id = id;
+            tween.autoKill = autoKill;
             if (!autoPlay)
             {
                 tween.Pause();

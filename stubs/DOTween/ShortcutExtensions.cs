@@ -1,5 +1,6 @@
 // Stand-in for Demigiant DOTween (DG.Tweening): the shortcut tweens on Transform, Material and
-// SpriteRenderer (DOMove, DOScale, DORotate, DOPath, DOShake/DOPunch, DOColor, DOFade, DOKill ...).
+// SpriteRenderer, and the audio module's AudioSource fade (DOMove, DOScale, DORotate, DOPath, DOShake/DOPunch,
+// DOColor, DOFade, DOKill ...).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -106,18 +107,13 @@ namespace DG.Tweening
 
         public static Tweener DOShakeRotation(this Transform target, float duration, float strength = 90f, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
         {
-            return target.DOShakeRotation(duration, new Vector3(strength, strength, strength), vibrato, randomness, fadeOut);
-        }
-
-        public static Tweener DOShakeRotation(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
-        {
             return TweenManager.Make<Vector3>(() => target.localEulerAngles, x => target.localEulerAngles = x, s =>
             {
                 int n = Math.Max(1, (int)(vibrato * duration));
                 var shakes = new Vector3[n + 1];
                 for (int i = 1; i < n; i++)
                 {
-                    shakes[i] = Vector3.Scale(strength, new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f)));
+                    shakes[i] = strength * new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f));
                 }
                 return p =>
                 {
@@ -188,11 +184,6 @@ namespace DG.Tweening
             };
         }
 
-        public static Tweener DOColor(this Material target, Color endValue, float duration)
-        {
-            return DOTween.To(() => target.color, x => target.color = x, endValue, duration).On(target);
-        }
-
         public static Tweener DOColor(this Material target, Color endValue, string property, float duration)
         {
             return DOTween.To(() => target.GetColor(property), x => target.SetColor(property, x), endValue, duration).On(target);
@@ -213,12 +204,12 @@ namespace DG.Tweening
             return DOTween.ToAlpha(() => target.color, x => target.color = x, endValue, duration).On(target);
         }
 
-        public static int DOKill(this Component target, bool complete = false)
+        public static Tweener DOFade(this AudioSource target, float endValue, float duration)
         {
-            return DOTween.Kill(target, complete);
+            return DOTween.To(() => target.volume, x => target.volume = x, Mathf.Clamp01(endValue), duration).On(target);
         }
 
-        public static int DOKill(this Material target, bool complete = false)
+        public static int DOKill(this Component target, bool complete = false)
         {
             return DOTween.Kill(target, complete);
         }

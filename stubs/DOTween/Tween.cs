@@ -8,10 +8,8 @@ namespace DG.Tweening
 {
     public abstract class Tween
     {
-        public object id;
-        public object target;
-        public float timeScale = 1f;
-        public TweenCallback onPlay, onStart, onUpdate, onStepComplete, onComplete, onKill;
+        internal object id, target;
+        internal TweenCallback onPlay, onStart, onUpdate, onComplete, onKill;
 
         internal float duration, delay, overshoot = 1.70158f;
         internal int loops = 1;
@@ -26,13 +24,19 @@ namespace DG.Tweening
         /// <summary>Time played past the delay, loops included.</summary>
         internal float elapsed;
 
+        /// <summary>Time position with loops, without the delay; setting it jumps there.</summary>
+        public float fullPosition
+        {
+            get { return elapsed; }
+            set { GoTo(Math.Max(value, 0f)); }
+        }
+
         internal int Loops => parent != null && loops < 0 ? 1 : loops;
 
         internal float FullDuration => Loops < 0 ? float.PositiveInfinity : duration * Loops;
 
         internal void Advance(float dt)
         {
-            dt *= timeScale;
             if (elapsedDelay < delay)
             {
                 elapsedDelay += dt;
@@ -70,13 +74,16 @@ namespace DG.Tweening
             {
                 time = full;
             }
+            else
+            {
+                isComplete = false;
+            }
             int oldLoop = duration > 0 ? (int)(elapsed / duration) : 0;
             int loop = complete ? Math.Max(Loops - 1, 0) : duration > 0 ? (int)(time / duration) : 0;
             float pos = complete ? duration : time - loop * duration;
             for (int i = oldLoop; i < loop; i++)
             {
                 Apply(i, duration, i == oldLoop);
-                Fire(onStepComplete);
             }
             elapsed = time;
             Apply(loop, pos, loop == oldLoop);
@@ -85,10 +92,6 @@ namespace DG.Tweening
             {
                 isComplete = true;
                 isPlaying = false;
-                if (Loops > 0)
-                {
-                    Fire(onStepComplete);
-                }
                 Fire(onComplete);
                 if (autoKill && parent == null)
                 {
@@ -274,7 +277,11 @@ namespace DG.Tweening
             {
                 if (part.callback != null)
                 {
-                    if (!part.fired && time >= part.at)
+                    if (time < part.at)
+                    {
+                        part.fired = false;
+                    }
+                    else if (!part.fired)
                     {
                         part.fired = true;
                         Fire(part.callback);

@@ -1,5 +1,5 @@
 // Stand-in for Demigiant DOTween (DG.Tweening): the chained settings (SetEase, SetDelay, OnComplete, ...),
-// sequence building (Append, Join, Insert, ...) and control calls (Play, Pause, Kill, Complete, ...).
+// sequence building (Append, Join, InsertCallback, ...) and control calls (Play, Pause, Kill, Complete, ...).
 using UnityEngine;
 
 namespace DG.Tweening
@@ -45,18 +45,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween
-        {
-            t.autoKill = autoKillOnCompletion;
-            return t;
-        }
-
-        public static T SetTarget<T>(this T t, object target) where T : Tween
-        {
-            t.target = target;
-            return t;
-        }
-
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onComplete = action;
@@ -96,12 +84,6 @@ namespace DG.Tweening
         public static Sequence Join(this Sequence s, Tween t)
         {
             s.DoInsert(s.LastStart, t);
-            return s;
-        }
-
-        public static Sequence Insert(this Sequence s, float atPosition, Tween t)
-        {
-            s.DoInsert(atPosition, t);
             return s;
         }
 

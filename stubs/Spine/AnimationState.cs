@@ -1,5 +1,5 @@
 // Stand-in for the Spine runtime (spine-csharp, namespace Spine): skeleton data, animations and the
-// animation state that plays them on tracks and raises Start, Complete and End.
+// animation state that plays them on tracks and raises Complete and End.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,8 +9,6 @@ namespace Spine
     public class ExposedList<T>
     {
         public T[] Items = new T[0];
-
-        public int Count => Items.Length;
 
         public void Add(T item)
         {
@@ -32,37 +30,16 @@ namespace Spine
 
         public string Name => name;
 
-        public float Duration
-        {
-            get { return duration; }
-            set { duration = value; }
-        }
-    }
-
-    public class Skin
-    {
-        public Skin(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
+        public float Duration => duration;
     }
 
     public class SkeletonData
     {
         public ExposedList<Animation> Animations { get; } = new ExposedList<Animation>();
 
-        public ExposedList<Skin> Skins { get; } = new ExposedList<Skin>();
-
         public Animation FindAnimation(string animationName)
         {
             return Array.Find(Animations.Items, a => a.name == animationName);
-        }
-
-        public Skin FindSkin(string skinName)
-        {
-            return Array.Find(Skins.Items, s => s.Name == skinName);
         }
     }
 
@@ -74,60 +51,21 @@ namespace Spine
         }
 
         public SkeletonData Data { get; }
-
-        public Skin Skin { get; private set; }
-
-        public void SetSkin(string skinName)
-        {
-            Skin = Data.FindSkin(skinName) ?? throw new ArgumentException("Skin not found: " + skinName, nameof(skinName));
-        }
-
-        public void SetSlotsToSetupPose()
-        {
-        }
     }
 
-    /// <summary>Markers a mesh pipeline would hand to the texture loader; nothing reads them here.</summary>
+    /// <summary>Named by the texture loader interface; no atlas is loaded here.</summary>
     public class AtlasPage
     {
-        public string name;
-        public object rendererObject;
     }
 
     public class TrackEntry
     {
         internal Animation animation;
-        internal float delay, trackTime, timeScale = 1f;
-        internal bool loop, started;
+        internal float delay, trackTime;
+        internal bool loop;
         internal TrackEntry next;
 
         public Animation Animation => animation;
-
-        public int TrackIndex { get; internal set; }
-
-        public bool Loop
-        {
-            get { return loop; }
-            set { loop = value; }
-        }
-
-        public float TimeScale
-        {
-            get { return timeScale; }
-            set { timeScale = value; }
-        }
-
-        public float Delay
-        {
-            get { return delay; }
-            set { delay = value; }
-        }
-
-        public float TrackTime
-        {
-            get { return trackTime; }
-            set { trackTime = value; }
-        }
 
         /// <summary>The time within the animation: wrapped when looping, held at the end otherwise.</summary>
         public float AnimationTime
@@ -143,11 +81,7 @@ namespace Spine
             }
         }
 
-        public bool IsComplete => trackTime >= animation.duration;
-
-        public event AnimationState.TrackEntryDelegate Start, End, Complete;
-
-        internal void OnStart() => Start?.Invoke(this);
+        public event AnimationState.TrackEntryDelegate End, Complete;
 
         internal void OnEnd() => End?.Invoke(this);
 
@@ -168,7 +102,7 @@ namespace Spine
 
         public float TimeScale { get; set; } = 1f;
 
-        public event TrackEntryDelegate Start, End, Complete;
+        public event TrackEntryDelegate End, Complete;
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
@@ -178,7 +112,7 @@ namespace Spine
                 current.next = null;
                 EndEntry(current);
             }
-            var entry = NewEntry(trackIndex, animationName, loop);
+            var entry = NewEntry(animationName, loop);
             SetCurrent(trackIndex, entry);
             return entry;
         }
@@ -186,7 +120,7 @@ namespace Spine
         /// <summary>Queues after the last entry of the track; delay counts from that entry's start.</summary>
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
-            var entry = NewEntry(trackIndex, animationName, loop);
+            var entry = NewEntry(animationName, loop);
             var last = GetCurrent(trackIndex);
             if (last == null)
             {
@@ -207,24 +141,6 @@ namespace Spine
             return trackIndex < tracks.Count ? tracks[trackIndex] : null;
         }
 
-        public void ClearTrack(int trackIndex)
-        {
-            var current = GetCurrent(trackIndex);
-            if (current != null)
-            {
-                tracks[trackIndex] = null;
-                EndEntry(current);
-            }
-        }
-
-        public void ClearTracks()
-        {
-            for (int i = 0; i < tracks.Count; i++)
-            {
-                ClearTrack(i);
-            }
-        }
-
         /// <summary>Moves every track on by delta seconds, switching to queued entries and raising events.</summary>
         public void Update(float delta)
         {
@@ -236,16 +152,10 @@ namespace Spine
                 {
                     continue;
                 }
-                if (!entry.started)
-                {
-                    entry.started = true;
-                    entry.OnStart();
-                    Start?.Invoke(entry);
-                }
                 float before = entry.trackTime;
-                entry.trackTime += delta * entry.timeScale;
+                entry.trackTime += delta;
                 float d = entry.animation.duration;
-                int completions = d <= 0f ? (before <= 0f || entry.loop ? 1 : 0)
+                int completions = d <= 0f ? (entry.loop || before <= 0f && entry.trackTime > before ? 1 : 0)
                     : entry.loop ? (int)(entry.trackTime / d) - (int)(before / d)
                     : before < d && entry.trackTime >= d ? 1 : 0;
                 for (int c = 0; c < completions && tracks[i] == entry; c++)
@@ -260,19 +170,12 @@ namespace Spine
                     entry.next = null;
                     EndEntry(entry);
                     SetCurrent(i, next);
-                    next.started = true;
-                    next.OnStart();
-                    Start?.Invoke(next);
                     next.trackTime = over;
                 }
             }
         }
 
-        public void Apply(Skeleton skeleton)
-        {
-        }
-
-        TrackEntry NewEntry(int trackIndex, string animationName, bool loop)
+        TrackEntry NewEntry(string animationName, bool loop)
         {
             var animation = data()?.FindAnimation(animationName);
             if (animation == null)
@@ -281,7 +184,7 @@ namespace Spine
                 Debug.LogWarning("Spine: animation not found: " + animationName);
                 animation = new Animation(animationName, 0f);
             }
-            return new TrackEntry { animation = animation, loop = loop, TrackIndex = trackIndex };
+            return new TrackEntry { animation = animation, loop = loop };
         }
 
         void SetCurrent(int trackIndex, TrackEntry entry)

@@ -1,5 +1,5 @@
 // Stand-in for spine-unity's SkeletonDataAsset (namespace Spine.Unity): reads the animation names and
-// lengths and the skin names from the exported skeleton JSON; nothing is drawn.
+// lengths from the exported skeleton JSON; nothing is drawn.
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -28,20 +28,8 @@ namespace Spine.Unity
             return skeletonData;
         }
 
-        public void Clear()
-        {
-            skeletonData = null;
-        }
-
         void Read(JObject root)
         {
-            // Skins are an array of named entries in newer exports and an object keyed by name in older ones.
-            var skins = root["skins"];
-            var skinNames = skins is JArray list ? list.Select(s => (string)s["name"]) : (skins as JObject)?.Properties().Select(p => p.Name);
-            foreach (var skinName in skinNames ?? Enumerable.Empty<string>())
-            {
-                skeletonData.Skins.Add(new Skin(skinName));
-            }
             if (root["animations"] is JObject animations)
             {
                 foreach (var animation in animations.Properties())

@@ -28,15 +28,11 @@ namespace Spine.Unity
         internal Skeleton skeleton;
         internal AnimationState state;
 
-        internal static SkeletonPlayer Create(ISkeletonComponent owner, string skinName, string animationName, bool loop)
+        internal static SkeletonPlayer Create(ISkeletonComponent owner, string animationName, bool loop)
         {
             // Looked up on each call, so an asset assigned after the first use is still found.
             System.Func<SkeletonData> data = () => owner.SkeletonDataAsset != null ? owner.SkeletonDataAsset.GetSkeletonData(true) : null;
             var player = new SkeletonPlayer { skeleton = new Skeleton(data() ?? new SkeletonData()), state = new AnimationState(data) };
-            if (!string.IsNullOrEmpty(skinName) && player.skeleton.Data.FindSkin(skinName) != null)
-            {
-                player.skeleton.SetSkin(skinName);
-            }
             if (!string.IsNullOrEmpty(animationName))
             {
                 player.state.SetAnimation(0, animationName, loop);
@@ -47,7 +43,6 @@ namespace Spine.Unity
         internal void Tick(float delta, ISkeletonAnimation owner, UpdateBonesDelegate local, UpdateBonesDelegate world, UpdateBonesDelegate complete)
         {
             state.Update(delta);
-            state.Apply(skeleton);
             local?.Invoke(owner);
             world?.Invoke(owner);
             complete?.Invoke(owner);
@@ -98,7 +93,7 @@ namespace Spine.Unity
         {
             if (player == null || overwrite)
             {
-                player = SkeletonPlayer.Create(this, initialSkinName, startingAnimation, startingLoop);
+                player = SkeletonPlayer.Create(this, startingAnimation, startingLoop);
             }
         }
 
@@ -159,7 +154,7 @@ namespace Spine.Unity
         {
             if (player == null || overwrite)
             {
-                player = SkeletonPlayer.Create(this, null, null, false);
+                player = SkeletonPlayer.Create(this, null, false);
             }
         }
 

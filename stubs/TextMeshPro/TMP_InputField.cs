@@ -1,5 +1,5 @@
-// Stand-in for TextMesh Pro's TMP_InputField and TMP_Dropdown (namespace TMPro): they hold their text,
-// options and value and fire their events when these change.
+// Stand-in for TextMesh Pro's TMP_InputField and TMP_Dropdown (namespace TMPro): the field holds its text
+// and fires onValueChanged when it changes; the dropdown holds its options and shows the selected one.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -49,57 +49,16 @@ namespace TMPro
 
     public class TMP_Dropdown : Selectable
     {
-        [Serializable]
-        public class OptionData
-        {
-            public string text;
-
-            public OptionData(string text)
-            {
-                this.text = text;
-            }
-        }
-
-        [Serializable]
-        public class DropdownEvent : UnityEvent<int>
-        {
-        }
-
         public TMP_Text captionText;
-        public List<OptionData> options = new List<OptionData>();
-        public DropdownEvent onValueChanged = new DropdownEvent();
-        int m_Value;
+        readonly List<string> options = new List<string>();
 
-        public int value
-        {
-            get { return m_Value; }
-            set
-            {
-                value = Mathf.Clamp(value, 0, Math.Max(options.Count - 1, 0));
-                if (value == m_Value)
-                {
-                    return;
-                }
-                m_Value = value;
-                RefreshShownValue();
-                onValueChanged.Invoke(m_Value);
-            }
-        }
-
+        /// <summary>The caption shows the first option, the one selected at start.</summary>
         public void AddOptions(List<string> optionList)
         {
-            foreach (var option in optionList)
+            options.AddRange(optionList);
+            if (captionText != null && options.Count > 0)
             {
-                options.Add(new OptionData(option));
-            }
-            RefreshShownValue();
-        }
-
-        void RefreshShownValue()
-        {
-            if (captionText != null)
-            {
-                captionText.text = m_Value < options.Count ? options[m_Value].text : "";
+                captionText.text = options[0];
             }
         }
     }

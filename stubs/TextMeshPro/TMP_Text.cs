@@ -16,6 +16,7 @@ namespace TMPro
     public class TMP_FontAsset : ScriptableObject
     {
         public Texture2D atlas;
+        public Material material;
     }
 
     public class TMP_ColorGradient : ScriptableObject
