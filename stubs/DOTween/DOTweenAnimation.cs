@@ -1,5 +1,6 @@
 // Stand-in for DOTween Pro's DOTweenAnimation component: builds one tween from its fields on the
 // object it sits on, tagged with the object as target and its id.
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -25,14 +26,14 @@ namespace DG.Tweening
         /// <summary>Read by the game's window animations: such a tween does not hold the window.</summary>
         public bool doNotWait;
 
-        public Tween tween;
+        [NonSerialized] public Tween tween;
 
         void Awake()
         {
             CreateTween();
         }
 
-        public void CreateTween()
+        void CreateTween()
         {
             var graphic = GetComponent<Graphic>();
             var group = GetComponent<CanvasGroup>();

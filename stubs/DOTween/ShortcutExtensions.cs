@@ -129,7 +129,7 @@ namespace DG.Tweening
         {
             return TweenManager.Make<Vector3>(() => target.localScale, x => target.localScale = x, s => p =>
             {
-                float wave = (float)Math.Sin(Mathf.Clamp01(p) * Math.PI * (Math.Max(vibrato, 1) + 1));
+                float wave = (float)Math.Sin(Mathf.Clamp01(p) * Math.PI * (2 * Math.Max(vibrato, 1) - 1));
                 if (wave < 0f)
                 {
                     wave *= Mathf.Clamp01(elasticity);

@@ -17,7 +17,7 @@ namespace TMPro
         {
         }
 
-        string m_Text = "";
+        [SerializeField] string m_Text = "";
         public int characterLimit;
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public OnValidateInput onValidateInput;
