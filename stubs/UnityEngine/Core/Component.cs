@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour: the lifecycle messages (called by reflection on the
-// declared methods, as Unity does), coroutines and Invoke.
+// declared methods, as Unity does) and coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -51,24 +51,9 @@ namespace UnityEngine
             return m_GameObject.GetComponent(type);
         }
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            return m_GameObject.TryGetComponent(out component);
-        }
-
         public T[] GetComponents<T>()
         {
             return m_GameObject.GetComponents<T>();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            m_GameObject.GetComponents(results);
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return m_GameObject.GetComponents(type);
         }
 
         public T GetComponentInChildren<T>()
@@ -96,44 +81,14 @@ namespace UnityEngine
             return m_GameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public void GetComponentsInChildren<T>(List<T> results)
-        {
-            m_GameObject.GetComponentsInChildren(results);
-        }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            m_GameObject.GetComponentsInChildren(includeInactive, results);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentsInChildren(type, includeInactive);
-        }
-
         public T GetComponentInParent<T>()
         {
             return m_GameObject.GetComponentInParent<T>();
         }
 
-        public Component GetComponentInParent(Type type)
-        {
-            return m_GameObject.GetComponentInParent(type);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentsInParent<T>(includeInactive);
-        }
-
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             m_GameObject.SendMessage(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_GameObject.BroadcastMessage(methodName, value, options);
         }
 
         internal virtual bool IsEnabled
@@ -184,7 +139,6 @@ namespace UnityEngine
                 Messages.Call(this, "OnDisable");
             }
             PlayerLoop.StopCoroutines(this);
-            PlayerLoop.CancelInvokes(this, null);
             if (m_Awoken)
             {
                 Messages.Call(this, "OnDestroy");
@@ -238,8 +192,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null)
@@ -294,36 +246,6 @@ namespace UnityEngine
         public void StopAllCoroutines()
         {
             PlayerLoop.StopCoroutines(this);
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            PlayerLoop.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            PlayerLoop.AddInvoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            PlayerLoop.CancelInvokes(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            PlayerLoop.CancelInvokes(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return PlayerLoop.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return PlayerLoop.IsInvoking(this, methodName);
         }
 
         public static void print(object message)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutine types: Coroutine, YieldInstruction, WaitForSeconds(Realtime), WaitUntil, WaitWhile,
+// Stand-in for Unity's coroutine types: Coroutine, YieldInstruction, WaitForSeconds, WaitUntil, WaitWhile,
 // WaitForEndOfFrame, CustomYieldInstruction and AsyncOperation.
 using System;
 using System.Collections;
@@ -139,27 +139,6 @@ namespace UnityEngine
 
         public virtual void Reset()
         {
-        }
-    }
-
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_End;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
-
-        public float waitTime
-        {
-            get { return m_End - Time.realtimeSinceStartup; }
-            set { m_End = Time.realtimeSinceStartup + value; }
-        }
-
-        public override bool keepWaiting
-        {
-            get { return Time.realtimeSinceStartup < m_End; }
         }
     }
 

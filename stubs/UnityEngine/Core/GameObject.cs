@@ -80,8 +80,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isStatic { get; set; }
-
         public int layer { get; set; }
 
         public string tag
@@ -187,31 +185,9 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            return m_Components.FirstOrDefault(c => !c.m_Destroyed && c.GetType().Name == type);
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             return Collect<T>(false, false, true).ToArray();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(Collect<T>(false, false, true));
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return Collect(type, false, false, true).ToArray();
         }
 
         public T GetComponentInChildren<T>()
@@ -229,11 +205,6 @@ namespace UnityEngine
             return Collect(type, true, false, false).FirstOrDefault();
         }
 
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            return Collect(type, true, false, includeInactive).FirstOrDefault();
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return GetComponentsInChildren<T>(false);
@@ -244,50 +215,9 @@ namespace UnityEngine
             return Collect<T>(true, false, includeInactive).ToArray();
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            results.AddRange(Collect<T>(true, false, includeInactive));
-        }
-
-        public void GetComponentsInChildren<T>(List<T> results)
-        {
-            GetComponentsInChildren(false, results);
-        }
-
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return Collect(type, true, false, false).ToArray();
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            return Collect(type, true, false, includeInactive).ToArray();
-        }
-
         public T GetComponentInParent<T>()
         {
-            return GetComponentInParent<T>(false);
-        }
-
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return Collect<T>(false, true, includeInactive).FirstOrDefault();
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return Collect(type, false, true, false).FirstOrDefault();
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return GetComponentsInParent<T>(false);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            return Collect<T>(false, true, includeInactive).ToArray();
+            return Collect<T>(false, true, false).FirstOrDefault();
         }
 
         IEnumerable<T> Collect<T>(bool children, bool parents, bool includeInactive)
@@ -335,11 +265,6 @@ namespace UnityEngine
             SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         }
 
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
@@ -350,14 +275,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (MonoBehaviour c in GetComponentsInChildren<MonoBehaviour>())
-            {
-                Messages.Send(c, methodName, value);
             }
         }
 
@@ -387,19 +304,9 @@ namespace UnityEngine
             return Live().FirstOrDefault(go => go.name == name && go.activeInHierarchy);
         }
 
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
         public static GameObject FindGameObjectWithTag(string tag)
         {
             return Live().FirstOrDefault(go => go.m_Tag == tag && go.activeInHierarchy);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Live().Where(go => go.m_Tag == tag && go.activeInHierarchy).ToArray();
         }
 
         internal static IEnumerable<GameObject> Live()

@@ -1,5 +1,5 @@
 // The stand-in's host API: Unity's player loop, driven by the host (example/, tests) one frame at a time.
-// A frame: time steps by PlayerLoop.frameDeltaTime; pending scene loads; FixedUpdate; Start; Update; Invoke;
+// A frame: time steps by PlayerLoop.frameDeltaTime; pending scene loads; FixedUpdate; Start; Update;
 // coroutines; LateUpdate; delayed Destroy; WaitForEndOfFrame coroutines.
 using System;
 using System.Collections;
@@ -16,17 +16,8 @@ namespace UnityEngine
         internal static readonly List<GameObject> s_GameObjects = new List<GameObject>();
         static readonly List<Component> s_Behaviours = new List<Component>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
         static readonly List<Action> s_FrameActions = new List<Action>();
-
-        class InvokeEntry
-        {
-            public MonoBehaviour target;
-            public string method;
-            public float time;
-            public float repeat;
-        }
 
         public static void RunFrames(int count)
         {
@@ -89,7 +80,6 @@ namespace UnityEngine
                     Messages.Call(c, "Update");
                 }
             }
-            RunInvokes();
             ResumeCoroutines(c => !(c.m_Wait is WaitForEndOfFrame));
             foreach (Component c in ActiveBehaviours())
             {
@@ -127,7 +117,6 @@ namespace UnityEngine
             s_GameObjects.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();
-            s_Invokes.Clear();
             s_Destroys.Clear();
             Time.Reset();
             SceneManagement.SceneManager.Reset();
@@ -187,53 +176,6 @@ namespace UnityEngine
                     {
                         pair.Key.DestroyNow();
                     }
-                }
-            }
-        }
-
-        #endregion
-
-        #region Invoke
-
-        internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
-        {
-            s_Invokes.Add(new InvokeEntry { target = target, method = method, time = Time.time + time, repeat = repeat });
-        }
-
-        internal static void CancelInvokes(Component target, string method)
-        {
-            s_Invokes.RemoveAll(e => e.target == (object)target && (method == null || e.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return s_Invokes.Any(e => e.target == (object)target && (method == null || e.method == method));
-        }
-
-        static void RunInvokes()
-        {
-            foreach (InvokeEntry e in s_Invokes.OrderBy(i => i.time).ToArray())
-            {
-                if (e.time > Time.time || !s_Invokes.Contains(e))
-                {
-                    continue;
-                }
-                if (!e.target)
-                {
-                    s_Invokes.Remove(e);
-                    continue;
-                }
-                if (e.repeat > 0f)
-                {
-                    e.time += e.repeat;
-                }
-                else
-                {
-                    s_Invokes.Remove(e);
-                }
-                if (!Messages.Call(e.target, e.method))
-                {
-                    Debug.LogError("Trying to Invoke method: " + e.target.GetType().Name + "." + e.method + " couldn't be called.");
                 }
             }
         }

@@ -6,20 +6,6 @@ namespace UnityEngine
 {
     public class RectTransform : Transform
     {
-        public enum Axis
-        {
-            Horizontal,
-            Vertical
-        }
-
-        public enum Edge
-        {
-            Left,
-            Right,
-            Top,
-            Bottom
-        }
-
         Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
         Vector2 m_AnchoredPosition = Vector2.zero;
@@ -42,16 +28,6 @@ namespace UnityEngine
         {
             get { return m_AnchoredPosition; }
             set { m_AnchoredPosition = value; }
-        }
-
-        public Vector3 anchoredPosition3D
-        {
-            get { return new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, m_LocalPosition.z); }
-            set
-            {
-                m_AnchoredPosition = new Vector2(value.x, value.y);
-                m_LocalPosition = new Vector3(0f, 0f, value.z);
-            }
         }
 
         public Vector2 sizeDelta
@@ -135,44 +111,7 @@ namespace UnityEngine
             }
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Rect pr = ParentRect;
-            if (axis == Axis.Horizontal)
-            {
-                m_SizeDelta = new Vector2(size - pr.width * (m_AnchorMax.x - m_AnchorMin.x), m_SizeDelta.y);
-            }
-            else
-            {
-                m_SizeDelta = new Vector2(m_SizeDelta.x, size - pr.height * (m_AnchorMax.y - m_AnchorMin.y));
-            }
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            bool horizontal = edge == Edge.Left || edge == Edge.Right;
-            bool far = edge == Edge.Right || edge == Edge.Top;
-            float anchor = far ? 1f : 0f;
-            Rect pr = ParentRect;
-            if (horizontal)
-            {
-                m_AnchorMin = new Vector2(anchor, m_AnchorMin.y);
-                m_AnchorMax = new Vector2(anchor, m_AnchorMax.y);
-                m_SizeDelta = new Vector2(size, m_SizeDelta.y);
-                float p = far ? -inset - size * (1f - m_Pivot.x) : inset + size * m_Pivot.x;
-                m_AnchoredPosition = new Vector2(p, m_AnchoredPosition.y);
-            }
-            else
-            {
-                m_AnchorMin = new Vector2(m_AnchorMin.x, anchor);
-                m_AnchorMax = new Vector2(m_AnchorMax.x, anchor);
-                m_SizeDelta = new Vector2(m_SizeDelta.x, size);
-                float p = far ? -inset - size * (1f - m_Pivot.y) : inset + size * m_Pivot.y;
-                m_AnchoredPosition = new Vector2(m_AnchoredPosition.x, p);
-            }
-        }
-
-        public void GetLocalCorners(Vector3[] fourCornersArray)
+        void GetLocalCorners(Vector3[] fourCornersArray)
         {
             Rect r = rect;
             fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f);
@@ -188,10 +127,6 @@ namespace UnityEngine
             {
                 fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
             }
-        }
-
-        public void ForceUpdateRectTransforms()
-        {
         }
 
         internal override void CopyTo(Transform t)

@@ -34,8 +34,6 @@ namespace UnityEngine
             get { return m_Children.Count; }
         }
 
-        public bool hasChanged { get; set; }
-
         public void SetParent(Transform p)
         {
             SetParent(p, true);
@@ -117,31 +115,6 @@ namespace UnityEngine
                 current = next;
             }
             return current;
-        }
-
-        public Transform FindChild(string n)
-        {
-            return Find(n);
-        }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-            {
-                if (t == p)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_Children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
         }
 
         public int GetSiblingIndex()
@@ -254,67 +227,14 @@ namespace UnityEngine
             return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
         }
 
-        public Vector3 TransformDirection(Vector3 d)
-        {
-            return rotation * d;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
-        }
-
         public void Translate(Vector3 translation)
         {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z));
+            position += rotation * translation;
         }
 
         public void Rotate(Vector3 eulers)
         {
-            Rotate(eulers, Space.Self);
-        }
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-            {
-                m_LocalRotation = m_LocalRotation * q;
-            }
-            else
-            {
-                rotation = q * rotation;
-            }
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle));
-        }
-
-        public void Rotate(Vector3 axis, float angle)
-        {
-            m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
-        }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up);
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position);
+            m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers);
         }
 
         #endregion
@@ -346,12 +266,6 @@ namespace UnityEngine
             m_Parent = null;
             m_Destroyed = true;
         }
-    }
-
-    public enum Space
-    {
-        World,
-        Self
     }
 
     public class UnityException : System.Exception
