@@ -84,7 +84,8 @@ namespace UnityEngine
         protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
         {
             JsonProperty property = base.CreateProperty(member, memberSerialization);
-            property.PropertyName = member.Name;
+            // An auto-property's backing field "<x>k__BackingField" is written as "x".
+            property.PropertyName = member.Name.StartsWith("<") ? member.Name.Substring(1, member.Name.IndexOf('>') - 1) : member.Name;
             property.Ignored = false;
             property.Readable = true;
             property.Writable = true;
