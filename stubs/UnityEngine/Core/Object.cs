@@ -193,16 +193,6 @@ namespace UnityEngine
 
         #region Find
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            return FindObjectsOfType(type).FirstOrDefault();
-        }
-
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             return FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
@@ -351,6 +341,8 @@ namespace UnityEngine
             {
                 chain.Insert(0, t);
             }
+            // The stand-in's own value types (AnimationCurve, Keyframe, RectOffset, ...) keep their whole state.
+            bool engineValue = type.Namespace == "UnityEngine" && !typeof(Object).IsAssignableFrom(type);
             foreach (Type t in chain)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -359,7 +351,7 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && Serializes(f.FieldType))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true) || engineValue) && Serializes(f.FieldType))
                     {
                         list.Add(f);
                     }
