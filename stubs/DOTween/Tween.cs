@@ -88,7 +88,7 @@ namespace DG.Tweening
             elapsed = time;
             Apply(loop, pos, loop == oldLoop);
             Fire(onUpdate);
-            if (complete && !isComplete)
+            if (complete && !isComplete && active)
             {
                 isComplete = true;
                 isPlaying = false;
@@ -198,7 +198,7 @@ namespace DG.Tweening
 
         internal Tweener()
         {
-            easeType = DOTween.defaultEaseType;
+            easeType = Ease.OutQuad;
         }
 
         internal override void Startup()
