@@ -13,6 +13,7 @@ namespace UnityEngine
         internal bool m_Awoken;
         internal bool m_OnEnableCalled;
         internal bool m_Started;
+        internal bool m_Registered;
 
         public GameObject gameObject
         {

@@ -152,8 +152,14 @@ namespace UnityEngine
 
         internal static void Register(Component c)
         {
-            if (!s_Behaviours.Contains(c))
+            if (!Messages.Has(c, "Start") && !Messages.Has(c, "Update") && !Messages.Has(c, "LateUpdate") && !Messages.Has(c, "FixedUpdate")
+                && !Messages.Has(c, "OnApplicationPause") && !Messages.Has(c, "OnApplicationFocus") && !Messages.Has(c, "OnApplicationQuit"))
             {
+                return;
+            }
+            if (!c.m_Registered)
+            {
+                c.m_Registered = true;
                 s_Behaviours.Add(c);
             }
         }
