@@ -268,20 +268,31 @@ namespace DG.Tweening
 
         internal override void ApplyAt(float p, int loop, bool sameLoop)
         {
-            if (!sameLoop)
+            if (!sameLoop && loopType == LoopType.Restart)
             {
                 RewindValues();
             }
             float time = EaseValue(p) * duration;
+            // Parts not reached yet go back to their start first, the latest first, so the parts
+            // applied after them win on a shared target.
+            for (int i = parts.Count - 1; i >= 0; i--)
+            {
+                var part = parts[i];
+                if (time < part.at)
+                {
+                    part.fired = false;
+                }
+                var t = part.tween;
+                if (t != null && t.started && (t.elapsed > 0f || t.isComplete) && time - part.at - t.delay < 0f)
+                {
+                    t.Rewind();
+                }
+            }
             foreach (var part in parts)
             {
                 if (part.callback != null)
                 {
-                    if (time < part.at)
-                    {
-                        part.fired = false;
-                    }
-                    else if (!part.fired)
+                    if (!part.fired && time >= part.at)
                     {
                         part.fired = true;
                         Fire(part.callback);
@@ -290,17 +301,9 @@ namespace DG.Tweening
                 }
                 var t = part.tween;
                 float local = time - part.at - t.delay;
-                if (t.isComplete && local >= t.FullDuration)
-                {
-                    continue;
-                }
-                if (local >= 0f)
+                if (local >= 0f && !(t.isComplete && local >= t.FullDuration))
                 {
                     t.GoTo(Math.Min(local, t.FullDuration));
-                }
-                else if (t.started)
-                {
-                    t.Rewind();
                 }
             }
         }
