@@ -94,10 +94,6 @@ namespace UnityEngine
                 {
                     m_WaitUntil = Time.time + s.m_Seconds;
                 }
-                if (current is CustomYieldInstruction custom && !custom.keepWaiting)
-                {
-                    m_Wait = null;
-                }
                 return;
             }
         }
