@@ -117,6 +117,10 @@ namespace UnityEngine
         public static void DrawSphere(Vector3 center, float radius)
         {
         }
+
+        public static void DrawMesh(Mesh mesh)
+        {
+        }
     }
 
     public class GUIContent

@@ -203,12 +203,34 @@ namespace UnityEngine.Networking
     {
     }
 
+    public sealed class DownloadHandlerTexture : DownloadHandler
+    {
+        public static Texture2D GetContent(UnityWebRequest www)
+        {
+            byte[] data = www.downloadHandler?.data;
+            if (data == null)
+            {
+                return null;
+            }
+            var texture = new Texture2D(2, 2);
+            return texture.LoadImage(data) ? texture : null;
+        }
+    }
+
     public sealed class DownloadHandlerAssetBundle : DownloadHandler
     {
         public static AssetBundle GetContent(UnityWebRequest www)
         {
             byte[] data = www.downloadHandler?.data;
             return data == null || www.error != null ? null : AssetBundle.LoadFromMemory(data);
+        }
+    }
+
+    public static class UnityWebRequestTexture
+    {
+        public static UnityWebRequest GetTexture(string uri)
+        {
+            return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET) { downloadHandler = new DownloadHandlerTexture() };
         }
     }
 }

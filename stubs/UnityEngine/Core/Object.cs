@@ -341,8 +341,6 @@ namespace UnityEngine
             {
                 chain.Insert(0, t);
             }
-            // The stand-in's own value types (AnimationCurve, Keyframe, RectOffset, ...) keep their whole state.
-            bool engineValue = type.Namespace == "UnityEngine" && !typeof(Object).IsAssignableFrom(type);
             foreach (Type t in chain)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -351,7 +349,7 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true) || engineValue) && Serializes(f.FieldType))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && Serializes(f.FieldType))
                     {
                         list.Add(f);
                     }

@@ -6,6 +6,14 @@ namespace UnityEngine
 {
     public class RectTransform : Transform
     {
+        public enum Edge
+        {
+            Left,
+            Right,
+            Top,
+            Bottom
+        }
+
         Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
         Vector2 m_AnchoredPosition = Vector2.zero;
@@ -108,6 +116,29 @@ namespace UnityEngine
                 Vector2 r = AnchorReference;
                 m_AnchoredPosition = new Vector2(value.x - r.x, value.y - r.y);
                 m_LocalPosition = new Vector3(0f, 0f, value.z);
+            }
+        }
+
+        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
+        {
+            bool horizontal = edge == Edge.Left || edge == Edge.Right;
+            bool far = edge == Edge.Right || edge == Edge.Top;
+            float anchor = far ? 1f : 0f;
+            if (horizontal)
+            {
+                m_AnchorMin = new Vector2(anchor, m_AnchorMin.y);
+                m_AnchorMax = new Vector2(anchor, m_AnchorMax.y);
+                m_SizeDelta = new Vector2(size, m_SizeDelta.y);
+                float p = far ? -inset - size * (1f - m_Pivot.x) : inset + size * m_Pivot.x;
+                m_AnchoredPosition = new Vector2(p, m_AnchoredPosition.y);
+            }
+            else
+            {
+                m_AnchorMin = new Vector2(m_AnchorMin.x, anchor);
+                m_AnchorMax = new Vector2(m_AnchorMax.x, anchor);
+                m_SizeDelta = new Vector2(m_SizeDelta.x, size);
+                float p = far ? -inset - size * (1f - m_Pivot.y) : inset + size * m_Pivot.y;
+                m_AnchoredPosition = new Vector2(m_AnchoredPosition.x, p);
             }
         }
 
