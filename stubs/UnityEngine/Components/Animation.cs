@@ -152,7 +152,7 @@ namespace UnityEngine
         public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
     }
 
-    public sealed class Animation : Behaviour
+    public sealed class Animation : Behaviour, System.Collections.IEnumerable
     {
         [SerializeField] private List<AnimationState> m_States = new List<AnimationState>();
         private readonly Queue<AnimationState> m_Queue = new Queue<AnimationState>();
@@ -172,6 +172,8 @@ namespace UnityEngine
             m_States.RemoveAll(s => s.name == newName);
             m_States.Add(new AnimationState(clip, newName));
         }
+
+        public System.Collections.IEnumerator GetEnumerator() { return m_States.GetEnumerator(); }
 
         public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clip : null; }
 
