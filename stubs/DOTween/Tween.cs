@@ -155,12 +155,22 @@ namespace DG.Tweening
             Fire(onKill);
         }
 
-        internal void DoComplete()
+        /// <summary>Jumps to the end; without callbacks a sequence's own callbacks are skipped on the way.</summary>
+        internal void DoComplete(bool withCallbacks = true)
         {
             if (active && Loops >= 0 && !isComplete)
             {
                 elapsedDelay = delay;
+                var s = this as Sequence;
+                if (s != null)
+                {
+                    s.muteCallbacks = !withCallbacks;
+                }
                 GoTo(FullDuration);
+                if (s != null)
+                {
+                    s.muteCallbacks = false;
+                }
             }
         }
 
@@ -229,6 +239,7 @@ namespace DG.Tweening
 
         readonly List<Part> parts = new List<Part>();
         float lastStart;
+        internal bool muteCallbacks;
 
         internal Sequence()
         {
@@ -295,7 +306,10 @@ namespace DG.Tweening
                     if (!part.fired && time >= part.at)
                     {
                         part.fired = true;
-                        Fire(part.callback);
+                        if (!muteCallbacks)
+                        {
+                            Fire(part.callback);
+                        }
                     }
                     continue;
                 }

@@ -153,14 +153,9 @@ namespace DG.Tweening
             t?.DoKill(complete);
         }
 
-        public static void Complete(this Tween t)
+        public static void Complete(this Tween t, bool withCallbacks = false)
         {
-            t?.DoComplete();
-        }
-
-        public static void Complete(this Tween t, bool withCallbacks)
-        {
-            t?.DoComplete();
+            t?.DoComplete(withCallbacks);
         }
 
         public static bool IsActive(this Tween t)
@@ -171,11 +166,6 @@ namespace DG.Tweening
         public static bool IsPlaying(this Tween t)
         {
             return t != null && t.active && t.isPlaying;
-        }
-
-        public static bool IsComplete(this Tween t)
-        {
-            return t != null && t.isComplete;
         }
 
         public static float Duration(this Tween t, bool includeLoops = true)
