@@ -117,6 +117,10 @@ namespace UnityEngine
         public AddComponentMenu(string menuName)
         {
         }
+
+        public AddComponentMenu(string menuName, int order)
+        {
+        }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

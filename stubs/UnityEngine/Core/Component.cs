@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour: the lifecycle messages (called by reflection on the
-// declared methods, as Unity does) and coroutines.
+// declared methods, as Unity does), coroutines and Invoke.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -140,6 +140,7 @@ namespace UnityEngine
                 Messages.Call(this, "OnDisable");
             }
             PlayerLoop.StopCoroutines(this);
+            PlayerLoop.CancelInvokes(this);
             if (m_Awoken)
             {
                 Messages.Call(this, "OnDestroy");
@@ -247,6 +248,11 @@ namespace UnityEngine
         public void StopAllCoroutines()
         {
             PlayerLoop.StopCoroutines(this);
+        }
+
+        public void Invoke(string methodName, float time)
+        {
+            PlayerLoop.AddInvoke(this, methodName, time);
         }
 
         public static void print(object message)

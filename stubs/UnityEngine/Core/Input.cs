@@ -31,6 +31,12 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
+    // No on-screen keyboard ever shows unless the host says so.
+    public static class TouchScreenKeyboard
+    {
+        public static bool visible { get; set; }
+    }
+
     public static class Input
     {
         static readonly HashSet<int> s_Buttons = new HashSet<int>();

@@ -137,6 +137,11 @@ namespace UnityEngine.Networking
             return m_Operation;
         }
 
+        public AsyncOperation Send()
+        {
+            return SendWebRequest();
+        }
+
         public bool isDone
         {
             get { return m_Operation != null && m_Operation.isDone; }

@@ -1,5 +1,5 @@
 // The stand-in's host API: Unity's player loop, driven by the host (example/, tests) one frame at a time.
-// A frame: time steps by PlayerLoop.frameDeltaTime; pending scene loads; FixedUpdate; Start; Update;
+// A frame: time steps by PlayerLoop.frameDeltaTime; pending scene loads; FixedUpdate; Start; Update; Invoke;
 // coroutines; LateUpdate; delayed Destroy; WaitForEndOfFrame coroutines.
 using System;
 using System.Collections;
@@ -16,6 +16,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> s_GameObjects = new List<GameObject>();
         static readonly List<Component> s_Behaviours = new List<Component>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
+        static readonly List<(MonoBehaviour target, string method, float time)> s_Invokes = new List<(MonoBehaviour, string, float)>();
         static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
         static readonly List<Action> s_FrameActions = new List<Action>();
 
@@ -80,6 +81,7 @@ namespace UnityEngine
                     Messages.Call(c, "Update");
                 }
             }
+            RunInvokes();
             ResumeCoroutines(c => !(c.m_Wait is WaitForEndOfFrame));
             foreach (Component c in ActiveBehaviours())
             {
@@ -118,6 +120,7 @@ namespace UnityEngine
             s_Behaviours.Clear();
             s_Coroutines.Clear();
             s_Destroys.Clear();
+            s_Invokes.Clear();
             Time.Reset();
             SceneManagement.SceneManager.Reset();
         }
@@ -182,6 +185,31 @@ namespace UnityEngine
                     {
                         pair.Key.DestroyNow();
                     }
+                }
+            }
+        }
+
+        #endregion
+
+        #region Invoke
+
+        internal static void AddInvoke(MonoBehaviour target, string method, float delay)
+        {
+            s_Invokes.Add((target, method, Time.time + delay));
+        }
+
+        internal static void CancelInvokes(Component target)
+        {
+            s_Invokes.RemoveAll(e => e.target == (object)target);
+        }
+
+        static void RunInvokes()
+        {
+            foreach (var e in s_Invokes.OrderBy(i => i.time).ToArray())
+            {
+                if (e.time <= Time.time && s_Invokes.Remove(e) && e.target && !Messages.Call(e.target, e.method))
+                {
+                    Debug.LogError("Trying to Invoke method: " + e.target.GetType().Name + "." + e.method + " couldn't be called.");
                 }
             }
         }
