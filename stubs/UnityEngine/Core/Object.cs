@@ -193,6 +193,11 @@ namespace UnityEngine
 
         #region Find
 
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            return (T)FindObjectsOfType(typeof(T)).FirstOrDefault();
+        }
+
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             return FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
