@@ -6,12 +6,6 @@ namespace UnityEngine
 {
     public class RectTransform : Transform
     {
-        public enum Axis
-        {
-            Horizontal,
-            Vertical
-        }
-
         public enum Edge
         {
             Left,
@@ -42,16 +36,6 @@ namespace UnityEngine
         {
             get { return m_AnchoredPosition; }
             set { m_AnchoredPosition = value; }
-        }
-
-        public Vector3 anchoredPosition3D
-        {
-            get { return new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, m_LocalPosition.z); }
-            set
-            {
-                m_AnchoredPosition = new Vector2(value.x, value.y);
-                m_LocalPosition = new Vector3(0f, 0f, value.z);
-            }
         }
 
         public Vector2 sizeDelta
@@ -135,25 +119,11 @@ namespace UnityEngine
             }
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Rect pr = ParentRect;
-            if (axis == Axis.Horizontal)
-            {
-                m_SizeDelta = new Vector2(size - pr.width * (m_AnchorMax.x - m_AnchorMin.x), m_SizeDelta.y);
-            }
-            else
-            {
-                m_SizeDelta = new Vector2(m_SizeDelta.x, size - pr.height * (m_AnchorMax.y - m_AnchorMin.y));
-            }
-        }
-
         public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
         {
             bool horizontal = edge == Edge.Left || edge == Edge.Right;
             bool far = edge == Edge.Right || edge == Edge.Top;
             float anchor = far ? 1f : 0f;
-            Rect pr = ParentRect;
             if (horizontal)
             {
                 m_AnchorMin = new Vector2(anchor, m_AnchorMin.y);
@@ -172,7 +142,7 @@ namespace UnityEngine
             }
         }
 
-        public void GetLocalCorners(Vector3[] fourCornersArray)
+        void GetLocalCorners(Vector3[] fourCornersArray)
         {
             Rect r = rect;
             fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f);
@@ -188,10 +158,6 @@ namespace UnityEngine
             {
                 fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
             }
-        }
-
-        public void ForceUpdateRectTransforms()
-        {
         }
 
         internal override void CopyTo(Transform t)
