@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DevToDev.Analytics;
 using Assets.Scripts.Core;
 using IAP;
 using Match3.Data;
@@ -11,7 +10,6 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.Events;
 using Match3Engine;
-using SoomlaTracebackIntegration;
 using EventManager = Assets.Scripts.Core.EventManager;
 
 /// <summary>

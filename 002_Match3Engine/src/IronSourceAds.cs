@@ -1,4 +1,3 @@
-using Facebook.MiniJSON;
 using System;
 using UnityEngine;
 using UnityEngine.Purchasing;

@@ -1,4 +1,3 @@
-using devtodev.Analytics;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Facebook.MiniJSON;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

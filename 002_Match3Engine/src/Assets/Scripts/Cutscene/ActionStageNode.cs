@@ -1,4 +1,3 @@
-using DevToDev.Analytics;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using UnityEngine;

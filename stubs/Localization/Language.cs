@@ -1,0 +1,96 @@
+// Stand-in for the M2H Localization package (static Language, enum LanguageCode).
+// Texts come from Resources "Languages/<code>": a JSON object of sheets, each an object of key -> text.
+// A key with no shipped text answers the key itself.
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using UnityEngine;
+
+public enum LanguageCode
+{
+    EN,
+    RU,
+    DE,
+    FR,
+    ES,
+    IT,
+    PT,
+    JA,
+    KO,
+    ZH,
+    TR,
+    PL
+}
+
+public static class Language
+{
+    private const string LANGUAGES_PATH = "Languages/";
+
+    public static string[] languageFilter = { LanguageCode.EN.ToString() };
+
+    private static LanguageCode _current = LanguageCode.EN;
+    private static Dictionary<string, Dictionary<string, string>> _sheets;
+
+    public static LanguageCode CurrentLanguage()
+    {
+        return _current;
+    }
+
+    public static void SwitchLanguage(string code)
+    {
+        LanguageCode parsed;
+        if (Enum.TryParse(code, true, out parsed))
+        {
+            SwitchLanguage(parsed);
+        }
+    }
+
+    public static void SwitchLanguage(LanguageCode code)
+    {
+        _current = code;
+        _sheets = null;
+    }
+
+    public static string Get(string key)
+    {
+        return Get(key, "Default");
+    }
+
+    public static string Get(string key, string sheetTitle)
+    {
+        string text;
+        return TryGet(key, sheetTitle, out text) ? text : key;
+    }
+
+    public static bool Has(string key, string sheetTitle)
+    {
+        string text;
+        return TryGet(key, sheetTitle, out text);
+    }
+
+    private static bool TryGet(string key, string sheetTitle, out string text)
+    {
+        text = null;
+        Dictionary<string, string> sheet;
+        return key != null && sheetTitle != null && Sheets.TryGetValue(sheetTitle, out sheet) && sheet.TryGetValue(key, out text);
+    }
+
+    private static Dictionary<string, Dictionary<string, string>> Sheets
+    {
+        get
+        {
+            if (_sheets == null)
+            {
+                var asset = Resources.Load<TextAsset>(LANGUAGES_PATH + _current);
+                _sheets = asset != null
+                    ? JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, string>>>(asset.text)
+                    : null;
+                if (_sheets == null)
+                {
+                    _sheets = new Dictionary<string, Dictionary<string, string>>();
+                }
+            }
+            return _sheets;
+        }
+    }
+}
