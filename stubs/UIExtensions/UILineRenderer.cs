@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.UI.Extensions
 {
-    public class UILineRenderer : MaskableGraphic
+    public class UILineRenderer : MonoBehaviour
     {
         [SerializeField]
         private Vector2[] m_points = new Vector2[0];
