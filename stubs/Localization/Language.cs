@@ -1,6 +1,6 @@
 // Stand-in for the M2H Localization package (static Language, enum LanguageCode).
 // Texts come from Resources "Languages/<code>": a JSON object of sheets, each an object of key -> text.
-// A key with no shipped text answers the key itself.
+// A key with no shipped text answers the key itself; Get(key) without a sheet looks in every sheet.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
@@ -53,7 +53,7 @@ public static class Language
 
     public static string Get(string key)
     {
-        return Get(key, "Default");
+        return Get(key, null);
     }
 
     public static string Get(string key, string sheetTitle)
@@ -71,8 +71,19 @@ public static class Language
     private static bool TryGet(string key, string sheetTitle, out string text)
     {
         text = null;
-        Dictionary<string, string> sheet;
-        return key != null && sheetTitle != null && Sheets.TryGetValue(sheetTitle, out sheet) && sheet.TryGetValue(key, out text);
+        if (key == null)
+        {
+            return false;
+        }
+        // With no sheet named, the key is looked up in every sheet.
+        foreach (var sheet in Sheets)
+        {
+            if ((sheetTitle == null || sheet.Key == sheetTitle) && sheet.Value.TryGetValue(key, out text))
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     private static Dictionary<string, Dictionary<string, string>> Sheets
