@@ -1,0 +1,7 @@
+public enum TimeOfDay
+{
+    Morning,
+    Day,
+    Evening,
+    Night
+}
