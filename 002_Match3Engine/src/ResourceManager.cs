@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Match3Engine;
 using UnityEngine;
 
 /// <summary>
@@ -7,7 +6,7 @@ using UnityEngine;
 /// loaded once and the same object is answered after that, so runtime changes to it (the server
 /// flags of GeneralSettings) are seen by every caller.
 /// </summary>
-public static class ResourceManager
+public static partial class ResourceManager
 {
     private static readonly Dictionary<string, Object> _cache = new Dictionary<string, Object>();
 
@@ -18,34 +17,9 @@ public static class ResourceManager
         return Load<GeneralSettings>(GameConstants.PATH_TO_GENERAL_SETTINGS);
     }
 
-    public static GameSettings GetGameSettings()
-    {
-        return Load<GameSettings>(GameConstants.PATH_TO_GAME_SETTINGS);
-    }
-
-    public static CurrencySettings GetCurrencySettings()
-    {
-        return Load<CurrencySettings>(GameConstants.PATH_TO_CURRENCY_SETTINGS);
-    }
-
-    public static Match3Settings GetMatch3Settings()
-    {
-        return Load<Match3Settings>(GameConstants.PATH_TO_MATCH3_SETTINGS);
-    }
-
-    public static AnalyticsSettings GetAnalyticsSettings()
-    {
-        return Load<AnalyticsSettings>(GameConstants.PATH_TO_ANALYTICS_SETTINGS);
-    }
-
     public static SceneSettings GetSceneSettings()
     {
         return Load<SceneSettings>(GameConstants.PATH_TO_SCENE_SETTINGS);
-    }
-
-    public static TaskDataBase GetTaskSettings()
-    {
-        return Load<TaskDataBase>(GameConstants.PATH_TO_TASK_SETTINGS);
     }
 
     public static LanguageIconSettings GetLanguageIconSettings()
@@ -56,16 +30,6 @@ public static class ResourceManager
     public static LanguageNameSettings GetLanguageNameSettings()
     {
         return Load<LanguageNameSettings>(GameConstants.PATH_TO_LANGUAGE_NAME_SETTINGS);
-    }
-
-    public static FueMatch3Storage GetGameFueStorage()
-    {
-        return Load<FueMatch3Storage>(GameConstants.PATH_TO_GAME_FUE_SETTINGS);
-    }
-
-    public static Mails.Mails GetAllMails()
-    {
-        return Load<Mails.Mails>(GameConstants.PATH_TO_MAILS);
     }
 
     public static TextAsset GetProductData()
