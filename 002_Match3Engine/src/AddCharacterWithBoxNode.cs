@@ -1,4 +1,5 @@
 using System;
+using Assets.Scripts.Core;
 using Assets.Scripts.Cutscene;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+using Assets.Scripts.Cutscene;
 using CharacterSystem;
 using System;
 using System.Linq;

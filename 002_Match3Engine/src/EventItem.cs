@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using API.Other;
 using Assets.Scripts.Cutscene;
 using Assets.Scripts.Quests;
 using Assets.Scripts.UI.HUD.VillageBottomButtons;

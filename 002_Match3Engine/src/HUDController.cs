@@ -3,7 +3,6 @@ using Match3Engine;
 using Match3Engine.ObjectPool;
 using TMPro;
 using Match3Engine.SessionState;
-using Match3Internal;
 using UnityEngine;
 using UnityEngine.Assertions;
 using UnityEngine.SceneManagement;

@@ -1,3 +1,4 @@
+using API.Other;
 public interface INotificationSystem
 {
     void RegisterForNotifications();

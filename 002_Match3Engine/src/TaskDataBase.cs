@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Match3Engine;
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "Match3/Builder/TaskDataBase")]

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
+using API.Other;
 using Assets.Scripts.Cutscene;
 using Match3Engine;
 using Tournaments;

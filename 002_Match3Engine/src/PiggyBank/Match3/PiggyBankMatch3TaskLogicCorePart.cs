@@ -1,6 +1,5 @@
 using Match3;
 using PiggyBank;
-using Assets.Scripts.GameController;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

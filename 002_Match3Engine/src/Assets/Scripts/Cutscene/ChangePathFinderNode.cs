@@ -1,5 +1,5 @@
 using System;
-using Assets.Scripts.CharacterSystem;
+using CharacterSystem;
 
 namespace Assets.Scripts.Cutscene
 {

@@ -1,7 +1,6 @@
 using System;
 using CharacterSystem;
 using UnityEngine;
-using CutScene;
 
 namespace Assets.Scripts.Cutscene
 {
