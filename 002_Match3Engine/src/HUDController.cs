@@ -4,7 +4,6 @@ using Match3Engine.ObjectPool;
 using TMPro;
 using Match3Engine.SessionState;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
