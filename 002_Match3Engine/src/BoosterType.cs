@@ -10,5 +10,6 @@ public enum BoosterType
     Warhead,
     TwoBombs,
     DynamiteAndLightning,
-    OrangeLighting
+    OrangeLighting,
+    Rocket
 }

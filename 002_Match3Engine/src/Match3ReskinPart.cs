@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Match3Engine;
-using Match3Engine.Constants;
+using static Match3Engine.Constants;
 using UnityEngine;
 
 /// <summary>

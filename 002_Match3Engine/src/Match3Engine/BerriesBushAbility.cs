@@ -1,6 +1,5 @@
 using Match3Engine.Abilities;
 using Match3Engine.Core.EventSystem;
-using Match3Engine.ModelControllerModule.ModelController;
 using Match3Engine.ObjectPool;
 using UnityEngine;
 using DG.Tweening;

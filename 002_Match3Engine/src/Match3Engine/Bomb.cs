@@ -1,11 +1,8 @@
 using System.Collections;
 using Core.InputModule.Handlers;
-using DG.DOTweenExtension;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.Extension;
-using Match3Engine.Logs;
 using UnityEngine;
-using Utility;
 
 namespace Match3Engine
 {

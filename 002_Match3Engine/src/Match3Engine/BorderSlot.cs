@@ -1,5 +1,4 @@
 using UnityEngine;
-using Match3Engine.Constants;
 
 namespace Match3Engine {
 	/// <summary>

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Match3Engine.Constants;
+using static Match3Engine.Constants;
 using Match3Engine.Memento;
 using Match3Engine.ObjectPool;
 

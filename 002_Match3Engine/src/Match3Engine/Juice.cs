@@ -1,5 +1,4 @@
 using Core.InputModule.Handlers;
-using Match3Engine.ModelControllerModule.ModelController;
 using System.Collections;
 using UnityEngine;
 

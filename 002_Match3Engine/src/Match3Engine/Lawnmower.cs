@@ -1,6 +1,5 @@
 using Match3Engine.Core.EventSystem;
 using Match3Engine.LawnmowerBuilder;
-using Match3Engine.ModelControllerModule.ModelController;
 using System.Collections;
 using UnityEngine;
 using Match3Engine.Explosions;

@@ -4,7 +4,6 @@ using System.IO;
 using Match3Engine.Creator;
 using UnityEngine;
 using System.Linq;
-using Match3ForOne;
 using Assets.Scripts.Core;
 
 namespace Match3Engine

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using Assets.Scripts.Core;
-using Dalbefen.Logic;
-using DalbefenIAP.CustomProducts;
 
 namespace Match3Engine {
 	/// <summary>

@@ -11,6 +11,10 @@ namespace Match3Engine
         Event,
         Training,
         Business,
-        Puzzle
+        Puzzle,
+        Hinter,
+        // Older names of the main-chain level type, still used by a few callers.
+        Main = Default,
+        Level = Default
     }
 }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Core.InputModule.Handlers;
 using Match3Engine.Core.EventSystem;
-using Match3Engine.Core.EventSystem.JellyEvents;
 using Match3Engine.ObjectPool;
 using Match3Engine.Abilities;
 using DG.Tweening;

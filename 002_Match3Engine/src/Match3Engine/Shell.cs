@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Core.InputModule.Handlers;
-using Core.InputModule.Input;
 using Match3Engine.Core.EventSystem;
-using Match3Engine.Core.EventSystem.JellyEvents;
 using DG.Tweening;
 using Match3Engine.ObjectPool;
 

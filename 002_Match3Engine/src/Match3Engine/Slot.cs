@@ -749,6 +749,15 @@ namespace Match3Engine
 
         #region AbilityRoot
 
+        public override AbilityRoot GetRoot()
+        {
+            return this;
+        }
+
+        public override void SetRoot(AbilityRoot root)
+        {
+        }
+
         protected override bool DoMatch()
         {
             return true;

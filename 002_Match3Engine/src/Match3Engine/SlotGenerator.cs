@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Match3Engine.Constants;
 
 namespace Match3Engine {
 	/// <summary>

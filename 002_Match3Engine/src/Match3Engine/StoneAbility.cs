@@ -2,7 +2,7 @@ namespace Match3Engine
 {
     using Abilities;
     using Core.EventSystem;
-    using Core.InputModule.Handlers;
+    using global::Core.InputModule.Handlers;
     using ObjectPool;
     using UnityEngine;
 

@@ -4,7 +4,7 @@ namespace Match3Engine.Abilities
     using ObjectPool;
     using DG.Tweening;
     using UnityEngine;
-    using Core.InputModule.Handlers;
+    using global::Core.InputModule.Handlers;
 
     /// <summary>
     /// A cell obstacle that loses one power level per hit and is removed at zero, optionally

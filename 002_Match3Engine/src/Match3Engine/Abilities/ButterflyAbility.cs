@@ -1,7 +1,6 @@
 using Core.InputModule.Handlers;
 using Match3Engine.Core;
 using Match3Engine.Core.Ability;
-using Match3Engine.ModelControllerModule.ModelController;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

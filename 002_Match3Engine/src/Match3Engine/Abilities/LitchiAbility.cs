@@ -1,6 +1,5 @@
 using System;
 using Match3Engine.Core.EventSystem;
-using Match3Engine.ModelControllerModule.ModelController;
 using UnityEngine;
 using Match3Engine.ObjectPool;
 using UnityEngine.SocialPlatforms;

@@ -1,6 +1,5 @@
 using Core.InputModule.Handlers;
 using Match3Engine.Core.Ability;
-using Match3Engine.ModelControllerModule.ModelController;
 using System;
 using UnityEngine;
 using Match3Engine.ObjectPool;

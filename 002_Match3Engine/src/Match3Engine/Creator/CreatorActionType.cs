@@ -7,6 +7,7 @@ namespace Match3Engine.Creator
         /// </summary>
         Toggle, 
         Add,
-        Remove
+        Remove,
+        Auto
     }
 }

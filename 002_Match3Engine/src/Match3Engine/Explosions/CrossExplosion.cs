@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Profiling;
 
 namespace Match3Engine.Explosions
 {

@@ -1,7 +1,6 @@
 using System.Collections;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.ObjectPool;
-using Match3Engine.Views;
 using UnityEngine;
 
 namespace Match3Engine.Explosions

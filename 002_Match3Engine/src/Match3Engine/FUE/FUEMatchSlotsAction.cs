@@ -2,8 +2,6 @@ using System.Collections;
 using System.Linq;
 using Assets.Scripts.Cutscene;
 using DG.Tweening;
-using Match3Engine.Modes;
-using Match3Engine.Slots;
 using UnityEngine;
 
 namespace Match3Engine.FUE

@@ -1,6 +1,5 @@
 using System.Collections;
 using Assets.Scripts.Cutscene;
-using Match3Engine.Slots;
 using UnityEngine;
 
 namespace Match3Engine.FUE

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Match3Engine.Abilities;
-using Match3Engine.Slots;
 
 namespace Match3Engine.FUE
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Match3Engine.Slots;
 using UnityEngine;
 
 namespace Match3Engine.FUE

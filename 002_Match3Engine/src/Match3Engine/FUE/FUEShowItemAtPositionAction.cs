@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Assets.Scripts.Cutscene;
-using Match3Engine.Slots;
 using UnityEngine;
 
 namespace Match3Engine.FUE

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Cutscene;
-using Match3Engine.Slots;
 using UnityEngine;
 
 namespace Match3Engine.FUE

@@ -1,7 +1,6 @@
 using System;
 using Assets.Scripts.Cutscene;
 using Match3Engine.Abilities;
-using Match3Engine.Slots;
 using UnityEngine;
 
 namespace Match3Engine.FUE

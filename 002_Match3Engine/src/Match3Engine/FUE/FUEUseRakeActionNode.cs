@@ -1,8 +1,6 @@
 using System.Collections;
 
 using Assets.Scripts.Cutscene;
-using Match3Engine.Effect;
-using Match3Engine.Match3Slot;
 using Match3Engine.Memento;
 using Match3Engine.ObjectPool;
 

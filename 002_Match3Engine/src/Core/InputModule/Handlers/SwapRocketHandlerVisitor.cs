@@ -1,6 +1,5 @@
 using System;
 using Match3Engine;
-using Match3Engine.Logs;
 using Match3Engine.ObjectPool;
 using UnityEngine;
 

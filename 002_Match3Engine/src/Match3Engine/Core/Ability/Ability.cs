@@ -1,6 +1,6 @@
 namespace Match3Engine.Core.Ability
 {
-    using Core.InputModule.Handlers;
+    using global::Core.InputModule.Handlers;
     using UnityEngine;
 
     /// <summary>
