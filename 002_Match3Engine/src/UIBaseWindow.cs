@@ -29,7 +29,9 @@ public class UIBaseWindow : MonoBehaviour
 
     public string nameId;
     public UIBaseWindowAnimation windowAnimation;
-    public UIAssetReferences assetReferences;
+    // UIAssetReferences sets itself here; its AssetReferenceStarter loads the assets, so the
+    // window only keeps the reference and builds without the asset loaders.
+    public MonoBehaviour assetReferences;
     public List<RectTransform> AdditionalRoots = new List<RectTransform>();
 
     protected internal bool _preventEscape;
@@ -127,10 +129,6 @@ public class UIBaseWindow : MonoBehaviour
     {
         InitWindow();
         gameObject.SetActive(true);
-        if (assetReferences)
-        {
-            assetReferences.LoadAssets();
-        }
         MonoSingleton<UIMainController>.Instance.OnWindowOpening(this);
         SwitchState(WindowState.Active);
         if (OnWindowOpen != null)

@@ -6,8 +6,9 @@ using UnityEngine;
 /// </summary>
 public class UIBaseWindowAnimation : MonoBehaviour
 {
-    public AudioClipType openAudio = AudioClipType.DefaultWindowOpen;
-    public AudioClipType closeAudio = AudioClipType.DefaultWindowClose;
+    public AudioSource audioSource;
+    public AudioClip openClip;
+    public AudioClip closeClip;
 
     public virtual bool IsAnimationPlaying()
     {
@@ -46,19 +47,19 @@ public class UIBaseWindowAnimation : MonoBehaviour
 
     protected void PlayOpenAudio()
     {
-        PlayAudio(openAudio);
+        PlayAudio(openClip);
     }
 
     protected void PlayCloseAudio()
     {
-        PlayAudio(closeAudio);
+        PlayAudio(closeClip);
     }
 
-    private void PlayAudio(AudioClipType clipType)
+    private void PlayAudio(AudioClip clip)
     {
-        if (MonoSingleton<AudioManager>.HasInstance)
+        if (audioSource != null && clip != null)
         {
-            MonoSingleton<AudioManager>.Instance.PlayDefaultUISound(clipType);
+            audioSource.PlayOneShot(clip);
         }
     }
 }

@@ -23,6 +23,10 @@ public class UIMainController : MonoSingleton<UIMainController>
     private readonly List<UIBaseWindow> _openedWindows = new List<UIBaseWindow>();
     private readonly List<UIBaseWindow> _changingWindows = new List<UIBaseWindow>();
     private Canvas _mainCanvas;
+    private bool _escapeHeld;
+
+    // KeyCode.Escape (also the Android back button).
+    private const KeyCode ESCAPE_KEY = (KeyCode)27;
 
     #endregion
 
@@ -53,7 +57,10 @@ public class UIMainController : MonoSingleton<UIMainController>
             }
         }
         TryOpenFromQueue();
-        if (Input.GetKeyDown(KeyCode.Escape))
+        bool escape = Input.GetKey(ESCAPE_KEY);
+        bool escapeDown = escape && !_escapeHeld;
+        _escapeHeld = escape;
+        if (escapeDown)
         {
             var top = GetTopWindow();
             if (top != null && !top._preventEscape)

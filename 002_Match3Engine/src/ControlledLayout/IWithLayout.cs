@@ -1,0 +1,7 @@
+namespace ControlledLayout
+{
+    public interface IWithLayout
+    {
+        void CalculateLayout();
+    }
+}
