@@ -15,7 +15,7 @@ public class UIBubble : UIMapAttachedElement
 		SetTarget(bubbleSettings.character.transform,
 			!bubbleSettings.overrideOffset ? bubbleSettings.character.dialogueOffset : bubbleSettings.offset);
 		SetData(bubbleSettings.text);
-		bubblePoints.SetTarget(bubbleSettings.character.transform);
+		bubblePoints._target = bubbleSettings.character.transform;
 		gameObject.SetActive(true);
 	}
 

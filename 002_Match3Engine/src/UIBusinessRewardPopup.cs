@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Core.Single;
 using Business;
 using DG.Tweening;
 using Products;

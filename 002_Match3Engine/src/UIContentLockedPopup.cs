@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zenject;
 using UnityEngine.UI;
 using TMPro;
 using System;

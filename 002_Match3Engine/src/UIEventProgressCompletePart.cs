@@ -1,7 +1,5 @@
-using ProductsData;
 using DG.Tweening;
 using UnityEngine;
-using Utility;
 using Products;
 
 public class UIEventProgressCompletePart : UIEventProgressComponent

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using I2.Loc;
 using UnityEngine;
 
 /// <summary>

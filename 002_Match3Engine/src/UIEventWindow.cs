@@ -1,4 +1,3 @@
-using Assets.Game.Scripts.Common.PurchasesManager;
 using Match3Engine.Core.EventSystem;
 using UnityEngine;
 
@@ -12,7 +11,7 @@ public class UIEventWindow : UIPopupWindow
     protected SpecialEventItem m_Item;
     
     [SerializeField]
-    protected Sibling m_Sibling = null;
+    protected Sibling m_Sibling;
     
     public virtual Sibling Sibling
     {

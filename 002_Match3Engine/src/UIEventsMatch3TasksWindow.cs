@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Match3Engine;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using I2.Loc;
 using UnityEngine.UI;
 using TMPro;
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.Managers;
 using Assets.Scripts.Cutscene;
 
 /// <summary>

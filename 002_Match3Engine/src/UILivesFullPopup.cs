@@ -1,5 +1,4 @@
 using Business;
-using Energy;
 
 /// <summary>
 /// Declared with no body of its own; all behaviour comes from UIPopupWindow.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Core;
-using Assets.Scripts.Models;
 using Products;
 using UnityEngine;
 using UnityEngine.Events;

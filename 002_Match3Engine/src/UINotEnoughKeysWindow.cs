@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Models;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Cutscene;
 using DG.Tweening;
-using Lean.Touch;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Match3Engine;
-using Match3Engine.Core.CollectionExtension;
 using Match3Engine.Core.EventSystem;
-using Match3Engine.Modes;
 using Debug = UnityEngine.Debug;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using Match3Engine;
 using Match3Engine.Core.EventSystem;
-using Parameters;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

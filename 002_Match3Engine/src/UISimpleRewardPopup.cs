@@ -1,6 +1,5 @@
 using System;
 using Core;
-using Game;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
