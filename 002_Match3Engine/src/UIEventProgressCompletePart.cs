@@ -1,4 +1,3 @@
-using ProductsData;
 using DG.Tweening;
 using UnityEngine;
 using Products;
