@@ -4,8 +4,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine.UI.Extensions
 {
-    public class UILineRenderer : MonoBehaviour
+    public class UILineRenderer : MaskableGraphic
     {
+        public enum BezierType
+        {
+            None
+        }
+
         [SerializeField]
         private Vector2[] m_points = new Vector2[0];
 
@@ -17,6 +22,14 @@ namespace UnityEngine.UI.Extensions
             get { return m_points; }
             set { m_points = value ?? new Vector2[0]; }
         }
+
+        public float LineThickness { get; set; } = 2f;
+
+        public BezierType BezierMode { get; set; }
+
+        public int BezierSegmentsPerCurve { get; set; } = 10;
+
+        public bool LineCaps { get; set; }
 
         public int PointsToDraw
         {
