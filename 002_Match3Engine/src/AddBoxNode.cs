@@ -1,5 +1,4 @@
 using System;
-using GalbeLix;
 using Assets.Scripts.Cutscene;
 using UnityEngine;
 

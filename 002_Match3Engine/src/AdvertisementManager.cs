@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using I2.DataService.Core;
 using Match3Engine;
 
 public class AdvertisementManager : MonoSingleton<AdvertisementManager>

@@ -5,7 +5,6 @@ using System.IO;
 using System;
 using SimpleJSON;
 using UnityEngine.Networking;
-using Engine.Utils;
 
 /// <summary>
 /// Keeps the bundle list for one major bundle version, keyed by bundle name, and builds each

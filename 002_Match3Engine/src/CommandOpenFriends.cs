@@ -1,7 +1,3 @@
-using Assets.Scripts.Limited;
-using Assets.Scripts.Limited.MiniQuests;
-using Assets.Scripts.Offer;
-using Assets.Scripts.Reasons;
 using UnityEngine;
 using UnityEngine.UI;
 

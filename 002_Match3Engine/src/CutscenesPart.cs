@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using F4.Quests;
 using Match3Engine;
 using UnityEngine;
 using Assets.Scripts.Quests;
 using Assets.Scripts.Cutscene;
-using Assets.Scripts.Scenes;
 
 [Serializable]
 public class CutscenesPart : EventPart

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Core;
-using Assets.Scripts.UI.Windows;
-using Assets.Scripts.Utils.Extensions;
-using SubscriberUtils;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

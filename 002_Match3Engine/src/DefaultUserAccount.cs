@@ -1,6 +1,5 @@
 using UnityEngine;
 using Facebook.Unity;
-using SocialServices;
 
 /// <summary>
 /// Device-only account: the token and the user ID are both the device identifier.

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Cutscene;
-using Assets.Scripts.View.UI.Popups;
 using UnityEngine;
 
 /// <summary>

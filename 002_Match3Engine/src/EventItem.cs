@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using API.Other;
 using Assets.Scripts.Cutscene;
 using Assets.Scripts.Quests;
-using Assets.Scripts.UI.HUD.VillageBottomButtons;
-using AssetsLink;
 using UnityEngine;
 using UnityEngine.Serialization;
 

@@ -2,7 +2,6 @@ using System;
 using Match3Engine;
 using Match3Engine.ObjectPool;
 using TMPro;
-using Match3Engine.SessionState;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

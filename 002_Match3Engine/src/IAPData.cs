@@ -1,5 +1,4 @@
 using System;
-using Storage;
 using Assets.Scripts.Core;
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using Assets.Scripts.Core;
 using IAP;
 using Match3.Data;
 using DG.Tweening;
-using GameAnalyticsSDK;
 using SimpleJSON;
 using UnityEngine;
 using UnityEngine.Purchasing;

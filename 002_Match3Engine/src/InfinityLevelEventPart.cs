@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Cutscene;
 using Match3Engine;
 using Match3Level;
-using Match3Session;
-using Match3Session.Generate;
 using UnityEngine;
 using UnityEngine.Serialization;
 using Random = UnityEngine.Random;

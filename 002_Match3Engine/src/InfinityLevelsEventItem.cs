@@ -1,7 +1,6 @@
 using System;
 using Match3Engine;
 using Match3Level;
-using Match3Session.Generate;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

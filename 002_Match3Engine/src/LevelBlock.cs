@@ -1,4 +1,3 @@
-using SkillSystem;
 using Match3Engine;
 using Spine.Unity;
 using System.Collections.Generic;

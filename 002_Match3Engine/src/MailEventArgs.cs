@@ -1,9 +1,6 @@
-using Core.Tutorial.TutorialCommand;
-using Match3Game;
 using System;
 using Core;
 using Facebook.Unity;
-using Game;
 using UnityEngine;
 using Random = System.Random;
 using TMPro;

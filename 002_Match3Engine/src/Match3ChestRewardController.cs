@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Products;
 using Assets.Scripts.Cutscene;
-using Assets.Scripts.Utils.Extensions;
 using Assets.Scripts.Core;
 using UnityEngine;
 

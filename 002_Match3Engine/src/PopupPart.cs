@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.Cutscene;
-using Assets.Scripts.Act2.Event;
 using Assets.Scripts.Quests;
 using UnityEngine;
 

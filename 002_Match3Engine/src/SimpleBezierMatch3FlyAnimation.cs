@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Manager;
 using UnityEngine;
 
 public class SimpleBezierMatch3FlyAnimation : Match3Engine.FlyAnimation

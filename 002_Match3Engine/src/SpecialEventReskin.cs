@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Analytics;
-using I2.Loc;
 using UnityEngine;
 
 [Serializable]

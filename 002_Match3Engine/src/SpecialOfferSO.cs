@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Assets.Scripts.Analytic.DataCollectors;
 
 /// <summary>
 /// Design-time settings for one offer style: popup and notification prefab names, text keys, banner

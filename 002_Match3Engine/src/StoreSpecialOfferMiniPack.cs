@@ -1,6 +1,4 @@
-using Assets.Scripts.Analytic.DataCollectors;
 using Assets.Scripts.Core;
-using ReactiveModel;
 using SimpleJSON;
 using System.Collections.Generic;
 using UnityEngine;

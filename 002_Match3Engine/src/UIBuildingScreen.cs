@@ -1,6 +1,5 @@
 using System;
 using DG.Tweening;
-using PathologicalGames;
 using TMPro;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using Gifts;
 using UnityEngine;
-using StableConstants;
 
 public class UIChapterRewardGift : UIBaseGift
 {

@@ -1,5 +1,4 @@
 using Gifts;
-using StableConstants;
 using UnityEngine;
 using UnityEngine.UI;
 

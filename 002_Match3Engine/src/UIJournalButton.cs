@@ -2,7 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Assets.Scripts.Models;
 
 /// <summary>
 /// Shows the journal button's quest alert: a sign that scales in, then pulses until hidden, plus a

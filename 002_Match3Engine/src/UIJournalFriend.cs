@@ -1,4 +1,3 @@
-using AssetBundles;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

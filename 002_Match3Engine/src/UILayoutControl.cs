@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Unity.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 

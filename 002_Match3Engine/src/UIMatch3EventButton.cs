@@ -1,5 +1,4 @@
 using TMPro;
-using I2.Loc;
 using Match3Engine;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using Assets.Scripts.Core;
-using SimpleUIScrollRect.Scripts;
 
 public class UINewProductsContainer : UIProductsContainer
 {

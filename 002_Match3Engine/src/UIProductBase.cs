@@ -1,6 +1,5 @@
 using System.Globalization;
 using Assets.Scripts.Core;
-using Assets.Scripts.Models;
 using IAP;
 using TMPro;
 using UnityEngine;

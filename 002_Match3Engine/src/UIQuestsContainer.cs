@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.UI.Windows.Game.Journal.Elements;
 using DG.Tweening;
 using UnityEngine;
 

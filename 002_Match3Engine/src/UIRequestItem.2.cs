@@ -1,6 +1,5 @@
 using System.Collections;
 using API.Other;
-using BigLivesSystem;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Shop;
 using System;
-using SimpleUIScrollRect.Scripts;
-using Utils;
 
 /// <summary>
 /// Shop scroller that splits items into pages of pageSize, with one clickable dot per page.

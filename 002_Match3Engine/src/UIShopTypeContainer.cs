@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Linq;
 using Shop;
 using UnityEngine.UI;
-using SimpleUIScrollRect.Scripts;
 using TMPro;
 
 /// <summary>

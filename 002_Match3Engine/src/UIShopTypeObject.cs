@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Shop;
-using SimpleUIScrollRect.Scripts;
 using TMPro;
 
 public class UIShopTypeObject : UIObject<ShopType>

@@ -1,4 +1,3 @@
-using Assets.Scripts.Components.Popup;
 using System.Collections.Generic;
 
 namespace Business

@@ -1,5 +1,4 @@
 using Business;
-using EnergySystem;
 using System;
 
 namespace Business

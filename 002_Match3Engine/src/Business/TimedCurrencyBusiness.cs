@@ -1,4 +1,3 @@
-using Assets.Scripts.Components.Popup;
 using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine.Events;

@@ -4,8 +4,6 @@ using System.Linq;
 using Assets.Scripts.Cutscene;
 using Match3Engine;
 using Match3Level;
-using Match3Session;
-using Match3Session.Generate;
 using Products;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Match3Engine.Abilities;
-using Match3Engine.Extension;
 using UnityEngine;
 
 namespace Match3Engine

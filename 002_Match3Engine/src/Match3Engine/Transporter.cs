@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using DG.Tweening;
-using Match3Engine.Extension;
 using UnityEngine;
 
 namespace Match3Engine

@@ -1,5 +1,4 @@
 using Assets.Scripts.Core;
-using Entities.Information;
 using System;
 using UnityEngine;
 using UnityEngine.Events;

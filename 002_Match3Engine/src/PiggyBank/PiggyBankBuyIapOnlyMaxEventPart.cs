@@ -1,7 +1,3 @@
-using CommonBehaviours.Scripts.Tools;
-using Match3.Data.PiggyBank;
-using Match3.Game;
-using Match3.Infrastructure.DataManager;
 using UnityEngine;
 
 namespace PiggyBank

@@ -1,4 +1,3 @@
-using Match3Session.Generate;
 using System;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using Match3Engine;
 using Products;
-using Services;
 
 using UnityEngine;
 

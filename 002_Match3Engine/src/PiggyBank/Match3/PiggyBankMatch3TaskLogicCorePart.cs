@@ -1,4 +1,3 @@
-using Match3;
 using PiggyBank;
 using System.Collections;
 using System.Collections.Generic;

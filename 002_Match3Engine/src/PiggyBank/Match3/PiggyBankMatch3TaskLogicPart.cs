@@ -1,6 +1,4 @@
-using Match3;
 using PiggyBank;
-using Entities.Information;
 using UnityEngine;
 
 namespace PiggyBank.Match3

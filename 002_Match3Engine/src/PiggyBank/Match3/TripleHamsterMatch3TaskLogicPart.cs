@@ -1,5 +1,3 @@
-using GlobalSignals;
-using ModularFramework.Core;
 using UnityEngine.Events;
 
 namespace PiggyBank.Match3

@@ -1,4 +1,3 @@
-using Match3.Data.Tournaments;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using System;
-using GalbeLix;
 using UnityEngine;
 
 namespace Assets.Scripts.Cutscene

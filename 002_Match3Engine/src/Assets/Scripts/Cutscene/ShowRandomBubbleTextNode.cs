@@ -1,4 +1,3 @@
-using LocalizationTable;
 using UnityEngine;
 
 namespace Assets.Scripts.Cutscene

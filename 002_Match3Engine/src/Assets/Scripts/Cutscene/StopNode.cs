@@ -1,6 +1,4 @@
 using System;
-using AnimalSchool;
-using AnimalSchool.Avatars;
 using UnityEngine;
 
 namespace Assets.Scripts.Cutscene

@@ -1,4 +1,3 @@
-using Assets.Scripts.Quests.QuestItems;
 using System;
 using Training;
 

@@ -1,6 +1,5 @@
 using Assets.Scripts.Core;
 using Assets.Scripts.Cutscene;
-using BuildingTransitionName;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
