@@ -77,7 +77,6 @@ public static partial class ResourceManager
             asset = Resources.Load<T>(path);
             if (asset == null)
             {
-                Debug.LogError("ResourceManager: no " + typeof(T).Name + " at Resources/" + path);
                 return null;
             }
             _cache[path] = asset;
