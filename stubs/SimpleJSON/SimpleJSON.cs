@@ -30,18 +30,12 @@ namespace SimpleJSON
 
         public virtual IEnumerable<JSONNode> Childs { get { yield break; } }
 
-        public IEnumerable<JSONNode> Children { get { return Childs; } }
-
         public virtual void Add(string aKey, JSONNode aItem) { }
 
         public void Add(JSONNode aItem)
         {
             Add(null, aItem);
         }
-
-        public virtual JSONNode Remove(string aKey) { return null; }
-
-        public virtual JSONNode Remove(int aIndex) { return null; }
 
         public virtual IEnumerator GetEnumerator()
         {
@@ -72,16 +66,6 @@ namespace SimpleJSON
             {
                 double d;
                 return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : 0.0;
-            }
-            set { Set(new JSONData(value)); }
-        }
-
-        public virtual long AsLong
-        {
-            get
-            {
-                long l;
-                return long.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out l) ? l : (long)AsDouble;
             }
             set { Set(new JSONData(value)); }
         }
@@ -237,14 +221,6 @@ namespace SimpleJSON
             m_List.Add(aItem);
         }
 
-        public override JSONNode Remove(int aIndex)
-        {
-            if (aIndex < 0 || aIndex >= m_List.Count) return null;
-            JSONNode tmp = m_List[aIndex];
-            m_List.RemoveAt(aIndex);
-            return tmp;
-        }
-
         public override IEnumerable<JSONNode> Childs { get { return m_List; } }
 
         internal override void Write(StringBuilder sb)
@@ -310,23 +286,6 @@ namespace SimpleJSON
             else m_Dict.Add(new KeyValuePair<string, JSONNode>(aKey, aItem));
         }
 
-        public override JSONNode Remove(string aKey)
-        {
-            int i = IndexOf(aKey);
-            if (i < 0) return null;
-            JSONNode tmp = m_Dict[i].Value;
-            m_Dict.RemoveAt(i);
-            return tmp;
-        }
-
-        public override JSONNode Remove(int aIndex)
-        {
-            if (aIndex < 0 || aIndex >= m_Dict.Count) return null;
-            JSONNode tmp = m_Dict[aIndex].Value;
-            m_Dict.RemoveAt(aIndex);
-            return tmp;
-        }
-
         public override IEnumerable<JSONNode> Childs { get { return m_Dict.Select(p => p.Value); } }
 
         public override IEnumerator GetEnumerator()
@@ -375,8 +334,6 @@ namespace SimpleJSON
         public JSONData(bool aData) : this(aData ? "true" : "false", Kind.Bool) { }
 
         public JSONData(int aData) : this(aData.ToString(CultureInfo.InvariantCulture), Kind.Number) { }
-
-        public JSONData(long aData) : this(aData.ToString(CultureInfo.InvariantCulture), Kind.Number) { }
 
         protected override void Set(JSONData aValue)
         {
