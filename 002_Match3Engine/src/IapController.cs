@@ -1,17 +1,14 @@
 using System;
 using System.Collections.Generic;
-using DevToDev.Analytics;
 using Assets.Scripts.Core;
 using IAP;
 using Match3.Data;
 using DG.Tweening;
-using GameAnalyticsSDK;
 using SimpleJSON;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.Events;
 using Match3Engine;
-using SoomlaTracebackIntegration;
 using EventManager = Assets.Scripts.Core.EventManager;
 
 /// <summary>
