@@ -24,6 +24,7 @@ public class UIMainController : MonoSingleton<UIMainController>
     private readonly List<UIBaseWindow> _changingWindows = new List<UIBaseWindow>();
     private Canvas _mainCanvas;
     private bool _escapeHeld;
+    private bool _instantiating;
 
     // KeyCode.Escape (also the Android back button).
     private const KeyCode ESCAPE_KEY = (KeyCode)27;
@@ -87,7 +88,10 @@ public class UIMainController : MonoSingleton<UIMainController>
             var source = popupDatabase.GetWindow<UIBaseWindow>(name, out index);
             if (source != null)
             {
+                // The copy registers here, closed, rather than from its own Awake.
+                _instantiating = true;
                 window = Instantiate(source, windowsRoot, false);
+                _instantiating = false;
                 window.nameId = name;
                 window.gameObject.SetActive(false);
                 AddWindow(window);
@@ -111,7 +115,7 @@ public class UIMainController : MonoSingleton<UIMainController>
 
     public void AddWindow(UIBaseWindow window)
     {
-        if (window == null)
+        if (window == null || _instantiating)
         {
             return;
         }
