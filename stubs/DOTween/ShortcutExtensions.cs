@@ -1,5 +1,6 @@
 // Stand-in for Demigiant DOTween (DG.Tweening): the shortcut tweens on Transform, Material and
-// SpriteRenderer (DOMove, DOScale, DORotate, DOPath, DOShake/DOPunch, DOColor, DOFade, DOKill ...).
+// SpriteRenderer, and the audio module's AudioSource fade (DOMove, DOScale, DORotate, DOPath, DOShake/DOPunch,
+// DOColor, DOFade, DOKill ...).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -92,18 +93,19 @@ namespace DG.Tweening
                 Vector3 e = end;
                 if (mode == RotateMode.Fast)
                 {
-                    e = new Vector3(s.x + Mathf.DeltaAngle(s.x, end.x), s.y + Mathf.DeltaAngle(s.y, end.y), s.z + Mathf.DeltaAngle(s.z, end.z));
+                    e = new Vector3(s.x + Turn(s.x, end.x), s.y + Turn(s.y, end.y), s.z + Turn(s.z, end.z));
                 }
                 return p => s + (e - s) * p;
             }, duration);
         }
 
-        public static Tweener DOShakeRotation(this Transform target, float duration, float strength = 90f, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
+        static float Turn(float from, float to)
         {
-            return target.DOShakeRotation(duration, new Vector3(strength, strength, strength), vibrato, randomness, fadeOut);
+            float d = (to - from) % 360f;
+            return d > 180f ? d - 360f : d < -180f ? d + 360f : d;
         }
 
-        public static Tweener DOShakeRotation(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
+        public static Tweener DOShakeRotation(this Transform target, float duration, float strength = 90f, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
         {
             return TweenManager.Make<Vector3>(() => target.localEulerAngles, x => target.localEulerAngles = x, s =>
             {
@@ -111,7 +113,7 @@ namespace DG.Tweening
                 var shakes = new Vector3[n + 1];
                 for (int i = 1; i < n; i++)
                 {
-                    shakes[i] = Vector3.Scale(strength, new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f)));
+                    shakes[i] = strength * new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f));
                 }
                 return p =>
                 {
@@ -182,11 +184,6 @@ namespace DG.Tweening
             };
         }
 
-        public static Tweener DOColor(this Material target, Color endValue, float duration)
-        {
-            return DOTween.To(() => target.color, x => target.color = x, endValue, duration).On(target);
-        }
-
         public static Tweener DOColor(this Material target, Color endValue, string property, float duration)
         {
             return DOTween.To(() => target.GetColor(property), x => target.SetColor(property, x), endValue, duration).On(target);
@@ -207,12 +204,12 @@ namespace DG.Tweening
             return DOTween.ToAlpha(() => target.color, x => target.color = x, endValue, duration).On(target);
         }
 
-        public static int DOKill(this Component target, bool complete = false)
+        public static Tweener DOFade(this AudioSource target, float endValue, float duration)
         {
-            return DOTween.Kill(target, complete);
+            return DOTween.To(() => target.volume, x => target.volume = x, Mathf.Clamp01(endValue), duration).On(target);
         }
 
-        public static int DOKill(this Material target, bool complete = false)
+        public static int DOKill(this Component target, bool complete = false)
         {
             return DOTween.Kill(target, complete);
         }
