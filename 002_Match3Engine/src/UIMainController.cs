@@ -121,7 +121,8 @@ public class UIMainController : MonoSingleton<UIMainController>
         }
         string id = string.IsNullOrEmpty(window.nameId) ? window.name : window.nameId;
         UIBaseWindow registered;
-        if (_windows.TryGetValue(id, out registered) && registered == window)
+        // A live window keeps its id; a copy made of it has to be added under an id of its own.
+        if (_windows.TryGetValue(id, out registered) && registered != null)
         {
             return;
         }
