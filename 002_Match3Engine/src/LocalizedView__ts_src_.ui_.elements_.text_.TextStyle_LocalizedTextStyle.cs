@@ -1,5 +1,3 @@
-using EPPZ.Localization;
-using ModestTree;
 using System;
 using TMPro;
 using UnityEngine;
