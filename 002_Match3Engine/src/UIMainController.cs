@@ -161,14 +161,19 @@ public class UIMainController : MonoSingleton<UIMainController>
     }
 
     /// <summary>
-    /// Shown windows that are not part of another window.
+    /// A window on screen that is not part of another window.
     /// </summary>
+    private static bool IsShown(UIBaseWindow window)
+    {
+        return window != null && window.ParentWindow == null && window.IsWindowVisible() && window.gameObject.activeInHierarchy;
+    }
+
     public int GetActiveWindowsCount()
     {
         int count = 0;
         foreach (var window in new HashSet<UIBaseWindow>(_windows.Values))
         {
-            if (window != null && window.ParentWindow == null && window.IsWindowVisible())
+            if (IsShown(window))
             {
                 count++;
             }
@@ -294,7 +299,7 @@ public class UIMainController : MonoSingleton<UIMainController>
     {
         foreach (var window in _windows.Values)
         {
-            if (window != null && window.IsWindowVisible() && window.ParentWindow == null && !(window is IUIDisableAutoClose))
+            if (IsShown(window) && !(window is IUIDisableAutoClose))
             {
                 return true;
             }
