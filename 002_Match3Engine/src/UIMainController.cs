@@ -194,7 +194,7 @@ public class UIMainController : MonoSingleton<UIMainController>
     {
         foreach (var window in new HashSet<UIBaseWindow>(_windows.Values))
         {
-            if (window is T && !(window is IUIDisableAutoClose) && window.ParentWindow == null && window.IsWindowVisible())
+            if (window != null && window is T && !(window is IUIDisableAutoClose) && window.ParentWindow == null && window.IsWindowVisible())
             {
                 window.CloseWindow();
             }
@@ -226,7 +226,7 @@ public class UIMainController : MonoSingleton<UIMainController>
         for (int i = _openedWindows.Count - 1; i >= 0; i--)
         {
             var parent = _openedWindows[i].transform.parent;
-            if (parent == null || parent.GetComponentInParent<UIBaseWindow>() == null)
+            if (_openedWindows[i].gameObject.activeInHierarchy && (parent == null || parent.GetComponentInParent<UIBaseWindow>() == null))
             {
                 return _openedWindows[i];
             }
