@@ -24,6 +24,7 @@ public class UIMainController : MonoSingleton<UIMainController>
     private readonly List<UIBaseWindow> _changingWindows = new List<UIBaseWindow>();
     private Canvas _mainCanvas;
     private bool _escapeHeld;
+    private bool _instantiating;
 
     // KeyCode.Escape (also the Android back button).
     private const KeyCode ESCAPE_KEY = (KeyCode)27;
@@ -87,7 +88,10 @@ public class UIMainController : MonoSingleton<UIMainController>
             var source = popupDatabase.GetWindow<UIBaseWindow>(name, out index);
             if (source != null)
             {
+                // The copy registers here, closed, rather than from its own Awake.
+                _instantiating = true;
                 window = Instantiate(source, windowsRoot, false);
+                _instantiating = false;
                 window.nameId = name;
                 window.gameObject.SetActive(false);
                 AddWindow(window);
@@ -111,13 +115,14 @@ public class UIMainController : MonoSingleton<UIMainController>
 
     public void AddWindow(UIBaseWindow window)
     {
-        if (window == null)
+        if (window == null || _instantiating)
         {
             return;
         }
         string id = string.IsNullOrEmpty(window.nameId) ? window.name : window.nameId;
         UIBaseWindow registered;
-        if (_windows.TryGetValue(id, out registered) && registered == window)
+        // A live window keeps its id; a copy made of it has to be added under an id of its own.
+        if (_windows.TryGetValue(id, out registered) && registered != null)
         {
             return;
         }
@@ -156,14 +161,19 @@ public class UIMainController : MonoSingleton<UIMainController>
     }
 
     /// <summary>
-    /// Shown windows that are not part of another window.
+    /// A window on screen that is not part of another window.
     /// </summary>
+    private static bool IsShown(UIBaseWindow window)
+    {
+        return window != null && window.ParentWindow == null && window.IsWindowVisible() && window.gameObject.activeInHierarchy;
+    }
+
     public int GetActiveWindowsCount()
     {
         int count = 0;
         foreach (var window in new HashSet<UIBaseWindow>(_windows.Values))
         {
-            if (window != null && window.ParentWindow == null && window.IsWindowVisible())
+            if (IsShown(window))
             {
                 count++;
             }
@@ -184,7 +194,7 @@ public class UIMainController : MonoSingleton<UIMainController>
     {
         foreach (var window in new HashSet<UIBaseWindow>(_windows.Values))
         {
-            if (window is T && !(window is IUIDisableAutoClose) && window.ParentWindow == null && window.IsWindowVisible())
+            if (window != null && window is T && !(window is IUIDisableAutoClose) && window.ParentWindow == null && window.IsWindowVisible())
             {
                 window.CloseWindow();
             }
@@ -216,7 +226,7 @@ public class UIMainController : MonoSingleton<UIMainController>
         for (int i = _openedWindows.Count - 1; i >= 0; i--)
         {
             var parent = _openedWindows[i].transform.parent;
-            if (parent == null || parent.GetComponentInParent<UIBaseWindow>() == null)
+            if (_openedWindows[i].gameObject.activeInHierarchy && (parent == null || parent.GetComponentInParent<UIBaseWindow>() == null))
             {
                 return _openedWindows[i];
             }
@@ -289,7 +299,7 @@ public class UIMainController : MonoSingleton<UIMainController>
     {
         foreach (var window in _windows.Values)
         {
-            if (window != null && window.IsWindowVisible() && window.ParentWindow == null && !(window is IUIDisableAutoClose))
+            if (IsShown(window) && !(window is IUIDisableAutoClose))
             {
                 return true;
             }
