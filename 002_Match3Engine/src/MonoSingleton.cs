@@ -37,10 +37,10 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
     {
         if (_instance == null)
         {
-            T found = FindObjectOfType<T>();
-            if (found != null)
+            T[] found = FindObjectsOfType<T>();
+            if (found.Length > 0)
             {
-                found.Register();
+                found[0].Register();
             }
         }
         return _instance;

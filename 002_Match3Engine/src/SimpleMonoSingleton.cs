@@ -13,7 +13,8 @@ public abstract class SimpleMonoSingleton<T> : MonoBehaviour where T : SimpleMon
         {
             if (_instance == null)
             {
-                _instance = FindObjectOfType<T>();
+                T[] found = FindObjectsOfType<T>();
+                _instance = found.Length > 0 ? found[0] : null;
                 if (_instance == null)
                 {
                     _instance = new GameObject(typeof(T).Name).AddComponent<T>();
