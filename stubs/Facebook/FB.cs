@@ -34,7 +34,6 @@ namespace Facebook.Unity
 
     public interface ILoginResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 
     public interface IGraphResult : IResult
@@ -43,14 +42,10 @@ namespace Facebook.Unity
 
     public interface IShareResult : IResult
     {
-        string PostId { get; }
     }
 
     public interface IAppRequestResult : IResult
     {
-        string RequestID { get; }
-
-        IEnumerable<string> To { get; }
     }
 
     public interface IAppInviteResult : IResult
@@ -73,10 +68,6 @@ namespace Facebook.Unity
         public IDictionary<string, object> ResultDictionary { get; private set; }
         public string RawResult { get; private set; }
         public bool Cancelled { get; private set; }
-        public AccessToken AccessToken { get { return null; } }
-        public string PostId { get { return null; } }
-        public string RequestID { get { return null; } }
-        public IEnumerable<string> To { get { return Enumerable.Empty<string>(); } }
 
         public static FacebookResult Cancel()
         {

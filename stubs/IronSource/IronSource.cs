@@ -48,16 +48,6 @@ public class IronSourceError
         description = errorDescription;
     }
 
-    public int getCode()
-    {
-        return code;
-    }
-
-    public string getDescription()
-    {
-        return description;
-    }
-
     public override string ToString()
     {
         return code + " : " + description;

@@ -107,17 +107,11 @@ namespace UnityEngine.Purchasing
 
     public class ProductMetadata
     {
-        public string localizedPriceString { get; private set; }
-        public string localizedTitle { get; private set; }
-        public string localizedDescription { get; private set; }
         public string isoCurrencyCode { get; private set; }
         public decimal localizedPrice { get; private set; }
 
-        public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
+        public ProductMetadata(string currencyCode, decimal localizedPrice)
         {
-            localizedPriceString = priceString;
-            localizedTitle = title;
-            localizedDescription = description;
             isoCurrencyCode = currencyCode;
             this.localizedPrice = localizedPrice;
         }
@@ -252,7 +246,7 @@ namespace UnityEngine.Purchasing
         {
             m_Listener = listener;
             m_Products = new ProductCollection(definitions
-                .Select(d => new Product(d, new ProductMetadata(string.Empty, d.id, string.Empty, "USD", 0m)))
+                .Select(d => new Product(d, new ProductMetadata("USD", 0m)))
                 .ToArray());
         }
 
