@@ -39,7 +39,7 @@ namespace Match3Engine
             {
                 // Targets must be replaceable, unlocked and plain, with no powerup or bonus, and
                 // their chip type must be neither protected nor a collection goal.
-                return SessionAssistant.Instance.CanReplaceChip(s,checkLockVlag:true, checkErrorProwerUP:false) && s.GetChip().powerup == 0 && s.GetChip().bonus == 0
+                return SessionAssistant.Instance.CanReplaceChip(s, true, false) && s.GetChip().powerup == 0 && s.GetChip().bonus == 0
                 && !s.LockSwap && SessionAssistant.Instance.logic.CanReplaceItem((int)s.GetChip().id)
                 && !SessionAssistant.Instance.logic.CollectionItem((int)s.GetChip().id);
             };

@@ -44,6 +44,7 @@ namespace Match3Engine
 		[HideInInspector] public bool collapseToPowerup;
 		[HideInInspector] public bool move;
 		[HideInInspector] public bool swapping;
+		[HideInInspector] public bool animating;
 		protected bool swappingAnim;
 
 		/// <summary>

@@ -8,7 +8,7 @@ using Match3Engine.FUE;
 
 namespace Match3Engine
 {
-	public class FUEController : MonoBehaviour
+	public partial class FUEController : MonoBehaviour
 	{
 		/// <summary>
 		/// Holds the controller whose tutorial is running, or null. Unity's bool conversion makes a

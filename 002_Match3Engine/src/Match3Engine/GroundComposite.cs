@@ -1,5 +1,6 @@
 using UnityEngine;
 using Match3Engine.Core.EventSystem;
+using Match3Engine.ObjectPool;
 
 namespace Match3Engine
 {

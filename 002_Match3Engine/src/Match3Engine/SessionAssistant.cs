@@ -396,8 +396,8 @@ namespace Match3Engine
 			// and doesn't collect are candidates.
 			Predicate<Slot> replaceCondition = s => 
 				CanReplaceChip(s, true, false) && 
-			    s.GetChip().powerup == Powerup.None && 
-			    s.GetChip().bonus == Bonus.None &&
+			    s.GetChip().powerup == Chip.PowerupType.None && 
+			    s.GetChip().bonus == Chip.BonusType.None &&
 			    logic.CanReplaceItem(s.GetChip().id) &&
 			    !logic.CollectionItem(s.GetChip().id);
 			
@@ -436,7 +436,7 @@ namespace Match3Engine
 				if (1 <= targetSlots.Count)
 				{
 					var target = FieldAssistant.main.GetRandomSlotToReplaceChip(true, x => x.GetChip() && 
-						x.GetChip().powerup == Powerup.None &&
+						x.GetChip().powerup == Chip.PowerupType.None &&
 				        logic.CanReplaceItem(x.GetChip().id), false, true, 
 						x => !IsSlotLocked(x) && (x.GetChip() == null ||
 						      !x.GetChip().LockRainbowReaction),
@@ -468,7 +468,7 @@ namespace Match3Engine
 				{
 					//rainbow
 					Slot target = FieldAssistant.main.GetRandomSlotToReplaceChip(true, x => x.GetChip() && 
-						x.GetChip().powerup == Powerup.None &&
+						x.GetChip().powerup == Chip.PowerupType.None &&
 				        logic.CanReplaceItem(x.GetChip().id), false, true, 
 						x => !IsSlotLocked(x) && (x.GetChip() == null ||
 						      !x.GetChip().LockRainbowReaction),

@@ -196,8 +196,8 @@ namespace Match3Engine
                 _eventCountBorn = MonoSingleton<SessionAssistant>.Instance.EventCount;
                 SetPower(power - 1);
 
-                MonoSingleton<SessionAssistant>.Instance.Pool.PopForceParticleEffect("BlockCrush_Box",
-                    transform.position);
+                MonoSingleton<SessionAssistant>.Instance.Pool.Pop("BlockCrush_Box",
+                    new ObjectPool.AutoPushParticleEffect.Memento { position = transform.position, rotation = Quaternion.identity });
                 AudioAssistant.Shot(CrushSoundName);
 
                 // On break the chip gets its saved locks back and all its renderers are set to

@@ -210,11 +210,8 @@ namespace Match3Engine
 
 		public static string GetCurrAnimationName(Animation anim)
 		{
-			foreach (AnimationState state in anim)
-			{
-				if (anim.IsPlaying(state.name))
-					return state.name;
-			}
+			if (anim && anim.clip && anim.IsPlaying(anim.clip.name))
+				return anim.clip.name;
 			return null;
 		}
 

@@ -46,8 +46,8 @@ namespace Match3Engine.Abilities
             // A slot may receive the pearl only if its chip is a plain replaceable chip with no
             // powerup, no bonus and no swap lock.
             pearlBornCondition = s => MonoSingleton<SessionAssistant>.Instance.CanReplaceChip(s)
-                                      && s.GetChip().powerup == PowerupType.None
-                                      && s.GetChip().bonus == BonusType.None
+                                      && s.GetChip().powerup == Chip.PowerupType.None
+                                      && s.GetChip().bonus == Chip.BonusType.None
                                       && !s.LockSwap
                                       && MonoSingleton<SessionAssistant>.Instance.logic.CanReplaceItem(s.GetChip().id);
         }

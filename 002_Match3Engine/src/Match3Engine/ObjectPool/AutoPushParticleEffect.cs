@@ -90,7 +90,7 @@ namespace Match3Engine.ObjectPool
         private IEnumerator PushOnFinishRoutine(System.Action toInvoke, float delay)
         {
             yield return new WaitForSeconds(delay);
-            toInvoke.SafeCall();
+            EventHelper.SafeCall(toInvoke);
         }
 
         private void clt()
