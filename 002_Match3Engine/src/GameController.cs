@@ -14,7 +14,7 @@ public class GameController : MonoSingleton<GameController> {
         get {
             // The storage is fetched on first use and cached.
             if (productsStorage == null) {
-                productsStorage = AssetBundlesLoader.Instance.GetProductsPackStorage();
+                productsStorage = AssetBundlesLoader.Instance.GetProductsPackStorage(null, "ProductsPackStorage");
             }
             return productsStorage;
         }
@@ -314,8 +314,8 @@ public class GameController : MonoSingleton<GameController> {
 
         GameSettings = ResourceManager.GetGameSettings();
 
-        BoostersSettings = AssetBundlesLoader.Instance.GetBoosterSettings();
-        LevelBoosterSettings = AssetBundlesLoader.Instance.GetLevelBoosterSettingsPack();
+        BoostersSettings = AssetBundlesLoader.Instance.GetBoosterSettings(null, "BoostersSettings");
+        LevelBoosterSettings = AssetBundlesLoader.Instance.GetLevelBoosterSettingsPack(null, "LevelBoostersSettingsPack");
     }
 
     protected CharacterAssetDataBase m_CharactersDataBase;

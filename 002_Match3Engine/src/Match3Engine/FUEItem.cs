@@ -6,7 +6,7 @@ namespace Match3Engine
 {
 	namespace FUE
 	{
-		public class FUEItem : Node
+		public class FUEItem : Assets.Scripts.Cutscene.Node
 		{
 			public string key;
 			public List<FUELevel> steps = new List<FUELevel>();

@@ -168,7 +168,7 @@ namespace Match3Engine {
             if (LevelLoadController.Match3Type == Match3Type.Hinter) {
 				AnalyticsCollector.OnLevelComplete(coinsEarned, _rewardStars);
             } else {
-				AnalyticsCollector.OnLevelComplete(coinsEarned);
+				AnalyticsCollector.OnLevelComplete(coinsEarned, 0);
             }
 			UpdateAdsViewCount();
 
@@ -190,7 +190,7 @@ namespace Match3Engine {
 		/// than run out.
 		/// </summary>
 		public void TrackLevelFailed(bool exit = false ) {
-			AnalyticsCollector.OnLevelComplete(0);
+			AnalyticsCollector.OnLevelComplete(0, 0);
 			UpdateAdsViewCount();
 
 			if (MonoSingleton<AnalyticsController>.HasInstance) {

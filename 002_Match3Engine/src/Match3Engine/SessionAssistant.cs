@@ -521,7 +521,7 @@ namespace Match3Engine
 		
 		private void StartFUE()
 		{
-			FUESettings fueSettings = AssetBundlesLoader.Instance.GetFUESettings();
+			FUESettings fueSettings = AssetBundlesLoader.Instance.GetFUESettings(null, "FUESettings");
 			FUEItem tutorFUEItem = fueSettings.GetFUE(LevelLoadController.CurrentLevel, LevelLoadController.Match3Type, LevelLoadController.LevelKey);
 			if (tutorFUEItem != null && !fueSettings.DisableFUE)
 			{

@@ -15,7 +15,7 @@ namespace Match3Engine.FUE
     /// that ends it, and the data that places the mask and popup.
     /// </summary>
     [Serializable]
-    public abstract class FUEAction : Node {
+    public abstract class FUEAction : Assets.Scripts.Cutscene.Node {
 
         public int tutorialStepStartId, tutorialStepFinishId;
 
