@@ -2,9 +2,7 @@ using System.Collections;
 using Core.InputModule.Handlers;
 using Match3Engine.Core.EventSystem;
 using Match3Engine.Extension;
-using Match3Engine.Logs;
 using UnityEngine;
-using Utility;
 
 namespace Match3Engine
 {
