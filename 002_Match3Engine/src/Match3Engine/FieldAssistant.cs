@@ -17,8 +17,19 @@ namespace Match3Engine
 		#region Fields
 
 		public static FieldAssistant main;
-		public static int width;
-		public static int height;
+
+		/// <summary>
+		/// The size of the current board, 0 when there is none.
+		/// </summary>
+		public static int width
+		{
+			get { return main && main.field != null ? main.field.width : 0; }
+		}
+
+		public static int height
+		{
+			get { return main && main.field != null ? main.field.height : 0; }
+		}
 
 		public Field field;
 		public FieldData fieldData;
@@ -59,8 +70,6 @@ namespace Match3Engine
 
 			field = newField;
 			fieldData = data;
-			width = field.width;
-			height = field.height;
 
 			GenerateSlots();
 			GenerateWalls();
@@ -414,6 +423,13 @@ namespace Match3Engine
 
 				if (!chip)
 					return;
+
+				var cap = chip.GetComponent<Cap>();
+				if (cap && cell.countFreeMoves > 0)
+				{
+					cap.MovesCount = cell.countFreeMoves;
+					cap.Initialize();
+				}
 
 				if (cell.ice > 0)
 				{
