@@ -246,7 +246,8 @@ namespace Match3Engine
 			if (!target.GetChip())
 			{
 				FieldAssistant.main.GetNewBombByRadius(target.x, target.y, target.transform.position, radius);
-				session.CreateEffect(target.transform.position);
+				if (ContentAssistant.main.HasItem("Bomb_Appear"))
+					session.CreateEffect(target.transform.position);
 			}
 			target.waitChip = false;
 			session.matching--;

@@ -204,7 +204,8 @@ namespace Match3Engine
 			Slot slot = GetSlot(x, y);
 			if (!slot)
 				return;
-			var wall = ContentAssistant.main.GetItem<Wall>(horizontal ? "WallH" : "WallV");
+			string key = horizontal ? "WallH" : "WallV";
+			var wall = ContentAssistant.main.HasItem(key) ? ContentAssistant.main.GetItem<Wall>(key) : null;
 			if (!wall)
 				wall = new GameObject("Wall").AddComponent<Wall>();
 			wall.transform.SetParent(slot.transform, false);
@@ -689,6 +690,12 @@ namespace Match3Engine
 
 		#region Chips
 
+		private void PlayAppearEffect(Vector3 position)
+		{
+			if (SessionAssistant.HasInstance && ContentAssistant.main.HasItem("Bomb_Appear"))
+				SessionAssistant.Instance.CreateEffect(position);
+		}
+
 		private T PlaceChip<T>(T chip, int x, int y, bool free = false) where T : Chip
 		{
 			if (!chip)
@@ -763,15 +770,15 @@ namespace Match3Engine
 		/// <summary>
 		/// _bomb plays the appear effect, as for a booster placed on the board.
 		/// </summary>
-		public Chip GetNewRainbow(int x, int y, Vector3 position, bool _bomb = true, int chipLevel = 0, int layerOffset = 0)
+		public Chip GetNewRainbow(int x, int y, Vector3 position, bool _bomb = false, int chipLevel = 0, int layerOffset = 0)
 		{
 			var chip = ContentAssistant.main.GetItem<Chip>("Rainbow", position);
 			if (!chip)
 				return null;
 			chip.id = (int)Constants.ChipType.Rainbow;
 			chip.powerup = Chip.PowerupType.Rainbow;
-			if (_bomb && SessionAssistant.HasInstance)
-				SessionAssistant.Instance.CreateEffect(position);
+			if (_bomb)
+				PlayAppearEffect(position);
 			return PlaceChip(chip, x, y);
 		}
 
@@ -851,8 +858,8 @@ namespace Match3Engine
 			Slot slot = GetRandomSlotToReplaceChip();
 			if (!slot)
 				return null;
-			if (effect && SessionAssistant.HasInstance)
-				SessionAssistant.Instance.CreateEffect(slot.transform.position);
+			if (effect)
+				PlayAppearEffect(slot.transform.position);
 			return AddPowerup(slot.x, slot.y, radius);
 		}
 
@@ -869,8 +876,7 @@ namespace Match3Engine
 			Slot slot = GetRandomSlotToReplaceChip();
 			if (!slot)
 				return null;
-			if (SessionAssistant.HasInstance)
-				SessionAssistant.Instance.CreateEffect(slot.transform.position);
+			PlayAppearEffect(slot.transform.position);
 			return GetNewSwapRocket(slot.x, slot.y, slot.transform.position, 0);
 		}
 
