@@ -362,15 +362,36 @@ namespace Match3Engine
 			return true;
 		}
 
+		/// <summary>
+		/// Kinds without their own override are dispatched here, so the visitor gets the most
+		/// specific overload.
+		/// </summary>
 		protected override bool DoClick(IHandlerVisitor visitor)
 		{
-			visitor.OnClick(this);
+			var acorn = this as Acorn;
+			var cap = GetComponent<Cap>();
+			if (acorn)
+				visitor.OnClick(acorn);
+			else if (cap)
+				visitor.OnClick(cap);
+			else
+				visitor.OnClick(this);
 			return true;
 		}
 
 		protected override bool DoSwap(IHandlerVisitor visitor, Side swapSide)
 		{
-			visitor.OnSwap(this, swapSide);
+			var juice = this as Juice;
+			var lawnmower = this as Lawnmower;
+			var cap = GetComponent<Cap>();
+			if (juice)
+				visitor.OnSwap(juice, swapSide);
+			else if (lawnmower)
+				visitor.OnSwap(lawnmower, swapSide);
+			else if (cap)
+				visitor.OnSwap(cap, swapSide);
+			else
+				visitor.OnSwap(this, swapSide);
 			return true;
 		}
 
