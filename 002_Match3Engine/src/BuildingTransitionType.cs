@@ -7,5 +7,7 @@ public enum BuildingTransitionType
     Progress,
     FreeCustomization,
     MakeCustomizable,
-    PreviewCustomization
+    PreviewCustomization,
+    Once,
+    Never
 }

@@ -1,4 +1,3 @@
-using BuildingFactoryInfo;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using UnityEngine;

@@ -1,4 +1,5 @@
 using System;
+using CompareType = LevelCondition.ComparerType;
 
 namespace Assets.Scripts.Cutscene
 {

@@ -1,0 +1,6 @@
+namespace Assets.Scripts.Cutscene
+{
+    public enum ConditionType
+    {
+    }
+}
