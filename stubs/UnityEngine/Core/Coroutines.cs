@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutine types: Coroutine, YieldInstruction, WaitForSeconds(Realtime), WaitUntil, WaitWhile,
+// Stand-in for Unity's coroutine types: Coroutine, YieldInstruction, WaitForSeconds, WaitUntil, WaitWhile,
 // WaitForEndOfFrame, CustomYieldInstruction and AsyncOperation.
 using System;
 using System.Collections;
@@ -94,10 +94,6 @@ namespace UnityEngine
                 {
                     m_WaitUntil = Time.time + s.m_Seconds;
                 }
-                if (current is CustomYieldInstruction custom && !custom.keepWaiting)
-                {
-                    m_Wait = null;
-                }
                 return;
             }
         }
@@ -139,27 +135,6 @@ namespace UnityEngine
 
         public virtual void Reset()
         {
-        }
-    }
-
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_End;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
-
-        public float waitTime
-        {
-            get { return m_End - Time.realtimeSinceStartup; }
-            set { m_End = Time.realtimeSinceStartup + value; }
-        }
-
-        public override bool keepWaiting
-        {
-            get { return Time.realtimeSinceStartup < m_End; }
         }
     }
 
