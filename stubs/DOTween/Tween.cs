@@ -8,10 +8,8 @@ namespace DG.Tweening
 {
     public abstract class Tween
     {
-        public object id;
-        public object target;
-        public float timeScale = 1f;
-        public TweenCallback onPlay, onStart, onUpdate, onStepComplete, onComplete, onKill;
+        internal object id, target;
+        internal TweenCallback onPlay, onStart, onUpdate, onComplete, onKill;
 
         internal float duration, delay, overshoot = 1.70158f;
         internal int loops = 1;
@@ -26,13 +24,19 @@ namespace DG.Tweening
         /// <summary>Time played past the delay, loops included.</summary>
         internal float elapsed;
 
+        /// <summary>Time position with loops, without the delay; setting it jumps there.</summary>
+        public float fullPosition
+        {
+            get { return elapsed; }
+            set { GoTo(Math.Max(value, 0f)); }
+        }
+
         internal int Loops => parent != null && loops < 0 ? 1 : loops;
 
         internal float FullDuration => Loops < 0 ? float.PositiveInfinity : duration * Loops;
 
         internal void Advance(float dt)
         {
-            dt *= timeScale;
             if (elapsedDelay < delay)
             {
                 elapsedDelay += dt;
@@ -70,25 +74,24 @@ namespace DG.Tweening
             {
                 time = full;
             }
+            else
+            {
+                isComplete = false;
+            }
             int oldLoop = duration > 0 ? (int)(elapsed / duration) : 0;
             int loop = complete ? Math.Max(Loops - 1, 0) : duration > 0 ? (int)(time / duration) : 0;
             float pos = complete ? duration : time - loop * duration;
             for (int i = oldLoop; i < loop; i++)
             {
                 Apply(i, duration, i == oldLoop);
-                Fire(onStepComplete);
             }
             elapsed = time;
             Apply(loop, pos, loop == oldLoop);
             Fire(onUpdate);
-            if (complete && !isComplete)
+            if (complete && !isComplete && active)
             {
                 isComplete = true;
                 isPlaying = false;
-                if (Loops > 0)
-                {
-                    Fire(onStepComplete);
-                }
                 Fire(onComplete);
                 if (autoKill && parent == null)
                 {
@@ -195,7 +198,7 @@ namespace DG.Tweening
 
         internal Tweener()
         {
-            easeType = DOTween.defaultEaseType;
+            easeType = Ease.OutQuad;
         }
 
         internal override void Startup()
@@ -265,11 +268,26 @@ namespace DG.Tweening
 
         internal override void ApplyAt(float p, int loop, bool sameLoop)
         {
-            if (!sameLoop)
+            if (!sameLoop && loopType == LoopType.Restart)
             {
                 RewindValues();
             }
             float time = EaseValue(p) * duration;
+            // Parts not reached yet go back to their start first, the latest first, so the parts
+            // applied after them win on a shared target.
+            for (int i = parts.Count - 1; i >= 0; i--)
+            {
+                var part = parts[i];
+                if (time < part.at)
+                {
+                    part.fired = false;
+                }
+                var t = part.tween;
+                if (t != null && t.started && (t.elapsed > 0f || t.isComplete) && time - part.at - t.delay < 0f)
+                {
+                    t.Rewind();
+                }
+            }
             foreach (var part in parts)
             {
                 if (part.callback != null)
@@ -283,17 +301,9 @@ namespace DG.Tweening
                 }
                 var t = part.tween;
                 float local = time - part.at - t.delay;
-                if (t.isComplete && local >= t.FullDuration)
-                {
-                    continue;
-                }
-                if (local >= 0f)
+                if (local >= 0f && !(t.isComplete && local >= t.FullDuration))
                 {
                     t.GoTo(Math.Min(local, t.FullDuration));
-                }
-                else if (t.started)
-                {
-                    t.Rewind();
                 }
             }
         }
