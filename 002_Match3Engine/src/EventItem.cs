@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
+using API.Other;
 using Assets.Scripts.Cutscene;
 using Assets.Scripts.Quests;
-using Assets.Scripts.UI.HUD.VillageBottomButtons;
-using AssetsLink;
 using UnityEngine;
 using UnityEngine.Serialization;
 
