@@ -25,6 +25,7 @@ namespace Assets.Scripts.Quests
         #region Fields
 
         public string Id;
+        public string Title;
         public string GroupId;
         public State Status = State.Waiting;
 
@@ -80,7 +81,7 @@ namespace Assets.Scripts.Quests
 
         /// <summary>
         /// Reads one quest element:
-        /// &lt;quest id group autostart eventsquest duration icon speedupcharacter startcutscene finishcutscene&gt;
+        /// &lt;quest id title group autostart eventsquest duration icon speedupcharacter startcutscene finishcutscene&gt;
         /// with &lt;price currency value/&gt;, &lt;onstart quest/&gt; and &lt;onfinish quest/&gt; children.
         /// Returns null for an element without an id.
         /// </summary>
@@ -95,6 +96,7 @@ namespace Assets.Scripts.Quests
                 return null;
             }
 
+            quest.Title = reader.GetAttribute("title");
             quest.GroupId = reader.GetAttribute("group");
             if (string.IsNullOrEmpty(quest.GroupId))
             {
