@@ -42,7 +42,7 @@ namespace Assets.Scripts.Cutscene
                 return;
             }
             _characterMoveController = targetChar.MovementController;
-            _characterMoveController.MoveToTarget(pointName, Speed, DirectionToLookAfter, ignoreLockedWaypoint: ignoreLockedWaypoint);
+            _characterMoveController.MoveToTarget(pointName, Speed, DirectionToLookAfter, ignoreLocked: ignoreLockedWaypoint);
         }
 
         /// <summary>
