@@ -27,6 +27,9 @@ public class CommandOpenQuests : ICommand
         _questJournal.questsContainer.layoutControll.ActiveMask();
         _backButton.gameObject.SetActive(true);
         _questJournal.questsContainer.gameObject.SetActive(true);
+        // The journal may be shown again without an Undo between, so its play buttons are
+        // unhooked first and never answer twice.
+        _questJournal.SetActive(false);
         _questJournal.SetActive(true);
     }
 
