@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Core;
-using Assets.Scripts.UI.Windows;
-using Assets.Scripts.Utils.Extensions;
-using SubscriberUtils;
 using UnityEngine;
-using UnityEngine.Diagnostics;
 using Debug = UnityEngine.Debug;
 
 /// <summary>

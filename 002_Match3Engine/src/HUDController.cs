@@ -2,10 +2,7 @@ using System;
 using Match3Engine;
 using Match3Engine.ObjectPool;
 using TMPro;
-using Match3Engine.SessionState;
-using Match3Internal;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using Assets.Scripts.Core;
-using Dalbefen.Logic;
-using DalbefenIAP.CustomProducts;
 
 namespace Match3Engine {
 	/// <summary>
@@ -170,7 +168,7 @@ namespace Match3Engine {
             if (LevelLoadController.Match3Type == Match3Type.Hinter) {
 				AnalyticsCollector.OnLevelComplete(coinsEarned, _rewardStars);
             } else {
-				AnalyticsCollector.OnLevelComplete(coinsEarned);
+				AnalyticsCollector.OnLevelComplete(coinsEarned, 0);
             }
 			UpdateAdsViewCount();
 
@@ -192,7 +190,7 @@ namespace Match3Engine {
 		/// than run out.
 		/// </summary>
 		public void TrackLevelFailed(bool exit = false ) {
-			AnalyticsCollector.OnLevelComplete(0);
+			AnalyticsCollector.OnLevelComplete(0, 0);
 			UpdateAdsViewCount();
 
 			if (MonoSingleton<AnalyticsController>.HasInstance) {
