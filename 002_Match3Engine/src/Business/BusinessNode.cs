@@ -6,7 +6,7 @@ namespace Business
     /// Base asset for a business; GetBuilding creates a new runtime item from these fields on each
     /// call.
     /// </summary>
-    public abstract class BusinessNode : Node
+    public abstract class BusinessNode : Assets.Scripts.Cutscene.Node
     {
         public string businessName;
         public BusinessItem.State state;
