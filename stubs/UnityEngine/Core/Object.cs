@@ -195,12 +195,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return (T)FindObjectOfType(typeof(T));
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            return FindObjectsOfType(type).FirstOrDefault();
+            return (T)FindObjectsOfType(typeof(T)).FirstOrDefault();
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object

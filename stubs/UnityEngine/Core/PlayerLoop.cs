@@ -16,17 +16,9 @@ namespace UnityEngine
         internal static readonly List<GameObject> s_GameObjects = new List<GameObject>();
         static readonly List<Component> s_Behaviours = new List<Component>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
+        static readonly List<(MonoBehaviour target, string method, float time)> s_Invokes = new List<(MonoBehaviour, string, float)>();
         static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
         static readonly List<Action> s_FrameActions = new List<Action>();
-
-        class InvokeEntry
-        {
-            public MonoBehaviour target;
-            public string method;
-            public float time;
-            public float repeat;
-        }
 
         public static void RunFrames(int count)
         {
@@ -127,8 +119,8 @@ namespace UnityEngine
             s_GameObjects.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();
-            s_Invokes.Clear();
             s_Destroys.Clear();
+            s_Invokes.Clear();
             Time.Reset();
             SceneManagement.SceneManager.Reset();
         }
@@ -163,8 +155,14 @@ namespace UnityEngine
 
         internal static void Register(Component c)
         {
-            if (!s_Behaviours.Contains(c))
+            if (!Messages.Has(c, "Start") && !Messages.Has(c, "Update") && !Messages.Has(c, "LateUpdate") && !Messages.Has(c, "FixedUpdate")
+                && !Messages.Has(c, "OnApplicationPause") && !Messages.Has(c, "OnApplicationFocus") && !Messages.Has(c, "OnApplicationQuit"))
             {
+                return;
+            }
+            if (!c.m_Registered)
+            {
+                c.m_Registered = true;
                 s_Behaviours.Add(c);
             }
         }
@@ -195,43 +193,21 @@ namespace UnityEngine
 
         #region Invoke
 
-        internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour target, string method, float delay)
         {
-            s_Invokes.Add(new InvokeEntry { target = target, method = method, time = Time.time + time, repeat = repeat });
+            s_Invokes.Add((target, method, Time.time + delay));
         }
 
-        internal static void CancelInvokes(Component target, string method)
+        internal static void CancelInvokes(Component target)
         {
-            s_Invokes.RemoveAll(e => e.target == (object)target && (method == null || e.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return s_Invokes.Any(e => e.target == (object)target && (method == null || e.method == method));
+            s_Invokes.RemoveAll(e => e.target == (object)target);
         }
 
         static void RunInvokes()
         {
-            foreach (InvokeEntry e in s_Invokes.OrderBy(i => i.time).ToArray())
+            foreach (var e in s_Invokes.OrderBy(i => i.time).ToArray())
             {
-                if (e.time > Time.time || !s_Invokes.Contains(e))
-                {
-                    continue;
-                }
-                if (!e.target)
-                {
-                    s_Invokes.Remove(e);
-                    continue;
-                }
-                if (e.repeat > 0f)
-                {
-                    e.time += e.repeat;
-                }
-                else
-                {
-                    s_Invokes.Remove(e);
-                }
-                if (!Messages.Call(e.target, e.method))
+                if (e.time <= Time.time && s_Invokes.Remove(e) && e.target && !Messages.Call(e.target, e.method))
                 {
                     Debug.LogError("Trying to Invoke method: " + e.target.GetType().Name + "." + e.method + " couldn't be called.");
                 }
