@@ -592,7 +592,7 @@ public class AnalyticsController : MonoSingleton<AnalyticsController>
 	{
 		// The marketing level is updated before the readiness check. It changes only for completed
 		// match3 levels, even when analytics is off.
-		if (data.type == AnalyticsEnums.GameType.match3 && data.completed && MarketingAnalyticsController.Instance)
+		if (data.type == Match3Engine.Match3Type.Main && data.completed && MarketingAnalyticsController.Instance)
 		{
 			MarketingAnalyticsController.Instance.Level = data.levelId;
 		}
@@ -621,7 +621,7 @@ public class AnalyticsController : MonoSingleton<AnalyticsController>
 			{
 				TrackReward("keys", data.keysEarned, levelSourceTypeId, string.Format("match3_{0}", AnalyticsConstants.GetMatch3SourceTypeID(data.type.ToString()).ToLower()), AnalyticsConstants.GetMatch3LevelSourceTypeId(data.type, data.type_id));
 			}
-			if (data.type == AnalyticsEnums.GameType.match3)
+			if (data.type == Match3Engine.Match3Type.Main)
 			{
 				if (data.completed)
 				{

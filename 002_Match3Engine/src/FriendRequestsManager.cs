@@ -1,8 +1,4 @@
-using Services;
-using Storage;
 using Assets.Scripts.Core;
-using Assets.Scripts.UI.Popups.EventPopUps;
-using Assets.Scripts.UI.Popups.Save_system;
 using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.Events;
@@ -19,7 +15,7 @@ public partial class FriendRequestsManager : MonoSingleton<FriendRequestsManager
         {
             // Each tracked request counts as 5: none sent gives 0 and one gives 5; without FB
             // initialized it is 5, so nothing can be sent.
-            return FBApp.IsInitialized ? 5 * SaveData.Current.metaSData.requestsData.requestsSent : 5;
+            return FB.IsInitialized ? 5 * SaveData.Current.requestData.requestsSent : 5;
         }
     }
     public static int totalLeft
@@ -45,25 +41,25 @@ public partial class FriendRequestsManager : MonoSingleton<FriendRequestsManager
     public static void TrackRequest()
     {
         // Saved right after incrementing.
-        SaveData.Current.metaSData.requestsData.requestsSent++;
-        MonoSingleton<StorageController>.Instance.Save(SaveData.Current);
+        SaveData.Current.requestData.requestsSent++;
+        MonoSingleton<StorageController>.Instance.SaveAll();
     }
     
     public static void TrackHeartRequestSent()
     {
-        SaveData.Current.metaSData.heartRequestData.requestsSent++;
-        MonoSingleton<StorageController>.Instance.Save(SaveData.Current);
+        SaveData.Current.requestData.heartRequestsSent++;
+        MonoSingleton<StorageController>.Instance.SaveAll();
     }
     
     public static int TotalHeartSent()
     {
         // Same value as Left(): hearts remaining out of 4.
-        return 4 - SaveData.Current.metaSData.heartRequestData.requestsSent;
+        return 4 - SaveData.Current.requestData.heartRequestsSent;
     }
     
     public static int Left()
     {
-        return 4 - SaveData.Current.metaSData.heartRequestData.requestsSent;
+        return 4 - SaveData.Current.requestData.heartRequestsSent;
     }
     
     public static bool CanSendHeartRequest()

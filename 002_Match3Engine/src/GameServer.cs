@@ -354,7 +354,7 @@ public class GameServer
         {
             // Any state other than Free means a login or link is running or done. The callback
             // runs at once and no second login request is sent.
-            if (_currentAccount.LinkingState != AccountLinkingState.Free)
+            if (_currentAccount.LinkingState != AccountLinkingState.NotLinked)
             {
                 callback();
                 return;
@@ -672,7 +672,7 @@ public class GameServer
                 {
                     if (response.data != null)
                     {
-                        callback(response.data.test ? ValidationResult.Test : ValidationResult.Ok);   
+                        callback(response.data.test ? ValidationResult.SuccessTest : ValidationResult.Success);   
                     }
                     else
                     {

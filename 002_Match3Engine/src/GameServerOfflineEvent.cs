@@ -92,6 +92,8 @@ public class GameServerOfflineEvent
 				return "PRODUCT_MOVEMENTS";
 			case GameServerOfflineEventType.UserProfile:
 				return "USER_PROFILE";
+			case GameServerOfflineEventType.ChangingLinkedServer:
+				return "CHANGING_LINKED_SERVER";
 			default:
 				throw new NotSupportedException("Not supported event type " + this.eventType);
 			}
@@ -143,6 +145,10 @@ public class GameServerOfflineEvent
 					{
 						"USER_PROFILE",
 						9
+					},
+					{
+						"CHANGING_LINKED_SERVER",
+						10
 					}
 				};
 				int num;
@@ -179,6 +185,9 @@ public class GameServerOfflineEvent
 						return;
 					case 9:
 						this.eventType = GameServerOfflineEventType.UserProfile;
+						return;
+					case 10:
+						this.eventType = GameServerOfflineEventType.ChangingLinkedServer;
 						return;
 					}
 				}

@@ -19,6 +19,8 @@ public class RequestData : BaseData
         public string pack;
     }
     public List<SRequest> requests = new List<SRequest>();
+    public int requestsSent;
+    public int heartRequestsSent;
 
     /// <summary>
     /// Takes the manager's list reference instead of copying it; without a manager the saved list

@@ -90,7 +90,7 @@ public class SavesConflictResolver
 				{
 					this.OnConflictResolved(cc, ResolveResult.KeepLocalSaves);
 				}
-				else if (cc.behaviour.GetAutoMergeBehaviour() == MergeBehaviour.KeepLocal && this.IsSavesMainDataMatch(cc.localState, serverSave.data.state))
+				else if (cc.behaviour.GetAutoMergeBehaviour() == AutoMergeBehaviour.KeepLocalSaves && this.IsSavesMainDataMatch(cc.localState, serverSave.data.state))
 				{
 					this.OnConflictResolved(cc, ResolveResult.KeepLocalSaves);
 				}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Facebook.Unity;
-using SocialServices;
 
 /// <summary>
 /// Keeps the inherited "Device" server auth type.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Facebook.Unity;
-using SocialServices;
 
 public class UserAccountData
 {
