@@ -23,11 +23,7 @@ public class UIMainController : MonoSingleton<UIMainController>
     private readonly List<UIBaseWindow> _openedWindows = new List<UIBaseWindow>();
     private readonly List<UIBaseWindow> _changingWindows = new List<UIBaseWindow>();
     private Canvas _mainCanvas;
-    private bool _escapeHeld;
     private bool _instantiating;
-
-    // KeyCode.Escape (also the Android back button).
-    private const KeyCode ESCAPE_KEY = (KeyCode)27;
 
     #endregion
 
@@ -58,10 +54,7 @@ public class UIMainController : MonoSingleton<UIMainController>
             }
         }
         TryOpenFromQueue();
-        bool escape = Input.GetKey(ESCAPE_KEY);
-        bool escapeDown = escape && !_escapeHeld;
-        _escapeHeld = escape;
-        if (escapeDown)
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             var top = GetTopWindow();
             if (top != null && !top._preventEscape)

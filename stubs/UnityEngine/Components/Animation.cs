@@ -82,6 +82,12 @@ namespace UnityEngine
         public void SetInteger(int id, int value) { m_Values[id] = value; }
         public void SetFloat(string name, float value) { m_Values[StringToHash(name)] = value; }
         public void SetFloat(int id, float value) { m_Values[id] = value; }
+        // Damped: the value moves toward its target by deltaTime / (dampTime + deltaTime) each call.
+        public void SetFloat(string name, float value, float dampTime, float deltaTime)
+        {
+            float current = GetFloat(name);
+            SetFloat(name, dampTime > 0f ? current + (value - current) * deltaTime / (dampTime + deltaTime) : value);
+        }
         public float GetFloat(string name) { return Get(StringToHash(name), 0f); }
         public float GetFloat(int id) { return Get(id, 0f); }
 

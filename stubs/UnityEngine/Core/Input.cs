@@ -8,6 +8,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
+        Escape = 27,
         UpArrow = 273,
         DownArrow = 274,
         RightArrow = 275,
@@ -42,6 +43,7 @@ namespace UnityEngine
         static readonly HashSet<int> s_Buttons = new HashSet<int>();
         static readonly HashSet<int> s_LastButtons = new HashSet<int>();
         static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> s_LastKeys = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
         static Touch[] s_Touches = new Touch[0];
 
@@ -77,6 +79,11 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key)
         {
             return s_Keys.Contains(key);
+        }
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return s_Keys.Contains(key) && !s_LastKeys.Contains(key);
         }
 
         public static float GetAxis(string axisName)
@@ -124,6 +131,8 @@ namespace UnityEngine
         {
             s_LastButtons.Clear();
             s_LastButtons.UnionWith(s_Buttons);
+            s_LastKeys.Clear();
+            s_LastKeys.UnionWith(s_Keys);
         }
     }
 }
