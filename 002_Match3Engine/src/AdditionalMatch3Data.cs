@@ -1,15 +1,11 @@
 using System;
 
 /// <summary>
-/// Stored level and fails of one extra match-3 track, picked by type and key.
+/// Stored level and fails of one extra match-3 track.
 /// </summary>
 [Serializable]
-public class AdditionalMatch3Data
+public class AdditionalMatch3Data : Match3EventData
 {
-	public string key;
-
-	public Match3Engine.Match3Type type;
-
 	public int level;
 
 	public int fails;

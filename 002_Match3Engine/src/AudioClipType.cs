@@ -1,6 +1,7 @@
 public enum AudioClipType
 {
     Custom,
+    CustomSound = Custom,
     DefaultButton,
     DefaultClick,
     DefaultCloseButton,

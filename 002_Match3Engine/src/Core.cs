@@ -91,6 +91,7 @@ public class AssetBundleGameObject : AssetBundleObject<GameObject>
 [System.Serializable]
 public class AssetBundleSprite : AssetBundleObject<Sprite>
 {
+  public Sprite GetSprite() => GetSource();
 }
 
 [System.Serializable]

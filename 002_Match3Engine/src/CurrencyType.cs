@@ -4,6 +4,7 @@ public enum CurrencyType
     /// RealMoney is 0, so a default value means real money.
     /// </summary>
     RealMoney,
+    Money = RealMoney,
     GameMoney,
     Group
 }

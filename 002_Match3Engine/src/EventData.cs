@@ -5,7 +5,7 @@ using SavingSystem;
 using UnityEngine;
 
 [Serializable]
-public class EventData : BaseData, ISerializationCallbackReceiver
+public partial class EventData : BaseData, ISerializationCallbackReceiver
 {
 	[Serializable]
 	public class SEvent

@@ -10,7 +10,7 @@ using UnityEngine.Serialization;
 /// The NonSerialized state below lives only in memory and comes back through Load.
 /// </summary>
 [CreateAssetMenu(menuName = "SpecialEvent/EventItem")]
-public class EventItem : Node
+public class EventItem : Assets.Scripts.Cutscene.Node
 {
     public string id;
     public string popupName;

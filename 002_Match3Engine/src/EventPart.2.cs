@@ -6,7 +6,7 @@ using UnityEngine;
 /// Base event part. 
 /// </summary>
 [Serializable]
-public abstract class EventPart : Node
+public abstract class EventPart : Assets.Scripts.Cutscene.Node
 {
     /// <summary>
     /// Loaded event item.

@@ -264,6 +264,9 @@ public class GameController : MonoSingleton<GameController> {
             lives.AddLives(addValue);
         }
     }
+    public void RefillHearts<T>() where T : BaseLives {
+        GetLivesFromCollection<T>()?.RefillLives();
+    }
     public Action<bool> OnIsInfiniteLivesChange;
     protected bool _softReset;
     public event Action OnSoftReset;

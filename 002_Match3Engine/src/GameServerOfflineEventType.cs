@@ -13,5 +13,6 @@ public enum GameServerOfflineEventType
     ProgressFinish,
     ProductMovements,
     UserProfile,
-    Login
+    Login,
+    ChangingLinkedServer
 }

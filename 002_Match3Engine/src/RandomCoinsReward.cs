@@ -1,6 +1,6 @@
 using System.Xml;
 
-public class RandomCoinsReward : BaseReward
+public class RandomCoinsReward : CoinsReward
 {
     private int _minCoins;
     private int _maxCoins;

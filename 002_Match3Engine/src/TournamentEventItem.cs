@@ -14,6 +14,7 @@ public class TournamentEventItem : SpecialEventItem
     public enum TournamentStatus
     {
         active,
+        IN_PROGRESS = active,
         end,
         taken,
         next

@@ -111,7 +111,7 @@ public class UIRequestItem : MonoBehaviour
                 break;
         }
         // StartCoroutine needs this GameObject active.
-        StartCoroutine(SetAvatar(info.Sender.PictureURL));
+        StartCoroutine(SetAvatar(info.Sender.PictureUrl));
         nameText.text = info.Sender.Name;
     }
 }

@@ -20,6 +20,8 @@ public class HamsterEventItem : SpecialEventItem
         king,
 
     }
+
+    protected override EventData.SEvent CreateNewSaveData() => new EventData.SHamsterEvent();
 }
 
 namespace Match3Engine

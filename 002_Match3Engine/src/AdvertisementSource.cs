@@ -1,0 +1,9 @@
+/// <summary>
+/// The ad network AdvertisementManager plays its ads through.
+/// </summary>
+public enum AdvertisementSource
+{
+    Supersonic,
+    UnityAds,
+    MoPub
+}

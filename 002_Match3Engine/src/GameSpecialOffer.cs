@@ -1,0 +1,23 @@
+using SimpleJSON;
+
+/// <summary>
+/// Offer paid with coins; a price of 0 makes it a free gift.
+/// </summary>
+public class GameSpecialOffer : SpecialOffer
+{
+	public int Price { get; private set; }
+
+	protected override void InitByJSON(JSONNode json)
+	{
+		base.InitByJSON(json);
+		Price = json["price"].AsInt;
+	}
+
+	public override void Use()
+	{
+		if (MonoSingleton<GameController>.Instance.TrySpendCoins(Price))
+		{
+			RewardsList.ReceiveAllRewards();
+		}
+	}
+}

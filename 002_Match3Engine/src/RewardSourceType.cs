@@ -1,0 +1,8 @@
+/// <summary>
+/// Where a received reward comes from.
+/// </summary>
+public enum RewardSourceType
+{
+    Default,
+    Purchase
+}
