@@ -1,7 +1,7 @@
 namespace Assets.Scripts.Cutscene
 {
     /// <summary>
-    /// A cutscene node that acts on the event whose cutscene plays it.
+    /// A cutscene node that needs the event whose cutscene runs it.
     /// </summary>
     public interface ISpecialEventNode
     {
