@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Container that builds itself.
 /// </summary>
-public class UIContainerLayout<T, TOrigin, TKey> : UIContainer<T, TOrigin, TKey>
+public abstract class UIContainerLayout<T, TOrigin, TKey> : UIContainer<T, TOrigin, TKey>
                                                                             where T : UIObject<TOrigin>
 {
     /// <summary>
