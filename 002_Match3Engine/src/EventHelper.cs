@@ -25,7 +25,7 @@ public static class EventHelper
     }
 
 
-    public static void SafeCall<T1, T2>(Action<T1, T2> action, T1 param1, T2 param2)
+    public static void SafeCall<T1, T2>(this Action<T1, T2> action, T1 param1, T2 param2)
     {
         if (action != null)
         {

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// Inbox row for one lives request; the arrow direction and the label depend on whether the request
 /// is a gift or a plea.
 /// </summary>
-public class UIRequestItem : UIObject<RequestInfo>
+public partial class UIRequestItem : UIObject<RequestInfo>
 {
     public Image iconImage;
     public Image itemImage;

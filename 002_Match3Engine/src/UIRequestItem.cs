@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using AssetsLink;
 using System;
-using Storage;
 using Assets.Scripts.Core;
 using Facebook.Unity;
 using TMPro;
@@ -17,7 +15,7 @@ using UnityEngine.UI;
 /// Clicking on item you will set it to <see cref="Image"/> check
 /// </summary>
 [Serializable]
-public class UIRequestItem : MonoBehaviour
+public partial class UIRequestItem
 {
     public Button RequestItemButton;
     /// <summary>
