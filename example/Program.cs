@@ -1,0 +1,187 @@
+// The start: does the host's part that Unity does for the game. It sets the save folder, starts the stand-in game
+// server, builds each scene's objects from the game's classes (as the scene files would) and runs the player loop
+// frame by frame, printing the boot steps the game reaches. Classes are looked up by name, because a class whose
+// file is still left out of the build (build/Excluded.props) is reported and skipped rather than breaking the start.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+static class Program
+{
+    static readonly Assembly Game = typeof(PlayerLoop).Assembly;
+    static readonly List<string> Missing = new List<string>();
+
+    static int Main()
+    {
+        string saves = Path.Combine(Path.GetTempPath(), "game-example-" + Guid.NewGuid().ToString("N"));
+        Application.persistentDataPath = saves;
+        Application.logMessageReceived += (text, stack, type) =>
+        {
+            if (type == LogType.Exception)
+            {
+                Console.WriteLine(stack);
+            }
+        };
+
+        Type server = Game.GetType("LocalGameServer");
+        if (server != null)
+        {
+            int port = new Uri(ResourceManager.GetGeneralSettings().GetBaseURL()).Port;
+            server.GetMethod("Start").Invoke(null, new object[] { port });
+            Console.WriteLine("[host] game server on 127.0.0.1:" + port);
+        }
+
+        SceneManager.RegisterScene("GameStart", BuildGameStart);
+        SceneManager.RegisterScene("ZooScene", () => Root("ZooScene", "GameController", "CameraController", "LocationAssetManager"));
+        SceneManager.RegisterScene("Match3Scene", () => Root("Match3Scene", "SessionAssistant", "LevelLoadController", "FieldCamera", "BoostManager", "ControlAssistant"));
+        SceneManager.activeSceneChanged += (from, to) => Console.WriteLine("[host] active scene: " + to.name);
+
+        string reached;
+        try
+        {
+            SceneManager.LoadScene("GameStart");
+            string last = null;
+            for (int frame = 0; frame < 60 * 30; frame++)
+            {
+                PlayerLoop.RunFrame();
+                string state = Describe();
+                if (state != last)
+                {
+                    Console.WriteLine("[host] frame " + frame + ": " + state);
+                    last = state;
+                }
+                if (SceneManager.GetActiveScene().name == "ZooScene" && frame > 60 * 5)
+                {
+                    break;
+                }
+            }
+            reached = SceneManager.GetActiveScene().name;
+        }
+        finally
+        {
+            server?.GetMethod("Stop").Invoke(null, null);
+            PlayerLoop.Reset();
+            if (Directory.Exists(saves))
+            {
+                Directory.Delete(saves, true);
+            }
+        }
+        if (Missing.Count > 0)
+        {
+            Console.WriteLine("[host] not in the build yet: " + string.Join(", ", Missing.Distinct()));
+        }
+        Console.WriteLine("[host] reached scene " + reached);
+        return 0;
+    }
+
+    // What the player would see: the active scene and the windows open on the main canvas.
+    static string Describe()
+    {
+        var windows = Find("UIBaseWindow") == null ? Enumerable.Empty<string>()
+            : UnityEngine.Object.FindObjectsOfType(Find("UIBaseWindow")).Cast<Component>().Where(w => w.gameObject.activeInHierarchy).Select(w => w.name);
+        return "scene " + SceneManager.GetActiveScene().name + ", windows [" + string.Join(", ", windows) + "]";
+    }
+
+    // GameStart: the loader, the main canvas with the windows the boot opens before ui_main is loaded, the server
+    // client with its updater on one object, audio and analytics.
+    static void BuildGameStart()
+    {
+        GameObject canvas = Root("Canvas", "Canvas", "CanvasScaler", "GraphicRaycaster");
+        canvas.SetActive(false);
+        canvas.AddComponent<RectTransform>();
+        foreach (var window in new[] { ("StartScreen", "UIStartScreenWindow"), ("SceneLoadingScreen", "UISceneLoadingScreen"),
+            ("SavesResolverWindow", "UISavesResolver"), ("LostConnection", "UILostConnectionPopup") })
+        {
+            GameObject go = Child(canvas, window.Item1, window.Item2);
+            go.SetActive(false);
+        }
+        Add(canvas, "UIMainController");
+        canvas.SetActive(true);
+        Root("SceneLoader", "SceneLoader");
+        Root("GameServerAPI", "GameServerAPI", "GameServerUpdater");
+        Root("AudioManager", "AudioManager");
+        Root("AnalyticsController", "AnalyticsController", "DummyAnalyticsSystem");
+    }
+
+    static GameObject Root(string name, params string[] components)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        foreach (string c in components)
+        {
+            Add(go, c);
+        }
+        go.SetActive(true);
+        return go;
+    }
+
+    static GameObject Child(GameObject parent, string name, params string[] components)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        foreach (string c in components)
+        {
+            Add(go, c);
+        }
+        return go;
+    }
+
+    static Type Find(string name)
+    {
+        return Game.GetType(name) ?? Game.GetTypes().FirstOrDefault(t => t.Name == name);
+    }
+
+    static void Add(GameObject go, string typeName)
+    {
+        Type type = Find(typeName);
+        if (type == null)
+        {
+            Missing.Add(typeName);
+            return;
+        }
+        Component c = go.GetComponent(type) ?? go.AddComponent(type);
+        Wire(c);
+    }
+
+    // As a prefab would: each unset serialized reference to an object or a component gets a child holding one.
+    static void Wire(Component c)
+    {
+        for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                bool serialized = f.IsPublic ? !f.IsDefined(typeof(NonSerializedAttribute)) : f.IsDefined(typeof(SerializeField));
+                if (!serialized || (f.GetValue(c) as UnityEngine.Object) || f.FieldType.IsAbstract)
+                {
+                    continue;
+                }
+                if (f.FieldType == typeof(GameObject))
+                {
+                    f.SetValue(c, Child(c.gameObject, f.Name));
+                }
+                else if (typeof(Component).IsAssignableFrom(f.FieldType) && !IsSingleton(f.FieldType))
+                {
+                    GameObject child = Child(c.gameObject, f.Name);
+                    f.SetValue(c, child.GetComponent(f.FieldType) ?? child.AddComponent(f.FieldType));
+                }
+            }
+        }
+    }
+
+    static bool IsSingleton(Type t)
+    {
+        for (; t != null; t = t.BaseType)
+        {
+            if (t.IsGenericType && t.Name.Contains("Singleton"))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+}
