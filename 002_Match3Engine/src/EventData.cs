@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DeviceWrapper;
-using SavingSystem;
 using UnityEngine;
 
 [Serializable]

@@ -8,7 +8,7 @@ using UnityEngine.Events;
 /// </summary>
 public static class EventHelper
 {
-    public static void SafeCall(Action action)
+    public static void SafeCall(this Action action)
     {
         if (action != null)
         {
@@ -16,7 +16,7 @@ public static class EventHelper
         }
     }
 
-    public static void SafeCall<T>(Action<T> action, T param)
+    public static void SafeCall<T>(this Action<T> action, T param)
     {
         if (action != null)
         {
@@ -25,7 +25,7 @@ public static class EventHelper
     }
 
 
-    public static void SafeCall<T1, T2>(Action<T1, T2> action, T1 param1, T2 param2)
+    public static void SafeCall<T1, T2>(this Action<T1, T2> action, T1 param1, T2 param2)
     {
         if (action != null)
         {

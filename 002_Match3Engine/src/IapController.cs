@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.Core;
 using IAP;
-using Match3.Data;
 using DG.Tweening;
 using SimpleJSON;
 using UnityEngine;

@@ -137,7 +137,7 @@ public class SpecialEventItem : EventItem, IEmerging
 
   public override void ShowNotificationItem()
   {
-    MonoSingleton<UIMainController>.Instance.GetWindow<UIGameWindow>("GameUI").eventNotificationController.CreateNotification((EventItem) this);
+    MonoSingleton<UIMainController>.Instance.GetWindow<UIGameWindow>("GameUI").eventNotificationController.CreateNotification(this);
   }
 
   public virtual UIEventNotification GetNotificationElementPrefab()
@@ -191,7 +191,7 @@ public class SpecialEventItem : EventItem, IEmerging
   /// <summary>
   /// Deep-copies the parts so a clone's parts have their own state.
   /// </summary>
-  public override Node Clone()
+  public override Assets.Scripts.Cutscene.Node Clone()
   {
     SpecialEventItem clone = base.Clone() as SpecialEventItem;
     // Clears the parts list copied by base.Clone before adding each part's own clone.
@@ -201,7 +201,7 @@ public class SpecialEventItem : EventItem, IEmerging
       while (enumerator.MoveNext())
         clone.parts.Add(enumerator.Current.Clone() as EventPart);
     }
-    return (Node) clone;
+    return clone;
   }
 
   public void Subscribe()

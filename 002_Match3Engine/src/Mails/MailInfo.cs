@@ -6,7 +6,7 @@ namespace Mails
 	/// <summary>
 	/// Describes a mail; each subclass supplies the prefab used to display it.
 	/// </summary>
-	public abstract class MailInfo : Node
+	public abstract class MailInfo : Assets.Scripts.Cutscene.Node
 	{
 		public string key;
 		public string senderIconPath;

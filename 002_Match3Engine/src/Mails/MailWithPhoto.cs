@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Mails
 {
-    [Assets.Scripts.Cutscene.NodeGroup(Mails.MailNodeAttribute.GroupAttribute.MAIL_WITH_PHOTO)]
+    [Assets.Scripts.Cutscene.NodeGroup(MailNodeAttribute.GroupAttribute.MAIL_WITH_PHOTO)]
     public class MailWithPhoto:MailInfo
     {
         public string photoPath;

@@ -2,7 +2,7 @@ using Products;
 
 namespace Mails
 {
-    [Assets.Scripts.Cutscene.NodeGroup(Mails.MailNodeAttribute.GroupAttribute.MAIL_WITH_REWARDS)]
+    [Assets.Scripts.Cutscene.NodeGroup(MailNodeAttribute.GroupAttribute.MAIL_WITH_REWARDS)]
     public class MailWithRewards:MailInfo
     {
         public BaseProductsPack giftsPack;

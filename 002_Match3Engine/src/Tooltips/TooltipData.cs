@@ -2,7 +2,7 @@ using Assets.Scripts.Cutscene;
 
 namespace Tooltips
 {
-  public abstract class TooltipData : Node
+  public abstract class TooltipData : Assets.Scripts.Cutscene.Node
   {
       public abstract bool IsReady();
       public abstract void Show();

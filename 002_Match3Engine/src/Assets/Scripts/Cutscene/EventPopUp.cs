@@ -15,5 +15,7 @@ namespace Assets.Scripts.Cutscene
     public class EventPopup : EventPart
     {
         public string Template;
+
+        public override void OnInit() { }
     }
 }
