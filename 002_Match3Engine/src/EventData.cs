@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using DeviceWrapper;
-using SavingSystem;
 using UnityEngine;
 
 [Serializable]
-public class EventData : BaseData, ISerializationCallbackReceiver
+public partial class EventData : BaseData, ISerializationCallbackReceiver
 {
 	[Serializable]
 	public class SEvent

@@ -1,8 +1,7 @@
 namespace Assets.Scripts.Cutscene
 {
     /// <summary>
-    /// A cutscene node that needs the tournament part running it; TournamentPart hands itself over
-    /// before the actions start.
+    /// A cutscene node that needs the tournament whose cutscene runs it.
     /// </summary>
     public interface ITournamentNode
     {
