@@ -70,5 +70,5 @@ public class UIProgressBarWithCustomIntervals : UIProgress
 
 public abstract class UIProgress : MonoBehaviour
 {
-    public abstract void SetData(int maxValue, int needValue, int oldValue, bool needAnimation, bool isFull = false);
+    public abstract void SetData(int maxValue, int needValue, int oldValue, bool needAnimation = true, bool isFull = false);
 }
