@@ -105,7 +105,7 @@ static class Program
         Root("SceneLoader", "SceneLoader");
         Root("GameServerAPI", "GameServerAPI", "GameServerUpdater");
         Root("AudioManager", "AudioManager");
-        Root("AnalyticsController", "AnalyticsController", "DummyAnalyticsSystem");
+        Root("AnalyticsController", "AnalyticsController", "DevToDevAnalyticsSystem", "DorberoBackofficeAnalyticsSystem");
     }
 
     static GameObject Root(string name, params string[] components)

@@ -8,7 +8,8 @@
 // - A prefab or other object that has no file form is registered by the host: Resources.RegisterAsset(path, build).
 //   GameObjects made inside the builder are assets (outside every scene, no lifecycle) until Instantiate copies them.
 // - Other asset types load as an empty instance of the requested type, named after the file.
-// - An asset bundle is a text file listing its asset paths, one a line; its assets are read as above.
+// - An asset bundle is a text file listing its asset paths, one a line (a folder path ending in '/' lists the
+//   folder's assets); its assets are read as above.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -239,7 +240,23 @@ namespace UnityEngine
 
         AssetBundle(string manifest)
         {
-            m_AssetNames = manifest.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).ToArray();
+            m_AssetNames = manifest.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).SelectMany(Expand).ToArray();
+        }
+
+        // A line ending in '/' names every asset in that folder and below it.
+        static IEnumerable<string> Expand(string line)
+        {
+            if (!line.EndsWith("/"))
+            {
+                return new[] { line };
+            }
+            string folder = AssetFiles.FullPath(line);
+            if (!Directory.Exists(folder))
+            {
+                return Enumerable.Empty<string>();
+            }
+            return Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Where(f => !f.EndsWith(".meta"))
+                .Select(f => line + Path.GetRelativePath(folder, f).Replace('\\', '/'));
         }
 
         public static AssetBundle LoadFromMemory(byte[] binary)
