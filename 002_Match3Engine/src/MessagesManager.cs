@@ -20,9 +20,15 @@ public class MessagesManager : SimpleMonoSingleton<MessagesManager>
     /// </summary>
     public Action<bool, List<RequestInfo>> OnRequestsReady;
 
+    /// <summary>
+    /// Called with the number of waiting requests and gifts; Init points it at the lives inbox badge.
+    /// </summary>
+    public Action<int> UpdateMessagesCount;
+
     public void Init()
     {
         _allIncomingRequests.Clear();
+        UpdateMessagesCount = UpdateHeartsNotifications;
     }
 
     public void SendLives(List<string> friendIds, bool emptyContainer, Action<bool> callback)
@@ -76,12 +82,12 @@ public class MessagesManager : SimpleMonoSingleton<MessagesManager>
             }
 
             _allIncomingRequests = ParseRequests(response.data);
-            UpdateMessagesCount(_allIncomingRequests.Count + MonoSingleton<RequestsManager>.Instance.requests.Count);
+            EventHelper.SafeCall(UpdateMessagesCount, _allIncomingRequests.Count + MonoSingleton<RequestsManager>.Instance.requests.Count);
             EventHelper.SafeCall(OnRequestsReady, false, new List<RequestInfo>(_allIncomingRequests));
         });
     }
 
-    public void UpdateMessagesCount(int count)
+    private void UpdateHeartsNotifications(int count)
     {
         if (MonoSingleton<UIMainController>.HasInstance && MonoSingleton<UIMainController>.Instance.HasWindow("GameUI"))
         {
