@@ -65,6 +65,19 @@ public class SessionTracker
         });
     }
 
+    public void AddIAPEvent(GameServerOfflineEventType type, IAPProduct product, MetaData metaData, int txnStatus)
+    {
+        AddEvent(type, new Dictionary<string, object>
+        {
+            { AnalyticsConstants.GS_PARAM_OFFER_ID, product.Key },
+            { AnalyticsConstants.GS_PARAM_DEPOSIT_AMOUNT, metaData.localizedPrice },
+            { AnalyticsConstants.GS_PARAM_DEPOSIT_CURRENCY, metaData.currencyCode },
+            { AnalyticsConstants.GS_PARAM_INTERNAL_TXN_ID, metaData.internalTxnId },
+            { AnalyticsConstants.GS_PARAM_EXTERNAL_TXN_ID, metaData.externalTxnId },
+            { AnalyticsConstants.GS_PARAM_TXN_STATUS_ID, txnStatus }
+        });
+    }
+
     public void AddUserProfileEvent(Dictionary<string, object> properties)
     {
         AddEvent(GameServerOfflineEventType.UserProfile, properties);
