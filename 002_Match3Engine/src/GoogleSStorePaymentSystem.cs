@@ -24,6 +24,6 @@ public class GoogleSStorePaymentSystem : MobileStorePaymentSystem
 
 	public override int GetPaymentMethodId()
 	{
-		return 11;
+		return AnalyticsConstants.GS_PAYMENT_METHOD_GOOGLE_PLAY;
 	}
 }
