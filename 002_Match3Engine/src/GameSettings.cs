@@ -113,7 +113,7 @@ public class GameSettings : ScriptableObject
     /// Returns 0 and logs an error when no entry matches both type and key, so 0 is not a real
     /// level.
     /// </summary>
-    public int GetMaxMatch3Level(Match3Engine.Match3Type type, string key)
+    public int GetMaxMatch3Level(Match3Engine.Match3Type type, string key = "")
 	{
 		var data = maxMatch3Levels.Find(x => x.type == type && x.key == key);
 		if (data != null)

@@ -23,7 +23,7 @@ public class InternetReachabilityCheck
 	private const string _defaultPingAddress = "8.8.8.8";
 	private Ping _ping; 
 
-	public InternetReachabilityCheck(float waitTimeMin, float waitTimeMax, Action<bool> callback, string addresToPing = _defaultPingAddress)
+	public InternetReachabilityCheck(float waitTimeMin = 0f, float waitTimeMax = 0f, Action<bool> callback = null, string addresToPing = _defaultPingAddress)
 	{
 		SetCheckValues(waitTimeMin, waitTimeMax, addresToPing, callback);
 	}
@@ -32,7 +32,7 @@ public class InternetReachabilityCheck
 	/// Returns true when a result is still pending or positive; without a network the callback
 	/// fires at once with false.
 	/// </summary>
-	public bool CheckReachability(bool withActualCoonection)
+	public bool CheckReachability(bool withActualCoonection = false)
 	{
 		switch (Application.internetReachability)
 		{

@@ -49,6 +49,14 @@ public class SharingManager : MonoSingleton<SharingManager>
         FB.API("me/photos", HttpMethod.POST, callback, formData);
     }
 
+    /// <summary>
+    /// No share dialog can open without a device, so the link is only logged and no result comes back.
+    /// </summary>
+    public void ShareToFaceBook(string link, FacebookDelegate<IShareResult> callback)
+    {
+        Debug.Log("ShareToFaceBook: " + link);
+    }
+
     public IEnumerator GetScreenShot(string path, Camera camera, bool saveToFile, Action<Texture2D> callback)
     {
         yield return new WaitForEndOfFrame();

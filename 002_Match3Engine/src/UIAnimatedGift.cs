@@ -77,7 +77,7 @@ public class UIAnimatedGift : MonoBehaviour
         if (Origin is ICurrencyGift currencyGift)
         {
             var tween = gift.gameObject.FlyToPoint(showPosition,
-                    GameObjectExtensions.GetItemOnGameUI(currencyGift.ValueType),
+                    GameObjectExtensions.GetCurrencyItemOnGameUI(currencyGift.ValueType),
                     FLY_TO_POINT_DURATION, DG.Tweening.PathType.CatmullRom).SetDelay(FLY_TO_POINT_DELAY);
                 
             sequence.Join(tween);

@@ -323,7 +323,7 @@ public class UIGameWindow : UISimpleWindow, ILocalize, IUIDisableAutoClose
         {
             UIRewardChestPopup window = MonoSingleton<UIMainController>.Instance.GetWindow<UIRewardChestPopup>("RewardChestPopup");
             window.OpenPopup();
-            rewardChestButton.PulseButtonAnim();
+            rewardChestButton.PulseButtonAnim(false);
             return;
         }
 

@@ -52,7 +52,7 @@ public class UIHalloweenGift : UIAnimatedGift
             if (m_gifts[i].Origin is ICurrencyGift currencyGift)
             {
                 var tween = m_gifts[i].gameObject.FlyToPoint(m_gifts[i].gameObject,
-                    GameObjectExtensions.GetItemOnGameUI(currencyGift.ValueType),
+                    GameObjectExtensions.GetCurrencyItemOnGameUI(currencyGift.ValueType),
                     FLY_TO_POINT_DURATION, DG.Tweening.PathType.CatmullRom).SetDelay(FLY_TO_POINT_DELAY);
 
                 sequence.Join(tween);
@@ -60,7 +60,7 @@ public class UIHalloweenGift : UIAnimatedGift
             else if (m_gifts[i].Origin is IBoosterGift boosterGift)
             {
                 var tween = m_gifts[i].gameObject.FlyToPoint(m_gifts[i].gameObject,
-                    GameObjectExtensions.GetItemOnGameUI(boosterGift.ValueType),
+                    GameObjectExtensions.GetBoosterTargetItemOnGameUI(),
                     FLY_TO_POINT_DURATION, DG.Tweening.PathType.CatmullRom).SetDelay(FLY_TO_POINT_DELAY);
 					
                 sequence.Join(tween);

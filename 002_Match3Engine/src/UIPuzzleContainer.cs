@@ -110,7 +110,7 @@ public class UIPuzzleContainer : MonoBehaviour
 			}
 		}
 
-		UIQuestJournalWindow.TabsCommandList.UndoAllCommands();
+		UIQuestJournalWindow.TabsCommandList.UndoAllCommands(null);
 	}
 	
 	public RectTransform GetFirstTask()
