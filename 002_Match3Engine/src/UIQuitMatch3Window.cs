@@ -166,11 +166,11 @@ public class UIQuitMatch3Window : UIBaseWindow
 		MonoSingleton<SessionAssistant>.Instance.logic.TrackLevelFailed(true);
 		MonoSingleton<SessionAssistant>.Instance.EndSession();
 		MonoSingleton<GameController>.Instance.TrySubstractHeart();
-		MonoSingleton<GameController>.Instance.Match3LevelStarted(state: false);
+		MonoSingleton<GameController>.Instance.Match3LevelStarted(started: false);
 		if (MonoSingleton<SessionAssistant>.Instance.CanShowRestartLevelPopup())
 		{
 			UIMatch3TaskWindow window = MonoSingleton<UIMainController>.Instance.GetWindow<UIMatch3TaskWindow>("TasksForLevel");
-			window.SetTryLevelAgain(state: true);
+			window.SetTryLevelAgain(isTry: true);
 			window.OpenWindow();
 		}
 		else
