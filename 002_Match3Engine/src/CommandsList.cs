@@ -57,7 +57,7 @@ public class CommandsList
     /// <summary>
     /// Undoes every command, newest first, except those whose ID is in keepIds; those stay listed.
     /// </summary>
-    public void UndoAllCommands(List<string> keepIds)
+    public void UndoAllCommands(List<string> keepIds = null)
     {
         for (int i = _commands.Count - 1; i >= 0; i--)
         {

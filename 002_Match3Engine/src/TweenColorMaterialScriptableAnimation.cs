@@ -1,3 +1,4 @@
+using DG.Tweening;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "TweenColor", menuName = "Scriptable Objects/Building Animations/Tween Color Material")]

@@ -25,7 +25,7 @@ public class UICustomizeBuildingElement : MonoBehaviour, IPoolableObject
 
 		// The sprite is loaded from the common asset bundle by the option's sprite name each time
 		// a skin is set.
-		mainSprite.sprite = AssetBundlesLoader.Instance.GetResourceAsset<Sprite>("commonresources", "Customization", SkinOption.UISprite);
+		mainSprite.sprite = AssetBundlesLoader.Instance.GetResourceAsset<Sprite>("commonresources", "Customization", SkinOption.UISprite, "png");
 	}
 	
 	#region Pooling

@@ -28,7 +28,7 @@ public class UIHistoricalPhoto : UIObject<HistoricalPhoto>
 			goLock.SetActive(false);
 			imageUnlocked.gameObject.SetActive(true);
 			// The full image asset path is the photo id twice, e.g. "p1/p1".
-			imageUnlocked.sprite = AssetBundlesLoader.Instance.GetResourceAsset<Sprite>("commonresources", "HistoricalPhotos", Origin.Id + "/" + Origin.Id);
+			imageUnlocked.sprite = AssetBundlesLoader.Instance.GetResourceAsset<Sprite>("commonresources", "HistoricalPhotos", Origin.Id + "/" + Origin.Id, "png");
 			fragmentsContainer.elementsRoot.gameObject.SetActive(false);
 		}
 		else

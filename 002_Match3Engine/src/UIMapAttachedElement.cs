@@ -8,6 +8,9 @@ public class UIMapAttachedElement : MonoBehaviour
 {
     public RectTransform bordersRect;
 
+    // The rect the position is computed in; the parent's when unset.
+    public RectTransform parentRectTransform;
+
     [SerializeField]
     protected bool _useBordersRect;
 
@@ -29,7 +32,7 @@ public class UIMapAttachedElement : MonoBehaviour
     protected virtual void UpdateState()
     {
         var rectTransform = transform as RectTransform;
-        var parentRect = transform.parent as RectTransform;
+        var parentRect = parentRectTransform != null ? parentRectTransform : transform.parent as RectTransform;
         var camera = Camera.main;
         if (rectTransform == null || parentRect == null || camera == null)
         {

@@ -16,7 +16,7 @@ public class UIProgressBar : MonoBehaviour
         }
     }
 
-    public virtual void SetData(int maxValue, float needValue, float oldValue, bool needAnimation, bool isFull = false)
+    public virtual void SetData(int maxValue, float needValue, float oldValue, bool needAnimation = true, bool isFull = false)
     {
         Slider.maxValue = maxValue;
         // Integer division: maxValue below 20 gives 0, e.g. 50 / 20 is 2, not 2.5.
@@ -42,7 +42,7 @@ public class UIProgressBar : MonoBehaviour
         }
     }
 
-    public virtual void SetData(int maxValue, int needValue, int oldValue, bool needAnimation, bool isFull = false)
+    public virtual void SetData(int maxValue, int needValue, int oldValue, bool needAnimation = true, bool isFull = false)
     {
         SetData(maxValue, (float)needValue, (float)oldValue, needAnimation, isFull);
     }

@@ -82,10 +82,10 @@ public class UIQuestsContainer : MonoBehaviour
 
 	public void CheckForAvailableAds()
 	{
-		var reachability = new InternetReachabilityCheck();
+		var reachability = new InternetReachabilityCheck(1f, 3f, null);
 
 		// The ad entry is added at most once until RemoveAdsElement resets the flag.
-		if (MonoSingleton<AdvertisementManager>.Instance.IsReadyByType(adsType) && !adsElemetnAlreadyExist && reachability.CheckReachability())
+		if (MonoSingleton<AdvertisementManager>.Instance.IsReadyByType(adsType) && !adsElemetnAlreadyExist && reachability.CheckReachability(false))
 		{
 			adsElemetnAlreadyExist = true;
 			var adsElement = Instantiate(adsElementTemplate.gameObject).GetComponent<UIAdsJournalElement>();

@@ -95,7 +95,7 @@ namespace Assets.Scripts.Cutscene
                 return false;
             }
 
-            ScriptableObject obj = MonoSingleton<AssetBundlesLoader>.Instance.GetActionAsset("ActionsScriptableObjects", path);
+            var obj = MonoSingleton<AssetBundlesLoader>.Instance.GetActionAsset("ActionsScriptableObjects", path);
             var action = (obj as QuestObject);
             if (!action)
             {
@@ -135,7 +135,7 @@ namespace Assets.Scripts.Cutscene
                 return false;
             }
 
-            ScriptableObject obj = MonoSingleton<AssetBundlesLoader>.Instance.GetActionAsset(path, scriptableObectName);
+            var obj = MonoSingleton<AssetBundlesLoader>.Instance.GetActionAsset(path, scriptableObectName);
             var action = (obj as QuestObject);
             if (!action)
             {
