@@ -1,36 +1,37 @@
-using System.Collections.Generic;
 using API.Other;
 
 /// <summary>
-/// Local notifications are scheduled when the game pauses or quits and cancelled when it resumes.
+/// Local notifications of the running events, scheduled while the game is paused or closed and
+/// cancelled when it comes back. The game is built for Android only (see ConstantsNetwork).
 /// </summary>
 public class NotificationsController
 {
-    private readonly INotificationSystem notificationSystem = new AndroidNotificationSystem();
+    private const int TEST_NOTIFICATION_DELAY = 10;
+
+    private readonly INotificationSystem _system = new AndroidNotificationSystem();
 
     public NotificationsController()
     {
-        notificationSystem.RegisterForNotifications();
+        _system.RegisterForNotifications();
     }
 
     public void ScheduleAllLocalNotifications()
     {
-        CancelAllLocalNotifications();
-
-        if (!GameController.PushEnabled || GameController.Instance.EventController == null)
+        _system.CancelAllLocalNotifications();
+        if (!GameController.PushEnabled || !MonoSingleton<GameController>.HasInstance || MonoSingleton<GameController>.Instance.EventController == null)
         {
             return;
         }
 
-        int currentTime = DateTimeUtils.GetCurrentTime();
-        foreach (EventItem eventItem in GameController.Instance.EventController.Events.Values)
+        int now = DateTimeUtils.GetCurrentTime();
+        foreach (EventItem item in MonoSingleton<GameController>.Instance.EventController.Events.Values)
         {
-            foreach (LocalNotification notification in eventItem.GetLocalPushNotification())
+            foreach (LocalNotification notification in item.GetLocalPushNotification())
             {
-                // A time already passed would fire at once.
-                if (notification.scheduledTime > currentTime)
+                // A time already past would fire at once.
+                if (notification.scheduledTime > now)
                 {
-                    notificationSystem.ScheduleLocalNotification(notification);
+                    _system.ScheduleLocalNotification(notification);
                 }
             }
         }
@@ -38,16 +39,16 @@ public class NotificationsController
 
     public void CancelAllLocalNotifications()
     {
-        notificationSystem.CancelAllLocalNotifications();
+        _system.CancelAllLocalNotifications();
     }
 
     public void ScheduleTestNotification()
     {
-        LocalNotification notification = new LocalNotification();
-        notification.notificationTitle = "Test";
-        notification.notificationText = "Test notification";
-        notification.scheduledTime = DateTimeUtils.GetCurrentTime() + 10;
-
-        notificationSystem.ScheduleLocalNotification(notification);
+        _system.ScheduleLocalNotification(new LocalNotification
+        {
+            notificationTitle = "Test",
+            notificationText = "Test notification",
+            scheduledTime = DateTimeUtils.GetCurrentTime() + TEST_NOTIFICATION_DELAY
+        });
     }
 }

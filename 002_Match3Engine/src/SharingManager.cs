@@ -5,6 +5,10 @@ using System.IO;
 using Facebook.Unity;
 using UnityEngine;
 
+/// <summary>
+/// Sharing of the game's pictures and links: the native share sheet of the device and posts to
+/// the player's Facebook feed. The texts and image paths come from the sharing settings.
+/// </summary>
 public class SharingManager : MonoSingleton<SharingManager>
 {
     public enum SharingType
@@ -16,14 +20,14 @@ public class SharingManager : MonoSingleton<SharingManager>
     }
 
     public SharingSettings settings;
+
     public OpenGraphSharingSettings ogSettings;
 
     protected override void Init()
     {
         base.Init();
-
-        settings = AssetBundlesLoader.Instance.GetSharingSettings(null, "SharingSettings");
-        ogSettings = AssetBundlesLoader.Instance.GetOGSharingSettings(null, "OpenGraphSharingSettings");
+        settings = AssetBundlesLoader.Instance.GetSharingSettings(null, GameConstants.PATH_TO_SHARING_SETTINGS);
+        ogSettings = AssetBundlesLoader.Instance.GetOGSharingSettings(null, GameConstants.PATH_TO_OG_SHARING_SETTINGS);
     }
 
     public string GetFullPath(string path)
@@ -32,28 +36,49 @@ public class SharingManager : MonoSingleton<SharingManager>
     }
 
     /// <summary>
-    /// The native share sheet has no device to open on, so the callback is answered at once.
+    /// The device's share sheet; there is none without a device, so only the callback runs.
     /// </summary>
     public void Share(string title, string subject, string body, string path, Action callback)
     {
-        Debug.Log("Share: " + title + " " + subject + " " + path);
-
         EventHelper.SafeCall(callback);
     }
 
     public void PostToFaceBook(string title, string body, string path, Texture2D texture, FacebookDelegate<IGraphResult> callback)
     {
-        Dictionary<string, string> formData = new Dictionary<string, string>();
-        formData["caption"] = title + "\n" + body;
-
+        var formData = new Dictionary<string, string>
+        {
+            { "caption", string.Format("{0}\n{1}", title, body) }
+        };
         FB.API("me/photos", HttpMethod.POST, callback, formData);
     }
 
+    /// <summary>
+    /// Posts the link to the feed through the Graph API.
+    /// </summary>
+    public void ShareToFaceBook(string link, FacebookDelegate<IShareResult> callback)
+    {
+        var formData = new Dictionary<string, string>
+        {
+            { "link", link }
+        };
+        FB.API("me/feed", HttpMethod.POST, result =>
+        {
+            var shareResult = result as IShareResult;
+            if (callback != null && shareResult != null)
+            {
+                callback(shareResult);
+            }
+        }, formData);
+    }
+
+    /// <summary>
+    /// Takes the frame once it is drawn; with saveToFile the PNG is also written to the path.
+    /// </summary>
     public IEnumerator GetScreenShot(string path, Camera camera, bool saveToFile, Action<Texture2D> callback)
     {
         yield return new WaitForEndOfFrame();
 
-        Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
+        var texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         texture.Apply();
 
         if (saveToFile)
@@ -61,9 +86,6 @@ public class SharingManager : MonoSingleton<SharingManager>
             File.WriteAllBytes(GetFullPath(path), texture.EncodeToPNG());
         }
 
-        if (callback != null)
-        {
-            callback(texture);
-        }
+        EventHelper.SafeCall(callback, texture);
     }
 }
