@@ -36,6 +36,17 @@ static class Program
             Console.WriteLine("[host] game server on 127.0.0.1:" + port);
         }
 
+        // The device's side of the native dialogs (the privacy policy): the player accepts.
+        AndroidJavaObject.onCall = (javaClass, method, args) =>
+        {
+            var proxy = args.OfType<AndroidJavaProxy>().FirstOrDefault();
+            if (method == "showDialog" && proxy != null)
+            {
+                Console.WriteLine("[host] native dialog \"" + args[0] + "\": the player accepts");
+                proxy.Invoke("onFirstButtonClick", new object[0]);
+            }
+        };
+
         SceneManager.RegisterScene("GameStart", BuildGameStart);
         SceneManager.RegisterScene("ZooScene", () => Root("ZooScene", "GameController", "CameraController", "LocationAssetManager"));
         SceneManager.RegisterScene("Match3Scene", () => Root("Match3Scene", "SessionAssistant", "LevelLoadController", "FieldCamera", "BoostManager", "ControlAssistant"));
@@ -156,7 +167,8 @@ static class Program
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 bool serialized = f.IsPublic ? !f.IsDefined(typeof(NonSerializedAttribute)) : f.IsDefined(typeof(SerializeField));
-                if (!serialized || (f.GetValue(c) as UnityEngine.Object) || f.FieldType.IsAbstract)
+                Type type = Concrete(f.FieldType);
+                if (!serialized || (f.GetValue(c) as UnityEngine.Object) || type == null)
                 {
                     continue;
                 }
@@ -164,13 +176,20 @@ static class Program
                 {
                     f.SetValue(c, Child(c.gameObject, f.Name));
                 }
-                else if (typeof(Component).IsAssignableFrom(f.FieldType) && !IsSingleton(f.FieldType))
+                // A Transform field points into the hierarchy (UIMainController.windowsRoot falls back to its own).
+                else if (typeof(Component).IsAssignableFrom(type) && !typeof(Transform).IsAssignableFrom(type) && !IsSingleton(type))
                 {
                     GameObject child = Child(c.gameObject, f.Name);
-                    f.SetValue(c, child.GetComponent(f.FieldType) ?? child.AddComponent(f.FieldType));
+                    f.SetValue(c, child.GetComponent(type) ?? child.AddComponent(type));
                 }
             }
         }
+    }
+
+    // An abstract field type (TMP_Text) gets a class that derives from it.
+    static Type Concrete(Type t)
+    {
+        return !t.IsAbstract ? t : Game.GetTypes().FirstOrDefault(x => t.IsAssignableFrom(x) && !x.IsAbstract && !x.ContainsGenericParameters);
     }
 
     static bool IsSingleton(Type t)

@@ -437,6 +437,17 @@ public class AnalyticsController : MonoSingleton<AnalyticsController>
 	}
 
 	/// <summary>
+	/// Step ids the journal-tab tutorials report; the puzzle tutorial goes on with 2017 (PuzzleController).
+	/// </summary>
+	public enum Tutorial
+	{
+		OpeningTrainingTab = 2011,
+		TrainingTaskIsSent = 2012,
+		OpeningPuzzlesTab = 2015,
+		PuzzleTaskIsSent = 2016
+	}
+
+	/// <summary>
 	/// Runs whether or not analytics is ready. The marketing controller is tested with Unity's
 	/// object truthiness.
 	/// </summary>

@@ -1,13 +1,21 @@
 // Stand-in for Unity's Android bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaProxy, AndroidJNI). No device:
 // calls do nothing and return the type's default, or an empty AndroidJavaObject so that chained calls also do nothing.
+// The host may play the Java side: AndroidJavaObject.onCall sees each void call (class, method, arguments), and a
+// proxy's Invoke calls its C# method by name, as Java would.
 using System;
 
 namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
+        // Host API.
+        public static Action<string, string, object[]> onCall;
+
+        readonly string m_ClassName;
+
         public AndroidJavaObject(string className, params object[] args)
         {
+            m_ClassName = className;
         }
 
         internal AndroidJavaObject()
@@ -16,6 +24,7 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args)
         {
+            onCall?.Invoke(m_ClassName, methodName, args);
         }
 
         public T Call<T>(string methodName, params object[] args)
@@ -67,6 +76,12 @@ namespace UnityEngine
     {
         public AndroidJavaProxy(string javaInterface)
         {
+        }
+
+        public virtual AndroidJavaObject Invoke(string methodName, object[] args)
+        {
+            GetType().GetMethod(methodName)?.Invoke(this, args);
+            return null;
         }
     }
 
