@@ -20,11 +20,14 @@ static class Program
     {
         string saves = Path.Combine(Path.GetTempPath(), "game-example-" + Guid.NewGuid().ToString("N"));
         Application.persistentDataPath = saves;
+        // Errors are printed once each (the stand-in writes every repeat to stderr).
+        var seen = new HashSet<string>();
+        Console.SetError(TextWriter.Null);
         Application.logMessageReceived += (text, stack, type) =>
         {
-            if (type == LogType.Exception)
+            if (type != LogType.Log && seen.Add(text + stack))
             {
-                Console.WriteLine(stack);
+                Console.WriteLine(type + ": " + text + (string.IsNullOrEmpty(stack) ? "" : "\n" + string.Join("\n", stack.Split('\n').Take(3))));
             }
         };
 
@@ -48,7 +51,12 @@ static class Program
         };
 
         SceneManager.RegisterScene("GameStart", BuildGameStart);
-        SceneManager.RegisterScene("ZooScene", () => Root("ZooScene", "GameController", "CameraController", "LocationAssetManager"));
+        SceneManager.RegisterScene("ZooScene", () =>
+        {
+            Root("Main Camera", "Camera", "CameraController");
+            Root("AudioManager", "AudioManager");
+            Root("ZooScene", "GameController", "LocationAssetManager");
+        });
         SceneManager.RegisterScene("Match3Scene", () => Root("Match3Scene", "SessionAssistant", "LevelLoadController", "FieldCamera", "BoostManager", "ControlAssistant"));
         SceneManager.activeSceneChanged += (from, to) => Console.WriteLine("[host] active scene: " + to.name);
 
@@ -159,20 +167,33 @@ static class Program
         Wire(c);
     }
 
-    // As a prefab would: each unset serialized reference to an object or a component gets a child holding one.
-    static void Wire(Component c)
+    // As Unity's serializer and a prefab would: unset serialized arrays and lists are empty, and each unset reference
+    // to an object or a component gets a child holding one (wired the same way, a few levels down).
+    static void Wire(Component c, int depth = 0)
     {
         for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
         {
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 bool serialized = f.IsPublic ? !f.IsDefined(typeof(NonSerializedAttribute)) : f.IsDefined(typeof(SerializeField));
-                Type type = Concrete(f.FieldType);
-                if (!serialized || (f.GetValue(c) as UnityEngine.Object) || type == null)
+                if (!serialized || f.GetValue(c) != null && !(f.GetValue(c) is UnityEngine.Object) || (f.GetValue(c) as UnityEngine.Object))
                 {
                     continue;
                 }
-                if (f.FieldType == typeof(GameObject))
+                Type type = Concrete(f.FieldType);
+                if (f.FieldType.IsArray)
+                {
+                    f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                }
+                else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                }
+                else if (type == null || depth > 2)
+                {
+                    continue;
+                }
+                else if (type == typeof(GameObject))
                 {
                     f.SetValue(c, Child(c.gameObject, f.Name));
                 }
@@ -180,7 +201,9 @@ static class Program
                 else if (typeof(Component).IsAssignableFrom(type) && !typeof(Transform).IsAssignableFrom(type) && !IsSingleton(type))
                 {
                     GameObject child = Child(c.gameObject, f.Name);
-                    f.SetValue(c, child.GetComponent(type) ?? child.AddComponent(type));
+                    Component added = child.GetComponent(type) ?? child.AddComponent(type);
+                    f.SetValue(c, added);
+                    Wire(added, depth + 1);
                 }
             }
         }
