@@ -56,6 +56,13 @@ static class Program
             Root("Main Camera", "Camera", "CameraController");
             Root("AudioManager", "AudioManager");
             Root("ZooScene", "GameController", "LocationAssetManager");
+            // The village's hub window joins the main canvas, which outlives the start scene.
+            Component main = (Component)UnityEngine.Object.FindObjectsOfType(Find("UIMainController")).FirstOrDefault();
+            if (main != null && Find("UIGameWindow") != null)
+            {
+                GameObject hub = Child(main.gameObject, "GameUI", false, "UIGameWindow");
+                main.GetType().GetMethod("AddWindow").Invoke(main, new object[] { hub.GetComponent(Find("UIGameWindow")) });
+            }
         });
         SceneManager.RegisterScene("Match3Scene", () => Root("Match3Scene", "SessionAssistant", "LevelLoadController", "FieldCamera", "BoostManager", "ControlAssistant"));
         SceneManager.activeSceneChanged += (from, to) => Console.WriteLine("[host] active scene: " + to.name);
@@ -116,8 +123,7 @@ static class Program
         foreach (var window in new[] { ("StartScreen", "UIStartScreenWindow"), ("SceneLoadingScreen", "UISceneLoadingScreen"),
             ("SavesResolverWindow", "UISavesResolver"), ("LostConnection", "UILostConnectionPopup") })
         {
-            GameObject go = Child(canvas, window.Item1, window.Item2);
-            go.SetActive(false);
+            Child(canvas, window.Item1, false, window.Item2);
         }
         Add(canvas, "UIMainController");
         canvas.SetActive(true);
@@ -125,6 +131,7 @@ static class Program
         Root("GameServerAPI", "GameServerAPI", "GameServerUpdater");
         Root("AudioManager", "AudioManager");
         Root("AnalyticsController", "AnalyticsController", "DevToDevAnalyticsSystem", "DorberoBackofficeAnalyticsSystem");
+        Root("MarketingAnalyticsController", "MarketingAnalyticsController", "FacebookAnalyticsSystem", "AppsFlyerAnalyticsSystem");
     }
 
     static GameObject Root(string name, params string[] components)
@@ -139,14 +146,17 @@ static class Program
         return go;
     }
 
-    static GameObject Child(GameObject parent, string name, params string[] components)
+    // Built inactive, so that Awake runs once the serialized references are set, as when a scene or prefab loads.
+    static GameObject Child(GameObject parent, string name, bool active, params string[] components)
     {
         var go = new GameObject(name);
+        go.SetActive(false);
         go.transform.SetParent(parent.transform, false);
         foreach (string c in components)
         {
             Add(go, c);
         }
+        go.SetActive(active);
         return go;
     }
 
@@ -195,15 +205,18 @@ static class Program
                 }
                 else if (type == typeof(GameObject))
                 {
-                    f.SetValue(c, Child(c.gameObject, f.Name));
+                    f.SetValue(c, Child(c.gameObject, f.Name, true));
                 }
                 // A Transform field points into the hierarchy (UIMainController.windowsRoot falls back to its own).
                 else if (typeof(Component).IsAssignableFrom(type) && !typeof(Transform).IsAssignableFrom(type) && !IsSingleton(type))
                 {
-                    GameObject child = Child(c.gameObject, f.Name);
+                    var child = new GameObject(f.Name);
+                    child.SetActive(false);
+                    child.transform.SetParent(c.transform, false);
                     Component added = child.GetComponent(type) ?? child.AddComponent(type);
                     f.SetValue(c, added);
                     Wire(added, depth + 1);
+                    child.SetActive(true);
                 }
             }
         }
