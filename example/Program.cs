@@ -53,7 +53,7 @@ static class Program
         SceneManager.RegisterScene("GameStart", BuildGameStart);
         SceneManager.RegisterScene("ZooScene", () =>
         {
-            Root("Main Camera", "Camera", "CameraController");
+            Root("Main Camera", "Camera", "PhysicsRaycaster", "CameraController");
             Root("AudioManager", "AudioManager");
             Root("ZooScene", "GameController", "LocationAssetManager");
             // The village's hub window joins the main canvas, which outlives the start scene.
