@@ -162,6 +162,7 @@ namespace UnityEngine
                 }
             }
             var c = (Component)ObjectCopier.CreateLike(componentType);
+            ObjectCopier.InitSerialized(c, 0);
             c.m_GameObject = this;
             m_Components.Add(c);
             c.RefreshState();

@@ -329,6 +329,33 @@ namespace UnityEngine
             return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
         }
 
+        // As Unity does before Awake: serialized arrays, lists and [Serializable] class fields left null get empty values.
+        internal static void InitSerialized(object o, int depth)
+        {
+            foreach (FieldInfo f in SerializedFields(o.GetType()))
+            {
+                Type t = f.FieldType;
+                if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || f.GetValue(o) != null)
+                {
+                    continue;
+                }
+                if (t.IsArray)
+                {
+                    f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
+                }
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    f.SetValue(o, Activator.CreateInstance(t));
+                }
+                else if (depth < 7)
+                {
+                    object value = CreateLike(t);
+                    InitSerialized(value, depth + 1);
+                    f.SetValue(o, value);
+                }
+            }
+        }
+
         static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
 
         // Fields Unity serializes: public or [SerializeField], not static/const/readonly, not [NonSerialized].
@@ -369,7 +396,7 @@ namespace UnityEngine
         {
             if (t.IsArray)
             {
-                return Serializes(t.GetElementType());
+                return t.GetArrayRank() == 1 && Serializes(t.GetElementType());
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {

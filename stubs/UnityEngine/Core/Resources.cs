@@ -229,6 +229,7 @@ namespace UnityEngine
             data.Remove("m_Script");
             var so = (ScriptableObject)ObjectCopier.CreateLike(soType);
             JsonUtility.FromJsonOverwrite(data.ToString(), so);
+            ObjectCopier.InitSerialized(so, 0);
             so.Loaded();
             return so;
         }

@@ -8,6 +8,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)ObjectCopier.CreateLike(type);
+            ObjectCopier.InitSerialized(so, 0);
             so.name = "";
             so.Loaded();
             return so;
