@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // A level of Match3Scene: the level data shipped in StreamingAssets, the scene's assistants, a HUD whose serialized
+    // A level of Match3Scene: the level data shipped in the settings_levels bundle, the scene's assistants, a HUD whose serialized
     // references are filled as its prefab's are, and the board's prefabs given to ContentAssistant and the pool.
     public class Match3Tests : TestWorld
     {
@@ -98,7 +98,8 @@ namespace Game.Tests
             var bundles = AssetBundlesLoader.Instance;
             bundles.StreamingBundlesStorage.LoadFromFile();
             bundles.LoadAssetBundle("settings");
-            PlayerLoop.RunUntil(() => bundles.IsAssetBundleLoaded("settings"), 100);
+            bundles.LoadAssetBundle("settings_levels");
+            PlayerLoop.RunUntil(() => bundles.IsAssetBundleLoaded("settings") && bundles.IsAssetBundleLoaded("settings_levels"), 100);
             GameController.Instance.EventController = new EventController();
             GlobalStorageController.Instance.LocalStorage.GetNewLocalSaves();
             Assets.Scripts.Core.StorageController.Instance.ReadAll();
@@ -114,7 +115,7 @@ namespace Game.Tests
         private static void Load(int level)
         {
             Scene();
-            LevelLoadController.LoadLevel(LevelLoadController.GetCreatorFieldData(level));
+            LevelLoadController.LoadLevel(level);
             PlayerLoop.RunFrames(5);
         }
 

@@ -329,29 +329,29 @@ namespace UnityEngine
             return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
         }
 
-        // As Unity does before Awake: serialized arrays, lists and [Serializable] class fields left null get empty values.
+        // As Unity does before Awake: serialized arrays, lists and [Serializable] class fields left null get empty values,
+        // down through the serialized objects they hold.
         internal static void InitSerialized(object o, int depth)
         {
             foreach (FieldInfo f in SerializedFields(o.GetType()))
             {
                 Type t = f.FieldType;
-                if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || f.GetValue(o) != null)
+                if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || depth >= 7)
                 {
                     continue;
                 }
-                if (t.IsArray)
+                object value = f.GetValue(o);
+                if (value == null)
                 {
-                    f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
-                }
-                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-                {
-                    f.SetValue(o, Activator.CreateInstance(t));
-                }
-                else if (depth < 7)
-                {
-                    object value = CreateLike(t);
-                    InitSerialized(value, depth + 1);
+                    value = t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : CreateLike(t);
                     f.SetValue(o, value);
+                }
+                foreach (object item in value is IList list ? list.Cast<object>() : new[] { value })
+                {
+                    if (item != null && !(item is Object) && !(item is string) && !item.GetType().IsValueType)
+                    {
+                        InitSerialized(item, depth + 1);
+                    }
                 }
             }
         }
