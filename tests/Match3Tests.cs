@@ -95,6 +95,8 @@ namespace Game.Tests
             Add<LevelLoadController>();
             Add<GameServerAPI>().gameObject.AddComponent<GameServerUpdater>();
             root.SetActive(true);
+            // The start's part: the shipped bundle list and the settings bundles, a new player's save. The event list is
+            // the one GameController.Start makes once the village has loaded; a level only reads it.
             var bundles = AssetBundlesLoader.Instance;
             bundles.StreamingBundlesStorage.LoadFromFile();
             bundles.LoadAssetBundle("settings");
