@@ -329,6 +329,33 @@ namespace UnityEngine
             return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
         }
 
+        // As Unity does before Awake: serialized arrays, lists and [Serializable] class fields left null get empty values,
+        // down through the serialized objects they hold.
+        internal static void InitSerialized(object o, int depth)
+        {
+            foreach (FieldInfo f in SerializedFields(o.GetType()))
+            {
+                Type t = f.FieldType;
+                if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || depth >= 7)
+                {
+                    continue;
+                }
+                object value = f.GetValue(o);
+                if (value == null)
+                {
+                    value = t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : CreateLike(t);
+                    f.SetValue(o, value);
+                }
+                foreach (object item in value is IList list ? list.Cast<object>() : new[] { value })
+                {
+                    if (item != null && !(item is Object) && !(item is string) && !item.GetType().IsValueType)
+                    {
+                        InitSerialized(item, depth + 1);
+                    }
+                }
+            }
+        }
+
         static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
 
         // Fields Unity serializes: public or [SerializeField], not static/const/readonly, not [NonSerialized].
@@ -369,7 +396,7 @@ namespace UnityEngine
         {
             if (t.IsArray)
             {
-                return Serializes(t.GetElementType());
+                return t.GetArrayRank() == 1 && Serializes(t.GetElementType());
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
