@@ -35,8 +35,15 @@ static class Program
         if (server != null)
         {
             int port = new Uri(ResourceManager.GetGeneralSettings().GetBaseURL()).Port;
-            server.GetMethod("Start").Invoke(null, new object[] { port });
-            Console.WriteLine("[host] game server on 127.0.0.1:" + port);
+            try
+            {
+                server.GetMethod("Start").Invoke(null, new object[] { port });
+                Console.WriteLine("[host] game server on 127.0.0.1:" + port);
+            }
+            catch (TargetInvocationException e)
+            {
+                Console.WriteLine("[host] no game server of ours on port " + port + ": " + e.InnerException.Message);
+            }
         }
 
         // The device's side of the native dialogs (the privacy policy): the player accepts.
