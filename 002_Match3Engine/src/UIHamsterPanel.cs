@@ -259,7 +259,7 @@ public class UIHamsterPanel : UIPiggyBankPopup
         // Each bank takes 33% of the bar; the progress inside a bank is scaled by 0.33. Example:
         // stage 1, balance 150 in a 100–200 range gives 33 + 0.33 × 50 = 49.5.
         var res = stage * (33f) + 0.33f * (balance - startValue) / ((endValue - startValue) / 100f);
-        m_ProgressBar.SetData(99, res, m_ProgressBar.CurrentValue, true);
+        m_ProgressBar.SetData(99, res, m_ProgressBar.CurrentValue);
     }
     protected override void InitProgressLimitPoint()
     {

@@ -166,7 +166,7 @@ public class UIPiggyBankPopup : UISpecialEventPopup
 
     protected virtual void SetProgressBarData()
     {
-        m_ProgressBar.SetData( m_ProgressBar.MaxValue, m_PiggyBankEventItem.Balance, m_ProgressBar.CurrentValue, true );
+        m_ProgressBar.SetData( m_ProgressBar.MaxValue, m_PiggyBankEventItem.Balance, m_ProgressBar.CurrentValue );
     }
 
     public void OnHelperButtonClick()

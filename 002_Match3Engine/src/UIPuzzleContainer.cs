@@ -110,7 +110,7 @@ public class UIPuzzleContainer : MonoBehaviour
 			}
 		}
 
-		UIQuestJournalWindow.TabsCommandList.UndoAllCommands(null);
+		UIQuestJournalWindow.TabsCommandList.UndoAllCommands();
 	}
 	
 	public RectTransform GetFirstTask()
