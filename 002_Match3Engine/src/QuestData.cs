@@ -28,7 +28,7 @@ public class QuestData : BaseData
         quests.Clear();
         foreach (System.Collections.Generic.KeyValuePair<string, Quest> entry in QuestSystem.Instance.AllQuests)
         {
-            if (entry.Value.Status != Quest.State.Complete)
+            if (entry.Value.Status != Quest.State.Complete && entry.Value.Status != Quest.State.Building)
             {
                 continue;
             }
