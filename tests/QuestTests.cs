@@ -2,7 +2,6 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using Assets.Scripts.Core;
 using Assets.Scripts.Cutscene;
 using Assets.Scripts.Quests;
@@ -17,13 +16,12 @@ namespace Game.Tests
     {
         public QuestTests()
         {
-            // The host's part: the settings bundle is in the loader's cache, as the boot leaves it.
-            AssetBundlesLoader loader = AssetBundlesLoader.Instance;
-            string manifest = string.Join("\n", Directory.GetFiles(Path.Combine(Application.dataPath, "SettingsBundles"))
-                .Select(f => "Assets/SettingsBundles/" + Path.GetFileName(f)));
+            // The host's part: the shipped settings bundle is in the loader's cache, as the boot leaves it
+            // (the loader's Init empties the cache, so it comes first).
+            _ = AssetBundlesLoader.Instance;
             var cache = (IDictionary)typeof(AssetBundlesLoader).GetField("_bundlesCache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            cache["settings"] = new AssetBundlesLoader.AssetBundleCached { Bundle = AssetBundle.LoadFromMemory(Encoding.UTF8.GetBytes(manifest)) };
-
+            byte[] bundle = File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, "AssetBundles", "settings"));
+            cache["settings"] = new AssetBundlesLoader.AssetBundleCached { Bundle = AssetBundle.LoadFromMemory(bundle) };
             new GameObject("GameServerAPI", typeof(GameServerAPI), typeof(GameServerUpdater));
             GlobalStorageController.Instance.LocalStorage.GetNewLocalSaves();
             StorageController.Instance.ReadAll();
