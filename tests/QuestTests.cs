@@ -7,6 +7,7 @@ using Assets.Scripts.Cutscene;
 using Assets.Scripts.Quests;
 using UnityEngine;
 using Xunit;
+using State = Assets.Scripts.Quests.Quest.State;
 
 namespace Game.Tests
 {
@@ -38,16 +39,16 @@ namespace Game.Tests
         [Fact]
         public void QuestGoesFromWaitingToCompleteAndOpensTheNext()
         {
-            Assert.Equal(global::Assets.Scripts.Quests.Quest.State.Available, Quest("ClearPath").Status);
-            Assert.Equal(global::Assets.Scripts.Quests.Quest.State.Waiting, Quest("BuildHouse").Status);
+            Assert.Equal(State.Available, Quest("ClearPath").Status);
+            Assert.Equal(State.Waiting, Quest("BuildHouse").Status);
 
-            Quest("ClearPath").Start();
-            Assert.Equal(global::Assets.Scripts.Quests.Quest.State.Building, Quest("ClearPath").Status);
+            QuestSystem.Instance.RunZeroQuests();
+            Assert.Equal(State.Building, Quest("ClearPath").Status);
             Quest("ClearPath").Complete();
 
-            Assert.Equal(global::Assets.Scripts.Quests.Quest.State.Complete, Quest("ClearPath").Status);
-            Assert.Equal(global::Assets.Scripts.Quests.Quest.State.Available, Quest("BuildHouse").Status);
-            Assert.Equal(global::Assets.Scripts.Quests.Quest.State.Waiting, Quest("PaintHouse").Status);
+            Assert.Equal(State.Complete, Quest("ClearPath").Status);
+            Assert.Equal(State.Available, Quest("BuildHouse").Status);
+            Assert.Equal(State.Waiting, Quest("PaintHouse").Status);
         }
 
         // BuildHouse's start cutscene builds the House on the quest's 60 s timer.
@@ -75,8 +76,8 @@ namespace Game.Tests
             Assert.True(quest.SkipTimer());
             Assert.Equal(Building.State.WaitingForButton, House.CurrentState);
             House.OnBuildingClick();
-            Assert.Equal(global::Assets.Scripts.Quests.Quest.State.Complete, quest.Status);
-            Assert.Equal(global::Assets.Scripts.Quests.Quest.State.Available, Quest("PaintHouse").Status);
+            Assert.Equal(State.Complete, quest.Status);
+            Assert.Equal(State.Available, Quest("PaintHouse").Status);
             Assert.Equal(Building.State.Built, House.CurrentState);
 
             var saved = new BuildingData();
@@ -103,7 +104,7 @@ namespace Game.Tests
             questSave.Apply();
             buildingSave.Apply();
 
-            Assert.Equal(global::Assets.Scripts.Quests.Quest.State.Building, Quest("BuildHouse").Status);
+            Assert.Equal(State.Building, Quest("BuildHouse").Status);
             Assert.Equal(endTime, Quest("BuildHouse").GetEndTime());
             Assert.Equal(Building.State.Building, House.CurrentState);
         }
