@@ -3,7 +3,6 @@
 // frame by frame, printing the boot steps the game reaches. Classes are looked up by name, because a class whose
 // file is still left out of the build (build/Excluded.props) is reported and skipped rather than breaking the start.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
