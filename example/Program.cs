@@ -119,8 +119,8 @@ static class Program
         return "scene " + SceneManager.GetActiveScene().name + ", windows [" + string.Join(", ", windows) + "]";
     }
 
-    // GameStart: the loader, the main canvas with the windows the boot opens before ui_main is loaded, the server
-    // client with its updater on one object, audio and analytics.
+    // GameStart: the main canvas with the windows the boot opens before ui_main is loaded, the loader, the server
+    // client with its updater, audio and analytics.
     static void BuildGameStart()
     {
         GameObject canvas = Root("Canvas", "Canvas", "CanvasScaler", "GraphicRaycaster");
@@ -133,8 +133,8 @@ static class Program
         }
         Add(canvas, "UIMainController");
         canvas.SetActive(true);
-        Root("SceneLoader", "SceneLoader");
-        Root("GameServerAPI", "GameServerAPI", "GameServerUpdater");
+        // The server client shares the loader's object, which outlives the start scene, so its polling goes on.
+        Root("SceneLoader", "SceneLoader", "GameServerAPI", "GameServerUpdater");
         Root("AudioManager", "AudioManager");
         Root("AnalyticsController", "AnalyticsController", "DevToDevAnalyticsSystem", "DorberoBackofficeAnalyticsSystem");
         Root("MarketingAnalyticsController", "MarketingAnalyticsController", "FacebookAnalyticsSystem", "AppsFlyerAnalyticsSystem");
