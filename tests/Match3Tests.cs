@@ -175,5 +175,17 @@ namespace Game.Tests
 
             Assert.True(SessionAssistant.Instance.logic.IsComplete);
         }
+
+        [Fact]
+        public void LevelIsLostWhenMovesRunOut()
+        {
+            Load(2);
+
+            Swap(2, 2, Side.Right);
+
+            Assert.Equal(0, SessionAssistant.Instance.MovesCount);
+            Assert.False(SessionAssistant.Instance.logic.IsComplete);
+            Assert.False(SessionAssistant.Instance.isPlaying);
+        }
     }
 }
