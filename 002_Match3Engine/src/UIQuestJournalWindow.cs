@@ -324,6 +324,26 @@ public class UIQuestJournalWindow : UIBaseJournalWindow
 		}
 	}
 
+	public void OpenShopTab()
+	{
+		if (questJournal.isAnyQuestStarted)
+		{
+			return;
+		}
+		var commandShop = new CommandOpenShop(shopTypeContainer, _backTab);
+		if (TabsCommandList.GetLastComand().ID.Equals("OpenTrainingAnimal"))
+		{
+			TabsCommandList.UndoLastAddedCommand(true);
+			TabsCommandList.UndoLastAddedCommand(false);
+		}
+		if (!TabsCommandList.GetLastComand().ID.Equals(commandShop.ID))
+		{
+			TabsCommandList.UndoLastAddedCommand(false);
+			commandShop.Execute();
+			TabsCommandList.Add(commandShop);
+		}
+	}
+
 	[Obsolete]
 	public void OpenAnimalAreaTab()
 	{
