@@ -20,11 +20,14 @@ static class Program
     {
         string saves = Path.Combine(Path.GetTempPath(), "game-example-" + Guid.NewGuid().ToString("N"));
         Application.persistentDataPath = saves;
+        // Errors are printed once each (the stand-in writes every repeat to stderr).
+        var seen = new HashSet<string>();
+        Console.SetError(TextWriter.Null);
         Application.logMessageReceived += (text, stack, type) =>
         {
-            if (type == LogType.Exception)
+            if (type != LogType.Log && seen.Add(text + stack))
             {
-                Console.WriteLine(stack);
+                Console.WriteLine(type + ": " + text + (string.IsNullOrEmpty(stack) ? "" : "\n" + string.Join("\n", stack.Split('\n').Take(3))));
             }
         };
 
@@ -48,7 +51,19 @@ static class Program
         };
 
         SceneManager.RegisterScene("GameStart", BuildGameStart);
-        SceneManager.RegisterScene("ZooScene", () => Root("ZooScene", "GameController", "CameraController", "LocationAssetManager"));
+        SceneManager.RegisterScene("ZooScene", () =>
+        {
+            Root("Main Camera", "Camera", "PhysicsRaycaster", "CameraController");
+            Root("AudioManager", "AudioManager");
+            Root("ZooScene", "GameController", "LocationAssetManager");
+            // The village's hub window joins the main canvas, which outlives the start scene.
+            Component main = (Component)UnityEngine.Object.FindObjectsOfType(Find("UIMainController")).FirstOrDefault();
+            if (main != null && Find("UIGameWindow") != null)
+            {
+                GameObject hub = Child(main.gameObject, "GameUI", false, "UIGameWindow");
+                main.GetType().GetMethod("AddWindow").Invoke(main, new object[] { hub.GetComponent(Find("UIGameWindow")) });
+            }
+        });
         SceneManager.RegisterScene("Match3Scene", () => Root("Match3Scene", "SessionAssistant", "LevelLoadController", "FieldCamera", "BoostManager", "ControlAssistant"));
         SceneManager.activeSceneChanged += (from, to) => Console.WriteLine("[host] active scene: " + to.name);
 
@@ -108,8 +123,7 @@ static class Program
         foreach (var window in new[] { ("StartScreen", "UIStartScreenWindow"), ("SceneLoadingScreen", "UISceneLoadingScreen"),
             ("SavesResolverWindow", "UISavesResolver"), ("LostConnection", "UILostConnectionPopup") })
         {
-            GameObject go = Child(canvas, window.Item1, window.Item2);
-            go.SetActive(false);
+            Child(canvas, window.Item1, false, window.Item2);
         }
         Add(canvas, "UIMainController");
         canvas.SetActive(true);
@@ -117,6 +131,7 @@ static class Program
         Root("GameServerAPI", "GameServerAPI", "GameServerUpdater");
         Root("AudioManager", "AudioManager");
         Root("AnalyticsController", "AnalyticsController", "DevToDevAnalyticsSystem", "DorberoBackofficeAnalyticsSystem");
+        Root("MarketingAnalyticsController", "MarketingAnalyticsController", "FacebookAnalyticsSystem", "AppsFlyerAnalyticsSystem");
     }
 
     static GameObject Root(string name, params string[] components)
@@ -131,14 +146,17 @@ static class Program
         return go;
     }
 
-    static GameObject Child(GameObject parent, string name, params string[] components)
+    // Built inactive, so that Awake runs once the serialized references are set, as when a scene or prefab loads.
+    static GameObject Child(GameObject parent, string name, bool active, params string[] components)
     {
         var go = new GameObject(name);
+        go.SetActive(false);
         go.transform.SetParent(parent.transform, false);
         foreach (string c in components)
         {
             Add(go, c);
         }
+        go.SetActive(active);
         return go;
     }
 
@@ -159,28 +177,46 @@ static class Program
         Wire(c);
     }
 
-    // As a prefab would: each unset serialized reference to an object or a component gets a child holding one.
-    static void Wire(Component c)
+    // As Unity's serializer and a prefab would: unset serialized arrays and lists are empty, and each unset reference
+    // to an object or a component gets a child holding one (wired the same way, a few levels down).
+    static void Wire(Component c, int depth = 0)
     {
         for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
         {
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 bool serialized = f.IsPublic ? !f.IsDefined(typeof(NonSerializedAttribute)) : f.IsDefined(typeof(SerializeField));
-                Type type = Concrete(f.FieldType);
-                if (!serialized || (f.GetValue(c) as UnityEngine.Object) || type == null)
+                if (!serialized || f.GetValue(c) != null && !(f.GetValue(c) is UnityEngine.Object) || (f.GetValue(c) as UnityEngine.Object))
                 {
                     continue;
                 }
-                if (f.FieldType == typeof(GameObject))
+                Type type = Concrete(f.FieldType);
+                if (f.FieldType.IsArray)
                 {
-                    f.SetValue(c, Child(c.gameObject, f.Name));
+                    f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                }
+                else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                }
+                else if (type == null || depth > 2)
+                {
+                    continue;
+                }
+                else if (type == typeof(GameObject))
+                {
+                    f.SetValue(c, Child(c.gameObject, f.Name, true));
                 }
                 // A Transform field points into the hierarchy (UIMainController.windowsRoot falls back to its own).
                 else if (typeof(Component).IsAssignableFrom(type) && !typeof(Transform).IsAssignableFrom(type) && !IsSingleton(type))
                 {
-                    GameObject child = Child(c.gameObject, f.Name);
-                    f.SetValue(c, child.GetComponent(type) ?? child.AddComponent(type));
+                    var child = new GameObject(f.Name);
+                    child.SetActive(false);
+                    child.transform.SetParent(c.transform, false);
+                    Component added = child.GetComponent(type) ?? child.AddComponent(type);
+                    f.SetValue(c, added);
+                    Wire(added, depth + 1);
+                    child.SetActive(true);
                 }
             }
         }
