@@ -1,0 +1,118 @@
+using System;
+using System.IO;
+using System.Reflection;
+using EncryptStringSample;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SaveTests : TestWorld
+    {
+        private static string SavePath => Application.persistentDataPath + "/data.json";
+
+        private static LocalStorage Storage => GlobalStorageController.Instance.LocalStorage;
+
+        public SaveTests()
+        {
+            Directory.CreateDirectory(Application.persistentDataPath);
+            Storage.ClearSave();
+        }
+
+        [Fact]
+        public void LocalSaveReadsBackEqualAndIsEncryptedOnDisk()
+        {
+            SaveUserData save = Storage.GetNewLocalSaves();
+            save.progressData.Match3Level = 12;
+            Storage.SaveUserProgress(save);
+
+            Assert.DoesNotContain("Match3Level", File.ReadAllText(SavePath));
+            Assert.Equal(JsonUtility.ToJson(save), JsonUtility.ToJson(new LocalStorage().GetLocalSaves()));
+        }
+
+        [Fact]
+        public void SaveUnderAnotherPasswordOrDamagedIsRefused()
+        {
+            File.WriteAllText(SavePath, StringCipher.Encrypt(JsonUtility.ToJson(Storage.GetNewLocalSaves()), "ANOTHER_PASSWORD"));
+            Assert.Null(new LocalStorage().GetLocalSaves());
+
+            Storage.SaveUserProgress(Storage.GetNewLocalSaves());
+            byte[] data = Convert.FromBase64String(File.ReadAllText(SavePath));
+            data[data.Length / 2] ^= 0x20;
+            File.WriteAllText(SavePath, Convert.ToBase64String(data));
+            Assert.Null(new LocalStorage().GetLocalSaves());
+        }
+
+        // The game logs in to the local server at start, which keeps the local save (level 5) as the server's.
+        private static GameServerAccount Online()
+        {
+            LocalGameServer.Start(18080);
+            SceneManager.RegisterScene("GameStart", () => new GameObject("GameServerAPI", typeof(GameServerAPI), typeof(GameServerUpdater)));
+            SceneManager.LoadScene("GameStart");
+            PlayerLoop.RunFrame();
+            typeof(GameServer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            SaveUserData local = Storage.GetNewLocalSaves();
+            local.progressData.Match3Level = 5;
+            Storage.SaveUserProgress(local);
+
+            bool loggedIn = false;
+            GameServer.Instance.TryLogin(() => loggedIn = true, null);
+            // The login replaces the account with the one the server made.
+            Func<GameServerAccount> account = () => GameServer.Instance.CurrentServerAcountData;
+            RunUntil(() => loggedIn && account().SaveDate != null && account().InProgressSaveRequestBody == null);
+            return account();
+        }
+
+        private static void RunUntil(Func<bool> done)
+        {
+            for (int i = 0; i < 500 && !done(); i++)
+            {
+                PlayerLoop.RunFrame();
+            }
+            Assert.True(done());
+        }
+
+        private static ResolveResult? Resolve(GameServerAccount account)
+        {
+            ResolveResult? result = null;
+            new SavesConflictResolver().ResolveSaveConflictOnStart(account, x => result = x);
+            RunUntil(() => result != null);
+            return result;
+        }
+
+        private static int ServerLevel(GameServerAccount account)
+        {
+            SaveResponce server = null;
+            GameServer.Instance.LoadSave(account, x => server = x);
+            RunUntil(() => server != null);
+            return server.data.state.progressData.Match3Level;
+        }
+
+        [Fact]
+        public void FreshInstallTakesTheServerSave()
+        {
+            GameServerAccount account = Online();
+            File.Delete(SavePath);
+            Storage.ClearSave();
+
+            Assert.Equal(ResolveResult.GetServerSaves, Resolve(account));
+            Storage.ClearSave();
+            Assert.Equal(5, Storage.GetLocalSaves().progressData.Match3Level);
+        }
+
+        [Fact]
+        public void ProgressMadeSinceTheLastSyncIsKeptAndUploaded()
+        {
+            GameServerAccount account = Online();
+            SaveUserData local = Storage.GetLocalSaves();
+            local.progressData.Match3Level = 9;
+            Storage.SaveUserProgress(local);
+            Storage.ClearSave();
+
+            Assert.Equal(ResolveResult.KeepLocalSaves, Resolve(account));
+            RunUntil(() => account.InProgressSaveRequestBody == null);
+            Assert.Equal(9, ServerLevel(account));
+        }
+    }
+}
