@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using EncryptStringSample;
+using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -44,14 +45,31 @@ namespace Game.Tests
             Assert.Null(new LocalStorage().GetLocalSaves());
         }
 
-        // The game logs in to the local server at start, which keeps the local save (level 5) as the server's.
+        // The start scene holds the resolver popup; the game logs in to the local server, which keeps the local save (level 5) as the server's.
         private static GameServerAccount Online()
         {
             LocalGameServer.Start(18080);
-            SceneManager.RegisterScene("GameStart", () => new GameObject("GameServerAPI", typeof(GameServerAPI), typeof(GameServerUpdater)));
+            typeof(GameServer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            SceneManager.RegisterScene("GameStart", () =>
+            {
+                new GameObject("GameServerAPI", typeof(GameServerAPI), typeof(GameServerUpdater));
+                _ = GameServer.Instance;
+                var canvas = new GameObject("Canvas");
+                canvas.SetActive(false);
+                var window = new GameObject("SavesResolverWindow");
+                window.transform.SetParent(canvas.transform);
+                window.SetActive(false);
+                var resolver = window.AddComponent<UISavesResolver>();
+                resolver.nameId = "SavesResolverWindow";
+                resolver.currentLevelText = new GameObject("CurrentLevel").AddComponent<TextMeshProUGUI>();
+                resolver.currentCoinsText = new GameObject("CurrentCoins").AddComponent<TextMeshProUGUI>();
+                resolver.serverLevelText = new GameObject("ServerLevel").AddComponent<TextMeshProUGUI>();
+                resolver.serverCoinsText = new GameObject("ServerCoins").AddComponent<TextMeshProUGUI>();
+                canvas.AddComponent<UIMainController>();
+                canvas.SetActive(true);
+            });
             SceneManager.LoadScene("GameStart");
             PlayerLoop.RunFrame();
-            typeof(GameServer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             SaveUserData local = Storage.GetNewLocalSaves();
             local.progressData.Match3Level = 5;
             Storage.SaveUserProgress(local);
@@ -73,11 +91,15 @@ namespace Game.Tests
             Assert.True(done());
         }
 
-        private static ResolveResult? Resolve(GameServerAccount account)
+        private static ResolveResult? Resolve(GameServerAccount account, bool answered = true)
         {
             ResolveResult? result = null;
             new SavesConflictResolver().ResolveSaveConflictOnStart(account, x => result = x);
-            RunUntil(() => result != null);
+            if (answered)
+            {
+                RunUntil(() => result != null);
+            }
+            PlayerLoop.RunFrames(10);
             return result;
         }
 
@@ -113,6 +135,30 @@ namespace Game.Tests
             Assert.Equal(ResolveResult.KeepLocalSaves, Resolve(account));
             RunUntil(() => account.InProgressSaveRequestBody == null);
             Assert.Equal(9, ServerLevel(account));
+        }
+    
+        [Fact]
+        public void AnotherDevicesNewerSaveIsTakenOnlyWhenThePlayerChoosesIt()
+        {
+            GameServerAccount account = Online();
+            var other = new SaveUserData();
+            other.progressData.Match3Level = 20;
+            bool saved = false;
+            GameServer.Instance.API.Post(new GameServerPostRequest<SaveRequest, SaveResponce>
+            {
+                path = "state.save",
+                postData = new SaveRequest { state = other, previous = long.Parse(account.SaveDate) },
+                callback = x => saved = x.Status == GameServerResponseStatus.Ok
+            }, account, GameServerAuthType.Bearer);
+            RunUntil(() => saved);
+
+            Assert.Null(Resolve(account, false));
+            var window = UIMainController.Instance.GetWindow<UISavesResolver>("SavesResolverWindow");
+            Assert.Equal("20", window.serverLevelText.text);
+            Assert.Equal(5, Storage.GetLocalSaves().progressData.Match3Level);
+
+            window.SelectCallBack(false);
+            Assert.Equal(20, Storage.GetLocalSaves().progressData.Match3Level);
         }
     }
 }
