@@ -3,7 +3,6 @@
 // frame by frame, printing the boot steps the game reaches. Classes are looked up by name, because a class whose
 // file is still left out of the build (build/Excluded.props) is reported and skipped rather than breaking the start.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -35,8 +34,15 @@ static class Program
         if (server != null)
         {
             int port = new Uri(ResourceManager.GetGeneralSettings().GetBaseURL()).Port;
-            server.GetMethod("Start").Invoke(null, new object[] { port });
-            Console.WriteLine("[host] game server on 127.0.0.1:" + port);
+            try
+            {
+                server.GetMethod("Start").Invoke(null, new object[] { port });
+                Console.WriteLine("[host] game server on 127.0.0.1:" + port);
+            }
+            catch (TargetInvocationException e)
+            {
+                Console.WriteLine("[host] no game server of ours on port " + port + ": " + e.InnerException.Message);
+            }
         }
 
         // The device's side of the native dialogs (the privacy policy): the player accepts.
@@ -113,8 +119,8 @@ static class Program
         return "scene " + SceneManager.GetActiveScene().name + ", windows [" + string.Join(", ", windows) + "]";
     }
 
-    // GameStart: the loader, the main canvas with the windows the boot opens before ui_main is loaded, the server
-    // client with its updater on one object, audio and analytics.
+    // GameStart: the main canvas with the windows the boot opens before ui_main is loaded, the loader, the server
+    // client with its updater, audio and analytics.
     static void BuildGameStart()
     {
         GameObject canvas = Root("Canvas", "Canvas", "CanvasScaler", "GraphicRaycaster");
@@ -127,8 +133,8 @@ static class Program
         }
         Add(canvas, "UIMainController");
         canvas.SetActive(true);
-        Root("SceneLoader", "SceneLoader");
-        Root("GameServerAPI", "GameServerAPI", "GameServerUpdater");
+        // The server client shares the loader's object, which outlives the start scene, so its polling goes on.
+        Root("SceneLoader", "SceneLoader", "GameServerAPI", "GameServerUpdater");
         Root("AudioManager", "AudioManager");
         Root("AnalyticsController", "AnalyticsController", "DevToDevAnalyticsSystem", "DorberoBackofficeAnalyticsSystem");
         Root("MarketingAnalyticsController", "MarketingAnalyticsController", "FacebookAnalyticsSystem", "AppsFlyerAnalyticsSystem");
