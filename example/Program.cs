@@ -1,19 +1,22 @@
 // The start: does the host's part that Unity does for the game. It sets the save folder, starts the stand-in game
 // server, builds each scene's objects from the game's classes (as the scene files would) and runs the player loop
-// frame by frame, printing the boot steps the game reaches. Classes are looked up by name, because a class whose
-// file is still left out of the build (build/Excluded.props) is reported and skipped rather than breaking the start.
+// frame by frame, printing the boot steps the game reaches.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using BackOfficeSDK;
+using DevToDev;
+using Match3Engine;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 static class Program
 {
     static readonly Assembly Game = typeof(PlayerLoop).Assembly;
-    static readonly List<string> Missing = new List<string>();
 
     static int Main()
     {
@@ -26,23 +29,21 @@ static class Program
         {
             if (type != LogType.Log && seen.Add(text + stack))
             {
-                Console.WriteLine(type + ": " + text + (string.IsNullOrEmpty(stack) ? "" : "\n" + string.Join("\n", stack.Split('\n').Take(3))));
+                Console.WriteLine(type + ": " + text + (string.IsNullOrEmpty(stack) ? "" : "\n" + string.Join("\n", stack.Split('\n').Take(12))));
             }
         };
 
-        Type server = Game.GetType("LocalGameServer");
-        if (server != null)
+        int port = new Uri(ResourceManager.GetGeneralSettings().GetBaseURL()).Port;
+        bool ours = true;
+        try
         {
-            int port = new Uri(ResourceManager.GetGeneralSettings().GetBaseURL()).Port;
-            try
-            {
-                server.GetMethod("Start").Invoke(null, new object[] { port });
-                Console.WriteLine("[host] game server on 127.0.0.1:" + port);
-            }
-            catch (TargetInvocationException e)
-            {
-                Console.WriteLine("[host] no game server of ours on port " + port + ": " + e.InnerException.Message);
-            }
+            LocalGameServer.Start(port);
+            Console.WriteLine("[host] game server on 127.0.0.1:" + port);
+        }
+        catch (Exception e)
+        {
+            ours = false;
+            Console.WriteLine("[host] no game server of ours on port " + port + ": " + e.Message);
         }
 
         // The device's side of the native dialogs (the privacy policy): the player accepts.
@@ -59,18 +60,13 @@ static class Program
         SceneManager.RegisterScene("GameStart", BuildGameStart);
         SceneManager.RegisterScene("ZooScene", () =>
         {
-            Root("Main Camera", "Camera", "PhysicsRaycaster", "CameraController");
-            Root("AudioManager", "AudioManager");
-            Root("ZooScene", "GameController", "LocationAssetManager");
-            // The village's hub window joins the main canvas, which outlives the start scene.
-            Component main = (Component)UnityEngine.Object.FindObjectsOfType(Find("UIMainController")).FirstOrDefault();
-            if (main != null && Find("UIGameWindow") != null)
-            {
-                GameObject hub = Child(main.gameObject, "GameUI", false, "UIGameWindow");
-                main.GetType().GetMethod("AddWindow").Invoke(main, new object[] { hub.GetComponent(Find("UIGameWindow")) });
-            }
+            Root("Main Camera", typeof(Camera), typeof(PhysicsRaycaster), typeof(CameraController));
+            Root("AudioManager", typeof(AudioManager));
+            Root("ZooScene", typeof(GameController), typeof(LocationAssetManager));
+            // The village's hub, a scene window: it registers itself with the main canvas when it wakes.
+            Root("GameUI", typeof(UIGameWindow));
         });
-        SceneManager.RegisterScene("Match3Scene", () => Root("Match3Scene", "SessionAssistant", "LevelLoadController", "FieldCamera", "BoostManager", "ControlAssistant"));
+        SceneManager.RegisterScene("Match3Scene", () => Root("Match3Scene", typeof(SessionAssistant), typeof(LevelLoadController), typeof(FieldCamera), typeof(BoostManager), typeof(ControlAssistant)));
         SceneManager.activeSceneChanged += (from, to) => Console.WriteLine("[host] active scene: " + to.name);
 
         string reached;
@@ -96,16 +92,15 @@ static class Program
         }
         finally
         {
-            server?.GetMethod("Stop").Invoke(null, null);
+            if (ours)
+            {
+                LocalGameServer.Stop();
+            }
             PlayerLoop.Reset();
             if (Directory.Exists(saves))
             {
                 Directory.Delete(saves, true);
             }
-        }
-        if (Missing.Count > 0)
-        {
-            Console.WriteLine("[host] not in the build yet: " + string.Join(", ", Missing.Distinct()));
         }
         Console.WriteLine("[host] reached scene " + reached);
         return 0;
@@ -114,8 +109,7 @@ static class Program
     // What the player would see: the active scene and the windows open on the main canvas.
     static string Describe()
     {
-        var windows = Find("UIBaseWindow") == null ? Enumerable.Empty<string>()
-            : UnityEngine.Object.FindObjectsOfType(Find("UIBaseWindow")).Cast<Component>().Where(w => w.gameObject.activeInHierarchy).Select(w => w.name);
+        var windows = UnityEngine.Object.FindObjectsOfType<UIBaseWindow>().Where(w => w.gameObject.activeInHierarchy).Select(w => w.name);
         return "scene " + SceneManager.GetActiveScene().name + ", windows [" + string.Join(", ", windows) + "]";
     }
 
@@ -123,28 +117,26 @@ static class Program
     // client with its updater, audio and analytics.
     static void BuildGameStart()
     {
-        GameObject canvas = Root("Canvas", "Canvas", "CanvasScaler", "GraphicRaycaster");
+        GameObject canvas = Root("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(RectTransform));
         canvas.SetActive(false);
-        canvas.AddComponent<RectTransform>();
-        foreach (var window in new[] { ("StartScreen", "UIStartScreenWindow"), ("SceneLoadingScreen", "UISceneLoadingScreen"),
-            ("SavesResolverWindow", "UISavesResolver"), ("LostConnection", "UILostConnectionPopup") })
-        {
-            Child(canvas, window.Item1, false, window.Item2);
-        }
-        Add(canvas, "UIMainController");
+        Child(canvas, "StartScreen", false, typeof(UIStartScreenWindow));
+        Child(canvas, "SceneLoadingScreen", false, typeof(UISceneLoadingScreen));
+        Child(canvas, "SavesResolverWindow", false, typeof(UISavesResolver));
+        Child(canvas, "LostConnection", false, typeof(UILostConnectionPopup));
+        Add(canvas, typeof(UIMainController));
         canvas.SetActive(true);
         // The server client shares the loader's object, which outlives the start scene, so its polling goes on.
-        Root("SceneLoader", "SceneLoader", "GameServerAPI", "GameServerUpdater");
-        Root("AudioManager", "AudioManager");
-        Root("AnalyticsController", "AnalyticsController", "DevToDevAnalyticsSystem", "DorberoBackofficeAnalyticsSystem");
-        Root("MarketingAnalyticsController", "MarketingAnalyticsController", "FacebookAnalyticsSystem", "AppsFlyerAnalyticsSystem");
+        Root("SceneLoader", typeof(SceneLoader), typeof(GameServerAPI), typeof(GameServerUpdater));
+        Root("AudioManager", typeof(AudioManager));
+        Root("AnalyticsController", typeof(AnalyticsController), typeof(DevToDevAnalyticsSystem), typeof(DorberoBackofficeAnalyticsSystem));
+        Root("MarketingAnalyticsController", typeof(MarketingAnalyticsController), typeof(FacebookAnalyticsSystem), typeof(AppsFlyerAnalyticsSystem));
     }
 
-    static GameObject Root(string name, params string[] components)
+    static GameObject Root(string name, params Type[] components)
     {
         var go = new GameObject(name);
         go.SetActive(false);
-        foreach (string c in components)
+        foreach (Type c in components)
         {
             Add(go, c);
         }
@@ -153,12 +145,12 @@ static class Program
     }
 
     // Built inactive, so that Awake runs once the serialized references are set, as when a scene or prefab loads.
-    static GameObject Child(GameObject parent, string name, bool active, params string[] components)
+    static GameObject Child(GameObject parent, string name, bool active, params Type[] components)
     {
         var go = new GameObject(name);
         go.SetActive(false);
         go.transform.SetParent(parent.transform, false);
-        foreach (string c in components)
+        foreach (Type c in components)
         {
             Add(go, c);
         }
@@ -166,25 +158,13 @@ static class Program
         return go;
     }
 
-    static Type Find(string name)
+    static void Add(GameObject go, Type type)
     {
-        return Game.GetType(name) ?? Game.GetTypes().FirstOrDefault(t => t.Name == name);
-    }
-
-    static void Add(GameObject go, string typeName)
-    {
-        Type type = Find(typeName);
-        if (type == null)
-        {
-            Missing.Add(typeName);
-            return;
-        }
-        Component c = go.GetComponent(type) ?? go.AddComponent(type);
-        Wire(c);
+        Wire(go.GetComponent(type) ?? go.AddComponent(type));
     }
 
     // As Unity's serializer and a prefab would: unset serialized arrays and lists are empty, and each unset reference
-    // to an object or a component gets a child holding one (wired the same way, a few levels down).
+    // to an object or a component gets the one above it or a child holding one (wired the same way, a few levels down).
     static void Wire(Component c, int depth = 0)
     {
         for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
@@ -209,6 +189,10 @@ static class Program
                 {
                     continue;
                 }
+                else if (Up(c, f.FieldType) != null)
+                {
+                    f.SetValue(c, Up(c, f.FieldType));
+                }
                 else if (type == typeof(GameObject))
                 {
                     f.SetValue(c, Child(c.gameObject, f.Name, true));
@@ -226,6 +210,17 @@ static class Program
                 }
             }
         }
+    }
+
+    // A reference back to an object the component sits under points at it, as a prefab's would.
+    static Component Up(Component c, Type type)
+    {
+        Transform p = c.transform;
+        while (p != null && !(typeof(Component).IsAssignableFrom(type) && p.GetComponent(type)))
+        {
+            p = p.parent;
+        }
+        return p == null ? null : p.GetComponent(type);
     }
 
     // An abstract field type (TMP_Text) gets a class that derives from it.

@@ -142,6 +142,8 @@ public class LocationController
     {
         AttachBuildingObjects();
         EventHelper.SafeCall(MonoSingleton<GameController>.Instance.OnLocationAssetsLoad);
+        // SceneLoader closes the loading screen only for Match3Scene; the village's closes once its art is placed.
+        MonoSingleton<SceneLoader>.Instance.SceneLoadingScreen.CloseWindow();
     }
 
     #endregion
