@@ -29,7 +29,7 @@ static class Program
         {
             if (type != LogType.Log && seen.Add(text + stack))
             {
-                Console.WriteLine(type + ": " + text + (string.IsNullOrEmpty(stack) ? "" : "\n" + string.Join("\n", stack.Split('\n').Take(12))));
+                Console.WriteLine(type + ": " + text + (string.IsNullOrEmpty(stack) ? "" : "\n" + string.Join("\n", stack.Split('\n').Take(3))));
             }
         };
 
@@ -64,8 +64,9 @@ static class Program
             Root("AudioManager", typeof(AudioManager));
             Root("ZooScene", typeof(GameController), typeof(LocationAssetManager));
             // The village's hub, a scene window: it registers itself with the main canvas when it wakes.
-            Root("GameUI", typeof(UIGameWindow));
+            Root("GameUI", typeof(RectTransform), typeof(Canvas), typeof(UIGameWindow));
         });
+        GameController.OnGameReady += BuildPopups;
         SceneManager.RegisterScene("Match3Scene", () => Root("Match3Scene", typeof(SessionAssistant), typeof(LevelLoadController), typeof(FieldCamera), typeof(BoostManager), typeof(ControlAssistant)));
         SceneManager.activeSceneChanged += (from, to) => Console.WriteLine("[host] active scene: " + to.name);
 
@@ -132,6 +133,21 @@ static class Program
         Root("MarketingAnalyticsController", typeof(MarketingAnalyticsController), typeof(FacebookAnalyticsSystem), typeof(AppsFlyerAnalyticsSystem));
     }
 
+    // Windows the game takes from the PopupDatabase (prefabs in the ui_main bundle), made when first needed there: once
+    // the village is ready. They join the main canvas, closed.
+    static void BuildPopups()
+    {
+        var main = UIMainController.Instance;
+        if (main.HasWindow("Journal"))
+        {
+            return;
+        }
+        var journal = Child(main.gameObject, "Journal", false, typeof(UIQuestJournalWindow)).GetComponent<UIQuestJournalWindow>();
+        typeof(UIQuestJournalWindow).GetField("_backTab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(journal, Child(journal.gameObject, "BackTab", true, typeof(Button)).transform);
+        journal.gameObject.SetActive(true);
+        journal.HideWindowImmediately();
+    }
+
     static GameObject Root(string name, params Type[] components)
     {
         var go = new GameObject(name);
@@ -147,14 +163,21 @@ static class Program
     // Built inactive, so that Awake runs once the serialized references are set, as when a scene or prefab loads.
     static GameObject Child(GameObject parent, string name, bool active, params Type[] components)
     {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        go.transform.SetParent(parent.transform, false);
+        GameObject go = New(name, parent.transform);
         foreach (Type c in components)
         {
             Add(go, c);
         }
         go.SetActive(active);
+        return go;
+    }
+
+    // Inactive, under its parent; a child of a UI object is a UI object (a RectTransform) too.
+    static GameObject New(string name, Transform parent)
+    {
+        var go = parent is RectTransform ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+        go.SetActive(false);
+        go.transform.SetParent(parent, false);
         return go;
     }
 
@@ -195,21 +218,25 @@ static class Program
                 }
                 else if (type == typeof(GameObject))
                 {
-                    f.SetValue(c, Child(c.gameObject, f.Name, true));
+                    f.SetValue(c, Child(c.gameObject, f.Name, Live(f)));
                 }
                 // A Transform field points into the hierarchy (UIMainController.windowsRoot falls back to its own).
                 else if (typeof(Component).IsAssignableFrom(type) && !typeof(Transform).IsAssignableFrom(type) && !IsSingleton(type))
                 {
-                    var child = new GameObject(f.Name);
-                    child.SetActive(false);
-                    child.transform.SetParent(c.transform, false);
+                    GameObject child = New(f.Name, c.transform);
                     Component added = child.GetComponent(type) ?? child.AddComponent(type);
                     f.SetValue(c, added);
                     Wire(added, depth + 1);
-                    child.SetActive(true);
+                    child.SetActive(Live(f));
                 }
             }
         }
+    }
+
+    // A prefab or a template is a source of copies, not a live object.
+    static bool Live(FieldInfo f)
+    {
+        return !new[] { "prefab", "template" }.Any(w => f.Name.IndexOf(w, StringComparison.OrdinalIgnoreCase) >= 0);
     }
 
     // A reference back to an object the component sits under points at it, as a prefab's would.
