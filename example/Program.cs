@@ -67,29 +67,29 @@ static class Program
             Root("GameUI", typeof(RectTransform), typeof(Canvas), typeof(UIGameWindow));
         });
         GameController.OnGameReady += BuildPopups;
-        SceneManager.RegisterScene("Match3Scene", () => Root("Match3Scene", typeof(SessionAssistant), typeof(LevelLoadController), typeof(FieldCamera), typeof(BoostManager), typeof(ControlAssistant)));
+        SceneManager.RegisterScene("Match3Scene", BuildMatch3Scene);
         SceneManager.activeSceneChanged += (from, to) => Console.WriteLine("[host] active scene: " + to.name);
 
-        string reached;
+        bool done;
         try
         {
             SceneManager.LoadScene("GameStart");
-            string last = null;
-            for (int frame = 0; frame < 60 * 30; frame++)
-            {
-                PlayerLoop.RunFrame();
-                string state = Describe();
-                if (state != last)
+            done = Run("the village", InVillage)
+                && Run("the level's start", () =>
                 {
-                    Console.WriteLine("[host] frame " + frame + ": " + state);
-                    last = state;
-                }
-                if (SceneManager.GetActiveScene().name == "ZooScene" && frame > 60 * 5)
+                    // The player presses Play on the next level's task window. (The hub's level button before it looks
+                    // the last level up in GameSettings.maxMatch3Levels, which the shipped settings leave empty.)
+                    SceneLoader.Instance.TryStartMatch3();
+                    return true;
+                })
+                && Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying)
+                && Run("the level's end", () =>
                 {
-                    break;
-                }
-            }
-            reached = SceneManager.GetActiveScene().name;
+                    // The player leaves the level.
+                    GameController.Instance.QuitMatch3Level();
+                    return true;
+                })
+                && Run("the village again", InVillage);
         }
         finally
         {
@@ -103,8 +103,38 @@ static class Program
                 Directory.Delete(saves, true);
             }
         }
-        Console.WriteLine("[host] reached scene " + reached);
-        return 0;
+        return done ? 0 : 1;
+    }
+
+    static string last;
+
+    // Runs frames until the player's goal is reached, printing what the player sees as it changes.
+    static bool Run(string goal, Func<bool> reached)
+    {
+        for (int frame = 0; frame < 60 * 60; frame++)
+        {
+            if (reached())
+            {
+                Console.WriteLine("[host] reached " + goal);
+                return true;
+            }
+            PlayerLoop.RunFrame();
+            string state = Describe();
+            if (state != last)
+            {
+                Console.WriteLine("[host] " + state);
+                last = state;
+            }
+        }
+        Console.WriteLine("[host] did not reach " + goal);
+        return false;
+    }
+
+    // The village with its loading screen closed and the hub open.
+    static bool InVillage()
+    {
+        return SceneManager.GetActiveScene().name == "ZooScene" && !SceneLoader.Instance.SceneLoadingScreenOpened()
+            && UIMainController.Instance.HasWindow("GameUI") && UIMainController.Instance.GetWindow("GameUI").IsWindowVisible();
     }
 
     // What the player would see: the active scene and the windows open on the main canvas.
@@ -121,7 +151,14 @@ static class Program
         GameObject canvas = Root("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(RectTransform));
         canvas.SetActive(false);
         Child(canvas, "StartScreen", false, typeof(UIStartScreenWindow));
-        Child(canvas, "SceneLoadingScreen", false, typeof(UISceneLoadingScreen));
+        GameObject loading = Child(canvas, "SceneLoadingScreen", false, typeof(UISceneLoadingScreen));
+        // The level's loading screen shows a booster hint; the prefab's holds (at least) one.
+        Match3LoadingAdvice advice = loading.GetComponentInChildren<Match3LoadingAdvice>(true);
+        foreach (FieldInfo f in typeof(Match3LoadingAdvice).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(f => f.FieldType.IsArray))
+        {
+            f.SetValue(advice, Array.CreateInstance(f.FieldType.GetElementType(), 1));
+        }
+        advice.boosters[0] = Child(advice.gameObject, "Booster", false);
         Child(canvas, "SavesResolverWindow", false, typeof(UISavesResolver));
         Child(canvas, "LostConnection", false, typeof(UILostConnectionPopup));
         Add(canvas, typeof(UIMainController));
@@ -146,6 +183,40 @@ static class Program
         typeof(UIQuestJournalWindow).GetField("_backTab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(journal, Child(journal.gameObject, "BackTab", true, typeof(Button)).transform);
         journal.gameObject.SetActive(true);
         journal.HideWindowImmediately();
+    }
+
+    // Match3Scene: the assistants of the board, its camera, the HUD (its references filled as a prefab's) and the level
+    // loader, which loads the player's level as the scene starts. The board's pieces are prefabs found through Resources.
+    static void BuildMatch3Scene()
+    {
+        var scene = new GameObject("Match3Scene");
+        scene.SetActive(false);
+        foreach (Type[] components in new[] {
+            new[] { typeof(ContentAssistant) }, new[] { typeof(FieldAssistant) }, new[] { typeof(Match3Engine.ObjectPool.PoolManager), typeof(SessionAssistant) },
+            new[] { typeof(AnimationAssistant) }, new[] { typeof(AudioSource), typeof(AudioSource), typeof(AudioAssistant) }, new[] { typeof(ControlAssistant) },
+            new[] { typeof(Camera), typeof(FieldCamera) }, new[] { typeof(LevelLoadController) } })
+        {
+            new GameObject(components.Last().Name, components).transform.SetParent(scene.transform, false);
+        }
+        scene.GetComponentInChildren<ContentAssistant>(true).cItems.AddRange(new[] {
+            Prefab("SlotEmpty", typeof(Slot), typeof(SlotForChip), typeof(SlotGravity), typeof(SpriteRenderer), typeof(BoxCollider2D)),
+            Prefab("SimpleChip", typeof(SimpleChip), typeof(SpriteRenderer), typeof(Animation)),
+            Prefab("Chip_Clone", typeof(FlyingClonedItem), typeof(SpriteRenderer)),
+            Prefab("Tile_energy_effect") });
+        scene.GetComponentInChildren<LevelLoadController>(true).AutoLoad = true;
+        Child(scene, "HUD", true, typeof(HUDController));
+        scene.SetActive(true);
+    }
+
+    static GameObject Prefab(string name, params Type[] components)
+    {
+        Resources.RegisterAsset("Assets/Resources/Match3/" + name, () =>
+        {
+            GameObject go = Root(name, components.Prepend(typeof(RectTransform)).ToArray());
+            go.SetActive(false);
+            return go;
+        });
+        return Resources.Load<GameObject>("Match3/" + name);
     }
 
     static GameObject Root(string name, params Type[] components)
@@ -212,9 +283,18 @@ static class Program
                 {
                     continue;
                 }
+                else if (type == typeof(Material))
+                {
+                    f.SetValue(c, new Material((Shader)null));
+                }
                 else if (Up(c, f.FieldType) != null)
                 {
                     f.SetValue(c, Up(c, f.FieldType));
+                }
+                // A window is looked up by name when needed, never made as a part of another object.
+                else if (typeof(UIBaseWindow).IsAssignableFrom(type))
+                {
+                    continue;
                 }
                 else if (type == typeof(GameObject))
                 {
