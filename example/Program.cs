@@ -204,7 +204,8 @@ static class Program
             Prefab("Chip_Clone", typeof(FlyingClonedItem), typeof(SpriteRenderer)),
             Prefab("Tile_energy_effect") });
         scene.GetComponentInChildren<LevelLoadController>(true).AutoLoad = true;
-        Child(scene, "HUD", true, typeof(HUDController));
+        Child(scene, "HUD", true, typeof(RectTransform), typeof(HUDController)).GetComponent<HUDController>().ProgressPanel.CollectSlotTemplate = Prefab("CollectSlot", typeof(UICollectTaskInfo));
+        scene.GetComponentInChildren<SessionAssistant>(true).pool = scene.GetComponentInChildren<Match3Engine.ObjectPool.PoolManager>(true);
         scene.SetActive(true);
     }
 
@@ -261,23 +262,34 @@ static class Program
     // to an object or a component gets the one above it or a child holding one (wired the same way, a few levels down).
     static void Wire(Component c, int depth = 0)
     {
-        for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+        Wire(c, c, depth);
+    }
+
+    static void Wire(object o, Component c, int depth)
+    {
+        for (Type t = o.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
         {
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 bool serialized = f.IsPublic ? !f.IsDefined(typeof(NonSerializedAttribute)) : f.IsDefined(typeof(SerializeField));
-                if (!serialized || f.GetValue(c) != null && !(f.GetValue(c) is UnityEngine.Object) || (f.GetValue(c) as UnityEngine.Object))
+                Type type = Concrete(f.FieldType);
+                // A serializable class held in a field is made when the component is (as Unity's loading does); its
+                // references are wired the same way.
+                if (serialized && depth < 2 && f.GetValue(o) != null && !(f.GetValue(o) is UnityEngine.Object) && type.IsSerializable && type.Assembly == Game && !(type.Namespace ?? "").StartsWith("UnityEngine"))
+                {
+                    Wire(f.GetValue(o), c, depth + 1);
+                }
+                if (!serialized || f.GetValue(o) != null && !(f.GetValue(o) is UnityEngine.Object) || (f.GetValue(o) as UnityEngine.Object))
                 {
                     continue;
                 }
-                Type type = Concrete(f.FieldType);
                 if (f.FieldType.IsArray)
                 {
-                    f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                    f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
                 }
                 else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
                 {
-                    f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                    f.SetValue(o, Activator.CreateInstance(f.FieldType));
                 }
                 else if (type == null || depth > 2)
                 {
@@ -285,11 +297,11 @@ static class Program
                 }
                 else if (type == typeof(Material))
                 {
-                    f.SetValue(c, new Material((Shader)null));
+                    f.SetValue(o, new Material((Shader)null));
                 }
                 else if (Up(c, f.FieldType) != null)
                 {
-                    f.SetValue(c, Up(c, f.FieldType));
+                    f.SetValue(o, Up(c, f.FieldType));
                 }
                 // A window is looked up by name when needed, never made as a part of another object.
                 else if (typeof(UIBaseWindow).IsAssignableFrom(type))
@@ -298,14 +310,14 @@ static class Program
                 }
                 else if (type == typeof(GameObject))
                 {
-                    f.SetValue(c, Child(c.gameObject, f.Name, Live(f)));
+                    f.SetValue(o, Child(c.gameObject, f.Name, Live(f)));
                 }
                 // A Transform field points into the hierarchy (UIMainController.windowsRoot falls back to its own).
                 else if (typeof(Component).IsAssignableFrom(type) && !typeof(Transform).IsAssignableFrom(type) && !IsSingleton(type))
                 {
                     GameObject child = New(f.Name, c.transform);
                     Component added = child.GetComponent(type) ?? child.AddComponent(type);
-                    f.SetValue(c, added);
+                    f.SetValue(o, added);
                     Wire(added, depth + 1);
                     child.SetActive(Live(f));
                 }
