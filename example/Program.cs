@@ -174,15 +174,21 @@ static class Program
     // the village is ready. They join the main canvas, closed.
     static void BuildPopups()
     {
-        var main = UIMainController.Instance;
-        if (main.HasWindow("Journal"))
+        if (UIMainController.Instance.HasWindow("Journal"))
         {
             return;
         }
-        var journal = Child(main.gameObject, "Journal", false, typeof(UIQuestJournalWindow)).GetComponent<UIQuestJournalWindow>();
-        typeof(UIQuestJournalWindow).GetField("_backTab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(journal, Child(journal.gameObject, "BackTab", true, typeof(Button)).transform);
-        journal.gameObject.SetActive(true);
-        journal.HideWindowImmediately();
+        Popup("Journal", typeof(UIQuestJournalWindow), go => typeof(UIQuestJournalWindow).GetField("_backTab", BindingFlags.Instance | BindingFlags.NonPublic)
+            .SetValue(go.GetComponent<UIQuestJournalWindow>(), Child(go, "BackTab", true, typeof(Button)).transform));
+        Popup("TaskPanel", typeof(UITaskPanelWindow), go => go.GetComponent<UITaskPanelWindow>().TaskInfoTemplate = Template("TaskInfo", typeof(UICollectTaskInfo)));
+    }
+
+    static void Popup(string name, Type type, Action<GameObject> setup = null)
+    {
+        GameObject go = Child(UIMainController.Instance.gameObject, name, false, type);
+        setup?.Invoke(go);
+        go.SetActive(true);
+        go.GetComponent<UIBaseWindow>().HideWindowImmediately();
     }
 
     // Match3Scene: the assistants of the board, its camera, the HUD (its references filled as a prefab's) and the level
@@ -204,20 +210,23 @@ static class Program
             Prefab("Chip_Clone", typeof(FlyingClonedItem), typeof(SpriteRenderer)),
             Prefab("Tile_energy_effect") });
         scene.GetComponentInChildren<LevelLoadController>(true).AutoLoad = true;
-        Child(scene, "HUD", true, typeof(RectTransform), typeof(HUDController)).GetComponent<HUDController>().ProgressPanel.CollectSlotTemplate = Prefab("CollectSlot", typeof(UICollectTaskInfo));
+        Child(scene, "HUD", true, typeof(RectTransform), typeof(HUDController)).GetComponent<HUDController>().ProgressPanel.CollectSlotTemplate = Template("CollectSlot", typeof(UICollectTaskInfo));
         scene.GetComponentInChildren<SessionAssistant>(true).pool = scene.GetComponentInChildren<Match3Engine.ObjectPool.PoolManager>(true);
         scene.SetActive(true);
     }
 
     static GameObject Prefab(string name, params Type[] components)
     {
-        Resources.RegisterAsset("Assets/Resources/Match3/" + name, () =>
-        {
-            GameObject go = Root(name, components.Prepend(typeof(RectTransform)).ToArray());
-            go.SetActive(false);
-            return go;
-        });
+        Resources.RegisterAsset("Assets/Resources/Match3/" + name, () => Template(name, components));
         return Resources.Load<GameObject>("Match3/" + name);
+    }
+
+    // A UI prefab: built and wired, kept out of play.
+    static GameObject Template(string name, params Type[] components)
+    {
+        GameObject go = Root(name, components.Prepend(typeof(RectTransform)).ToArray());
+        go.SetActive(false);
+        return go;
     }
 
     static GameObject Root(string name, params Type[] components)
@@ -278,6 +287,11 @@ static class Program
                 if (serialized && depth < 2 && f.GetValue(o) != null && !(f.GetValue(o) is UnityEngine.Object) && type.IsSerializable && type.Assembly == Game && !(type.Namespace ?? "").StartsWith("UnityEngine"))
                 {
                     Wire(f.GetValue(o), c, depth + 1);
+                }
+                // A prefab's set of objects to choose from holds (at least) one.
+                if (serialized && depth <= 2 && f.FieldType == typeof(GameObject[]) && ((GameObject[])f.GetValue(o) ?? new GameObject[0]).Length == 0)
+                {
+                    f.SetValue(o, new[] { Child(c.gameObject, f.Name, false) });
                 }
                 if (!serialized || f.GetValue(o) != null && !(f.GetValue(o) is UnityEngine.Object) || (f.GetValue(o) as UnityEngine.Object))
                 {
