@@ -82,7 +82,7 @@ static class Program
                     SceneLoader.Instance.TryStartMatch3();
                     return true;
                 })
-                && Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying)
+                && Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened())
                 && Run("the level's end", () =>
                 {
                     // The player leaves the level.
@@ -137,11 +137,12 @@ static class Program
             && UIMainController.Instance.HasWindow("GameUI") && UIMainController.Instance.GetWindow("GameUI").IsWindowVisible();
     }
 
-    // What the player would see: the active scene and the windows open on the main canvas.
+    // What the player would see: the scene the game is in and the windows open.
     static string Describe()
     {
         var windows = UnityEngine.Object.FindObjectsOfType<UIBaseWindow>().Where(w => w.gameObject.activeInHierarchy).Select(w => w.name);
-        return "scene " + SceneManager.GetActiveScene().name + ", windows [" + string.Join(", ", windows) + "]";
+        string scene = SceneLoader.HasInstance && SceneLoader.Instance.CurrentSceneName != "" ? SceneLoader.Instance.CurrentSceneName : SceneManager.GetActiveScene().name;
+        return "scene " + scene + ", windows [" + string.Join(", ", windows) + "]";
     }
 
     // GameStart: the main canvas with the windows the boot opens before ui_main is loaded, the loader, the server
