@@ -179,8 +179,17 @@ static class Program
         {
             return;
         }
-        Popup("Journal", typeof(UIQuestJournalWindow), go => typeof(UIQuestJournalWindow).GetField("_backTab", BindingFlags.Instance | BindingFlags.NonPublic)
-            .SetValue(go.GetComponent<UIQuestJournalWindow>(), Child(go, "BackTab", true, typeof(Button)).transform));
+        Popup("Journal", typeof(UIQuestJournalWindow), go =>
+        {
+            typeof(UIQuestJournalWindow).GetField("_backTab", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(go.GetComponent<UIQuestJournalWindow>(), Child(go, "BackTab", true, typeof(Button)).transform);
+            // A quest list is a grid that makes its rows from a default row prefab.
+            foreach (UIQuestsContainer quests in go.GetComponentsInChildren<UIQuestsContainer>(true))
+            {
+                quests.gameObject.AddComponent<GridLayoutGroup>();
+                quests.elementTemplates.Add(new TemplateElement { name = "default", template = Template("QuestElement", typeof(UIQuestElement)).GetComponent<UIQuestElement>() });
+            }
+        });
         Popup("TaskPanel", typeof(UITaskPanelWindow), go => go.GetComponent<UITaskPanelWindow>().TaskInfoTemplate = Template("TaskInfo", typeof(UICollectTaskInfo)));
     }
 
@@ -285,12 +294,12 @@ static class Program
                 Type type = Concrete(f.FieldType);
                 // A serializable class held in a field is made when the component is (as Unity's loading does); its
                 // references are wired the same way.
-                if (serialized && depth < 2 && f.GetValue(o) != null && !(f.GetValue(o) is UnityEngine.Object) && type.IsSerializable && type.Assembly == Game && !(type.Namespace ?? "").StartsWith("UnityEngine"))
+                if (serialized && depth < 3 && f.GetValue(o) != null && !(f.GetValue(o) is UnityEngine.Object) && type.IsSerializable && type.Assembly == Game && !(type.Namespace ?? "").StartsWith("UnityEngine"))
                 {
                     Wire(f.GetValue(o), c, depth + 1);
                 }
                 // A prefab's set of objects to choose from holds (at least) one.
-                if (serialized && depth <= 2 && f.FieldType == typeof(GameObject[]) && ((GameObject[])f.GetValue(o) ?? new GameObject[0]).Length == 0)
+                if (serialized && depth <= 3 && f.FieldType == typeof(GameObject[]) && ((GameObject[])f.GetValue(o) ?? new GameObject[0]).Length == 0)
                 {
                     f.SetValue(o, new[] { Child(c.gameObject, f.Name, false) });
                 }
@@ -306,7 +315,7 @@ static class Program
                 {
                     f.SetValue(o, Activator.CreateInstance(f.FieldType));
                 }
-                else if (type == null || depth > 2)
+                else if (type == null || depth > 3)
                 {
                     continue;
                 }
