@@ -183,6 +183,10 @@ static class Program
         {
             typeof(UIQuestJournalWindow).GetField("_backTab", BindingFlags.Instance | BindingFlags.NonPublic)
                 .SetValue(go.GetComponent<UIQuestJournalWindow>(), Child(go, "BackTab", true, typeof(Button)).transform);
+            foreach (UIProgressBar bar in go.GetComponentsInChildren<UIProgressBar>(true))
+            {
+                bar.gameObject.AddComponent<Slider>();
+            }
             // A quest list is a grid that makes its rows from a default row prefab.
             foreach (UIQuestsContainer quests in go.GetComponentsInChildren<UIQuestsContainer>(true))
             {
