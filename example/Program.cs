@@ -155,11 +155,10 @@ static class Program
         GameObject loading = Child(canvas, "SceneLoadingScreen", false, typeof(UISceneLoadingScreen));
         // The level's loading screen shows a booster hint; the prefab's holds (at least) one.
         Match3LoadingAdvice advice = loading.GetComponentInChildren<Match3LoadingAdvice>(true);
-        foreach (FieldInfo f in typeof(Match3LoadingAdvice).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(f => f.FieldType.IsArray))
+        foreach (FieldInfo f in typeof(Match3LoadingAdvice).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(f => f.FieldType.IsArray && f.FieldType != typeof(GameObject[])))
         {
             f.SetValue(advice, Array.CreateInstance(f.FieldType.GetElementType(), 1));
         }
-        advice.boosters[0] = Child(advice.gameObject, "Booster", false);
         Child(canvas, "SavesResolverWindow", false, typeof(UISavesResolver));
         Child(canvas, "LostConnection", false, typeof(UILostConnectionPopup));
         Add(canvas, typeof(UIMainController));
@@ -298,7 +297,7 @@ static class Program
                 Type type = Concrete(f.FieldType);
                 // A serializable class held in a field is made when the component is (as Unity's loading does); its
                 // references are wired the same way.
-                if (serialized && depth < 3 && f.GetValue(o) != null && !(f.GetValue(o) is UnityEngine.Object) && type.IsSerializable && type.Assembly == Game && !(type.Namespace ?? "").StartsWith("UnityEngine"))
+                if (serialized && depth < 3 && f.GetValue(o) != null && !(f.GetValue(o) is UnityEngine.Object) && type != null && type.IsSerializable && type.Assembly == Game && !(type.Namespace ?? "").StartsWith("UnityEngine"))
                 {
                     Wire(f.GetValue(o), c, depth + 1);
                 }
