@@ -152,7 +152,12 @@ static class Program
         GameObject canvas = Root("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(RectTransform));
         canvas.SetActive(false);
         Child(canvas, "StartScreen", false, typeof(UIStartScreenWindow));
-        GameObject loading = Child(canvas, "SceneLoadingScreen", false, typeof(UISceneLoadingScreen));
+        GameObject loading = Child(canvas, "SceneLoadingScreen", false, typeof(UISceneLoadingScreen), typeof(Animation), typeof(UIWindowAnimation));
+        // It fades in over half a second and out the same way back, as the prefab's animation does.
+        Animation fade = loading.GetComponent<Animation>();
+        fade.AddClip(new AnimationClip { name = "open", length = 0.5f }, "open");
+        loading.GetComponent<UIWindowAnimation>().animations = new[] { fade };
+        loading.GetComponent<UISceneLoadingScreen>().windowAnimation = loading.GetComponent<UIWindowAnimation>();
         // The level's loading screen shows a booster hint; the prefab's holds (at least) one.
         Match3LoadingAdvice advice = loading.GetComponentInChildren<Match3LoadingAdvice>(true);
         foreach (FieldInfo f in typeof(Match3LoadingAdvice).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(f => f.FieldType.IsArray && f.FieldType != typeof(GameObject[])))
@@ -230,7 +235,16 @@ static class Program
 
     static GameObject Prefab(string name, params Type[] components)
     {
-        Resources.RegisterAsset("Assets/Resources/Match3/" + name, () => Template(name, components));
+        Resources.RegisterAsset("Assets/Resources/Match3/" + name, () =>
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.SetActive(false);
+            foreach (Type c in components)
+            {
+                go.AddComponent(c);
+            }
+            return go;
+        });
         return Resources.Load<GameObject>("Match3/" + name);
     }
 
