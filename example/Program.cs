@@ -228,7 +228,10 @@ static class Program
             Prefab("Chip_Clone", typeof(FlyingClonedItem), typeof(SpriteRenderer)),
             Prefab("Tile_energy_effect") });
         scene.GetComponentInChildren<LevelLoadController>(true).AutoLoad = true;
-        Child(scene, "HUD", true, typeof(RectTransform), typeof(HUDController)).GetComponent<HUDController>().ProgressPanel.CollectSlotTemplate = Template("CollectSlot", typeof(UICollectTaskInfo));
+        HUDController hud = Child(scene, "HUD", true, typeof(RectTransform), typeof(HUDController)).GetComponent<HUDController>();
+        hud.ProgressPanel.CollectSlotTemplate = Template("CollectSlot", typeof(UICollectTaskInfo));
+        // The energy bar's rainbow is animated.
+        hud.GetComponentInChildren<EnergyBar>(true).rainbow.gameObject.AddComponent<Animation>();
         scene.GetComponentInChildren<SessionAssistant>(true).pool = scene.GetComponentInChildren<Match3Engine.ObjectPool.PoolManager>(true);
         scene.SetActive(true);
     }
