@@ -198,6 +198,7 @@ static class Program
                 quests.elementTemplates.Add(new TemplateElement { name = "default", template = Template("QuestElement", typeof(UIQuestElement)).GetComponent<UIQuestElement>() });
             }
         });
+        Popup("BankPopup", typeof(UIPackBankPopup));
         Popup("TaskPanel", typeof(UITaskPanelWindow), go => go.GetComponent<UITaskPanelWindow>().TaskInfoTemplate = Template("TaskInfo", typeof(UICollectTaskInfo)));
     }
 
