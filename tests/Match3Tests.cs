@@ -78,6 +78,8 @@ namespace Game.Tests
                 Prefab("SlotEmpty", null, typeof(Slot), typeof(SlotForChip), typeof(SlotGravity), typeof(SpriteRenderer), typeof(BoxCollider2D)),
                 Prefab("SimpleChip", go => go.GetComponent<SimpleChip>().animations = ScriptableObject.CreateInstance<ChipAnimations>(),
                     typeof(SimpleChip), typeof(SpriteRenderer), typeof(Animation)),
+                Prefab("Bomb_R1", go => go.GetComponent<Bomb>().animations = ScriptableObject.CreateInstance<ChipAnimations>(),
+                    typeof(Bomb), typeof(SpriteRenderer), typeof(Animation)),
                 Prefab("Chip_Clone", null, typeof(FlyingClonedItem), typeof(SpriteRenderer)),
                 Prefab("Tile_energy_effect", null) });
             Add<FieldAssistant>();
@@ -113,7 +115,8 @@ namespace Game.Tests
         }
 
         // Levels 1 and 2 share a board where the swap of (2,2) to the right lines up three cherries in row 2;
-        // level 1 wants 3 cherries in 5 moves, level 2 wants 30 in 1 move.
+        // level 1 wants 3 cherries in 5 moves, level 2 wants 30 in 1 move. Level 3 has a cherry at (2,3) instead,
+        // so the swap of (2,2) up lines up four.
         private static void Load(int level)
         {
             Scene();
@@ -164,6 +167,18 @@ namespace Game.Tests
             Assert.Same(chip, ChipAt(0, 4));
             Assert.Equal(2, ChipAt(1, 4).id);
             Assert.Equal(5, SessionAssistant.Instance.MovesCount);
+        }
+
+        [Fact]
+        public void FourInARowBecomesABomb()
+        {
+            Load(3);
+            var cherries = new[] { ChipAt(0, 2), ChipAt(1, 2), ChipAt(2, 3), ChipAt(3, 2) };
+
+            Swap(2, 2, Side.Top);
+
+            Assert.All(cherries, c => Assert.True(c == null));
+            Assert.Equal(1, Assert.IsType<Bomb>(ChipAt(2, 2)).Radius);
         }
 
         [Fact]
