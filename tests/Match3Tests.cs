@@ -66,6 +66,11 @@ namespace Game.Tests
 
         private static void Scene()
         {
+            // What stays loaded under the additive Match3Scene and is saved with the level: the start scene's marketing
+            // counters and the village's camera.
+            new GameObject("MarketingAnalyticsController", typeof(MarketingAnalyticsController), typeof(FacebookAnalyticsSystem), typeof(AppsFlyerAnalyticsSystem));
+            var camera = new GameObject("Main Camera", typeof(Camera), typeof(KeyboardInputController), typeof(CameraController)).GetComponent<CameraController>();
+            camera.inputController = camera.GetComponent<KeyboardInputController>();
             var root = new GameObject("Match3Scene");
             root.SetActive(false);
             T Add<T>() where T : Component
@@ -97,6 +102,14 @@ namespace Game.Tests
             Add<LevelLoadController>();
             Add<GameServerAPI>().gameObject.AddComponent<GameServerUpdater>();
             root.SetActive(true);
+            // The main canvas's window for a lost level, closed until then.
+            var outOfMoves = new GameObject("OutOfMoves", typeof(RectTransform));
+            outOfMoves.SetActive(false);
+            var window = outOfMoves.AddComponent<UIOutOfMovesWindow>();
+            Fill(window, 1);
+            window.Pluses = new GameObject[0];
+            window.Boosters = new UIBoosterInFail[0];
+            UIMainController.Instance.AddWindow(window);
             // The start's part: the shipped bundle list and the settings bundles, a new player's save. The event list is
             // the one GameController.Start makes once the village has loaded; a level only reads it.
             var bundles = AssetBundlesLoader.Instance;
@@ -189,6 +202,7 @@ namespace Game.Tests
             Swap(2, 2, Side.Right);
 
             Assert.True(SessionAssistant.Instance.logic.IsComplete);
+            Assert.True(LevelLoadController.Completed);
         }
 
         [Fact]
@@ -201,6 +215,7 @@ namespace Game.Tests
             Assert.Equal(0, SessionAssistant.Instance.MovesCount);
             Assert.False(SessionAssistant.Instance.logic.IsComplete);
             Assert.False(SessionAssistant.Instance.isPlaying);
+            Assert.True(UIMainController.Instance.GetWindow("OutOfMoves").IsWindowVisible());
         }
     }
 }
