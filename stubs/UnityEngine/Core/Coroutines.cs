@@ -47,7 +47,17 @@ namespace UnityEngine
             }
             if (w is IEnumerator e)
             {
-                return !e.MoveNext();
+                // A throwing WaitUntil/WaitWhile condition ends the coroutine, as an exception in its body does.
+                try
+                {
+                    return !e.MoveNext();
+                }
+                catch (Exception ex)
+                {
+                    Debug.LogException(ex);
+                    Stop();
+                    return false;
+                }
             }
             return true;
         }
