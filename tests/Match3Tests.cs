@@ -66,6 +66,11 @@ namespace Game.Tests
 
         private static void Scene()
         {
+            // What stays loaded under the additive Match3Scene and is saved with the level: the start scene's marketing
+            // counters and the village's camera.
+            new GameObject("MarketingAnalyticsController", typeof(MarketingAnalyticsController), typeof(FacebookAnalyticsSystem), typeof(AppsFlyerAnalyticsSystem));
+            var camera = new GameObject("Main Camera", typeof(Camera), typeof(KeyboardInputController), typeof(CameraController)).GetComponent<CameraController>();
+            camera.inputController = camera.GetComponent<KeyboardInputController>();
             var root = new GameObject("Match3Scene");
             root.SetActive(false);
             T Add<T>() where T : Component
@@ -78,6 +83,8 @@ namespace Game.Tests
                 Prefab("SlotEmpty", null, typeof(Slot), typeof(SlotForChip), typeof(SlotGravity), typeof(SpriteRenderer), typeof(BoxCollider2D)),
                 Prefab("SimpleChip", go => go.GetComponent<SimpleChip>().animations = ScriptableObject.CreateInstance<ChipAnimations>(),
                     typeof(SimpleChip), typeof(SpriteRenderer), typeof(Animation)),
+                Prefab("Bomb_R1", go => go.GetComponent<Bomb>().animations = ScriptableObject.CreateInstance<ChipAnimations>(),
+                    typeof(Bomb), typeof(SpriteRenderer), typeof(Animation)),
                 Prefab("Chip_Clone", null, typeof(FlyingClonedItem), typeof(SpriteRenderer)),
                 Prefab("Tile_energy_effect", null) });
             Add<FieldAssistant>();
@@ -95,6 +102,14 @@ namespace Game.Tests
             Add<LevelLoadController>();
             Add<GameServerAPI>().gameObject.AddComponent<GameServerUpdater>();
             root.SetActive(true);
+            // The main canvas's window for a lost level, closed until then.
+            var outOfMoves = new GameObject("OutOfMoves", typeof(RectTransform));
+            outOfMoves.SetActive(false);
+            var window = outOfMoves.AddComponent<UIOutOfMovesWindow>();
+            Fill(window, 1);
+            window.Pluses = new GameObject[0];
+            window.Boosters = new UIBoosterInFail[0];
+            UIMainController.Instance.AddWindow(window);
             // The start's part: the shipped bundle list and the settings bundles, a new player's save. The event list is
             // the one GameController.Start makes once the village has loaded; a level only reads it.
             var bundles = AssetBundlesLoader.Instance;
@@ -113,7 +128,8 @@ namespace Game.Tests
         }
 
         // Levels 1 and 2 share a board where the swap of (2,2) to the right lines up three cherries in row 2;
-        // level 1 wants 3 cherries in 5 moves, level 2 wants 30 in 1 move.
+        // level 1 wants 3 cherries in 5 moves, level 2 wants 30 in 1 move. Level 3 has a cherry at (2,3) instead,
+        // so the swap of (2,2) up lines up four.
         private static void Load(int level)
         {
             Scene();
@@ -167,6 +183,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FourInARowBecomesABomb()
+        {
+            Load(3);
+            var cherries = new[] { ChipAt(0, 2), ChipAt(1, 2), ChipAt(2, 3), ChipAt(3, 2) };
+
+            Swap(2, 2, Side.Top);
+
+            Assert.All(cherries, c => Assert.True(c == null));
+            Assert.Equal(1, Assert.IsType<Bomb>(ChipAt(2, 2)).Radius);
+        }
+
+        [Fact]
         public void LevelIsWonWhenItsGoalIsMet()
         {
             Load(1);
@@ -174,6 +202,7 @@ namespace Game.Tests
             Swap(2, 2, Side.Right);
 
             Assert.True(SessionAssistant.Instance.logic.IsComplete);
+            Assert.True(LevelLoadController.Completed);
         }
 
         [Fact]
@@ -186,6 +215,7 @@ namespace Game.Tests
             Assert.Equal(0, SessionAssistant.Instance.MovesCount);
             Assert.False(SessionAssistant.Instance.logic.IsComplete);
             Assert.False(SessionAssistant.Instance.isPlaying);
+            Assert.True(UIMainController.Instance.GetWindow("OutOfMoves").IsWindowVisible());
         }
     }
 }
