@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.JsonUtility, handed on to Newtonsoft.Json with Unity's rules: the fields Unity serializes
 // (public or [SerializeField], not static/readonly/[NonSerialized]; primitives, enums, strings, structs, [Serializable]
 // classes, arrays and List<T> of them), no properties, no dictionaries; ISerializationCallbackReceiver is called.
-// A UnityEngine.Object field is written as {"instanceID":n}; read back it takes an asset path (see Resources.cs) or stays null.
+// A UnityEngine.Object field is written as {"instanceID":n}; read back it takes an asset path or, in a prefab, the path
+// of one of its objects (see Resources.cs), or stays null.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -151,6 +152,10 @@ namespace UnityEngine
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
             JToken token = JToken.Load(reader);
+            if (token.Type == JTokenType.String && AssetFiles.s_Prefab != null && !((string)token).StartsWith("Assets/"))
+            {
+                return AssetFiles.FindInPrefab((string)token, objectType);
+            }
             if (token.Type == JTokenType.String)
             {
                 return AssetFiles.Load((string)token, objectType);

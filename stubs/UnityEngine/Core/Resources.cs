@@ -5,8 +5,11 @@
 // - .txt/.json/.xml/.bytes/.csv/.html files load as TextAsset. A ScriptableObject asset is a JSON file whose
 //   "m_Script" key names the class (full name; optional when the requested type is concrete) and whose other keys
 //   are its fields, filled by JsonUtility.FromJsonOverwrite into a CreateInstance of that class.
-// - A prefab or other object that has no file form is registered by the host: Resources.RegisterAsset(path, build).
-//   GameObjects made inside the builder are assets (outside every scene, no lifecycle) until Instantiate copies them.
+// - A prefab (.prefab) is a JSON tree of objects: {"name", "active" (default true), "components": [{"m_Script": class,
+//   its serialized fields...}], "children": [...]}. A reference in it is a string: an asset path ("Assets/...") or the
+//   path of an object of the same prefab ("" its root, "A/B" below it), taking that object's component of the field's type.
+// - An object that has no file form may be registered by the host: Resources.RegisterAsset(path, build).
+//   GameObjects made in a builder or a prefab file are assets (outside every scene, no lifecycle) until Instantiate copies them.
 // - Other asset types load as an empty instance of the requested type, named after the file.
 // - An asset bundle is a text file listing its asset paths, one a line (a folder path ending in '/' lists the
 //   folder's assets); its assets are read as above.
@@ -171,7 +174,96 @@ namespace UnityEngine
                 return Pick(built, type);
             }
             string file = FindFile(assetPath);
+            if (file != null && file.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase))
+            {
+                s_BuildingAsset++;
+                try
+                {
+                    built = LoadPrefab(JObject.Parse(File.ReadAllText(file)), Path.GetFileNameWithoutExtension(file));
+                }
+                finally
+                {
+                    s_BuildingAsset--;
+                }
+                s_Built[key] = built;
+                return Pick(built, type);
+            }
             return file == null ? null : LoadFile(file, type);
+        }
+
+        // The prefab being read: references that are not asset paths point into it.
+        [ThreadStatic] internal static GameObject s_Prefab;
+
+        static GameObject LoadPrefab(JObject data, string name)
+        {
+            var fields = new List<KeyValuePair<Component, JObject>>();
+            GameObject root = BuildObject(data, null, name, fields);
+            GameObject outer = s_Prefab;
+            s_Prefab = root;
+            try
+            {
+                foreach (var pair in fields)
+                {
+                    JsonUtility.FromJsonOverwrite(pair.Value.ToString(), pair.Key);
+                }
+            }
+            finally
+            {
+                s_Prefab = outer;
+            }
+            return root;
+        }
+
+        static GameObject BuildObject(JObject data, Transform parent, string name, List<KeyValuePair<Component, JObject>> fields)
+        {
+            var components = (data["components"] as JArray ?? new JArray()).Cast<JObject>().ToArray();
+            bool rect = components.Any(c => (string)c["m_Script"] == "UnityEngine.RectTransform") || parent is RectTransform;
+            var go = new GameObject((string)data["name"] ?? name, rect);
+            go.m_ActiveSelf = (bool?)data["active"] ?? true;
+            go.transform.SetParent(parent, false);
+            foreach (JObject c in components)
+            {
+                Type t = FindType((string)c["m_Script"]);
+                if (t == null)
+                {
+                    Debug.LogError("The prefab " + name + "'s script '" + c["m_Script"] + "' is missing.");
+                    continue;
+                }
+                Component added = go.GetComponent(t) != null && typeof(Transform).IsAssignableFrom(t) ? go.transform : go.AddComponent(t);
+                var values = (JObject)c.DeepClone();
+                values.Remove("m_Script");
+                fields.Add(new KeyValuePair<Component, JObject>(added, values));
+            }
+            foreach (JObject child in (data["children"] as JArray ?? new JArray()).Cast<JObject>())
+            {
+                BuildObject(child, go.transform, "GameObject", fields);
+            }
+            return go;
+        }
+
+        // A prefab's reference to an object of its own.
+        internal static Object FindInPrefab(string path, Type type)
+        {
+            Transform t = path.Length == 0 ? s_Prefab.transform : s_Prefab.transform.Find(path);
+            if (t == null)
+            {
+                Debug.LogError("The prefab " + s_Prefab.name + " holds no '" + path + "'.");
+                return null;
+            }
+            return type == typeof(GameObject) || type == typeof(Object) ? t.gameObject : t.GetComponent(type);
+        }
+
+        static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
+
+        // A class by its full name.
+        internal static Type FindType(string name)
+        {
+            Type t;
+            if (name != null && !s_Types.TryGetValue(name, out t))
+            {
+                s_Types[name] = t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(x => x != null);
+            }
+            return name == null ? null : s_Types[name];
         }
 
         static Object Pick(Object asset, Type type)
@@ -215,7 +307,7 @@ namespace UnityEngine
             string script = (string)data["m_Script"];
             if (script != null)
             {
-                soType = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(script)).FirstOrDefault(t => t != null);
+                soType = FindType(script);
                 if (soType == null)
                 {
                     Debug.LogError("The asset's script '" + script + "' is missing.");
