@@ -81,13 +81,14 @@ public class UIMainController : MonoSingleton<UIMainController>
             var source = popupDatabase.GetWindow<UIBaseWindow>(name, out index);
             if (source != null)
             {
-                // The copy registers here, closed, rather than from its own Awake.
+                // The copy registers here under its name, rather than from its own Awake; it is made (CreateWindow)
+                // while active, as its children are looked up then, and is closed at once.
                 _instantiating = true;
                 window = Instantiate(source, windowsRoot, false);
                 _instantiating = false;
                 window.nameId = name;
-                window.gameObject.SetActive(false);
                 AddWindow(window);
+                window.HideWindowImmediately();
                 return window;
             }
         }

@@ -101,7 +101,7 @@ public class UIMatch3TaskWindow : UIBaseWindow
             }
         }
 
-        var playBtnText = windowButtons[PLAY_BTN].GetComponentInChildren<TMPLocalize>();
+        var playBtnText = windowButtons[PLAY_BTN].GetComponentInChildren<TMPLocalize>(true);
         // On retry the play button uses retry text and the ad button uses the try-again play type;
         // both branches use the same placement.
         if (isTryAgain)

@@ -172,6 +172,9 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
 
+        // A material asset loaded from its file.
+        private Material() { }
+
         public Material(Shader shader) { this.shader = shader; }
 
         public Material(Material source)

@@ -10,7 +10,8 @@
 //   path of an object of the same prefab ("" its root, "A/B" below it), taking that object's component of the field's type.
 // - An object that has no file form may be registered by the host: Resources.RegisterAsset(path, build).
 //   GameObjects made in a builder or a prefab file are assets (outside every scene, no lifecycle) until Instantiate copies them.
-// - Other asset types load as an empty instance of the requested type, named after the file.
+// - Other asset types load as an empty instance of the requested type, named after the file; an .anim file (an
+//   AnimationClip) is JSON holding its serialized values ("length").
 // - An asset bundle is a text file listing its asset paths, one a line (a folder path ending in '/' lists the
 //   folder's assets); its assets are read as above.
 using System;
@@ -62,6 +63,12 @@ namespace UnityEngine
         public static void RegisterAsset(string path, Func<Object> build)
         {
             AssetFiles.s_Builders[AssetFiles.Key(path)] = build;
+        }
+
+        // Host API: an asset by its project path, as a scene's reference to it is resolved.
+        public static T LoadAssetAtPath<T>(string assetPath) where T : Object
+        {
+            return (T)AssetFiles.Load(assetPath, typeof(T));
         }
 
         public static Object Load(string path)
@@ -292,6 +299,11 @@ namespace UnityEngine
             else if (!type.IsAbstract && type != typeof(Object) && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
             {
                 asset = (Object)ObjectCopier.CreateLike(type);
+                // An asset with a JSON form (an .anim clip's length) holds its serialized values.
+                if (ext == ".anim")
+                {
+                    JsonUtility.FromJsonOverwrite(File.ReadAllText(file), asset);
+                }
             }
             if (asset != null)
             {

@@ -76,7 +76,10 @@ namespace UnityEngine.UI
 
         public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
 
-        public virtual Material material { get { return m_Material; } set { if (m_Material == value) return; m_Material = value; SetMaterialDirty(); } }
+        // As in Unity, a graphic with no material of its own answers the shared default one.
+        static Material s_DefaultMaterial;
+        public virtual Material defaultMaterial { get { return s_DefaultMaterial ?? (s_DefaultMaterial = new Material((Shader)null) { name = "Default UI Material" }); } }
+        public virtual Material material { get { return m_Material != null ? m_Material : defaultMaterial; } set { if (m_Material == value) return; m_Material = value; SetMaterialDirty(); } }
 
         public virtual void SetAllDirty() { SetLayoutDirty(); SetVerticesDirty(); SetMaterialDirty(); }
 
