@@ -2,7 +2,7 @@
 // LocalGameServer.Start(port) and ends with Stop(). It answers the endpoints GameServer, GameServerAPI,
 // Assets.Scripts.Server.Server, TournamentGameServer and MessagesManager call, under "v2/", keeping accounts, sessions,
 // saves and gifts in memory. Replies use the game's shape {"status":"ok"|"error","code":n,"data":...}. Purchases are
-// never validated (code 4: not paid). Events, offers and tournaments are empty lists; the bundle list and bundle files
+// never validated (code 4: not paid). Events and offers are empty lists; the bundle list and bundle files
 // are the ones shipped in {streamingAssetsPath}/AssetBundles, if any.
 using System;
 using System.Collections.Generic;
@@ -15,7 +15,7 @@ using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
-public static class LocalGameServer
+public static partial class LocalGameServer
 {
     class Account
     {
@@ -178,10 +178,10 @@ public static class LocalGameServer
                     ["ts"] = Now()
                 });
             case ConstantsNetwork.TRACK_EVENT:
+            case ConstantsNetwork.TRACK_OFFLINE:
+                return Track(account, method, request);
             case ConstantsNetwork.FB_NOTIFICATIONS:
                 return Ok(null);
-            case ConstantsNetwork.TRACK_OFFLINE:
-                return Ok(new JObject { ["session"] = account.Session });
             case ConstantsNetwork.TRACK_DEPOSIT:
                 return Error(4);
             case ConstantsNetwork.EVENTS:
@@ -206,9 +206,8 @@ public static class LocalGameServer
             case Tournaments.Network.TournamentGameServerConstants.TOURNAMENT_SCORE_BY_ID:
             case Tournaments.Network.TournamentGameServerConstants.TOURNAMENT_LEADER_BOARD:
             case Tournaments.Network.TournamentGameServerConstants.TOURNAMENT_SETTINGS:
-                return Ok(new JArray());
             case Tournaments.Network.TournamentGameServerConstants.TOURNAMENT_FINISH:
-                return Ok(null);
+                return TournamentCall(account, method, request);
         }
         return Error(404);
     }
