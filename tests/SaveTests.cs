@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Reflection;
 using EncryptStringSample;
-using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -45,29 +44,12 @@ namespace Game.Tests
             Assert.Null(new LocalStorage().GetLocalSaves());
         }
 
-        // The start scene holds the resolver popup; the game logs in to the local server, which keeps the local save (level 5) as the server's.
+        // The start scene (as the start builds it) holds the resolver popup; the game logs in to the local server, which keeps the local save (level 5) as the server's.
         private static GameServerAccount Online()
         {
             LocalGameServer.Start(18080);
             typeof(GameServer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            SceneManager.RegisterScene("GameStart", () =>
-            {
-                new GameObject("GameServerAPI", typeof(GameServerAPI), typeof(GameServerUpdater));
-                _ = GameServer.Instance;
-                var canvas = new GameObject("Canvas");
-                canvas.SetActive(false);
-                var window = new GameObject("SavesResolverWindow");
-                window.transform.SetParent(canvas.transform);
-                window.SetActive(false);
-                var resolver = window.AddComponent<UISavesResolver>();
-                resolver.nameId = "SavesResolverWindow";
-                resolver.currentLevelText = new GameObject("CurrentLevel").AddComponent<TextMeshProUGUI>();
-                resolver.currentCoinsText = new GameObject("CurrentCoins").AddComponent<TextMeshProUGUI>();
-                resolver.serverLevelText = new GameObject("ServerLevel").AddComponent<TextMeshProUGUI>();
-                resolver.serverCoinsText = new GameObject("ServerCoins").AddComponent<TextMeshProUGUI>();
-                canvas.AddComponent<UIMainController>();
-                canvas.SetActive(true);
-            });
+            Scenes.Register();
             SceneManager.LoadScene("GameStart");
             PlayerLoop.RunFrame();
             SaveUserData local = Storage.GetNewLocalSaves();
@@ -157,7 +139,8 @@ namespace Game.Tests
             Assert.Equal("20", window.serverLevelText.text);
             Assert.Equal(5, Storage.GetLocalSaves().progressData.Match3Level);
 
-            window.SelectCallBack(false);
+            window.SelectServerSaves();
+            window.askForSavesResolvePopup.selectButton.onClick.Invoke();
             Assert.Equal(20, Storage.GetLocalSaves().progressData.Match3Level);
         }
     }

@@ -13,7 +13,7 @@ public class NetworkUtilities : MonoSingleton<NetworkUtilities>
         // not exist yet.
         var complder = CreateInstance(true);        
 
-        complder.CheckInternetConnection("https://m.facebook.com/", 5, callback);
+        complder.CheckInternetConnection(ConstantsNetwork.GetBaseURL(), 5, callback);
     }
 
     public void CheckInternetConnection(string url, int timeout, Action<bool> callback)

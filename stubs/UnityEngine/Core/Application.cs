@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Application. The host sets the folders (persistentDataPath, streamingAssetsPath) and
-// may set platform, systemLanguage and internetReachability; browser and native calls do nothing.
+// may set platform, systemLanguage and internetReachability; OpenURL logs the address, other browser and native calls
+// do nothing.
 using System;
 using System.IO;
 
@@ -100,6 +101,7 @@ namespace UnityEngine
 
         public static void OpenURL(string url)
         {
+            Debug.Log("[Application] OpenURL " + url);
         }
 
         public static void ExternalEval(string script)
