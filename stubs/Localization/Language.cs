@@ -1,8 +1,10 @@
 // Stand-in for the M2H Localization package (static Language, enum LanguageCode).
 // Texts come from Resources "Languages/<code>": a JSON object of sheets, each an object of key -> text.
 // A key with no shipped text answers the key itself; Get(key) without a sheet looks in every sheet.
+// languageFilter lists the languages shipped there.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -26,7 +28,7 @@ public static class Language
 {
     private const string LANGUAGES_PATH = "Languages/";
 
-    public static string[] languageFilter = { LanguageCode.EN.ToString() };
+    public static string[] languageFilter = Resources.LoadAll<TextAsset>(LANGUAGES_PATH.TrimEnd('/')).Select(x => x.name).ToArray();
 
     private static LanguageCode _current = LanguageCode.EN;
     private static Dictionary<string, Dictionary<string, string>> _sheets;
