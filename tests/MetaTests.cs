@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Area730.Notifications;
+using Tournaments.Network;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The meta-game from the start, against the stand-in server.
+    public class MetaTests : TestWorld
+    {
+        public MetaTests()
+        {
+            LocalGameServer.Start(18080);
+            Language.SwitchLanguage(LanguageCode.EN);
+            Scenes.Register();
+            // The player accepts the privacy dialog.
+            AndroidJavaObject.onCall = (javaClass, method, args) => args.OfType<AndroidJavaProxy>().FirstOrDefault()?.Invoke("onFirstButtonClick", new object[0]);
+        }
+
+        // A start of the game on this device, as a new install the first time: on to the village.
+        private static void Start()
+        {
+            PlayerLoop.Reset();
+            typeof(GameServer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            SceneManager.LoadScene("GameStart");
+            RunUntil(() => SceneManager.GetActiveScene().name == "ZooScene" && !SceneLoader.Instance.SceneLoadingScreenOpened()
+                && UIMainController.Instance.GetWindow("GameUI").IsWindowVisible());
+        }
+
+        private static void RunUntil(Func<bool> done)
+        {
+            for (int i = 0; i < 3000 && !done(); i++)
+            {
+                PlayerLoop.RunFrame();
+            }
+            Assert.True(done());
+        }
+
+        private static T Answer<T>(Action<Action<T>> request) where T : class
+        {
+            T answer = null;
+            request(x => answer = x);
+            RunUntil(() => answer != null);
+            return answer;
+        }
+
+        private static TournamentsResponce Score(int points)
+        {
+            var scores = new List<TournamentScoreData> { new TournamentScoreData { type = "day", value = points } };
+            return Answer<TournamentsResponce>(x => GameServer.Instance.TournamentServer.AddTournamentScore(scores, x));
+        }
+
+        [Fact]
+        public void TournamentIsJoinedByScoreRankedAgainstOtherPlayersAndItsPrizeTakenOnce()
+        {
+            Start();
+            Assert.Equal(3, Score(3).data.Single().s);
+
+            // Another player, on another device.
+            PlayerPrefs.DeleteAll();
+            Start();
+            UserTournamentData day = Score(5).data.Single();
+            Assert.Equal(new[] { "active", "5", "1" }, new[] { day.st, day.s.ToString(), day.n.ToString() });
+
+            TournamentLeaderBoardData board = Answer<TournamentLeaderBoardResponce>(GameServer.Instance.TournamentServer.GetLeaderBoards).data.Single();
+            Assert.Equal(day.id, board.id);
+            Assert.Equal(new[] { 5, 3 }, board.list.Select(x => x.score));
+            Assert.Equal(new[] { true, false }, board.list.Select(x => x.mine));
+
+            Assert.Equal("taken", Answer<UserTournamentResponce>(x => GameServer.Instance.TournamentServer.FinishTournament(day.id, x)).data.st);
+            Assert.Equal(102, Answer<UserTournamentResponce>(x => GameServer.Instance.TournamentServer.FinishTournament(day.id, x)).code);
+        }
+
+        [Fact]
+        public void AnalyticsReachTheSdksAndTheServersSessionTrack()
+        {
+            BackOfficeSDK.BackOffice.Events.Clear();
+            Start();
+            PlayerLoop.SendApplicationPause(true);
+            PlayerLoop.SendApplicationPause(false);
+            PlayerLoop.RunFrames(10);
+
+            Assert.Contains(BackOfficeSDK.BackOffice.Events, x => x.StartsWith("AppOpen"));
+            Assert.Contains(LocalGameServer.Tracked(GameServer.Instance.CurrentServerAcountData.Id), x => (string)x["method"] == "track.offline");
+        }
+
+        [Fact]
+        public void TheRunningTournamentsNotificationsAreScheduledOnPauseAndCancelledOnResume()
+        {
+            Start();
+            PlayerLoop.SendApplicationPause(true);
+            Assert.Contains(AndroidNotifications.Scheduled, x => x.Title == "Tournament.Title");
+
+            PlayerLoop.SendApplicationPause(false);
+            Assert.Empty(AndroidNotifications.Scheduled);
+        }
+
+        [Fact]
+        public void LanguageChosenInTheSettingsIsKeptAcrossARestart()
+        {
+            Start();
+            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
+            var settings = UIMainController.Instance.GetWindow<UISettingsWindow>("Settings");
+            settings.OnSwitchLanguage();
+            PlayerLoop.RunFrames(2);
+            settings.languageMenu.GetComponentsInChildren<UILanguageButton>().First(x => x.text.text == "Deutsch").button.onClick.Invoke();
+            Assert.Equal(LanguageCode.DE, Language.CurrentLanguage());
+
+            PlayerLoop.SendApplicationPause(true);
+            Language.SwitchLanguage(LanguageCode.EN);
+            Start();
+            Assert.Equal(LanguageCode.DE, Language.CurrentLanguage());
+            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
+            Assert.Equal("Verbinden", UIMainController.Instance.GetWindow<UISettingsWindow>("Settings").GetComponentInChildren<TMPro.TMP_Text>().text);
+        }
+    }
+}
