@@ -9,7 +9,7 @@ using Match3Engine;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-static class Program
+public static class Program
 {
     static int Main()
     {
@@ -39,16 +39,7 @@ static class Program
             Console.WriteLine("[host] no game server of ours on port " + port + ": " + e.Message);
         }
 
-        // The device's side of the native dialogs (the privacy policy): the player accepts.
-        AndroidJavaObject.onCall = (javaClass, method, args) =>
-        {
-            var proxy = args.OfType<AndroidJavaProxy>().FirstOrDefault();
-            if (method == "showDialog" && proxy != null)
-            {
-                Console.WriteLine("[host] native dialog \"" + args[0] + "\": the player accepts");
-                proxy.Invoke("onFirstButtonClick", new object[0]);
-            }
-        };
+        AcceptNativeDialogs();
 
         Scenes.Register();
         SceneManager.activeSceneChanged += (from, to) => Console.WriteLine("[host] active scene: " + to.name);
@@ -89,10 +80,24 @@ static class Program
         return done ? 0 : 1;
     }
 
+    // The device's side of the native dialogs (the privacy policy): the player accepts.
+    public static void AcceptNativeDialogs()
+    {
+        AndroidJavaObject.onCall = (javaClass, method, args) =>
+        {
+            var proxy = args.OfType<AndroidJavaProxy>().FirstOrDefault();
+            if (method == "showDialog" && proxy != null)
+            {
+                Console.WriteLine("[host] native dialog \"" + args[0] + "\": the player accepts");
+                proxy.Invoke("onFirstButtonClick", new object[0]);
+            }
+        };
+    }
+
     static string last;
 
     // Runs frames until the player's goal is reached, printing what the player sees as it changes.
-    static bool Run(string goal, Func<bool> reached)
+    public static bool Run(string goal, Func<bool> reached)
     {
         for (int frame = 0; frame < 60 * 60; frame++)
         {
@@ -114,7 +119,7 @@ static class Program
     }
 
     // The village with its loading screen closed and the hub open.
-    static bool InVillage()
+    public static bool InVillage()
     {
         return SceneManager.GetActiveScene().name == "ZooScene" && !SceneLoader.Instance.SceneLoadingScreenOpened()
             && UIMainController.Instance.HasWindow("GameUI") && UIMainController.Instance.GetWindow("GameUI").IsWindowVisible();

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -18,7 +19,18 @@ namespace Game.Tests
 
         public void Dispose()
         {
+            LocalGameServer.Stop();
             PlayerLoop.Reset();
+        }
+
+        // As the start does: the stand-in server, the scenes, the boot from GameStart to the village with its hub.
+        protected static void StartGame()
+        {
+            LocalGameServer.Start(18080);
+            Program.AcceptNativeDialogs();
+            Scenes.Register();
+            SceneManager.LoadScene("GameStart");
+            Assert.True(Program.Run("the village", Program.InVillage));
         }
     }
 }

@@ -3,44 +3,26 @@ using Xunit;
 
 namespace Game.Tests
 {
+    // The window system on the village's main canvas, with popups made from the shipped PopupDatabase.
     public class WindowTests : TestWorld
     {
-        private static UISimplePopupWindow AddPopup(Transform root, string name)
+        private static T Popup<T>(string name) where T : UIPopupWindow
         {
-            var go = new GameObject(name);
-            go.transform.SetParent(root);
-            go.SetActive(false);
-            var popup = go.AddComponent<UISimplePopupWindow>();
-            popup.nameId = name;
-            return popup;
-        }
-
-        // The scene's canvas holds its windows before the controller wakes up and finds them.
-        private static void MainCanvas(params string[] windows)
-        {
-            var canvas = new GameObject("Canvas", typeof(Canvas));
-            canvas.SetActive(false);
-            foreach (var name in windows)
-            {
-                AddPopup(canvas.transform, name);
-            }
-            canvas.AddComponent<UIMainController>();
-            canvas.SetActive(true);
+            return UIMainController.Instance.GetWindow<T>(name);
         }
 
         [Fact]
         public void AcceptedPopupReportsAcceptedAndCloses()
         {
-            MainCanvas("Popup");
-            PlayerLoop.RunFrames(2);
-            var popup = UIMainController.Instance.GetWindow<UISimplePopupWindow>("Popup");
+            StartGame();
+            var popup = Popup<UIBoosterUnlockedWindow>("BoosterUnlocked");
             PopupCallbackType? result = null;
 
             popup.OpenPopup(p => result = p.CallbackType);
             PlayerLoop.RunFrames(10);
             Assert.True(popup.IsWindowCompletelyOpen());
 
-            popup.OnAcceptButtonClick();
+            popup.ClosePopupAccepted();
             PlayerLoop.RunFrames(10);
             Assert.Equal(PopupCallbackType.Accepted, result);
             Assert.True(popup.IsWindowCompletelyClosed());
@@ -50,10 +32,9 @@ namespace Game.Tests
         [Fact]
         public void QueuedPopupOpensOnlyAfterThePreviousCloses()
         {
-            MainCanvas("First", "Second");
-            PlayerLoop.RunFrames(2);
-            var first = UIMainController.Instance.GetWindow<UISimplePopupWindow>("First");
-            var second = UIMainController.Instance.GetWindow<UISimplePopupWindow>("Second");
+            StartGame();
+            var first = Popup<UIBoosterUnlockedWindow>("BoosterUnlocked");
+            var second = Popup<UIBuyBoosterWindow>("BuyBooster");
 
             first.OpenPopup(null, true);
             PlayerLoop.RunFrames(10);
