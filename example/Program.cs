@@ -18,8 +18,10 @@ static class Program
 {
     static readonly Assembly Game = typeof(PlayerLoop).Assembly;
 
-    static int Main()
+    static int Main(string[] args)
     {
+        if (args.Length > 0 && args[0] == "editor") return Editor.Run();
+        if (args.Length > 0 && args[0] == "traceback") return Traceback.Run();
         string saves = Path.Combine(Path.GetTempPath(), "game-example-" + Guid.NewGuid().ToString("N"));
         Application.persistentDataPath = saves;
         // Errors are printed once each (the stand-in writes every repeat to stderr).

@@ -32,6 +32,8 @@ namespace Match3Engine
             {
                 sr.sprite = sprites[level - 1];
             }
+            // Initialize runs again when the level editor changes the grass's level.
+            EventManager.RemoveHandler(this);
             EventManager.AddHandler(this);
         }
 

@@ -162,6 +162,7 @@ namespace Match3Engine.Creator
 
 					cell.exists = field.slots[x, y];
 					cell.birth = slot.isBurnPoint;
+					cell.fruit = slot.color;
 
 					// A vertical wall at x sits on the right edge, so the neighbor to the right
 					// gets the matching left border.
@@ -445,16 +446,10 @@ namespace Match3Engine.Creator
 						}
 					}
 
-					// An unlocked conveyor cell gets chip 21; a cell with no conveyor line gets
-					// -1, which wins over every earlier rule.
+					// An unlocked conveyor cell gets chip 21.
 					if(cell.streamNum > 0 && !cell.streamCel)
 					{
 						chipNum = 21;
-					}
-
-					if(cell.streamNum == 0)
-					{
-						chipNum = -1;
 					}
 
 					field.chips[x, y] = chipNum;
