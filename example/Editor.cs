@@ -88,7 +88,10 @@ public static class Editor
         var scene = new GameObject("LevelCreator");
         scene.SetActive(false);
         ContentAssistant content = Child(scene, "ContentAssistant", typeof(ContentAssistant)).GetComponent<ContentAssistant>();
-        JsonUtility.FromJsonOverwrite("{\"cItems\": [" + string.Join(", ", Pieces.Select(p => "\"Assets/Prefabs/Creator/" + p + ".prefab\"")) + "]}", content);
+        foreach (string piece in Pieces)
+        {
+            content.cItems.Add(Resources.LoadAssetAtPath<GameObject>("Assets/Prefabs/Creator/" + piece + ".prefab"));
+        }
         Child(scene, "CreatorFieldAssistant", typeof(CreatorFieldAssistant));
         Child(scene, "CreatorControlAssistant", typeof(CreatorControlAssistant));
         Child(scene, "TransporterLinesCore", typeof(TransporterLinesCore));
