@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Area730.Notifications;
+using Newtonsoft.Json.Linq;
 using Tournaments.Network;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -15,26 +16,23 @@ namespace Game.Tests
     {
         public MetaTests()
         {
-            LocalGameServer.Start(18080);
             Language.SwitchLanguage(LanguageCode.EN);
-            Scenes.Register();
-            // The player accepts the privacy dialog.
-            AndroidJavaObject.onCall = (javaClass, method, args) => args.OfType<AndroidJavaProxy>().FirstOrDefault()?.Invoke("onFirstButtonClick", new object[0]);
+            typeof(GameServer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
-        // A start of the game on this device, as a new install the first time: on to the village.
-        private static void Start()
+        // The game started again on this device (or on another, once its prefs are gone); the server keeps running.
+        private static void Restart()
         {
             PlayerLoop.Reset();
             typeof(GameServer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            Scenes.Register();
             SceneManager.LoadScene("GameStart");
-            RunUntil(() => SceneManager.GetActiveScene().name == "ZooScene" && !SceneLoader.Instance.SceneLoadingScreenOpened()
-                && UIMainController.Instance.GetWindow("GameUI").IsWindowVisible());
+            Assert.True(Program.Run("the village", Program.InVillage));
         }
 
         private static void RunUntil(Func<bool> done)
         {
-            for (int i = 0; i < 3000 && !done(); i++)
+            for (int i = 0; i < 600 && !done(); i++)
             {
                 PlayerLoop.RunFrame();
             }
@@ -58,12 +56,12 @@ namespace Game.Tests
         [Fact]
         public void TournamentIsJoinedByScoreRankedAgainstOtherPlayersAndItsPrizeTakenOnce()
         {
-            Start();
+            StartGame();
             Assert.Equal(3, Score(3).data.Single().s);
 
             // Another player, on another device.
             PlayerPrefs.DeleteAll();
-            Start();
+            Restart();
             UserTournamentData day = Score(5).data.Single();
             Assert.Equal(new[] { "active", "5", "1" }, new[] { day.st, day.s.ToString(), day.n.ToString() });
 
@@ -80,7 +78,7 @@ namespace Game.Tests
         public void AnalyticsReachTheSdksAndTheServersSessionTrack()
         {
             BackOfficeSDK.BackOffice.Events.Clear();
-            Start();
+            StartGame();
             PlayerLoop.SendApplicationPause(true);
             PlayerLoop.SendApplicationPause(false);
             PlayerLoop.RunFrames(10);
@@ -92,7 +90,14 @@ namespace Game.Tests
         [Fact]
         public void TheRunningTournamentsNotificationsAreScheduledOnPauseAndCancelledOnResume()
         {
-            Start();
+            StartGame();
+            // The events list as the server sends it: the tournament runs from an hour ago for five days.
+            long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            GameController.Instance.EventController.OnGotSpecialEvents(true, new JObject
+            {
+                ["status"] = "ok",
+                ["data"] = new JArray(new JObject { ["id"] = "TournamentEvent", ["start"] = (now - 3600000).ToString(), ["end"] = (now + 5 * 86400000L).ToString() })
+            }.ToString());
             PlayerLoop.SendApplicationPause(true);
             Assert.Contains(AndroidNotifications.Scheduled, x => x.Title == "Tournament.Title");
 
@@ -103,7 +108,7 @@ namespace Game.Tests
         [Fact]
         public void LanguageChosenInTheSettingsIsKeptAcrossARestart()
         {
-            Start();
+            StartGame();
             UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
             var settings = UIMainController.Instance.GetWindow<UISettingsWindow>("Settings");
             settings.OnSwitchLanguage();
@@ -112,8 +117,9 @@ namespace Game.Tests
             Assert.Equal(LanguageCode.DE, Language.CurrentLanguage());
 
             PlayerLoop.SendApplicationPause(true);
+            PlayerLoop.Reset();
             Language.SwitchLanguage(LanguageCode.EN);
-            Start();
+            Restart();
             Assert.Equal(LanguageCode.DE, Language.CurrentLanguage());
             UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
             Assert.Equal("Verbinden", UIMainController.Instance.GetWindow<UISettingsWindow>("Settings").GetComponentInChildren<TMPro.TMP_Text>().text);
