@@ -122,7 +122,14 @@ namespace Facebook.Unity
         {
             if (callback != null)
             {
-                callback(FacebookResult.Cancel());
+                // The login dialog answers on a later frame, as a device's does, after the game has opened its background.
+                Action answer = null;
+                answer = () =>
+                {
+                    PlayerLoop.RemoveFrameAction(answer);
+                    callback(FacebookResult.Cancel());
+                };
+                PlayerLoop.AddFrameAction(answer);
             }
         }
 
