@@ -8,7 +8,7 @@ public class DailyBonusData : BaseData
 
 	public int lastTime;
 
-	public List<int> index;
+	public List<int> index = new List<int>();
 
 	/// <summary>
 	/// Without a controller instance, nothing is copied either way, so the saved fields keep their

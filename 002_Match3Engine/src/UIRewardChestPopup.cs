@@ -56,7 +56,7 @@ public class UIRewardChestPopup : UIPopupWindow
 
     public override void CloseWindow()
     {
-        _callback(new PopupCallbackParameters() { CallbackType = PopupCallbackType.Accepted });
+        _callback?.Invoke(new PopupCallbackParameters() { CallbackType = PopupCallbackType.Accepted });
         base.CloseWindow();
         // Destroy is deferred to the end of the frame, so childCount and the indices stay stable
         // while this loop runs.
