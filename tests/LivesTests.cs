@@ -1,0 +1,122 @@
+using System.Reflection;
+using Assets.Scripts.Core;
+using Assets.Scripts.Quests;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The village's lives, daily bonus, chest and mail, from the shipped packs, cutscenes and windows of a started game.
+    public class LivesTests : TestWorld
+    {
+        public LivesTests()
+        {
+            // A new player: the save an earlier test's game left in the storage's cache is dropped.
+            GlobalStorageController.Instance.LocalStorage.ClearSave();
+            // The loader of a game lives as long as its process: those of earlier tests' games leave the chapter switch.
+            typeof(GameController).GetField("OnChapterSwitchEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
+        private static ProgressData Progress => StorageController.Instance.Progress;
+
+        private static UIGameWindow Hub => UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");
+
+        private static int Keys => Progress.GetCurrency(SoftCurrencyType.Keys);
+
+        [Fact]
+        public void InfinityLivesPackSparesLivesForItsTime()
+        {
+            StartGame();
+            GameController game = GameController.Instance;
+            Assert.True(game.TrySubstractHeart());
+            Assert.Equal(4, game.GetLivesAmount());
+
+            game.ProductsStorage.GetPack("InfinityLives").Use();
+            PlayerLoop.RunFrames(70);
+
+            Assert.Equal(3600, game.GetInfinityLivesTimeLeft<StandardLives>());
+            Assert.True(Hub.infinityLivesIcon.gameObject.activeSelf);
+            int lives = game.GetLivesAmount();
+            Assert.True(game.TrySubstractHeart());
+            Assert.Equal(lives, game.GetLivesAmount());
+        }
+
+        [Fact]
+        public void DailyBonusOfANewDayIsGrantedOnce()
+        {
+            StartGame();
+            DailyBonusController bonus = DailyBonusController.Instance;
+            var popup = UIMainController.Instance.GetWindow<UIDailyBonusPopup>("DailyBonusPopup");
+            Assert.False(popup.IsWindowVisible());
+
+            bonus.lastTime -= 24 * 60 * 60;
+            bonus.Subscribe();
+            PlayerLoop.RunFrames(120);
+            Assert.True(popup.IsWindowCompletelyOpen());
+            int coins = Progress.Coins;
+
+            popup.ApplyReward();
+            PlayerLoop.RunFrames(60);
+            Assert.Equal(coins + 20, Progress.Coins);
+
+            popup.OpenPopup();
+            PlayerLoop.RunFrames(60);
+            popup.ApplyReward();
+            bonus.Subscribe();
+            PlayerLoop.RunFrames(60);
+            Assert.Equal(coins + 20, Progress.Coins);
+        }
+
+        [Fact]
+        public void ChestOfTheTenthLevelOpensOnceAndLocksUntilTheTwentieth()
+        {
+            StartGame();
+            var locked = UIMainController.Instance.GetWindow<UIRewardLockedPopup>("RewandLockedPopup");
+            Hub.OnRewardChestButtonClick();
+            PlayerLoop.RunFrames(30);
+            Assert.Equal("0/10", locked.levelsToComplete.text);
+            locked.CloseWindow();
+
+            Progress.Match3Level = 11;
+            int coins = Progress.Coins;
+            Hub.OnRewardChestButtonClick();
+            PlayerLoop.RunFrames(30);
+            UIRewardChestPopup chest = UIMainController.Instance.GetWindow<UIRewardChestPopup>("RewardChestPopup");
+            chest.OpenGift();
+            PlayerLoop.RunFrames(120);
+
+            Assert.Equal(coins + 100, Progress.Coins);
+            Assert.Equal(1, Keys);
+            Assert.True(GameController.Instance.IsInfiniteLivesActive<StandardLives>());
+            chest.CloseWindow();
+            Hub.OnRewardChestButtonClick();
+            PlayerLoop.RunFrames(30);
+            Assert.Equal("10/20", locked.levelsToComplete.text);
+        }
+
+        [Fact]
+        public void MailOfAQuestsCutsceneIsShownInTheVillageAndRead()
+        {
+            StartGame();
+            GameObject badge = Hub.notificationsPanel.mailNotificationElement.gameObject;
+            foreach (string id in new[] { "ClearPath", "BuildHouse", "PaintHouse" })
+            {
+                Assert.False(badge.activeInHierarchy);
+                Quest quest = QuestSystem.Instance.GetQuestByName(id);
+                quest.Start();
+                quest.Complete();
+                PlayerLoop.RunFrames(60);
+            }
+            Assert.True(badge.activeInHierarchy);
+
+            badge.GetComponent<UIMailNotificationElement>().OnGetMailButton();
+            PlayerLoop.RunFrames(30);
+            var letter = UIMainController.Instance.GetWindow<UIMailPopup>("MailPopup").GetComponentInChildren<UIMailWithText>();
+            Assert.Equal("Thank you for painting the house!", letter.mainText.text);
+            Assert.False(badge.activeInHierarchy);
+            letter.OnActionButtonClick();
+            PlayerLoop.RunFrames(30);
+            Assert.False(UIMainController.Instance.GetWindow("MailPopup").IsWindowVisible());
+        }
+    }
+}
