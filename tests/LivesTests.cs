@@ -1,4 +1,3 @@
-using System.Reflection;
 using Assets.Scripts.Core;
 using Assets.Scripts.Quests;
 using UnityEngine;
@@ -9,14 +8,6 @@ namespace Game.Tests
     // The village's lives, daily bonus, chest and mail, from the shipped packs, cutscenes and windows of a started game.
     public class LivesTests : TestWorld
     {
-        public LivesTests()
-        {
-            // A new player: the save an earlier test's game left in the storage's cache is dropped.
-            GlobalStorageController.Instance.LocalStorage.ClearSave();
-            // The loader of a game lives as long as its process: those of earlier tests' games leave the chapter switch.
-            typeof(GameController).GetField("OnChapterSwitchEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        }
-
         private static ProgressData Progress => StorageController.Instance.Progress;
 
         private static UIGameWindow Hub => UIMainController.Instance.GetWindow<UIGameWindow>("GameUI");

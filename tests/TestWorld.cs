@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -26,6 +27,10 @@ namespace Game.Tests
         // As the start does: the stand-in server, the scenes, the boot from GameStart to the village with its hub.
         protected static void StartGame()
         {
+            // A new player in a new process: the save an earlier test's game left in the storage's cache is dropped, and
+            // the chapter switch forgets the loaders of earlier tests' games.
+            GlobalStorageController.Instance.LocalStorage.ClearSave();
+            typeof(GameController).GetField("OnChapterSwitchEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             LocalGameServer.Start(18080);
             Program.AcceptNativeDialogs();
             Scenes.Register();
