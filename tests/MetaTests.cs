@@ -16,15 +16,17 @@ namespace Game.Tests
     {
         public MetaTests()
         {
-            Language.SwitchLanguage(LanguageCode.EN);
             typeof(GameServer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
-        // The game started again on this device (or on another, once its prefs are gone); the server keeps running.
+        // The game started again in a new process on this device (or on another, once its prefs are gone); the server
+        // keeps running.
         private static void Restart()
         {
             PlayerLoop.Reset();
             typeof(GameServer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(GameController).GetField("OnChapterSwitchEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            GlobalStorageController.Instance.LocalStorage.ClearSave();
             Scenes.Register();
             SceneManager.LoadScene("GameStart");
             Assert.True(Program.Run("the village", Program.InVillage));

@@ -28,8 +28,9 @@ namespace Game.Tests
         protected static void StartGame()
         {
             // A new player in a new process: the save an earlier test's game left in the storage's cache is dropped, and
-            // the chapter switch forgets the loaders of earlier tests' games.
+            // the chapter switch forgets the loaders of earlier tests' games, the texts are in the first language.
             GlobalStorageController.Instance.LocalStorage.ClearSave();
+            Language.SwitchLanguage(LanguageCode.EN);
             typeof(GameController).GetField("OnChapterSwitchEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             LocalGameServer.Start(18080);
             Program.AcceptNativeDialogs();
