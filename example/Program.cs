@@ -49,11 +49,20 @@ public static class Program
         {
             SceneManager.LoadScene("GameStart");
             done = Run("the village", InVillage)
+                && Run("the level's task window", () =>
+                {
+                    // The player presses the hub's level button.
+                    UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
+                    return true;
+                })
                 && Run("the level's start", () =>
                 {
-                    // The player presses Play on the next level's task window. (The hub's level button before it looks
-                    // the last level up in GameSettings.maxMatch3Levels, which the shipped settings leave empty.)
-                    SceneLoader.Instance.TryStartMatch3();
+                    if (!UIMainController.Instance.GetWindow("TasksForLevel").IsWindowCompletelyOpen())
+                    {
+                        return false;
+                    }
+                    // The player presses Play on the task window.
+                    UIMainController.Instance.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
                     return true;
                 })
                 && Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened())
@@ -121,7 +130,7 @@ public static class Program
     // The village with its loading screen closed and the hub open.
     public static bool InVillage()
     {
-        return SceneManager.GetActiveScene().name == "ZooScene" && !SceneLoader.Instance.SceneLoadingScreenOpened()
+        return SceneManager.GetActiveScene().name == "ZooScene" && SceneLoader.Instance.CurrentSceneName == "ZooScene" && !SceneLoader.Instance.SceneLoadingScreenOpened()
             && UIMainController.Instance.HasWindow("GameUI") && UIMainController.Instance.GetWindow("GameUI").IsWindowVisible();
     }
 

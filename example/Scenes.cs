@@ -68,16 +68,22 @@ public static class Scenes
             return go.AddComponent<T>();
         }
         ContentAssistant content = Add<ContentAssistant>();
-        foreach (string item in new[] { "SlotEmpty", "SimpleChip", "Chip_Clone", "Tile_energy_effect" })
+        foreach (string item in new[] { "SlotEmpty", "SimpleChip", "Bomb_R0", "Bomb_R1", "Bomb_R2", "Bomb_R3", "SwapRocket", "Bomb_Appear", "Raker", "Chip_Clone", "FlyCoin", "Colba_Line_Light_Effect", "Tile_energy_effect" })
         {
             content.cItems.Add(Resources.LoadAssetAtPath<GameObject>("Assets/Prefabs/Match3/" + item + ".prefab"));
         }
         Add<FieldAssistant>();
         var pool = Add<Match3Engine.ObjectPool.PoolManager>();
+        Set(pool, "pooled", Array.ConvertAll(new[] { Match3Engine.Constants.MatchEffect, "SparckNoize_Particle", "LevelCompleteParticle", "BombCrush_R0", "BombCrush_R1", "BombCrush_R2", "BombCrush_R3", "shovel_effect", "ExplosionChainEffect" },
+            effect => Resources.LoadAssetAtPath<GameObject>("Assets/Prefabs/Match3/Effects/" + effect + ".prefab")));
         Add<SessionAssistant>().pool = pool;
         Add<AnimationAssistant>();
         Add<AudioAssistant>(typeof(AudioSource), typeof(AudioSource));
         FieldCamera field = Add<FieldCamera>(typeof(Camera));
+        foreach (string size in new[] { "_4x3CameraSize", "_3x2CameraSize", "_16x10CameraSize", "_16x9CameraSize" })
+        {
+            Set(field, size, 5f);
+        }
         Set(Add<ControlAssistant>(), "controlCamera", field.GetComponent<Camera>());
         Place("Assets/Prefabs/Match3/HUD.prefab", scene.transform, true);
         Add<LevelLoadController>().AutoLoad = true;
