@@ -90,7 +90,7 @@ namespace Game.Tests
             HUDController.Instance.hammerButton.OnButtonClickAction();
             Window<UIBuyBoosterWindow>("BuyBooster").ButtonBuyAction();
             HUDController.Instance.hammerButton.OnButtonClickAction();
-            var chip = ChipAt(0, 0);
+            var chip = FieldAssistant.main.allSlots.Select(s => s.GetChip()).First(c => c is SimpleChip);
             ((IGameInput)ControlAssistant.main).OnPointerClick(chip.parentSlot.slot);
             PlayerLoop.RunFor(3f);
 

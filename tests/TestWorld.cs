@@ -16,8 +16,6 @@ namespace Game.Tests
         {
             PlayerLoop.Reset();
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-            // The save the game keeps in memory goes with the folder.
-            GlobalStorageController.Instance.LocalStorage.ClearSave();
         }
 
         public void Dispose()
