@@ -68,13 +68,13 @@ public static class Scenes
             return go.AddComponent<T>();
         }
         ContentAssistant content = Add<ContentAssistant>();
-        foreach (string item in new[] { "SlotEmpty", "SimpleChip", "Bomb_R0", "Bomb_R1", "Bomb_R2", "Bomb_R3", "SwapRocket", "Bomb_Appear", "Raker", "Chip_Clone", "FlyCoin", "Colba_Line_Light_Effect", "Tile_energy_effect" })
+        foreach (string item in new[] { "SlotEmpty", "SimpleChip", "Bomb_R0", "Bomb_R1", "Bomb_R2", "Bomb_R3", "SwapRocket", "Rainbow", "SmoothLightning", "Rainbow_Crush", "Rainbow_CrushOut", "EmptyChip", "Bomb_Appear", "Raker", "Chip_Clone", "FlyCoin", "Colba_Line_Light_Effect", "Tile_energy_effect" })
         {
             content.cItems.Add(Resources.LoadAssetAtPath<GameObject>("Assets/Prefabs/Match3/" + item + ".prefab"));
         }
         Add<FieldAssistant>();
         var pool = Add<Match3Engine.ObjectPool.PoolManager>();
-        Set(pool, "pooled", Array.ConvertAll(new[] { Match3Engine.Constants.MatchEffect, "SparckNoize_Particle", "LevelCompleteParticle", "BombCrush_R0", "BombCrush_R1", "BombCrush_R2", "BombCrush_R3", "shovel_effect", "ExplosionChainEffect" },
+        Set(pool, "pooled", Array.ConvertAll(new[] { Match3Engine.Constants.MatchEffect, "SparckNoize_Particle", "LevelCompleteParticle", "BombCrush_R0", "BombCrush_R1", "BombCrush_R2", "BombCrush_R3", "shovel_effect", "ExplosionChainEffect", "ChipDefeatEffect" },
             effect => Resources.LoadAssetAtPath<GameObject>("Assets/Prefabs/Match3/Effects/" + effect + ".prefab")));
         Add<SessionAssistant>().pool = pool;
         Add<AnimationAssistant>();
