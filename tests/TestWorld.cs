@@ -31,6 +31,9 @@ namespace Game.Tests
             // the chapter switch forgets the loaders of earlier tests' games.
             GlobalStorageController.Instance.LocalStorage.ClearSave();
             typeof(GameController).GetField("OnChapterSwitchEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // The server client too: the one left would poll through an earlier game's destroyed updater, stay offline
+            // and keep the boot logging in again.
+            typeof(GameServer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             LocalGameServer.Start(18080);
             Program.AcceptNativeDialogs();
             Scenes.Register();
