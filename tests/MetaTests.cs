@@ -14,11 +14,6 @@ namespace Game.Tests
     // The meta-game from the start, against the stand-in server.
     public class MetaTests : TestWorld
     {
-        public MetaTests()
-        {
-            typeof(GameServer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        }
-
         // The game started again in a new process on this device (or on another, once its prefs are gone); the server
         // keeps running.
         private static void Restart()
