@@ -42,15 +42,21 @@ public static class Scenes
         marketing.SetActive(true);
     }
 
-    // ZooScene: the village's camera, audio, the game controller with the location's assets, and the hub window.
+    // ZooScene: the village's camera, audio, the game controller with the location's assets and buildings, and the hub window.
     public static void BuildZooScene()
     {
         GameObject camera = Root("Main Camera", false, typeof(Camera), typeof(PhysicsRaycaster), typeof(KeyboardInputController), typeof(CameraController));
         camera.tag = "MainCamera";
-        camera.GetComponent<CameraController>().inputController = camera.GetComponent<KeyboardInputController>();
+        var cameraController = camera.GetComponent<CameraController>();
+        cameraController.inputController = camera.GetComponent<KeyboardInputController>();
+        // The scene's speed of the camera's moves and the distance at which a move has arrived.
+        cameraController.defaultLerpValue = 5f;
+        cameraController.epsilon = 0.01f;
         camera.SetActive(true);
         Audio();
         Root("ZooScene", true, typeof(GameController), typeof(LocationAssetManager));
+        // The location with its buildings; their art is a blank placeholder.
+        Place("Assets/Prefabs/Locations/Location.prefab", null, true);
         // The village's hub, a scene window: it registers itself with the main canvas when it wakes.
         Place("Assets/Prefabs/UI/GameUI.prefab", null, true);
     }
