@@ -293,7 +293,8 @@ public class UIMainController : MonoSingleton<UIMainController>
     {
         foreach (var window in _windows.Values)
         {
-            if (IsShown(window) && !(window is IUIDisableAutoClose))
+            // A tutorial's overlay opens the windows it points at under itself.
+            if (IsShown(window) && !(window is IUIDisableAutoClose) && !(window is UIGameFUEWindow))
             {
                 return true;
             }
