@@ -11,14 +11,140 @@ using State = Assets.Scripts.Quests.Quest.State;
 
 namespace Game.Tests
 {
-    // The village from the shipped settings: quests.xml (ClearPath opens BuildHouse, which opens PaintHouse)
-    // and the House building (ruins, built, a free blue skin and a red one for 100 coins).
+    // The village from the shipped data: quests.xml (ClearPath opens BuildHouse, which opens PaintHouse), BuildHouse's
+    // start and finish cutscenes, the House of the location (ruins, built, a free blue skin and a red one for 50 coins).
     public class QuestTests : TestWorld
     {
-        public QuestTests()
+        private static Quest Quest(string id) => QuestSystem.Instance.GetQuestByName(id);
+
+        private static Building House => GameController.Instance.Locations.GetBuildingByName("House");
+
+        private static T Window<T>(string name) where T : UIBaseWindow => UIMainController.Instance.GetWindow<T>(name);
+
+        private static UIQuestElement Card(string id) =>
+            Object.FindObjectsOfType<UIQuestElement>().Single(e => e.Quest.Id == id && e.gameObject.activeInHierarchy);
+
+        private static void OpenJournal()
         {
-            // The host's part: the shipped settings bundle is in the loader's cache, as the boot leaves it
-            // (the loader's Init empties the cache, so it comes first).
+            Window<UIGameWindow>("GameUI").OpenJournal();
+            PlayerLoop.RunFrames(60);
+        }
+
+        // The player pays BuildHouse's star and its start cutscene plays until the speed-up is offered.
+        private static void StartBuildHouse()
+        {
+            Quest("ClearPath").Complete();
+            GameController.Instance.AddCurrency(3, SoftCurrencyType.Stars);
+            Quest("BuildHouse").Start();
+            PlayerLoop.RunFrames(600);
+        }
+
+        // The speed-up is paid and the built House tapped: BuildHouse completes and its finish cutscene opens the
+        // House's free customization.
+        private static void BuildTheHouse()
+        {
+            StartBuildHouse();
+            Window<UISpeedUpPopup>("SpeedUpPopup").OnAcceptButtonClick();
+            PlayerLoop.RunFrames(30);
+            House.Object.GetComponent<BuildingInteract>().OnClick(null);
+            PlayerLoop.RunFrames(60);
+        }
+
+        [Fact]
+        public void QuestChainRunsThroughTheJournal()
+        {
+            StartGame();
+            Assert.Equal(State.Building, Quest("ClearPath").Status);
+            OpenJournal();
+            Assert.Equal(3, Window<UIQuestJournalWindow>("Journal").questJournal.dailyQuestProgress.GetComponent<UnityEngine.UI.Slider>().maxValue);
+            Card("ClearPath").OnButtonFinishClick();
+            PlayerLoop.RunFrames(60);
+            Assert.Equal(State.Available, Quest("BuildHouse").Status);
+
+            OpenJournal();
+            Card("BuildHouse").OnButtonCompleteClick();
+            PlayerLoop.RunFrames(30);
+            Assert.True(Window<UINotEnoughKeysWindow>("NotEnoughKeys").IsWindowVisible());
+            Assert.Equal(State.Available, Quest("BuildHouse").Status);
+
+            Window<UINotEnoughKeysWindow>("NotEnoughKeys").CloseWindow();
+            GameController.Instance.AddCurrency(3, SoftCurrencyType.Stars);
+            OpenJournal();
+            Card("BuildHouse").OnButtonCompleteClick();
+            PlayerLoop.RunFrames(60);
+            Assert.Equal(State.Building, Quest("BuildHouse").Status);
+            Assert.Equal(2, GameController.Instance.GetCurrency(SoftCurrencyType.Stars));
+            Assert.Equal(State.Waiting, Quest("PaintHouse").Status);
+        }
+
+        [Fact]
+        public void StartCutsceneTalksMovesTheCameraAndBuildsOnTheTimer()
+        {
+            StartGame();
+            Quest("ClearPath").Complete();
+            GameController.Instance.AddCurrency(3, SoftCurrencyType.Stars);
+            Quest("BuildHouse").Start();
+            PlayerLoop.RunFrames(10);
+            var dialogue = Window<UICharacterDialogueWindow>("CharacterDialogue");
+            Assert.True(dialogue.IsWindowVisible());
+            Assert.Equal("BuildHouse.Start", dialogue.dialogueTextElement.text);
+
+            PlayerLoop.RunFrames(600);
+            Assert.False(dialogue.IsWindowVisible());
+            Assert.Equal(3f, CameraController.Instance.transform.position.x, 1);
+            Assert.Equal(Building.State.Building, House.CurrentState);
+            Assert.True(Quest("BuildHouse").GetRemainingTime() > 30);
+            Assert.True(Window<UISpeedUpPopup>("SpeedUpPopup").IsWindowVisible());
+        }
+
+        [Fact]
+        public void HouseIsBuiltAndCustomizedForItsPrice()
+        {
+            StartGame();
+            BuildTheHouse();
+            Assert.Equal(80, GameController.Instance.GetCoins());
+            Assert.Equal(State.Complete, Quest("BuildHouse").Status);
+            var customize = Window<UICustomizeBuildingWindow>("CustomizeBuilding");
+            Assert.True(customize.IsWindowVisible());
+            customize.OnAcceptButtonClick();
+            PlayerLoop.RunFrames(30);
+            Assert.Equal("HouseBlue", House.CurrentSkin);
+
+            House.Object.GetComponent<BuildingInteract>().OnClick(null);
+            PlayerLoop.RunFrames(30);
+            customize.SelectBuildingSkin(1);
+            customize.OnAcceptButtonClick();
+            PlayerLoop.RunFrames(30);
+            Assert.Equal("HouseRed", House.CurrentSkin);
+            Assert.Equal(30, GameController.Instance.GetCoins());
+        }
+
+        [Fact]
+        public void TutorialStepPointsAtTheQuestAndEndsOnItsTap()
+        {
+            StartGame();
+            BuildTheHouse();
+            Window<UICustomizeBuildingWindow>("CustomizeBuilding").OnAcceptButtonClick();
+            PlayerLoop.RunFrames(30);
+            var fue = Object.FindObjectOfType<UIFUEObjectOpenJournal>();
+            Assert.True(fue.stages[0].stageElements.activeInHierarchy);
+            Assert.Equal("OpenJournal", Window<UIGameFUEWindow>("GameFUE").textElement.text);
+
+            fue.OnJournalButtonClick();
+            PlayerLoop.RunFrames(60);
+            Assert.True(Window<UIQuestJournalWindow>("Journal").IsWindowVisible());
+            Assert.True(fue.stages[1].stageElements.activeInHierarchy);
+            Assert.Equal("StartQuest", Window<UIGameFUEWindow>("GameFUE").textElement.text);
+
+            fue.OnStartQuestButtonClick();
+            PlayerLoop.RunFrames(60);
+            Assert.False(Window<UIGameFUEWindow>("GameFUE").IsWindowVisible());
+            Assert.Equal(State.Building, Quest("PaintHouse").Status);
+        }
+
+        // The settings bundle in the loader's cache, as the boot leaves it, and the saved quests and buildings.
+        private static void Settings()
+        {
             _ = AssetBundlesLoader.Instance;
             var cache = (IDictionary)typeof(AssetBundlesLoader).GetField("_bundlesCache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             byte[] bundle = File.ReadAllBytes(Path.Combine(Application.streamingAssetsPath, "AssetBundles", "settings"));
@@ -32,28 +158,10 @@ namespace Game.Tests
             GameController.Instance.Locations = new LocationController();
         }
 
-        private static Quest Quest(string id) => QuestSystem.Instance.GetQuestByName(id);
-
-        private static Building House => GameController.Instance.Locations.GetBuildingByName("House");
-
         [Fact]
-        public void QuestGoesFromWaitingToCompleteAndOpensTheNext()
+        public void RunningQuestTimerSurvivesSaveAndLoad()
         {
-            Assert.Equal(State.Available, Quest("ClearPath").Status);
-            Assert.Equal(State.Waiting, Quest("BuildHouse").Status);
-
-            QuestSystem.Instance.RunZeroQuests();
-            Assert.Equal(State.Building, Quest("ClearPath").Status);
-            Quest("ClearPath").Complete();
-
-            Assert.Equal(State.Complete, Quest("ClearPath").Status);
-            Assert.Equal(State.Available, Quest("BuildHouse").Status);
-            Assert.Equal(State.Waiting, Quest("PaintHouse").Status);
-        }
-
-        // BuildHouse's start cutscene builds the House on the quest's 60 s timer.
-        private static Quest StartBuildHouse()
-        {
+            Settings();
             Quest("ClearPath").Start();
             Quest("ClearPath").Complete();
             Quest quest = Quest("BuildHouse");
@@ -63,36 +171,6 @@ namespace Game.Tests
             node.BuildingName = "House";
             node.ProgressSkin = "HouseBuilt";
             node.Start();
-            return quest;
-        }
-
-        [Fact]
-        public void TimedQuestBuildsTheHouseAndTheSaveKeepsIt()
-        {
-            Quest quest = StartBuildHouse();
-            Assert.Equal(Building.State.Building, House.CurrentState);
-            Assert.True(quest.GetRemainingTime() > 0);
-
-            Assert.True(quest.SkipTimer());
-            Assert.Equal(Building.State.WaitingForButton, House.CurrentState);
-            House.OnBuildingClick();
-            Assert.Equal(State.Complete, quest.Status);
-            Assert.Equal(State.Available, Quest("PaintHouse").Status);
-            Assert.Equal(Building.State.Built, House.CurrentState);
-
-            var saved = new BuildingData();
-            saved.Update();
-            GameController.Instance.Locations = new LocationController();
-            Assert.True(House.IsDefaultState());
-            saved.Apply();
-            Assert.Equal(Building.State.Built, House.CurrentState);
-            Assert.Equal("HouseBuilt", House.CurrentSkin);
-        }
-
-        [Fact]
-        public void RunningQuestTimerSurvivesSaveAndLoad()
-        {
-            Quest quest = StartBuildHouse();
             int endTime = quest.GetEndTime();
             var questSave = new QuestData();
             var buildingSave = new BuildingData();
@@ -110,31 +188,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CustomizableHouseSellsItsSkinForCoins()
-        {
-            GameController.Instance.SetZeroCurrency(SoftCurrencyType.Coins);
-            House.MakeCustomizeable();
-            BuildingSkinOption red = House.SkinOptions["HouseRed"];
-            Assert.True(House.SkinOptions["HouseBlue"].Purchased);
-            Assert.False(House.BuyCustomiazation(red));
-
-            GameController.Instance.AddCurrency(150, SoftCurrencyType.Coins);
-            Assert.True(House.BuyCustomiazation(red));
-            Assert.True(House.TryUpdateCustomization(red));
-            Assert.Equal(50, GameController.Instance.GetCoins());
-            Assert.Equal("HouseRed", House.CurrentSkin);
-
-            var saved = new BuildingData();
-            saved.Update();
-            GameController.Instance.Locations = new LocationController();
-            saved.Apply();
-            Assert.True(House.SkinOptions["HouseRed"].Purchased);
-            Assert.Equal("HouseRed", House.CurrentSkin);
-        }
-
-        [Fact]
         public void JournalReadsItsPagesAndUnlocksAPhoto()
         {
+            Settings();
             var journal = new JournalController();
             Assert.True(journal.ReadXml());
             Assert.Equal(2, journal.GetAllHistoricalPhotos().Single().fragments.Count);

@@ -15,6 +15,8 @@ namespace Game.Tests
         {
             PlayerLoop.Reset();
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            // The save read from the folder before is kept in memory, as for the rest of a run.
+            GlobalStorageController.Instance.LocalStorage.ClearSave();
         }
 
         public void Dispose()
