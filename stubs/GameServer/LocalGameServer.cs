@@ -2,8 +2,8 @@
 // LocalGameServer.Start(port) and ends with Stop(). It answers the endpoints GameServer, GameServerAPI,
 // Assets.Scripts.Server.Server, TournamentGameServer and MessagesManager call, under "v2/", keeping accounts, sessions,
 // saves and gifts in memory. Replies use the game's shape {"status":"ok"|"error","code":n,"data":...}. Purchases are
-// never validated (code 4: not paid). Events, offers and tournaments are empty lists; the bundle list and bundle files
-// are the ones shipped in {streamingAssetsPath}/AssetBundles, if any.
+// never validated (code 4: not paid). Events and offers come from its schedule (LocalGameServer.Events.cs); tournaments
+// are empty lists; the bundle list and bundle files are the ones shipped in {streamingAssetsPath}/AssetBundles, if any.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +15,7 @@ using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
-public static class LocalGameServer
+public static partial class LocalGameServer
 {
     class Account
     {
@@ -185,9 +185,9 @@ public static class LocalGameServer
             case ConstantsNetwork.TRACK_DEPOSIT:
                 return Error(4);
             case ConstantsNetwork.EVENTS:
-                return Ok(new JArray());
+                return Ok(Events());
             case ConstantsNetwork.SPECIAL_OFFERS:
-                return Ok(new JObject { ["segments"] = new JArray(), ["list"] = new JArray() });
+                return Ok(SpecialOffers());
             case ConstantsNetwork.GIFTS_INCOMING:
                 // The game reads this list as a JSON string (GameServerResponse.data).
                 return Ok(new JArray(GiftsTo(account).Select(x => new JObject { ["from"] = x.From, ["type"] = x.Type })).ToString(Newtonsoft.Json.Formatting.None));
