@@ -48,6 +48,8 @@ public static class Scenes
         GameObject camera = Root("Main Camera", false, typeof(Camera), typeof(PhysicsRaycaster), typeof(KeyboardInputController), typeof(CameraController));
         camera.tag = "MainCamera";
         camera.GetComponent<CameraController>().inputController = camera.GetComponent<KeyboardInputController>();
+        // The puzzle's camera, live only while a puzzle is played.
+        Set(camera.GetComponent<CameraController>(), "puzzleCamera", Root("Puzzle Camera", false, typeof(Camera)).GetComponent<Camera>());
         camera.SetActive(true);
         Audio();
         Root("ZooScene", true, typeof(GameController), typeof(LocationAssetManager));

@@ -1,11 +1,14 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Assets.Scripts.Core;
 using Assets.Scripts.Cutscene;
+using Core.InputModule.InputAdapter;
 using Gifts;
 using IAP;
+using Match3Engine;
 using Products;
-using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
@@ -13,15 +16,16 @@ namespace Game.Tests
 {
     public class ShopTests : TestWorld
     {
-        public ShopTests()
+        private static ProgressData Progress => StorageController.Instance.Progress;
+
+        // A new player's save without the start, for the tests of single game objects.
+        private static void NewPlayer()
         {
             new GameObject("GameServerAPI", typeof(GameServerAPI), typeof(GameServerUpdater));
             GlobalStorageController.Instance.LocalStorage.ClearSave();
             GlobalStorageController.Instance.LocalStorage.GetNewLocalSaves();
             StorageController.Instance.ReadAll();
         }
-
-        private static ProgressData Progress => StorageController.Instance.Progress;
 
         private class PaymentResults : IPaymentHandler
         {
@@ -37,25 +41,82 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void UnpaidPurchaseGrantsNothingAndReportsItsFailure()
+        private static T Window<T>(string name) where T : UIBaseWindow
         {
-            IapController iap = IapController.Instance;
-            IAPProduct coins = iap.PaymentSystem.CreateProductByStoreData(JSON.Parse(
-                "{\"productKey\":\"coins_500\",\"gpProductId\":\"coins_500\",\"productType\":\"consumable\",\"price\":1.99,\"rewards\":[{\"id\":\"Coins\",\"amount\":\"500\"}]}"));
-            iap.ProductsStorage.AddBankProduct(coins);
-            GameController.Instance.SpecialOffers = new SpecialOffersController();
-            iap.InitializePaymentSystem();
+            return UIMainController.Instance.GetWindow<T>(name);
+        }
+
+        [Fact]
+        public void BankListsTheShippedPacksAndAnUnpaidPurchaseGrantsNothing()
+        {
+            StartGame();
+            Window<UIGameWindow>("GameUI").OnCoinsButtonClick();
+            var bank = Window<UIPackBankPopup>("BankPopup");
+            PlayerLoop.RunUntil(() => bank.IsWindowCompletelyOpen(), 600);
+            var rows = bank.pages[0].coinsContainer.GetAllItems();
+            Assert.Equal(new[] { "coins_1000", "coins_3000" }, rows.Keys);
             var payments = new PaymentResults();
             EventManager.AddHandler(payments);
-            int before = Progress.Coins;
+            int coins = Progress.Coins;
 
-            iap.BuyProductID(coins);
+            rows["coins_3000"].OnButtonClick();
+            PlayerLoop.RunFrames(10);
             EventManager.RemoveHandler(payments);
 
             Assert.Equal(new[] { TXN_RESULT.Error }, payments.Results);
-            Assert.Equal(before, Progress.Coins);
+            Assert.Equal(coins, Progress.Coins);
             Assert.False(StorageController.Instance.IAPHistory.IsDepositor());
+        }
+
+        [Fact]
+        public void OffersFromTheServerShowWithTheirTimerAndOneForCoinsIsBought()
+        {
+            StartGame();
+            var popup = Window<UISpecialOfferPopup>("SpecialOfferPopup");
+            PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen(), 600);
+            var offer = (SpecialOffer)popup._specialOffer;
+            Assert.Equal("starter_pack", offer.Id);
+            var timer = TimeSpan.FromSeconds(offer.GetSecondsLeft());
+            Assert.Equal(string.Format("{0:00}:{1:00}:", (int)timer.TotalHours, timer.Minutes), popup.GetComponentsInChildren<TMPro.TMP_Text>(true).Single(x => x.name == "_timerTextElement").text.Substring(0, 6));
+
+            popup.OnBuyButtonClick();
+            PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen() && ((SpecialOffer)popup._specialOffer).Id != "starter_pack", 600);
+            Assert.Equal("coins_for_boosters", ((SpecialOffer)popup._specialOffer).Id);
+            GameController.Instance.AddCoins(500);
+            int bombs = GameController.Instance.GetBoosterCount(BoosterType.TwoBombs);
+
+            popup.OnBuyButtonClick();
+
+            Assert.Equal(100 + 500 - 300, Progress.Coins);
+            Assert.Equal(bombs + 2, GameController.Instance.GetBoosterCount(BoosterType.TwoBombs));
+        }
+
+        [Fact]
+        public void EventsStartFromTheServersScheduleWithTheirButtonsOnTheHub()
+        {
+            StartGame();
+            EventController events = GameController.Instance.EventController;
+            PlayerLoop.RunUntil(() => events.Events.Count > 0 && events.Events.Values.All(x => x.IsStarted()), 1200);
+
+            var kinds = new[] { "piggy_bank", "triple_hamster", "hamster", "line", "halloween", "christmas", "valentine", "fairy_tale", "streak", "infinity_levels" };
+            Assert.Equal(kinds.OrderBy(x => x), events.Events.Keys.OrderBy(x => x));
+            Assert.Equal(kinds.OrderBy(x => x), Window<UIGameWindow>("GameUI").eventNotificationController.notifications.Keys.OrderBy(x => x));
+        }
+
+        [Fact]
+        public void WonLevelCountsTowardTheStreak()
+        {
+            StartGame();
+            var streak = GameController.Instance.EventController.GetEvent<global::Streak.StreakEventItem>();
+            Assert.Equal(0, streak.CurrentLevel);
+
+            SceneLoader.Instance.TryStartMatch3();
+            Assert.True(Program.Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened()));
+            // Level 1: the swap of (2,2) to the right lines up the three cherries it asks for.
+            ((IGameInput)ControlAssistant.main).OnPointerSwap(FieldAssistant.main.GetSlot(2, 2), Side.Right);
+            PlayerLoop.RunUntil(() => LevelLoadController.Completed, 1200);
+
+            Assert.Equal(1, streak.CurrentLevel);
         }
 
         private static GiftNode Gift(SoftCurrencyType type, int value)
@@ -71,6 +132,7 @@ namespace Game.Tests
         [Fact]
         public void GiftPackAddsEachRewardToTheCurrenciesOnce()
         {
+            NewPlayer();
             var pack = ScriptableObject.CreateInstance<GiftsPack>();
             pack.giftList.Add(Gift(SoftCurrencyType.Coins, 30));
             pack.giftList.Add(Gift(SoftCurrencyType.Stars, 2));
@@ -101,6 +163,7 @@ namespace Game.Tests
         [Fact]
         public void EventRunsBetweenItsDates()
         {
+            NewPlayer();
             SpecialEventItem running = Event(-60, 60);
             Assert.True(running.IsAvailable());
             Assert.False(running.IsEventEnd());
@@ -112,6 +175,7 @@ namespace Game.Tests
         [Fact]
         public void EventConditionsGateItsStartAndCanEndItEarly()
         {
+            NewPlayer();
             SpecialEventItem item = Event(-60, 60);
             item.conditions.Add(Streak(3));
             item.conditionsEnd.Add(Streak(5));
