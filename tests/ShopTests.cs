@@ -83,11 +83,12 @@ namespace Game.Tests
             PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen() && ((SpecialOffer)popup._specialOffer).Id != "starter_pack", 600);
             Assert.Equal("coins_for_boosters", ((SpecialOffer)popup._specialOffer).Id);
             GameController.Instance.AddCoins(500);
+            int coins = Progress.Coins;
             int bombs = GameController.Instance.GetBoosterCount(BoosterType.TwoBombs);
 
             popup.OnBuyButtonClick();
 
-            Assert.Equal(100 + 500 - 300, Progress.Coins);
+            Assert.Equal(coins - 300, Progress.Coins);
             Assert.Equal(bombs + 2, GameController.Instance.GetBoosterCount(BoosterType.TwoBombs));
         }
 

@@ -27,6 +27,8 @@ namespace Game.Tests
         protected static void StartGame()
         {
             LocalGameServer.Start(18080);
+            // A new run of the game: its server client (a plain static) logs in to this server afresh.
+            typeof(GameServer).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             Program.AcceptNativeDialogs();
             Scenes.Register();
             SceneManager.LoadScene("GameStart");
