@@ -46,6 +46,20 @@ namespace Game.Tests
             return UIMainController.Instance.GetWindow<T>(name);
         }
 
+        // The player closes the offers the village opens with; the events start once no window is in their way.
+        private static void CloseOffersUntil(Func<bool> done)
+        {
+            var offer = Window<UISpecialOfferPopup>("SpecialOfferPopup");
+            Assert.True(PlayerLoop.RunUntil(() =>
+            {
+                if (offer.IsWindowCompletelyOpen())
+                {
+                    offer.CloseWindow();
+                }
+                return done();
+            }, 3000));
+        }
+
         [Fact]
         public void BankListsTheShippedPacksAndAnUnpaidPurchaseGrantsNothing()
         {
@@ -97,7 +111,7 @@ namespace Game.Tests
         {
             StartGame();
             EventController events = GameController.Instance.EventController;
-            PlayerLoop.RunUntil(() => events.Events.Count > 0 && events.Events.Values.All(x => x.IsStarted()), 1200);
+            CloseOffersUntil(() => events.Events.Count > 0 && events.Events.Values.All(x => x.IsStarted()));
 
             var kinds = new[] { "piggy_bank", "triple_hamster", "hamster", "line", "halloween", "christmas", "valentine", "fairy_tale", "streak", "infinity_levels" };
             Assert.Equal(kinds.OrderBy(x => x), events.Events.Keys.OrderBy(x => x));
@@ -109,6 +123,7 @@ namespace Game.Tests
         {
             StartGame();
             var streak = GameController.Instance.EventController.GetEvent<global::Streak.StreakEventItem>();
+            CloseOffersUntil(() => streak.IsStarted());
             Assert.Equal(0, streak.CurrentLevel);
 
             SceneLoader.Instance.TryStartMatch3();

@@ -33,6 +33,7 @@ public class HolidayEventPart : EventPart
 
     public override void OnInit()
     {
+        m_holidayItem = GetHolidayEventItem();
         GameSettings gameSettings = ResourceManager.GetGameSettings();
         int maxLevel = gameSettings.GetMaxMatch3Level(match3Data.type, match3Data.key);
         // Registers a starting max level only when none exists yet, keeping progress already made.
