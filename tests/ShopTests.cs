@@ -46,20 +46,6 @@ namespace Game.Tests
             return UIMainController.Instance.GetWindow<T>(name);
         }
 
-        // The player closes the offers the village opens with; the events start once no window is in their way.
-        private static void CloseOffersUntil(Func<bool> done)
-        {
-            var offer = Window<UISpecialOfferPopup>("SpecialOfferPopup");
-            Assert.True(PlayerLoop.RunUntil(() =>
-            {
-                if (offer.IsWindowCompletelyOpen())
-                {
-                    offer.CloseWindow();
-                }
-                return done();
-            }, 3000));
-        }
-
         [Fact]
         public void BankListsTheShippedPacksAndAnUnpaidPurchaseGrantsNothing()
         {
@@ -82,12 +68,35 @@ namespace Game.Tests
             Assert.False(StorageController.Instance.IAPHistory.IsDepositor());
         }
 
+        // The player plays the first level from the hub and wins it: the swap of (2,2) to the right lines up the three
+        // cherries it asks for.
+        private static void WinFirstLevel()
+        {
+            SceneLoader.Instance.TryStartMatch3();
+            Assert.True(Program.Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened()));
+            ((IGameInput)ControlAssistant.main).OnPointerSwap(FieldAssistant.main.GetSlot(2, 2), Side.Right);
+            Assert.True(PlayerLoop.RunUntil(() => LevelLoadController.Completed, 1200));
+        }
+
         [Fact]
         public void OffersFromTheServerShowWithTheirTimerAndOneForCoinsIsBought()
         {
             StartGame();
+            WinFirstLevel();
+            var levelComplete = Window<UILevelCompleteWindow>("LevelComplete");
+            Assert.True(PlayerLoop.RunUntil(() => levelComplete.IsWindowCompletelyOpen(), 1200));
+            levelComplete.ButtonContinueAction();
             var popup = Window<UISpecialOfferPopup>("SpecialOfferPopup");
-            PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen(), 600);
+            var streak = Window<UIBaseWindow>("StreakConditionPopup");
+            // Back in the village the streak's popup comes first; the player closes it.
+            Assert.True(PlayerLoop.RunUntil(() =>
+            {
+                if (streak.IsWindowCompletelyOpen())
+                {
+                    streak.CloseWindow();
+                }
+                return popup.IsWindowCompletelyOpen();
+            }, 3000));
             var offer = (SpecialOffer)popup._specialOffer;
             Assert.Equal("starter_pack", offer.Id);
             var timer = TimeSpan.FromSeconds(offer.GetSecondsLeft());
@@ -96,13 +105,12 @@ namespace Game.Tests
             popup.OnBuyButtonClick();
             PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen() && ((SpecialOffer)popup._specialOffer).Id != "starter_pack", 600);
             Assert.Equal("coins_for_boosters", ((SpecialOffer)popup._specialOffer).Id);
-            GameController.Instance.AddCoins(500);
             int coins = Progress.Coins;
             int bombs = GameController.Instance.GetBoosterCount(BoosterType.TwoBombs);
 
             popup.OnBuyButtonClick();
 
-            Assert.Equal(coins - 300, Progress.Coins);
+            Assert.Equal(coins - 100, Progress.Coins);
             Assert.Equal(bombs + 2, GameController.Instance.GetBoosterCount(BoosterType.TwoBombs));
         }
 
@@ -111,7 +119,7 @@ namespace Game.Tests
         {
             StartGame();
             EventController events = GameController.Instance.EventController;
-            CloseOffersUntil(() => events.Events.Count > 0 && events.Events.Values.All(x => x.IsStarted()));
+            Assert.True(PlayerLoop.RunUntil(() => events.Events.Count > 0 && events.Events.Values.All(x => x.IsStarted()), 600));
 
             var kinds = new[] { "piggy_bank", "triple_hamster", "hamster", "line", "halloween", "christmas", "valentine", "fairy_tale", "streak", "infinity_levels" };
             Assert.Equal(kinds.OrderBy(x => x), events.Events.Keys.OrderBy(x => x));
@@ -123,14 +131,10 @@ namespace Game.Tests
         {
             StartGame();
             var streak = GameController.Instance.EventController.GetEvent<global::Streak.StreakEventItem>();
-            CloseOffersUntil(() => streak.IsStarted());
+            Assert.True(PlayerLoop.RunUntil(() => streak.IsStarted(), 600));
             Assert.Equal(0, streak.CurrentLevel);
 
-            SceneLoader.Instance.TryStartMatch3();
-            Assert.True(Program.Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened()));
-            // Level 1: the swap of (2,2) to the right lines up the three cherries it asks for.
-            ((IGameInput)ControlAssistant.main).OnPointerSwap(FieldAssistant.main.GetSlot(2, 2), Side.Right);
-            PlayerLoop.RunUntil(() => LevelLoadController.Completed, 1200);
+            WinFirstLevel();
 
             Assert.Equal(1, streak.CurrentLevel);
         }

@@ -1,6 +1,7 @@
 // Stand-in for the game server's live events and special offers (part of LocalGameServer). The server keeps its own
 // schedule: each event and offer runs for a number of days around the day the server runs, counted from that day's
 // midnight (UTC); "events" lists the events not yet ended, "special_offers" the offers not yet ended with their segments.
+// The village's offers are for players past their first level.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,7 +44,7 @@ public static partial class LocalGameServer
         {
             Id = "starter_pack", FromDay = 0, ToDay = 2, Data = new JObject
             {
-                ["type"] = "Money", ["asset"] = "StarterPackOffer", ["location"] = "Game", ["percent"] = 60, ["lvl"] = 0,
+                ["type"] = "Money", ["asset"] = "StarterPackOffer", ["location"] = "Game", ["percent"] = 60, ["lvl"] = 2,
                 ["purchase"] = "one-time", ["priority"] = 10, ["pSegments"] = new JArray(new JObject { ["id"] = "new_players", ["amount"] = 20 }),
                 ["productKey"] = new JObject { ["key"] = "offer_starter_pack", ["android"] = "offer_starter_pack", ["$android"] = "2.99" },
                 ["rewards"] = new JArray(new JObject { ["id"] = "Coins", ["amount"] = "2500" }, new JObject { ["id"] = "BoosterHammer", ["amount"] = "2" })
@@ -53,8 +54,8 @@ public static partial class LocalGameServer
         {
             Id = "coins_for_boosters", FromDay = -1, ToDay = 6, Data = new JObject
             {
-                ["type"] = "GameMoney", ["asset"] = "BoostersForCoinsOffer", ["location"] = "Game", ["percent"] = 30, ["lvl"] = 0,
-                ["priority"] = 5, ["price"] = 300,
+                ["type"] = "GameMoney", ["asset"] = "BoostersForCoinsOffer", ["location"] = "Game", ["percent"] = 30, ["lvl"] = 2,
+                ["priority"] = 5, ["price"] = 100,
                 ["rewards"] = new JArray(new JObject { ["id"] = "BoosterTwoBombs", ["amount"] = "2" }, new JObject { ["id"] = "BoosterLightning", ["amount"] = "1" })
             }
         },
