@@ -35,8 +35,6 @@ namespace Game.Tests
             // and keep the boot logging in again.
             typeof(GameServer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             LocalGameServer.Start(18080);
-            // A new run of the game: its server client (a plain static) logs in to this server afresh.
-            typeof(GameServer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Program.AcceptNativeDialogs();
             Scenes.Register();
             SceneManager.LoadScene("GameStart");
