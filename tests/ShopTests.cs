@@ -1,11 +1,14 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Assets.Scripts.Core;
 using Assets.Scripts.Cutscene;
+using Core.InputModule.InputAdapter;
 using Gifts;
 using IAP;
+using Match3Engine;
 using Products;
-using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
@@ -13,15 +16,16 @@ namespace Game.Tests
 {
     public class ShopTests : TestWorld
     {
-        public ShopTests()
+        private static ProgressData Progress => StorageController.Instance.Progress;
+
+        // A new player's save without the start, for the tests of single game objects.
+        private static void NewPlayer()
         {
             new GameObject("GameServerAPI", typeof(GameServerAPI), typeof(GameServerUpdater));
             GlobalStorageController.Instance.LocalStorage.ClearSave();
             GlobalStorageController.Instance.LocalStorage.GetNewLocalSaves();
             StorageController.Instance.ReadAll();
         }
-
-        private static ProgressData Progress => StorageController.Instance.Progress;
 
         private class PaymentResults : IPaymentHandler
         {
@@ -37,25 +41,102 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void UnpaidPurchaseGrantsNothingAndReportsItsFailure()
+        private static T Window<T>(string name) where T : UIBaseWindow
         {
-            IapController iap = IapController.Instance;
-            IAPProduct coins = iap.PaymentSystem.CreateProductByStoreData(JSON.Parse(
-                "{\"productKey\":\"coins_500\",\"gpProductId\":\"coins_500\",\"productType\":\"consumable\",\"price\":1.99,\"rewards\":[{\"id\":\"Coins\",\"amount\":\"500\"}]}"));
-            iap.ProductsStorage.AddBankProduct(coins);
-            GameController.Instance.SpecialOffers = new SpecialOffersController();
-            iap.InitializePaymentSystem();
+            return UIMainController.Instance.GetWindow<T>(name);
+        }
+
+        [Fact]
+        public void BankListsTheShippedPacksAndAnUnpaidPurchaseGrantsNothing()
+        {
+            StartGame();
+            Window<UIGameWindow>("GameUI").OnCoinsButtonClick();
+            var bank = Window<UIPackBankPopup>("BankPopup");
+            PlayerLoop.RunUntil(() => bank.IsWindowCompletelyOpen(), 600);
+            var rows = bank.pages[0].coinsContainer.GetAllItems();
+            Assert.Equal(new[] { "coins_1000", "coins_3000" }, rows.Keys);
             var payments = new PaymentResults();
             EventManager.AddHandler(payments);
-            int before = Progress.Coins;
+            int coins = Progress.Coins;
 
-            iap.BuyProductID(coins);
+            rows["coins_3000"].OnButtonClick();
+            PlayerLoop.RunFrames(10);
             EventManager.RemoveHandler(payments);
 
             Assert.Equal(new[] { TXN_RESULT.Error }, payments.Results);
-            Assert.Equal(before, Progress.Coins);
+            Assert.Equal(coins, Progress.Coins);
             Assert.False(StorageController.Instance.IAPHistory.IsDepositor());
+        }
+
+        // The player plays the first level from the hub and wins it: the swap of (2,2) to the right lines up the three
+        // cherries it asks for.
+        private static void WinFirstLevel()
+        {
+            SceneLoader.Instance.TryStartMatch3();
+            Assert.True(Program.Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened()));
+            ((IGameInput)ControlAssistant.main).OnPointerSwap(FieldAssistant.main.GetSlot(2, 2), Side.Right);
+            Assert.True(PlayerLoop.RunUntil(() => LevelLoadController.Completed, 1200));
+        }
+
+        [Fact]
+        public void OffersFromTheServerShowWithTheirTimerAndOneForCoinsIsBought()
+        {
+            StartGame();
+            WinFirstLevel();
+            var levelComplete = Window<UILevelCompleteWindow>("LevelComplete");
+            Assert.True(PlayerLoop.RunUntil(() => levelComplete.IsWindowCompletelyOpen(), 1200));
+            levelComplete.ButtonContinueAction();
+            var popup = Window<UISpecialOfferPopup>("SpecialOfferPopup");
+            var streak = Window<UIBaseWindow>("StreakConditionPopup");
+            // Back in the village the streak's popup comes first; the player closes it.
+            Assert.True(PlayerLoop.RunUntil(() =>
+            {
+                if (streak.IsWindowCompletelyOpen())
+                {
+                    streak.CloseWindow();
+                }
+                return popup.IsWindowCompletelyOpen();
+            }, 3000));
+            var offer = (SpecialOffer)popup._specialOffer;
+            Assert.Equal("starter_pack", offer.Id);
+            var timer = TimeSpan.FromSeconds(offer.GetSecondsLeft());
+            Assert.Equal(string.Format("{0:00}:{1:00}:", (int)timer.TotalHours, timer.Minutes), popup.GetComponentsInChildren<TMPro.TMP_Text>(true).Single(x => x.name == "_timerTextElement").text.Substring(0, 6));
+
+            popup.OnBuyButtonClick();
+            PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen() && ((SpecialOffer)popup._specialOffer).Id != "starter_pack", 600);
+            Assert.Equal("coins_for_boosters", ((SpecialOffer)popup._specialOffer).Id);
+            int coins = Progress.Coins;
+            int bombs = GameController.Instance.GetBoosterCount(BoosterType.TwoBombs);
+
+            popup.OnBuyButtonClick();
+
+            Assert.Equal(coins - 100, Progress.Coins);
+            Assert.Equal(bombs + 2, GameController.Instance.GetBoosterCount(BoosterType.TwoBombs));
+        }
+
+        [Fact]
+        public void EventsStartFromTheServersScheduleWithTheirButtonsOnTheHub()
+        {
+            StartGame();
+            EventController events = GameController.Instance.EventController;
+            Assert.True(PlayerLoop.RunUntil(() => events.Events.Count > 0 && events.Events.Values.All(x => x.IsStarted()), 600));
+
+            var kinds = new[] { "piggy_bank", "triple_hamster", "hamster", "line", "halloween", "christmas", "valentine", "fairy_tale", "streak", "infinity_levels" };
+            Assert.Equal(kinds.OrderBy(x => x), events.Events.Keys.OrderBy(x => x));
+            Assert.Equal(kinds.OrderBy(x => x), Window<UIGameWindow>("GameUI").eventNotificationController.notifications.Keys.OrderBy(x => x));
+        }
+
+        [Fact]
+        public void WonLevelCountsTowardTheStreak()
+        {
+            StartGame();
+            var streak = GameController.Instance.EventController.GetEvent<global::Streak.StreakEventItem>();
+            Assert.True(PlayerLoop.RunUntil(() => streak.IsStarted(), 600));
+            Assert.Equal(0, streak.CurrentLevel);
+
+            WinFirstLevel();
+
+            Assert.Equal(1, streak.CurrentLevel);
         }
 
         private static GiftNode Gift(SoftCurrencyType type, int value)
@@ -71,6 +152,7 @@ namespace Game.Tests
         [Fact]
         public void GiftPackAddsEachRewardToTheCurrenciesOnce()
         {
+            NewPlayer();
             var pack = ScriptableObject.CreateInstance<GiftsPack>();
             pack.giftList.Add(Gift(SoftCurrencyType.Coins, 30));
             pack.giftList.Add(Gift(SoftCurrencyType.Stars, 2));
@@ -101,6 +183,7 @@ namespace Game.Tests
         [Fact]
         public void EventRunsBetweenItsDates()
         {
+            NewPlayer();
             SpecialEventItem running = Event(-60, 60);
             Assert.True(running.IsAvailable());
             Assert.False(running.IsEventEnd());
@@ -112,6 +195,7 @@ namespace Game.Tests
         [Fact]
         public void EventConditionsGateItsStartAndCanEndItEarly()
         {
+            NewPlayer();
             SpecialEventItem item = Event(-60, 60);
             item.conditions.Add(Streak(3));
             item.conditionsEnd.Add(Streak(5));

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -15,8 +16,6 @@ namespace Game.Tests
         {
             PlayerLoop.Reset();
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-            // The save read from the folder before is kept in memory, as for the rest of a run.
-            GlobalStorageController.Instance.LocalStorage.ClearSave();
         }
 
         public void Dispose()
@@ -28,6 +27,13 @@ namespace Game.Tests
         // As the start does: the stand-in server, the scenes, the boot from GameStart to the village with its hub.
         protected static void StartGame()
         {
+            // A new player in a new process: the save an earlier test's game left in the storage's cache is dropped, and
+            // the chapter switch forgets the loaders of earlier tests' games.
+            GlobalStorageController.Instance.LocalStorage.ClearSave();
+            typeof(GameController).GetField("OnChapterSwitchEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // The server client too: the one left would poll through an earlier game's destroyed updater, stay offline
+            // and keep the boot logging in again.
+            typeof(GameServer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             LocalGameServer.Start(18080);
             Program.AcceptNativeDialogs();
             Scenes.Register();
