@@ -39,8 +39,8 @@ namespace Game.Tests
             PlayerLoop.RunFrames(600);
         }
 
-        // The speed-up is paid and the built House tapped: BuildHouse completes and its finish cutscene opens the
-        // House's free customization.
+        // The speed-up is paid and the built House tapped: BuildHouse completes and its finish cutscene shows the
+        // journal's tutorial step.
         private static void BuildTheHouse()
         {
             StartBuildHouse();
@@ -104,8 +104,13 @@ namespace Game.Tests
             BuildTheHouse();
             Assert.Equal(80, GameController.Instance.GetCoins());
             Assert.Equal(State.Complete, Quest("BuildHouse").Status);
+            // The finish cutscene's tutorial step comes first: the player starts PaintHouse from the journal.
+            var fue = Object.FindObjectOfType<UIFUEObjectOpenJournal>();
+            fue.OnJournalButtonClick();
+            PlayerLoop.RunFrames(60);
+            fue.OnStartQuestButtonClick();
             var customize = Window<UICustomizeBuildingWindow>("CustomizeBuilding");
-            Assert.True(customize.IsWindowVisible());
+            Assert.True(PlayerLoop.RunUntil(() => customize.IsWindowVisible(), 300));
             customize.OnAcceptButtonClick();
             PlayerLoop.RunFrames(30);
             Assert.Equal("HouseBlue", House.CurrentSkin);
@@ -124,8 +129,6 @@ namespace Game.Tests
         {
             StartGame();
             BuildTheHouse();
-            Window<UICustomizeBuildingWindow>("CustomizeBuilding").OnAcceptButtonClick();
-            PlayerLoop.RunFrames(30);
             var fue = Object.FindObjectOfType<UIFUEObjectOpenJournal>();
             Assert.True(fue.stages[0].stageElements.activeInHierarchy);
             Assert.Equal("OpenJournal", Window<UIGameFUEWindow>("GameFUE").textElement.text);
