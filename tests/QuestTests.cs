@@ -30,7 +30,8 @@ namespace Game.Tests
             PlayerLoop.RunFrames(60);
         }
 
-        // The player pays BuildHouse's star and its start cutscene plays until the speed-up is offered.
+        // BuildHouse starts (its stars at hand, as the journal's card takes them) and its start cutscene plays until the
+        // speed-up is offered.
         private static void StartBuildHouse()
         {
             Quest("ClearPath").Complete();
