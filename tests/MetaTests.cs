@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Area730.Notifications;
-using Newtonsoft.Json.Linq;
 using Tournaments.Network;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -88,13 +87,7 @@ namespace Game.Tests
         public void TheRunningTournamentsNotificationsAreScheduledOnPauseAndCancelledOnResume()
         {
             StartGame();
-            // The events list as the server sends it: the tournament runs from an hour ago for five days.
-            long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-            GameController.Instance.EventController.OnGotSpecialEvents(true, new JObject
-            {
-                ["status"] = "ok",
-                ["data"] = new JArray(new JObject { ["id"] = "TournamentEvent", ["start"] = (now - 3600000).ToString(), ["end"] = (now + 5 * 86400000L).ToString() })
-            }.ToString());
+            Assert.True(GameController.Instance.EventController.Events.ContainsKey("TournamentEvent"));
             PlayerLoop.SendApplicationPause(true);
             Assert.Contains(AndroidNotifications.Scheduled, x => x.Title == "Tournament.Title");
 
