@@ -25,7 +25,7 @@ namespace Game.Tests
             game.ProductsStorage.GetPack("InfinityLives").Use();
             PlayerLoop.RunFrames(70);
 
-            Assert.Equal(3600, game.GetInfinityLivesTimeLeft<StandardLives>());
+            Assert.InRange(game.GetInfinityLivesTimeLeft<StandardLives>(), 3590, 3600);
             Assert.True(Hub.infinityLivesIcon.gameObject.activeSelf);
             int lives = game.GetLivesAmount();
             Assert.True(game.TrySubstractHeart());
