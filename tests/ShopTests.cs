@@ -139,6 +139,21 @@ namespace Game.Tests
             Assert.Equal(1, streak.CurrentLevel);
         }
 
+        [Fact]
+        public void WonLevelsCoinsFlyIntoThePiggyBank()
+        {
+            StartGame();
+            var piggy = GameController.Instance.EventController.GetEvent<global::PiggyBank.PiggyBankEventItem>();
+            Assert.True(PlayerLoop.RunUntil(() => piggy.IsStarted(), 600));
+
+            WinFirstLevel();
+
+            var flight = Window<UIBaseWindow>("PiggyBankPart");
+            Assert.True(PlayerLoop.RunUntil(() => flight.IsWindowCompletelyOpen(), 1200));
+            Assert.True(PlayerLoop.RunUntil(() => flight.IsWindowCompletelyClosed(), 1200));
+            Assert.Equal(SessionAssistant.Instance.logic.Rewards.Find(x => x.type == SoftCurrencyType.Coins).count, piggy.Balance);
+        }
+
         private static GiftNode Gift(SoftCurrencyType type, int value)
         {
             var source = ScriptableObject.CreateInstance<CurrencySource>();

@@ -32,6 +32,8 @@ namespace Game.Tests
             GlobalStorageController.Instance.LocalStorage.ClearSave();
             Language.SwitchLanguage(LanguageCode.EN);
             typeof(GameController).GetField("OnChapterSwitchEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // So do the windows' listeners: earlier games' event parts add their windows to each new window.
+            typeof(UIMainController).GetField("OnWindowAdded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             // The server client too: the one left would poll through an earlier game's destroyed updater, stay offline
             // and keep the boot logging in again.
             typeof(GameServer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
