@@ -168,6 +168,13 @@ namespace PiggyBank
 
             base.OpenWindow();
 
+            // Under a window closed already (the player left the level's window first) no coin can fly.
+            if ( !gameObject.activeInHierarchy )
+            {
+                HideWindowImmediately();
+                return;
+            }
+
             StartCoroutine( ShowRoutine() );
 
             // HUD stays hidden while this window is shown.
