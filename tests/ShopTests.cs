@@ -73,6 +73,12 @@ namespace Game.Tests
         private static void WinFirstLevel()
         {
             SceneLoader.Instance.TryStartMatch3();
+            WinLevel();
+        }
+
+        // The level started wins by the first level's swap (the event and training levels are its copies).
+        private static void WinLevel()
+        {
             Assert.True(Program.Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened()));
             ((IGameInput)ControlAssistant.main).OnPointerSwap(FieldAssistant.main.GetSlot(2, 2), Side.Right);
             Assert.True(PlayerLoop.RunUntil(() => LevelLoadController.Completed, 1200));
@@ -152,6 +158,77 @@ namespace Game.Tests
             Assert.True(PlayerLoop.RunUntil(() => flight.IsWindowCompletelyOpen(), 1200));
             Assert.True(PlayerLoop.RunUntil(() => flight.IsWindowCompletelyClosed(), 1200));
             Assert.Equal(SessionAssistant.Instance.logic.Rewards.Find(x => x.type == SoftCurrencyType.Coins).count, piggy.Balance);
+        }
+
+        [Fact]
+        public void FairyTalesPageLevelIsPlayedFromItsBookAndCounts()
+        {
+            StartGame();
+            var fairyTale = (global::FairyTale.FairyTaleEventItem)GameController.Instance.EventController.GetByKey("fairy_tale");
+            Assert.True(PlayerLoop.RunUntil(() => fairyTale.IsStarted(), 600));
+            var book = fairyTale.GetFairyTaleMainPopup();
+            book.OpenWindow();
+            book.GetComponentInChildren<UIMatch3FairyTaleEventButton>().button.onClick.Invoke();
+            var tasks = Window<UIEventsMatch3TasksWindow>("EventTasksForLevel");
+            Assert.True(PlayerLoop.RunUntil(() => tasks.IsWindowCompletelyOpen(), 600));
+
+            tasks.playButton.onClick.Invoke();
+            WinLevel();
+
+            Assert.Equal(2, fairyTale.CurrentPage.Match3DataSettings.level);
+        }
+
+        [Fact]
+        public void TrainingOpensWithPaintHouseAndItsLevelCounts()
+        {
+            StartGame();
+            var journal = Window<UIQuestJournalWindow>("Journal");
+            journal.OpenWindow();
+            Assert.True(PlayerLoop.RunUntil(() => journal.IsWindowCompletelyOpen(), 600));
+            journal.TrainingButton.onClick.Invoke();
+            Assert.True(PlayerLoop.RunUntil(() => Window<UIBaseWindow>("ContentLockedPopup").IsWindowCompletelyOpen(), 600));
+            Window<UIBaseWindow>("ContentLockedPopup").CloseWindow();
+            Assets.Scripts.Quests.QuestSystem.Instance.GetQuestByName("PaintHouse").Status = Assets.Scripts.Quests.Quest.State.Complete;
+            // The journal checks the quest as it opens.
+            journal.CloseWindow();
+            Assert.True(PlayerLoop.RunUntil(() => journal.IsWindowCompletelyClosed(), 600));
+            journal.OpenWindow();
+
+            journal.TrainingButton.onClick.Invoke();
+            journal.trainingTypeContainer.animalBtnsParent.GetComponentInChildren<UIAnimalSchoolElement>().btn.onClick.Invoke();
+            journal.trainingTypeContainer.taskBtnsParent.GetComponentInChildren<UIAnimalSchoolTaskElement>().btn.onClick.Invoke();
+            var tasks = Window<UIMatch3TaskWindow>("TasksForLevel");
+            Assert.True(PlayerLoop.RunUntil(() => tasks.IsWindowCompletelyOpen(), 600));
+            tasks.StartLevel();
+            WinLevel();
+            Assert.True(PlayerLoop.RunUntil(() => Window<UILevelCompleteWindow>("LevelComplete").IsWindowCompletelyOpen(), 1200));
+
+            Assert.Equal(1, Training.TrainingController.Instance.GetTrainingItem("dog_sit").upgrade.upgrade.currentProgress);
+        }
+
+        private static int Boosters => Enum.GetValues(typeof(BoosterType)).Cast<BoosterType>().Sum(x => GameController.Instance.GetBoosterCount(x));
+
+        [Fact]
+        public void BuiltBakerysChosenChestIsGrantedAndClosesItsPopup()
+        {
+            StartGame();
+            var bakery = (Business.TimedRewardBusinessItem)GameController.Instance.BuildManager.GetItemWithName("Bakery");
+            bakery.state = Business.BusinessItem.State.AvailableFree;
+            // As the cutscene's business node builds it.
+            GameController.Instance.BuildManager.ForceBuild("Bakery");
+            Assert.Equal(Business.BusinessItem.State.Built, bakery.state);
+            int boosters = Boosters;
+
+            bakery.CloudAction();
+            var popup = Window<UIBusinessRewardPopup>("BusinessRewardPopup");
+            Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen(), 600));
+            var chests = popup.GetComponentsInChildren<UIAnimatedSendingChest>();
+            Assert.Equal(3, chests.Length);
+            chests[0].Click();
+
+            Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyClosed(), 1200));
+            Assert.Equal(boosters + chests[0].Products[0].Count, Boosters);
+            Assert.True(bakery.GetLeftTime() > 0);
         }
 
         private static GiftNode Gift(SoftCurrencyType type, int value)

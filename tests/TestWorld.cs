@@ -32,8 +32,13 @@ namespace Game.Tests
             GlobalStorageController.Instance.LocalStorage.ClearSave();
             Language.SwitchLanguage(LanguageCode.EN);
             typeof(GameController).GetField("OnChapterSwitchEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            // So do the windows' listeners: earlier games' event parts add their windows to each new window.
+            // So do the windows' listeners (earlier games' event parts add their windows to each new window) and the
+            // journal's tab commands.
             typeof(UIMainController).GetField("OnWindowAdded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            UIQuestJournalWindow.TabsCommandList = null;
+            // The level loader's mode too: an earlier test may have played an event's or training's level.
+            Match3Engine.LevelLoadController.SetMatch3Type(Match3Engine.Match3Type.Default);
+            Match3Engine.LevelLoadController.SetKey(string.Empty);
             // The server client too: the one left would poll through an earlier game's destroyed updater, stay offline
             // and keep the boot logging in again.
             typeof(GameServer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
