@@ -123,6 +123,16 @@ namespace Game.Tests
             PlayerLoop.RunFrames(30);
             Assert.Equal("HouseRed", House.CurrentSkin);
             Assert.Equal(30, GameController.Instance.GetCoins());
+
+            // PaintHouse ends the day: its finish cutscene gives the day's reward (25 coins).
+            OpenJournal();
+            Card("PaintHouse").OnButtonFinishClick();
+            PlayerLoop.RunFrames(60);
+            var reward = Window<UIDayCompletedRewardPopup>("DayCompletedRewardPopup");
+            Assert.True(reward.IsWindowVisible());
+            reward.CloseWindow();
+            PlayerLoop.RunFrames(30);
+            Assert.Equal(55, GameController.Instance.GetCoins());
         }
 
         [Fact]
