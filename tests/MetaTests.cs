@@ -66,7 +66,14 @@ namespace Game.Tests
             Assert.Equal(new[] { 5, 3 }, board.list.Select(x => x.score));
             Assert.Equal(new[] { true, false }, board.list.Select(x => x.mine));
 
-            Assert.Equal("taken", Answer<UserTournamentResponce>(x => GameServer.Instance.TournamentServer.FinishTournament(day.id, x)).data.st);
+            // The round ends; the game started again shows the result with the first place's prize (100 coins) and takes it.
+            LocalGameServer.EndRounds();
+            Restart();
+            var result = UIMainController.Instance.GetWindow<UITournamentRewardPopup>("TournamentRewardPopup");
+            RunUntil(result.IsWindowVisible);
+            result.CloseWindow();
+            RunUntil(() => ((TournamentEventItem)GameController.Instance.EventController.Events["TournamentEvent"]).GetFirstTournamentProcessed() == null);
+            Assert.Equal(200, GameController.Instance.GetCoins());
             Assert.Equal(102, Answer<UserTournamentResponce>(x => GameServer.Instance.TournamentServer.FinishTournament(day.id, x)).code);
         }
 

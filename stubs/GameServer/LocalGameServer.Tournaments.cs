@@ -39,6 +39,22 @@ public static partial class LocalGameServer
         }
     }
 
+    /// <summary>
+    /// The server's clock at the end of the rounds running now (a host can't wait for midnight): they end, as a round
+    /// does when its end time has passed.
+    /// </summary>
+    public static void EndRounds()
+    {
+        lock (s_Lock)
+        {
+            long now = Now() / 1000;
+            foreach (Tournament t in s_Tournaments.Values.SelectMany(x => x).Where(x => x.Status == "active"))
+            {
+                t.End = now;
+            }
+        }
+    }
+
     static JObject Track(Account account, string method, JObject request)
     {
         Forget();

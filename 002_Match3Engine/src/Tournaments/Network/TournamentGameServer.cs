@@ -18,9 +18,9 @@ namespace Tournaments.Network{
 		protected bool m_NeedUpdateLeaderboards = true;
 		public TournamentGameServer(GameServer api){
 			Server = api;
-			// Backdating by the cooldown makes the first UpdateTournaments call count as dirty
-			// once a second has passed, since the check is strictly greater than.
-			m_LastUpdateTime = DateTimeUtils.GetCurrentTime () - UPDATE_COOLDOWN;
+			// Backdated past the cooldown so the first UpdateTournaments call always asks the server
+			// (the check is strictly greater than); within the same second it would wait for no request.
+			m_LastUpdateTime = DateTimeUtils.GetCurrentTime () - UPDATE_COOLDOWN - 1;
 		}
 		protected GameServer Server{ get; set; }
 		public void UpdateTournaments(Action<UserTournamentData[]> callback, bool isJoinByScore = true)
