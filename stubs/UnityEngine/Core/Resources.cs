@@ -8,8 +8,7 @@
 // - A prefab (.prefab) is a JSON tree of objects: {"name", "active" (default true), "components": [{"m_Script": class,
 //   its serialized fields...}], "children": [...]}. A reference in it is a string: an asset path ("Assets/...") or the
 //   path of an object of the same prefab ("" its root, "A/B" below it), taking that object's component of the field's type.
-// - An object that has no file form may be registered by the host: Resources.RegisterAsset(path, build).
-//   GameObjects made in a builder or a prefab file are assets (outside every scene, no lifecycle) until Instantiate copies them.
+//   Its GameObjects are assets (outside every scene, no lifecycle) until Instantiate copies them.
 // - Other asset types load as an empty instance of the requested type, named after the file; an .anim file (an
 //   AnimationClip) is JSON holding its serialized values ("length").
 // - An asset bundle is a text file listing its asset paths, one a line (a folder path ending in '/' lists the
@@ -59,12 +58,6 @@ namespace UnityEngine
 
     public static class Resources
     {
-        // Host API: an asset with no file form (a prefab), built once on first load.
-        public static void RegisterAsset(string path, Func<Object> build)
-        {
-            AssetFiles.s_Builders[AssetFiles.Key(path)] = build;
-        }
-
         // Host API: an asset by its project path, as a scene's reference to it is resolved.
         public static T LoadAssetAtPath<T>(string assetPath) where T : Object
         {
@@ -112,7 +105,6 @@ namespace UnityEngine
 
     static class AssetFiles
     {
-        internal static readonly Dictionary<string, Func<Object>> s_Builders = new Dictionary<string, Func<Object>>();
         static readonly Dictionary<string, Object> s_Built = new Dictionary<string, Object>();
         static readonly string[] s_TextExtensions = { ".txt", ".json", ".xml", ".bytes", ".csv", ".html", ".htm", ".yaml" };
         internal static int s_BuildingAsset;
@@ -163,21 +155,6 @@ namespace UnityEngine
             Object built;
             if (s_Built.TryGetValue(key, out built) && built)
             {
-                return Pick(built, type);
-            }
-            Func<Object> builder;
-            if (s_Builders.TryGetValue(key, out builder))
-            {
-                s_BuildingAsset++;
-                try
-                {
-                    built = builder();
-                }
-                finally
-                {
-                    s_BuildingAsset--;
-                }
-                s_Built[key] = built;
                 return Pick(built, type);
             }
             string file = FindFile(assetPath);
