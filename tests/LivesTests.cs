@@ -1,5 +1,10 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
 using Assets.Scripts.Core;
 using Assets.Scripts.Quests;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -83,6 +88,70 @@ namespace Game.Tests
             Hub.OnRewardChestButtonClick();
             PlayerLoop.RunFrames(30);
             Assert.Equal("10/20", locked.levelsToComplete.text);
+        }
+
+        private static JObject Post(string method, JObject body, string session = null)
+        {
+            using var http = new HttpClient();
+            var request = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1:18080/v2/" + method) { Content = new StringContent(body.ToString(), Encoding.UTF8) };
+            if (session != null)
+            {
+                request.Headers.TryAddWithoutValidation("Authorization", ConstantsNetwork.SESSION_AUTH + " " + session);
+            }
+            return JObject.Parse(http.Send(request).Content.ReadAsStringAsync().Result);
+        }
+
+        // Another player, with an account of their own on the server, sends this one a life.
+        private static void LifeFromAnotherPlayer()
+        {
+            string session = (string)Post(ConstantsNetwork.LINK_LOGIN, new JObject())["data"]["session"];
+            var gift = new JObject { ["type"] = "gift", ["ids"] = new JArray(GameServer.Instance.GetActualId) };
+            Assert.Equal("ok", (string)Post(ConstantsNetwork.GIFTS_SEND, gift, session)["status"]);
+        }
+
+        [Fact]
+        public void LivesInboxListsOtherPlayersGiftsAndReopensAfterOneIsAccepted()
+        {
+            StartGame();
+            GameController game = GameController.Instance;
+            Assert.True(game.TrySubstractHeart());
+            Assert.True(game.TrySubstractHeart());
+            LifeFromAnotherPlayer();
+            LifeFromAnotherPlayer();
+            var errors = new List<string>();
+            Application.LogCallback log = (text, stack, type) =>
+            {
+                if (type != LogType.Log && type != LogType.Warning)
+                {
+                    errors.Add(text);
+                }
+            };
+            Application.logMessageReceived += log;
+            var inbox = UIMainController.Instance.GetWindow<UILivesInboxPopup>("LivesInboxPopup");
+            try
+            {
+                int[] listed = { 2, 2, 1 };
+                for (int open = 0; open < listed.Length; open++)
+                {
+                    Hub.notificationsPanel.GetComponentInChildren<UIHeartsNotificationElement>(true).OnButtonClick();
+                    PlayerLoop.RunFrames(60);
+                    Assert.True(inbox.IsWindowCompletelyOpen());
+                    Assert.Equal(listed[open], inbox.RequestsContainer.GetAllItems().Count);
+                    if (open == 1)
+                    {
+                        inbox.RequestsContainer.GetAllItems().Values.First().OnButtonClick();
+                        PlayerLoop.RunFrames(30);
+                        Assert.Equal(4, game.GetLivesAmount());
+                    }
+                    inbox.CloseWindow();
+                    PlayerLoop.RunFrames(30);
+                }
+            }
+            finally
+            {
+                Application.logMessageReceived -= log;
+            }
+            Assert.Empty(errors);
         }
 
         [Fact]

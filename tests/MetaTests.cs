@@ -104,6 +104,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EventButtonsTimerShowsTheTimeLeftInTheLanguageChosen()
+        {
+            StartGame();
+            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
+            var settings = UIMainController.Instance.GetWindow<UISettingsWindow>("Settings");
+            settings.OnSwitchLanguage();
+            PlayerLoop.RunFrames(2);
+            settings.languageMenu.GetComponentsInChildren<UILanguageButton>().First(x => x.text.text == "Deutsch").button.onClick.Invoke();
+            PlayerLoop.RunFrames(70);
+
+            var button = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").GetComponentInChildren<UIEventNotification>();
+            Assert.Matches(@"^\d+ T\. \d+ Std\.$", button.timerTextElement.text);
+        }
+
+        [Fact]
         public void LanguageChosenInTheSettingsIsKeptAcrossARestart()
         {
             StartGame();

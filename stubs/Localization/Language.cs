@@ -1,7 +1,8 @@
 // Stand-in for the M2H Localization package (static Language, enum LanguageCode).
 // Texts come from Resources "Languages/<code>": a JSON object of sheets, each an object of key -> text.
 // A key with no shipped text answers the key itself; Get(key) without a sheet looks in every sheet.
-// languageFilter lists the languages shipped there.
+// languageFilter lists the languages shipped there. As the package does, the language switched to is kept in PlayerPrefs
+// and is the one a new run starts in.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,10 +28,11 @@ public enum LanguageCode
 public static class Language
 {
     private const string LANGUAGES_PATH = "Languages/";
+    private const string LAST_LANGUAGE_KEY = "M2H_lastLanguage";
 
     public static string[] languageFilter = Resources.LoadAll<TextAsset>(LANGUAGES_PATH.TrimEnd('/')).Select(x => x.name).ToArray();
 
-    private static LanguageCode _current = LanguageCode.EN;
+    private static LanguageCode _current = LastLanguage();
     private static Dictionary<string, Dictionary<string, string>> _sheets;
 
     public static LanguageCode CurrentLanguage()
@@ -51,6 +53,14 @@ public static class Language
     {
         _current = code;
         _sheets = null;
+        PlayerPrefs.SetString(LAST_LANGUAGE_KEY, code.ToString());
+    }
+
+    private static LanguageCode LastLanguage()
+    {
+        LanguageCode code;
+        string last = PlayerPrefs.GetString(LAST_LANGUAGE_KEY, "");
+        return languageFilter.Contains(last) && Enum.TryParse(last, out code) ? code : LanguageCode.EN;
     }
 
     public static string Get(string key)
