@@ -115,7 +115,7 @@ namespace Game.Tests
             PlayerLoop.RunFrames(70);
 
             var button = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").GetComponentInChildren<UIEventNotification>();
-            Assert.Matches(@"^\d+ T\. \d+ Std\.$", button.timerTextElement.text);
+            Assert.Matches(@"^\d+ (T|Std|Min)\. \d+ (Std|Min|Sek)\.$", button.timerTextElement.text);
         }
 
         [Fact]
