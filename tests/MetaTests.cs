@@ -79,6 +79,57 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HubsTournamentButtonOpensItsWindowWithThePlayersRanked()
+        {
+            StartGame();
+            Score(3);
+            // Two more players, on other devices.
+            PlayerPrefs.DeleteAll();
+            Restart();
+            Score(5);
+            PlayerPrefs.DeleteAll();
+            Restart();
+            Score(4);
+
+            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").eventNotificationController.notifications["TournamentEvent"].OnSelect();
+            var popup = UIMainController.Instance.GetWindow<UITournamentPopup>("TournamentPopup");
+            RunUntil(popup.IsWindowCompletelyOpen);
+            PlayerLoop.RunFrames(60);
+
+            var rows = popup.usersContainer.GetComponentsInChildren<Tournaments.UI.UITournamentUser>().Where(x => !(x is Tournaments.UI.UITournamentUserSelf));
+            Assert.Equal(new[] { 5, 4, 3 }, rows.Select(x => x.Origin.score));
+            Assert.Equal(2, popup.usersContainer.SelfPosition);
+        }
+
+        [Fact]
+        public void TournamentEndedOnTheServerShowsItsResultAndPrizeOnceAndLeavesTheHub()
+        {
+            StartGame();
+            Score(3);
+            // The tournament's last day ends on the server, its rounds with it, while the player is away.
+            LocalGameServer.EndRounds();
+            LocalGameServer.EndEvent("TournamentEvent");
+            PlayerLoop.SendApplicationPause(true);
+            Restart();
+
+            var result = UIMainController.Instance.GetWindow<UIBaseWindow>("TournamentResultPopup");
+            var prize = UIMainController.Instance.GetWindow<UIBaseWindow>("TournamentRewardPopup");
+            RunUntil(prize.IsWindowCompletelyOpen);
+            prize.CloseWindow();
+            RunUntil(result.IsWindowCompletelyOpen);
+            result.CloseWindow();
+            RunUntil(result.IsWindowCompletelyClosed);
+            Assert.Equal(200, GameController.Instance.GetCoins());
+            Assert.DoesNotContain("TournamentEvent", UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").eventNotificationController.notifications.Keys);
+
+            PlayerLoop.SendApplicationPause(true);
+            Restart();
+            PlayerLoop.RunFrames(120);
+            Assert.False(UIMainController.Instance.GetWindow<UIBaseWindow>("TournamentResultPopup").IsWindowVisible());
+            Assert.Equal(200, GameController.Instance.GetCoins());
+        }
+
+        [Fact]
         public void AnalyticsReachTheSdksAndTheServersSessionTrack()
         {
             BackOfficeSDK.BackOffice.Events.Clear();

@@ -1,7 +1,8 @@
 // Stand-in for the game server's live events and special offers (part of LocalGameServer). The server keeps its own
 // schedule: each event and offer runs for a number of days around the day the server runs, counted from that day's
-// midnight (UTC); "events" lists the events not yet ended, "special_offers" the offers not yet ended with their segments.
-// The village's offers are for players past their first level.
+// midnight (UTC); "events" lists the events not yet ended or ended within the last day (so a client holding one learns
+// of its end), "special_offers" the offers not yet ended with their segments. The village's offers are for players past
+// their first level.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -72,19 +73,37 @@ public static partial class LocalGameServer
         }
     };
 
+    // The events ended before their scheduled end, with the time they ended.
+    static readonly Dictionary<string, long> s_Ended = new Dictionary<string, long>();
+
+    /// <summary>
+    /// The server's clock past the end of this running event (a host can't wait for its last day): it ended a second
+    /// ago, as an event does when its end time has passed (a client counts whole seconds).
+    /// </summary>
+    public static void EndEvent(string id)
+    {
+        lock (s_Lock)
+        {
+            if (Running(s_Events, Now()).Any(x => (string)x["id"] == id))
+            {
+                s_Ended[id] = Now() - 1000;
+            }
+        }
+    }
+
     static long Midnight()
     {
         long now = Now();
         return now - now % (24L * 3600 * 1000);
     }
 
-    static IEnumerable<JObject> Running(List<Scheduled> schedule)
+    static IEnumerable<JObject> Running(List<Scheduled> schedule, long endedAfter)
     {
         long day = 24L * 3600 * 1000;
         foreach (Scheduled x in schedule)
         {
-            long end = Midnight() + x.ToDay * day;
-            if (end > Now())
+            long end = s_Ended.ContainsKey(x.Id) ? s_Ended[x.Id] : Midnight() + x.ToDay * day;
+            if (end > endedAfter)
             {
                 var item = x.Data != null ? (JObject)x.Data.DeepClone() : new JObject();
                 item["id"] = x.Id;
@@ -97,11 +116,11 @@ public static partial class LocalGameServer
 
     static JArray Events()
     {
-        return new JArray(Running(s_Events));
+        return new JArray(Running(s_Events, Now() - 24L * 3600 * 1000));
     }
 
     static JObject SpecialOffers()
     {
-        return new JObject { ["segments"] = s_OfferSegments.DeepClone(), ["list"] = new JArray(Running(s_Offers)) };
+        return new JObject { ["segments"] = s_OfferSegments.DeepClone(), ["list"] = new JArray(Running(s_Offers, Now())) };
     }
 }

@@ -66,6 +66,7 @@ public static partial class LocalGameServer
         {
             s_Accounts.Clear();
             s_Gifts.Clear();
+            s_Ended.Clear();
         }
     }
 
