@@ -179,6 +179,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WonInfinityLevelMovesItsBlockAndTheFullBlocksStage()
+        {
+            StartGame();
+            var infinity = (InfinityLevelsEventItem)GameController.Instance.EventController.GetByKey("infinity_levels");
+            Assert.True(PlayerLoop.RunUntil(() => infinity.IsStarted(), 600));
+            LevelBlock block = infinity.GetPart<InfinityLevelEventPart>().GetBlock();
+            // The block's last level.
+            block.currentLevel = block.maxLevel - 1;
+            var popup = Window<UIInfinityLevelsPopup>("InfinityLevelsPopup");
+            Window<UIGameWindow>("GameUI").eventNotificationController.notifications["infinity_levels"].OnSelect();
+            Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen(), 600));
+            popup.match3Button.button.onClick.Invoke();
+            var tasks = Window<UIMatch3TaskWindow>("TasksForLevel");
+            Assert.True(PlayerLoop.RunUntil(() => tasks.IsWindowCompletelyOpen(), 600));
+            tasks.StartLevel();
+            WinLevel();
+            var levelComplete = Window<UILevelCompleteWindow>("LevelComplete");
+            Assert.True(PlayerLoop.RunUntil(() => levelComplete.IsWindowCompletelyOpen(), 1200));
+            levelComplete.ButtonContinueAction();
+
+            // Back in the village the event's window opens on the next stage, its level button playable again.
+            Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen() && block.stage == 1, 3000));
+            PlayerLoop.RunFrames(10);
+            Assert.Equal(new[] { 5, 5, 9 }, new[] { block.currentLevel, block.minLevel, block.maxLevel });
+            Assert.Equal("Stage 2", popup.GetComponentInChildren<UIStageInfinityLevelsEventItemHandler>().stageText.text);
+            Assert.True(popup.match3Button.button.interactable);
+        }
+
+        [Fact]
         public void TrainingOpensWithPaintHouseAndItsLevelCounts()
         {
             StartGame();
