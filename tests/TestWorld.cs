@@ -36,9 +36,10 @@ namespace Game.Tests
             // journal's tab commands.
             typeof(UIMainController).GetField("OnWindowAdded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             UIQuestJournalWindow.TabsCommandList = null;
-            // The level loader's mode too: an earlier test may have played an event's or training's level.
+            // The level loader's mode and level too: an earlier test may have played an event's or training's level.
             Match3Engine.LevelLoadController.SetMatch3Type(Match3Engine.Match3Type.Default);
             Match3Engine.LevelLoadController.SetKey(string.Empty);
+            Match3Engine.LevelLoadController.SetCurrentLevelNum(0);
             // The server client too: the one left would poll through an earlier game's destroyed updater, stay offline
             // and keep the boot logging in again.
             typeof(GameServer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
