@@ -206,17 +206,57 @@ namespace Game.Tests
             Assert.Equal(1, Training.TrainingController.Instance.GetTrainingItem("dog_sit").upgrade.upgrade.currentProgress);
         }
 
+        [Fact]
+        public void ShopTabSellsABuildingSkinForCoinsAndRefusesItForTooFew()
+        {
+            StartGame();
+            // OpenShop's start cutscene shows the shop's tutorial, which unlocks the journal's shop tab.
+            var quest = Assets.Scripts.Quests.QuestSystem.Instance.GetQuestByName("OpenShop");
+            quest.Status = Assets.Scripts.Quests.Quest.State.Available;
+            quest.Start();
+            UIFUEObjectOpenShop fue = null;
+            Assert.True(PlayerLoop.RunUntil(() => (fue = UnityEngine.Object.FindObjectOfType<UIFUEObjectOpenShop>()) != null, 600));
+            fue.OnJournalAction();
+            var journal = Window<UIQuestJournalWindow>("Journal");
+            Assert.True(PlayerLoop.RunUntil(() => journal.IsWindowCompletelyOpen(), 600));
+            fue.OnShopAction();
+            var item = journal.shopTypeContainer.shopItemsPanel.containers.Single().GetAllItems()["HouseRed"];
+            Assert.Equal("100", item.prices[0].priceText.text);
+            GameController.Instance.TrySubstractCurrency(60, SoftCurrencyType.Coins);
+
+            item.prices[0].button.onClick.Invoke();
+            PlayerLoop.RunFrames(30);
+            Assert.True(Window<UIBaseWindow>("BankPopup").IsWindowVisible());
+            Assert.Equal(40, Progress.Coins);
+            Window<UIBaseWindow>("BankPopup").CloseWindow();
+            GameController.Instance.AddCurrency(60, SoftCurrencyType.Coins);
+            item.prices[0].button.onClick.Invoke();
+            var customize = Window<UICustomizeBuildingShopWindow>("CustomizeBuildingShop");
+            Assert.True(PlayerLoop.RunUntil(() => customize.IsWindowVisible(), 600));
+            customize.OnAcceptButtonClick();
+
+            Assert.Equal(0, Progress.Coins);
+            Assert.Equal(global::Shop.Status.bought, item.Origin.status);
+            Assert.True(GameController.Instance.Locations.GetBuildingByName("House").SkinOptions["HouseRed"].Purchased);
+        }
+
         private static int Boosters => Enum.GetValues(typeof(BoosterType)).Cast<BoosterType>().Sum(x => GameController.Instance.GetBoosterCount(x));
 
         [Fact]
-        public void BuiltBakerysChosenChestIsGrantedAndClosesItsPopup()
+        public void BakeryBuiltByItsQuestPaysTheChosenChestAndRestartsItsTimer()
         {
             StartGame();
             var bakery = (Business.TimedRewardBusinessItem)GameController.Instance.BuildManager.GetItemWithName("Bakery");
-            bakery.state = Business.BusinessItem.State.AvailableFree;
-            // As the cutscene's business node builds it.
-            GameController.Instance.BuildManager.ForceBuild("Bakery");
+            Assert.False(bakery.Ready());
+            // BuildBakery's start cutscene builds it and shows the building's popup, which the player closes.
+            var quest = Assets.Scripts.Quests.QuestSystem.Instance.GetQuestByName("BuildBakery");
+            quest.Status = Assets.Scripts.Quests.Quest.State.Available;
+            quest.Start();
+            var progress = Window<UIBaseWindow>("BuildingProgressPopup");
+            Assert.True(PlayerLoop.RunUntil(() => progress.IsWindowCompletelyOpen(), 600));
+            progress.CloseWindow();
             Assert.Equal(Business.BusinessItem.State.Built, bakery.state);
+            Assert.True(bakery.Ready());
             int boosters = Boosters;
 
             bakery.CloudAction();
