@@ -229,6 +229,8 @@ public class UIQuestElement : MonoBehaviour, IPoolableObject
 			{
 				goFinishZeroQuest.SetActive(false);
 			}
+			goTimer.SetActive(IsQuestWithTimer());
+			timerTextElement.text = TextUtils.SecondsToText(GetQuestFullTime());
 			break;
 		}
 		case Quests.Quest.State.Building:
