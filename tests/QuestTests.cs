@@ -85,6 +85,9 @@ namespace Game.Tests
             Quest("ClearPath").Complete();
             GameController.Instance.AddCurrency(3, SoftCurrencyType.Stars);
             Quest("BuildHouse").Start();
+            // The intro comic comes first; the player skips it.
+            PlayerLoop.RunFrames(10);
+            Window<UIComixIntro>("IntroComix").SkipButton();
             PlayerLoop.RunFrames(10);
             var dialogue = Window<UICharacterDialogueWindow>("CharacterDialogue");
             Assert.True(dialogue.IsWindowVisible());
@@ -123,6 +126,12 @@ namespace Game.Tests
             PlayerLoop.RunFrames(30);
             Assert.Equal("HouseRed", House.CurrentSkin);
             Assert.Equal(30, GameController.Instance.GetCoins());
+
+            // BuildHouse's tooltip asks the player to follow the game; the player closes it.
+            var followUs = Window<UIFollowUsPopup>("FollowUsPopup");
+            Assert.True(followUs.IsWindowVisible());
+            followUs.CloseWindow();
+            PlayerLoop.RunFrames(30);
 
             // PaintHouse ends the day: its finish cutscene gives the day's reward (25 coins).
             OpenJournal();
