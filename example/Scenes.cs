@@ -82,7 +82,9 @@ public static class Scenes
         }
         Add<FieldAssistant>();
         var pool = Add<Match3Engine.ObjectPool.PoolManager>();
-        Set(pool, "pooled", Array.ConvertAll(new[] { Match3Engine.Constants.MatchEffect, "SparckNoize_Particle", "LevelCompleteParticle", "BombCrush_R0", "BombCrush_R1", "BombCrush_R2", "BombCrush_R3", "shovel_effect", "ExplosionChainEffect", "ChipDefeatEffect" },
+        Set(pool, "pooled", Array.ConvertAll(new[] { Match3Engine.Constants.MatchEffect, "SparckNoize_Particle", "LevelCompleteParticle", "BombCrush_R0", "BombCrush_R1", "BombCrush_R2", "BombCrush_R3", "shovel_effect", "ExplosionChainEffect", "ChipDefeatEffect",
+                "Glow", "Dust_box", "HoneyTap", "PokeEffect", "IceCrush", "Ray_cross_once", "Mud_effect_0", "Mud_effect_1", "Mud_effect_2", "Bush_Ledibug_effect", "CoconutCrush", "CoconutCrushLeafs",
+                "PearlShell_glowEffect", "Cream_Crush", "Brith_cream", "Butterfly_Dead_effect", "ParrotEggCrushEffect", "BlockCrush_Box", "BlockCrush_ColorMask", "BlockCrush_Stone", "BlockCrush_CartonBox", "BlockCrush_Litchi" },
             effect => Resources.LoadAssetAtPath<GameObject>("Assets/Prefabs/Match3/Effects/" + effect + ".prefab")));
         Add<SessionAssistant>().pool = pool;
         Add<AnimationAssistant>();

@@ -7,8 +7,10 @@ using Xunit;
 namespace Game.Tests
 {
     // A level of Match3Scene as the start reaches it: the hub's level button, Play on the task window, the shipped level
-    // data (levels 1 and 2 share a board where the swap of (2,2) to the right lines up three cherries in row 2; level 1
-    // wants 3 cherries in 5 moves, level 2 wants 30 in 1 move; level 3 has a cherry at (2,3), so (2,2) up lines up four).
+    // data (levels 1 and 2 share a board where the swap of (2,2) to the right lines up three cherries in row 2 and (2,1)
+    // down three of colour 1 in row 1; level 1 wants 3 cherries in 5 moves, level 2 three of colour 1 in 1 move; level 3
+    // has a cherry at (2,3), so (2,2) up lines up four; levels 4 to 10 recolour the first board, so (2,2) to the right
+    // wins them; level 5 is timed, level 4 unlocks a booster, level 10 is the last).
     public class Match3Tests : TestWorld
     {
         // A game started as the start does, past the given number of levels.
@@ -19,12 +21,18 @@ namespace Game.Tests
             {
                 GameController.Instance.CompleteMatch3Level(0, 0);
             }
+            PlayFromHub(() => FieldCamera.Instance.IsFieldShown, onTaskWindow);
+        }
+
+        // The hub's level button and Play, until the level plays and the given condition holds.
+        private static void PlayFromHub(System.Func<bool> until, System.Action onTaskWindow = null)
+        {
             UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
             var task = UIMainController.Instance.GetWindow<UIMatch3TaskWindow>("TasksForLevel");
             PlayerLoop.RunUntil(task.IsWindowCompletelyOpen, 600);
             onTaskWindow?.Invoke();
             task.StartLevel();
-            PlayerLoop.RunUntil(() => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && FieldCamera.Instance.IsFieldShown, 3600);
+            Assert.True(PlayerLoop.RunUntil(() => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && until(), 3600));
         }
 
         private static Chip ChipAt(int x, int y)
@@ -41,6 +49,111 @@ namespace Game.Tests
         private static T Window<T>(string name) where T : UIBaseWindow
         {
             return UIMainController.Instance.GetWindow<T>(name);
+        }
+
+        private static void Tap(Component window)
+        {
+            window.GetComponentInChildren<UnityEngine.UI.Button>().OnPointerClick(null);
+            PlayerLoop.RunFor(1f);
+        }
+
+        // The won level's LevelComplete, then its continue button.
+        private static void Continue()
+        {
+            var window = Window<UILevelCompleteWindow>("LevelComplete");
+            Assert.True(PlayerLoop.RunUntil(window.IsWindowCompletelyOpen, 3600));
+            window.ButtonContinueAction();
+        }
+
+        [Fact]
+        public void FirstLevelShowsItsTutorialUntilItsButtonIsTapped()
+        {
+            StartLevel();
+            var tutorial = Window<UIMatch3FUEWindow>("Match3FUE");
+            Assert.True(PlayerLoop.RunUntil(tutorial.IsWindowCompletelyOpen, 600));
+            Assert.True(FUEController.IsFUEPlaying);
+
+            Tap(tutorial);
+
+            Assert.False(tutorial.IsWindowVisible());
+            Assert.False(FUEController.IsFUEPlaying);
+        }
+
+        [Fact]
+        public void LevelLeftAtOnceIsFollowedByOnePlayedToItsWin()
+        {
+            StartGame();
+            PlayFromHub(() => !SceneLoader.Instance.SceneLoadingScreenOpened());
+            GameController.Instance.QuitMatch3Level();
+            Assert.True(Program.Run("the village", Program.InVillage));
+            PlayerLoop.RunFor(5f);
+
+            PlayFromHub(() => FieldCamera.Instance.IsFieldShown);
+            Swap(2, 2, Side.Right);
+
+            Assert.True(PlayerLoop.RunUntil(Window<UILevelCompleteWindow>("LevelComplete").IsWindowCompletelyOpen, 3600));
+            Assert.Equal(2, GameController.Instance.GetMatch3Level());
+        }
+
+        [Fact]
+        public void TimedLevelLeftAloneAfterAMoveEndsInTimeUp()
+        {
+            StartLevel(4);
+            Assert.Equal(30f, SessionAssistant.Instance.TimeLeft);
+
+            Swap(2, 1, Side.Bottom);
+
+            Assert.True(PlayerLoop.RunUntil(Window<UITimeUpWindow>("TimeUp").IsWindowCompletelyOpen, 60 * 40));
+            Assert.False(LevelLoadController.Completed);
+        }
+
+        [Fact]
+        public void FourthLevelWonUnlocksABoosterThatTheNextTaskWindowShows()
+        {
+            StartLevel(3);
+            Swap(2, 2, Side.Right);
+            Continue();
+
+            var unlocked = Window<UIBoosterUnlockedWindow>("BoosterUnlocked");
+            Assert.True(PlayerLoop.RunUntil(unlocked.IsWindowCompletelyOpen, 3600));
+            Assert.Equal(3, GameController.Instance.GetBoosterCount(BoosterType.DynamiteAndLightning));
+            unlocked.OnContinueButtonClick();
+            Assert.True(Program.Run("the village", Program.InVillage));
+
+            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
+            var tutorial = Window<UIGameFUEWindow>("GameFUE");
+            Assert.True(PlayerLoop.RunUntil(tutorial.IsWindowCompletelyOpen, 600));
+            Tap(tutorial.fueObjectsRoot);
+            Assert.False(tutorial.IsWindowVisible());
+            Assert.True(GameController.Instance.IsBoosterSelected(BoosterType.DynamiteAndLightning));
+        }
+
+        [Fact]
+        public void TenthWonLevelPlaysTheChestsCutsceneWhoseButtonOpensTheChestAndIsTheLast()
+        {
+            StartLevel(9);
+            Swap(2, 2, Side.Right);
+            Continue();
+
+            var cutscene = Window<UIGameFUEWindow>("GameFUE");
+            // Back in the village the starter pack's offer comes first; the player closes it.
+            var offer = Window<UIBaseWindow>("SpecialOfferPopup");
+            Assert.True(PlayerLoop.RunUntil(() =>
+            {
+                if (offer.IsWindowCompletelyOpen())
+                {
+                    offer.CloseWindow();
+                }
+                return cutscene.IsWindowCompletelyOpen();
+            }, 3600));
+            Tap(cutscene.fueObjectsRoot);
+            var chest = Window<UIRewardChestPopup>("RewardChestPopup");
+            Assert.True(PlayerLoop.RunUntil(chest.IsWindowCompletelyOpen, 600));
+            Assert.True(Match3ChestRewardController.Instance.ChestCutsceneIsShown);
+            chest.CloseWindow();
+
+            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
+            Assert.True(PlayerLoop.RunUntil(Window<UIMaxMatch3LevelPopup>("MaxMatch3LevelPopup").IsWindowCompletelyOpen, 600));
         }
 
         [Fact]
@@ -84,6 +197,9 @@ namespace Game.Tests
                 Window<UIMatch3TaskWindow>("TasksForLevel").BuyBoostA();
                 Window<UIBuyBoosterWindow>("BuyBooster").ButtonBuyAction();
             });
+            var tutorial = Window<UIMatch3FUEWindow>("Match3FUE");
+            PlayerLoop.RunUntil(tutorial.IsWindowCompletelyOpen, 600);
+            Tap(tutorial);
             PlayerLoop.RunFor(2f);
             Assert.Equal(2, FieldAssistant.main.allSlots.Count(s => s.GetChip() is SwapRocket));
 

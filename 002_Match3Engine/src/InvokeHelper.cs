@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// Runs a call later, after a delay in game seconds or once a yield instruction (WaitUntil,
 /// WaitForEndOfFrame, an AsyncOperation, an IEnumerator) is done. The coroutines run on one hidden
-/// object that survives scene loads, so a call outlives the object that scheduled it.
+/// object that survives scene loads, so a call outlives the object that scheduled it; a call of a
+/// method of a Unity object destroyed meanwhile is dropped, as Unity drops that object's own Invoke.
 /// </summary>
 public static class InvokeHelper
 {
@@ -62,6 +63,10 @@ public static class InvokeHelper
     private static IEnumerator InvokeAfter(Action action, object waiter)
     {
         yield return waiter;
+        if (action.Target is UnityEngine.Object target && !target)
+        {
+            yield break;
+        }
         action();
     }
 }

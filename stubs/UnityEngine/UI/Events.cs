@@ -1,6 +1,9 @@
-// Stand-in for UnityEngine.Events (UnityAction, UnityEvent): listeners added at run time, called in order by Invoke.
+// Stand-in for UnityEngine.Events (UnityAction, UnityEvent): the calls a prefab sets (a method without arguments of
+// an object of the prefab), then the listeners added at run time, called in order by Invoke.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -11,9 +14,37 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     [Serializable]
+    class PersistentCall
+    {
+        // A GameObject target calls the first of its components that has the method.
+        public Object m_Target;
+        public string m_MethodName;
+
+        internal void Invoke()
+        {
+            var go = m_Target as GameObject;
+            Func<Object, MethodInfo> find = o => o.GetType().GetMethod(m_MethodName, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+            Object target = go != null ? go.m_Components.FirstOrDefault(c => find(c) != null) : m_Target;
+            if (target)
+            {
+                ((Action)Delegate.CreateDelegate(typeof(Action), target, find(target)))();
+            }
+        }
+    }
+
+    [Serializable]
+    class PersistentCallGroup
+    {
+        public List<PersistentCall> m_Calls = new List<PersistentCall>();
+    }
+
+    [Serializable]
     public abstract class UnityEventBase
     {
+        [SerializeField] private PersistentCallGroup m_PersistentCalls = new PersistentCallGroup();
         private readonly List<Delegate> m_Calls = new List<Delegate>();
+
+        protected void InvokePersistent() { foreach (var c in m_PersistentCalls.m_Calls) c.Invoke(); }
 
         protected void Add(Delegate call) { if (call != null) m_Calls.Add(call); }
 
@@ -30,7 +61,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) { Add(call); }
         public void RemoveListener(UnityAction call) { Remove(call); }
-        public void Invoke() { foreach (var c in Calls()) ((UnityAction)c)(); }
+        public void Invoke() { InvokePersistent(); foreach (var c in Calls()) ((UnityAction)c)(); }
     }
 
     [Serializable]
