@@ -154,15 +154,21 @@ namespace Game.Tests
             Assert.Empty(AndroidNotifications.Scheduled);
         }
 
-        [Fact]
-        public void EventButtonsTimerShowsTheTimeLeftInTheLanguageChosen()
+        // The player picks Deutsch in the settings' language menu.
+        private static void ChooseGerman()
         {
-            StartGame();
             UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
             var settings = UIMainController.Instance.GetWindow<UISettingsWindow>("Settings");
             settings.OnSwitchLanguage();
             PlayerLoop.RunFrames(2);
             settings.languageMenu.GetComponentsInChildren<UILanguageButton>().First(x => x.text.text == "Deutsch").button.onClick.Invoke();
+        }
+
+        [Fact]
+        public void EventButtonsTimerShowsTheTimeLeftInTheLanguageChosen()
+        {
+            StartGame();
+            ChooseGerman();
             PlayerLoop.RunFrames(70);
 
             var button = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").GetComponentInChildren<UIEventNotification>();
@@ -173,11 +179,7 @@ namespace Game.Tests
         public void LanguageChosenInTheSettingsIsKeptAcrossARestart()
         {
             StartGame();
-            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
-            var settings = UIMainController.Instance.GetWindow<UISettingsWindow>("Settings");
-            settings.OnSwitchLanguage();
-            PlayerLoop.RunFrames(2);
-            settings.languageMenu.GetComponentsInChildren<UILanguageButton>().First(x => x.text.text == "Deutsch").button.onClick.Invoke();
+            ChooseGerman();
             Assert.Equal(LanguageCode.DE, Language.CurrentLanguage());
 
             PlayerLoop.SendApplicationPause(true);

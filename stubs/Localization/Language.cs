@@ -1,8 +1,8 @@
 // Stand-in for the M2H Localization package (static Language, enum LanguageCode).
 // Texts come from Resources "Languages/<code>": a JSON object of sheets, each an object of key -> text.
 // A key with no shipped text answers the key itself; Get(key) without a sheet looks in every sheet.
-// languageFilter lists the languages shipped there. As the package does, the language switched to is kept in PlayerPrefs
-// and is the one a new run starts in.
+// languageFilter lists the languages shipped there. The language switched to is kept in PlayerPrefs and is the one a new
+// run starts in (LoadSettingsBundleTask re-applies the language in use at boot, before the save's is applied).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,7 +28,7 @@ public enum LanguageCode
 public static class Language
 {
     private const string LANGUAGES_PATH = "Languages/";
-    private const string LAST_LANGUAGE_KEY = "M2H_lastLanguage";
+    private const string LAST_LANGUAGE_KEY = "LastLanguage";
 
     public static string[] languageFilter = Resources.LoadAll<TextAsset>(LANGUAGES_PATH.TrimEnd('/')).Select(x => x.name).ToArray();
 
