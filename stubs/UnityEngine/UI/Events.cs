@@ -1,9 +1,11 @@
-// Stand-in for UnityEngine.Events (UnityAction, UnityEvent): the calls a prefab sets (a method without arguments of
-// an object of the prefab), then the listeners added at run time, called in order by Invoke.
+// Stand-in for UnityEngine.Events (UnityAction, UnityEvent): the calls a prefab sets (a method of an object of the
+// prefab, given the event's arguments, or the prefab's own int, float, string or bool by m_Mode as in Unity), then the
+// listeners added at run time, called in order by Invoke.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
@@ -14,20 +16,47 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     [Serializable]
+    class ArgumentCache
+    {
+        public int m_IntArgument;
+        public float m_FloatArgument;
+        public string m_StringArgument = "";
+        public bool m_BoolArgument;
+    }
+
+    [Serializable]
     class PersistentCall
     {
         // A GameObject target calls the first of its components that has the method.
         public Object m_Target;
         public string m_MethodName;
+        // Unity's PersistentListenerMode: 0 the event's arguments, 1 none, 3 int, 4 float, 5 string, 6 bool.
+        public int m_Mode;
+        public ArgumentCache m_Arguments = new ArgumentCache();
 
-        internal void Invoke()
+        internal void Invoke(object[] args)
         {
+            object[] values = m_Mode == 1 ? new object[0] : m_Mode == 3 ? new object[] { m_Arguments.m_IntArgument } : m_Mode == 4 ? new object[] { m_Arguments.m_FloatArgument }
+                : m_Mode == 5 ? new object[] { m_Arguments.m_StringArgument } : m_Mode == 6 ? new object[] { m_Arguments.m_BoolArgument } : args;
             var go = m_Target as GameObject;
-            Func<Object, MethodInfo> find = o => o.GetType().GetMethod(m_MethodName, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+            Func<Object, MethodInfo> find = o => o.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(m => m.Name == m_MethodName
+                && m.GetParameters().Length == values.Length && m.GetParameters().Select((p, i) => values[i] == null ? !p.ParameterType.IsValueType : p.ParameterType.IsInstanceOfType(values[i])).All(ok => ok));
             Object target = go != null ? go.m_Components.FirstOrDefault(c => find(c) != null) : m_Target;
-            if (target)
+            if (target && find(target) != null)
             {
-                ((Action)Delegate.CreateDelegate(typeof(Action), target, find(target)))();
+                try
+                {
+                    find(target).Invoke(target, values);
+                }
+                catch (TargetInvocationException e)
+                {
+                    ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                }
+            }
+            else if (m_Mode == 0 && values.Length > 0)
+            {
+                // A method without arguments takes no part of the event's, as the inspector's "No Function Arguments" list.
+                new PersistentCall { m_Target = m_Target, m_MethodName = m_MethodName, m_Mode = 1 }.Invoke(args);
             }
         }
     }
@@ -44,7 +73,7 @@ namespace UnityEngine.Events
         [SerializeField] private PersistentCallGroup m_PersistentCalls = new PersistentCallGroup();
         private readonly List<Delegate> m_Calls = new List<Delegate>();
 
-        protected void InvokePersistent() { foreach (var c in m_PersistentCalls.m_Calls) c.Invoke(); }
+        protected void InvokePersistent(params object[] args) { foreach (var c in m_PersistentCalls.m_Calls) c.Invoke(args); }
 
         protected void Add(Delegate call) { if (call != null) m_Calls.Add(call); }
 
@@ -69,7 +98,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
         public void RemoveListener(UnityAction<T0> call) { Remove(call); }
-        public void Invoke(T0 arg0) { foreach (var c in Calls()) ((UnityAction<T0>)c)(arg0); }
+        public void Invoke(T0 arg0) { InvokePersistent(arg0); foreach (var c in Calls()) ((UnityAction<T0>)c)(arg0); }
     }
 
     [Serializable]
@@ -77,6 +106,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0, T1> call) { Add(call); }
         public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
-        public void Invoke(T0 arg0, T1 arg1) { foreach (var c in Calls()) ((UnityAction<T0, T1>)c)(arg0, arg1); }
+        public void Invoke(T0 arg0, T1 arg1) { InvokePersistent(arg0, arg1); foreach (var c in Calls()) ((UnityAction<T0, T1>)c)(arg0, arg1); }
     }
 }
