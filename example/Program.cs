@@ -54,7 +54,7 @@ public static class Program
                 && Run("the level's task window", () =>
                 {
                     // The player presses the hub's level button.
-                    UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
+                    Tap(UIMainController.Instance.GetWindow("GameUI"), "match3LevelButtonAnimation/TargetElement/Match3LevelButton");
                     return true;
                 })
                 && Run("the level's start", () =>
@@ -64,13 +64,14 @@ public static class Program
                         return false;
                     }
                     // The player presses Play on the task window.
-                    UIMainController.Instance.GetWindow<UIMatch3TaskWindow>("TasksForLevel").StartLevel();
+                    Tap(UIMainController.Instance.GetWindow("TasksForLevel"), "PlayButton");
                     return true;
                 })
                 && Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened())
                 && Run("the level's end", () =>
                 {
-                    // The player leaves the level.
+                    // The player leaves the level. The first level hides the HUD's settings panel with its quit
+                    // button (UIMatch3SettingsPanel.OnEnable): no tap leaves it, so the start calls the game's own quit.
                     GameController.Instance.QuitMatch3Level();
                     return true;
                 })
@@ -103,6 +104,12 @@ public static class Program
                 proxy.Invoke("onFirstButtonClick", new object[0]);
             }
         };
+    }
+
+    // A tap on the button at that path below the window.
+    public static void Tap(Component window, string button)
+    {
+        window.transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
     }
 
     static string last;
