@@ -48,5 +48,28 @@ namespace Game.Tests
             Assert.False(first.IsWindowVisible());
             Assert.True(second.IsWindowCompletelyOpen());
         }
+
+        [Fact]
+        public void HubSettingsButtonOpensSettingsWhoseMusicToggleIsKept()
+        {
+            StartGame();
+            UIBaseWindow hub = UIMainController.Instance.GetWindow("GameUI");
+            Program.Tap(hub, "topElementsAnimation/TargetElement/SettingsButton");
+            PlayerLoop.RunFrames(30);
+            UIBaseWindow settings = UIMainController.Instance.GetWindow("Settings");
+            Assert.True(settings.IsWindowVisible());
+            var music = settings.transform.Find("MusicToggle").GetComponent<UnityEngine.UI.Toggle>();
+
+            music.onValueChanged.Invoke(false);
+            Program.Tap(settings, "CloseButton");
+            PlayerLoop.RunFrames(30);
+            Program.Tap(hub, "topElementsAnimation/TargetElement/SettingsButton");
+            PlayerLoop.RunFrames(30);
+
+            Assert.False(AudioManager.Instance.IsMusicOn());
+            Assert.Equal(1, PlayerPrefs.GetInt("PlayerPrefs.MuteMusic"));
+            Assert.True(settings.IsWindowVisible());
+            Assert.False(music.isOn);
+        }
     }
 }
