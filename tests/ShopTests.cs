@@ -272,7 +272,7 @@ namespace Game.Tests
         private static int Boosters => Enum.GetValues(typeof(BoosterType)).Cast<BoosterType>().Sum(x => GameController.Instance.GetBoosterCount(x));
 
         [Fact]
-        public void BakeryBuiltByItsQuestPaysTheChosenChestAndRestartsItsTimer()
+        public void BakeryBuiltByItsQuestPaysTheChosenChestByItsIncomeButtonAndRestartsItsTimer()
         {
             StartGame();
             var bakery = (Business.TimedRewardBusinessItem)GameController.Instance.BuildManager.GetItemWithName("Bakery");
@@ -287,8 +287,12 @@ namespace Game.Tests
             Assert.Equal(Business.BusinessItem.State.Built, bakery.state);
             Assert.True(bakery.Ready());
             int boosters = Boosters;
+            // Built, its timer has run: its income button shows over it, and the player taps it.
+            var income = bakery.businessBuilding.GetComponent<Business.BusinessIncomeButton>().incomeButton;
+            PlayerLoop.RunFrames(1);
+            Assert.True(income.gameObject.activeInHierarchy);
 
-            bakery.CloudAction();
+            income.onClick.Invoke();
             var popup = Window<UIBusinessRewardPopup>("BusinessRewardPopup");
             Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen(), 600));
             var chests = popup.GetComponentsInChildren<UIAnimatedSendingChest>();
@@ -298,6 +302,8 @@ namespace Game.Tests
             Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyClosed(), 1200));
             Assert.Equal(boosters + chests[0].Products[0].Count, Boosters);
             Assert.True(bakery.GetLeftTime() > 0);
+            PlayerLoop.RunFrames(1);
+            Assert.False(income.gameObject.activeInHierarchy);
         }
 
         private static GiftNode Gift(SoftCurrencyType type, int value)
