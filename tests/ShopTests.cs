@@ -111,6 +111,9 @@ namespace Game.Tests
             popup.OnBuyButtonClick();
             PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen() && ((SpecialOffer)popup._specialOffer).Id != "starter_pack", 600);
             Assert.Equal("coins_for_boosters", ((SpecialOffer)popup._specialOffer).Id);
+            // Its price is its coins; no old price shows.
+            Assert.Equal("100", popup.GetComponentsInChildren<TMPro.TMP_Text>(true).Single(x => x.name == "_newPriceTextElement").text);
+            Assert.False(popup.GetComponentsInChildren<Transform>(true).Single(x => x.name == "_oldPriceElement").gameObject.activeSelf);
             int coins = Progress.Coins;
             int bombs = GameController.Instance.GetBoosterCount(BoosterType.TwoBombs);
 

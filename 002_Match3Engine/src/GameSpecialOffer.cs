@@ -13,6 +13,17 @@ public class GameSpecialOffer : SpecialOffer
 		Price = json["price"].AsInt;
 	}
 
+	// No earlier price is known for coins, so the old price is empty and the popup hides it.
+	public override string GetLocalizedOldPriceText()
+	{
+		return string.Empty;
+	}
+
+	public override string GetLocalizedNewPriceText()
+	{
+		return Price.ToString();
+	}
+
 	public override void Use()
 	{
 		if (MonoSingleton<GameController>.Instance.TrySpendCoins(Price))
