@@ -111,6 +111,9 @@ namespace Game.Tests
             popup.OnBuyButtonClick();
             PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen() && ((SpecialOffer)popup._specialOffer).Id != "starter_pack", 600);
             Assert.Equal("coins_for_boosters", ((SpecialOffer)popup._specialOffer).Id);
+            // Its price is its coins; no old price shows.
+            Assert.Equal("100", popup.GetComponentsInChildren<TMPro.TMP_Text>(true).Single(x => x.name == "_newPriceTextElement").text);
+            Assert.False(popup.GetComponentsInChildren<Transform>(true).Single(x => x.name == "_oldPriceElement").gameObject.activeSelf);
             int coins = Progress.Coins;
             int bombs = GameController.Instance.GetBoosterCount(BoosterType.TwoBombs);
 
@@ -272,7 +275,7 @@ namespace Game.Tests
         private static int Boosters => Enum.GetValues(typeof(BoosterType)).Cast<BoosterType>().Sum(x => GameController.Instance.GetBoosterCount(x));
 
         [Fact]
-        public void BakeryBuiltByItsQuestPaysTheChosenChestAndRestartsItsTimer()
+        public void BakeryBuiltByItsQuestPaysTheChosenChestByItsIncomeButtonAndRestartsItsTimer()
         {
             StartGame();
             var bakery = (Business.TimedRewardBusinessItem)GameController.Instance.BuildManager.GetItemWithName("Bakery");
@@ -287,8 +290,12 @@ namespace Game.Tests
             Assert.Equal(Business.BusinessItem.State.Built, bakery.state);
             Assert.True(bakery.Ready());
             int boosters = Boosters;
+            // Built, its timer has run: its income button shows over it, and the player taps it.
+            var income = bakery.businessBuilding.GetComponent<Business.BusinessIncomeButton>().incomeButton;
+            PlayerLoop.RunFrames(1);
+            Assert.True(income.gameObject.activeInHierarchy);
 
-            bakery.CloudAction();
+            income.onClick.Invoke();
             var popup = Window<UIBusinessRewardPopup>("BusinessRewardPopup");
             Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen(), 600));
             var chests = popup.GetComponentsInChildren<UIAnimatedSendingChest>();
@@ -298,6 +305,8 @@ namespace Game.Tests
             Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyClosed(), 1200));
             Assert.Equal(boosters + chests[0].Products[0].Count, Boosters);
             Assert.True(bakery.GetLeftTime() > 0);
+            PlayerLoop.RunFrames(1);
+            Assert.False(income.gameObject.activeInHierarchy);
         }
 
         private static GiftNode Gift(SoftCurrencyType type, int value)
