@@ -148,7 +148,7 @@ namespace Game.Tests
             StartGame();
             Assert.True(GameController.Instance.EventController.Events.ContainsKey("TournamentEvent"));
             PlayerLoop.SendApplicationPause(true);
-            Assert.Contains(AndroidNotifications.Scheduled, x => x.Title == "Tournament.Title");
+            Assert.Contains(AndroidNotifications.Scheduled, x => x.Title == "Tournament");
 
             PlayerLoop.SendApplicationPause(false);
             Assert.Empty(AndroidNotifications.Scheduled);
@@ -189,6 +189,20 @@ namespace Game.Tests
             Assert.Equal(LanguageCode.DE, Language.CurrentLanguage());
             UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
             Assert.Equal("Verbinden", UIMainController.Instance.GetWindow<UISettingsWindow>("Settings").GetComponentInChildren<TMPro.TMP_Text>().text);
+        }
+
+        [Fact]
+        public void JournalsQuestCardShowsItsTitleAndButtonInTheLanguageChosen()
+        {
+            StartGame();
+            ChooseGerman();
+            UIMainController.Instance.GetWindow<UISettingsWindow>("Settings").CloseWindow();
+            PlayerLoop.RunFrames(60);
+            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OpenJournal();
+            PlayerLoop.RunFrames(60);
+
+            var card = UnityEngine.Object.FindObjectsOfType<UIQuestElement>().Single(x => x.gameObject.activeInHierarchy);
+            Assert.Equal(new[] { "Räume den Weg frei", "Starten" }, new[] { card.questTitle.text, card.questButtonTextElement.text });
         }
     }
 }

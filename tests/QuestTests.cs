@@ -91,7 +91,7 @@ namespace Game.Tests
             PlayerLoop.RunFrames(10);
             var dialogue = Window<UICharacterDialogueWindow>("CharacterDialogue");
             Assert.True(dialogue.IsWindowVisible());
-            Assert.Equal("BuildHouse.Start", dialogue.dialogueTextElement.text);
+            Assert.Equal("We need a home. Let's build a house here!", dialogue.dialogueTextElement.text);
 
             PlayerLoop.RunFrames(600);
             Assert.False(dialogue.IsWindowVisible());
@@ -151,13 +151,13 @@ namespace Game.Tests
             BuildTheHouse();
             var fue = Object.FindObjectOfType<UIFUEObjectOpenJournal>();
             Assert.True(fue.stages[0].stageElements.activeInHierarchy);
-            Assert.Equal("OpenJournal", Window<UIGameFUEWindow>("GameFUE").textElement.text);
+            Assert.Equal("Tap the journal to see your tasks.", Window<UIGameFUEWindow>("GameFUE").textElement.text);
 
             fue.OnJournalButtonClick();
             PlayerLoop.RunFrames(60);
             Assert.True(Window<UIQuestJournalWindow>("Journal").IsWindowVisible());
             Assert.True(fue.stages[1].stageElements.activeInHierarchy);
-            Assert.Equal("StartQuest", Window<UIGameFUEWindow>("GameFUE").textElement.text);
+            Assert.Equal("Tap the task to start it.", Window<UIGameFUEWindow>("GameFUE").textElement.text);
 
             fue.OnStartQuestButtonClick();
             PlayerLoop.RunFrames(60);
