@@ -239,5 +239,21 @@ namespace Game.Tests
             Assert.All(cherries, c => Assert.True(c == null));
             Assert.Equal(1, Assert.IsType<Bomb>(ChipAt(2, 2)).Radius);
         }
+
+        [Fact]
+        public void LevelWonOnItsLastMoveOpensLevelCompleteAndCostsNoLife()
+        {
+            StartLevel(1);
+            int lives = GameController.Instance.GetLivesAmount();
+
+            Swap(2, 1, Side.Bottom);
+
+            Assert.True(PlayerLoop.RunUntil(Window<UILevelCompleteWindow>("LevelComplete").IsWindowCompletelyOpen, 3600));
+            Assert.False(Window<UIOutOfMovesWindow>("OutOfMoves").IsWindowVisible());
+            Assert.Equal(3, GameController.Instance.GetMatch3Level());
+            Continue();
+            Assert.True(Program.Run("the village", Program.InVillage));
+            Assert.Equal(lives, GameController.Instance.GetLivesAmount());
+        }
     }
 }

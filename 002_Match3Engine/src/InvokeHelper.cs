@@ -30,9 +30,9 @@ public static class InvokeHelper
         }
     }
 
-    public static void Invoke(IEnumerator routine)
+    public static Coroutine Invoke(IEnumerator routine)
     {
-        Runner.StartCoroutine(routine);
+        return Runner.StartCoroutine(routine);
     }
 
     public static void Invoke(Action action, float delay)

@@ -125,14 +125,18 @@ public class PanelCollectingTask : CollectingTask
         // 0.4 and 0.6 s.
         float time = 0.6f / data.Length;
         float t = 0f;
+        var flights = new List<Coroutine>();
         for (int i = 0; i < data.Length; i++)
         {
             t += time;
             // IndexOf returns the first match, so items at equal distances resolve to the same
             // entry: one item is launched twice and the other is never launched.
-            InvokeHelper.Invoke(DoCollectAction(data[magnitudes.IndexOf(sortedMagnitudes[i])], t));
+            flights.Add(InvokeHelper.Invoke(DoCollectAction(data[magnitudes.IndexOf(sortedMagnitudes[i])], t)));
         }
-        yield return null;
+        // Waits for the flights to land, so CollectAction holds the session's processing over them as
+        // it does over one item's flight.
+        foreach (var flight in flights)
+            yield return flight;
     }
 
     private void AddParticles(Transform target)
