@@ -95,16 +95,26 @@ namespace Game.Tests
             Assert.Equal(2, GameController.Instance.GetMatch3Level());
         }
 
+        // (4,1) to the left lines up three of colour 1 in column 4, away from the cherries (2,2) to the right then lines up.
         [Fact]
-        public void TimedLevelLeftAloneAfterAMoveEndsInTimeUp()
+        public void TimedLevelLeftAloneAfterAMoveEndsInTimeUpWhoseDealAddsTimeToPlayOnToItsWin()
         {
             StartLevel(4);
             Assert.Equal(30f, SessionAssistant.Instance.TimeLeft);
 
-            Swap(2, 1, Side.Bottom);
+            Swap(4, 1, Side.Left);
 
-            Assert.True(PlayerLoop.RunUntil(Window<UITimeUpWindow>("TimeUp").IsWindowCompletelyOpen, 60 * 40));
+            var window = Window<UITimeUpWindow>("TimeUp");
+            Assert.True(PlayerLoop.RunUntil(window.IsWindowCompletelyOpen, 60 * 40));
             Assert.False(LevelLoadController.Completed);
+
+            window.ButtonPlayAction();
+            PlayerLoop.RunFrames(10);
+            Assert.Equal(90, GameController.Instance.GetCoins());
+            Assert.InRange(SessionAssistant.Instance.TimeLeft, 14f, 15f);
+            Swap(2, 2, Side.Right);
+            Assert.True(PlayerLoop.RunUntil(Window<UILevelCompleteWindow>("LevelComplete").IsWindowCompletelyOpen, 3600));
+            Assert.Equal(6, GameController.Instance.GetMatch3Level());
         }
 
         [Fact]
