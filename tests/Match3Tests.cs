@@ -95,13 +95,15 @@ namespace Game.Tests
             Assert.Equal(2, GameController.Instance.GetMatch3Level());
         }
 
-        // (4,1) to the left lines up three of colour 1 in column 4, away from the cherries (2,2) to the right then lines up.
+        // (4,1) to the left lines up three of colour 1 in column 4, beside the cherries that (2,2) to the right then lines up;
+        // the chips falling in are chance, seeded so that none lines up below the cherries.
         [Fact]
         public void TimedLevelLeftAloneAfterAMoveEndsInTimeUpWhoseDealAddsTimeToPlayOnToItsWin()
         {
             StartLevel(4);
             Assert.Equal(30f, SessionAssistant.Instance.TimeLeft);
 
+            Random.InitState(1);
             Swap(4, 1, Side.Left);
 
             var window = Window<UITimeUpWindow>("TimeUp");
