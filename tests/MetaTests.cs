@@ -73,6 +73,10 @@ namespace Game.Tests
             var result = UIMainController.Instance.GetWindow<UITournamentRewardPopup>("TournamentRewardPopup");
             RunUntil(result.IsWindowVisible);
             result.CloseWindow();
+            // Then the round's league.
+            var league = UIMainController.Instance.GetWindow<UIBaseWindow>("TournamentResultPopup");
+            RunUntil(league.IsWindowCompletelyOpen);
+            league.CloseWindow();
             RunUntil(() => ((TournamentEventItem)GameController.Instance.EventController.Events["TournamentEvent"]).GetFirstTournamentProcessed() == null);
             Assert.Equal(200, GameController.Instance.GetCoins());
             Assert.Equal(102, Answer<UserTournamentResponce>(x => GameServer.Instance.TournamentServer.FinishTournament(day.id, x)).code);
@@ -112,11 +116,12 @@ namespace Game.Tests
             PlayerLoop.SendApplicationPause(true);
             Restart();
 
-            var result = UIMainController.Instance.GetWindow<UIBaseWindow>("TournamentResultPopup");
+            var result = UIMainController.Instance.GetWindow<UITournamentFinishPopup>("TournamentResultPopup");
             var prize = UIMainController.Instance.GetWindow<UIBaseWindow>("TournamentRewardPopup");
             RunUntil(prize.IsWindowCompletelyOpen);
             prize.CloseWindow();
             RunUntil(result.IsWindowCompletelyOpen);
+            Assert.Equal(new[] { "Well done!", "Bronze League", "You stay in your league." }, new[] { result.popupTitle.text, result.leagueName.text, result.description.text });
             result.CloseWindow();
             RunUntil(result.IsWindowCompletelyClosed);
             Assert.Equal(200, GameController.Instance.GetCoins());
