@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Area730.Notifications;
+using Core.InputModule.InputAdapter;
+using Match3Engine;
 using Tournaments.Network;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -194,6 +196,31 @@ namespace Game.Tests
             Assert.Equal(LanguageCode.DE, Language.CurrentLanguage());
             UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
             Assert.Equal("Verbinden", UIMainController.Instance.GetWindow<UISettingsWindow>("Settings").GetComponentInChildren<TMPro.TMP_Text>().text);
+        }
+
+        [Fact]
+        public void WonHalloweenLevelPaysABooTicketThatTheEventsEndCountsIntoItsChest()
+        {
+            StartGame();
+            RunUntil(() => GameController.Instance.EventController.GetByKey("halloween").IsStarted());
+            // The first level (a Halloween level too), won by the swap of (2,2) to the right.
+            SceneLoader.Instance.TryStartMatch3();
+            Assert.True(Program.Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened()));
+            ((IGameInput)ControlAssistant.main).OnPointerSwap(FieldAssistant.main.GetSlot(2, 2), Side.Right);
+            RunUntil(() => LevelLoadController.Completed);
+            Assert.Equal(1, GameController.Instance.GetCurrency(SoftCurrencyType.Halloween2018));
+            var levelComplete = UIMainController.Instance.GetWindow<UILevelCompleteWindow>("LevelComplete");
+            RunUntil(levelComplete.IsWindowCompletelyOpen);
+            levelComplete.ButtonContinueAction();
+            Assert.True(Program.Run("the village", Program.InVillage));
+
+            // Halloween ends on the server while the player is away: its end counts the ticket into the first chest.
+            LocalGameServer.EndEvent("halloween");
+            PlayerLoop.SendApplicationPause(true);
+            Restart();
+            var popup = UIMainController.Instance.GetWindow<UIRecalculationOfBooTicketsPopup>("RecalculationOfBooTicketsPopup");
+            RunUntil(popup.IsWindowCompletelyOpen);
+            Assert.Equal("BoosterLightning", ((Products.Product)popup.GetComponentInChildren<UIAnimatedSendingChest>().Products.Single()).Source.Id);
         }
     }
 }
