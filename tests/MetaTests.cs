@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Area730.Notifications;
+using Core.InputModule.InputAdapter;
+using Match3Engine;
 using Tournaments.Network;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -73,6 +75,10 @@ namespace Game.Tests
             var result = UIMainController.Instance.GetWindow<UITournamentRewardPopup>("TournamentRewardPopup");
             RunUntil(result.IsWindowVisible);
             result.CloseWindow();
+            // Then the round's league.
+            var league = UIMainController.Instance.GetWindow<UIBaseWindow>("TournamentResultPopup");
+            RunUntil(league.IsWindowCompletelyOpen);
+            league.CloseWindow();
             RunUntil(() => ((TournamentEventItem)GameController.Instance.EventController.Events["TournamentEvent"]).GetFirstTournamentProcessed() == null);
             Assert.Equal(200, GameController.Instance.GetCoins());
             Assert.Equal(102, Answer<UserTournamentResponce>(x => GameServer.Instance.TournamentServer.FinishTournament(day.id, x)).code);
@@ -112,11 +118,12 @@ namespace Game.Tests
             PlayerLoop.SendApplicationPause(true);
             Restart();
 
-            var result = UIMainController.Instance.GetWindow<UIBaseWindow>("TournamentResultPopup");
+            var result = UIMainController.Instance.GetWindow<UITournamentFinishPopup>("TournamentResultPopup");
             var prize = UIMainController.Instance.GetWindow<UIBaseWindow>("TournamentRewardPopup");
             RunUntil(prize.IsWindowCompletelyOpen);
             prize.CloseWindow();
             RunUntil(result.IsWindowCompletelyOpen);
+            Assert.Equal(new[] { "Well done!", "Bronze League", "You stay in your league." }, new[] { result.popupTitle.text, result.leagueName.text, result.description.text });
             result.CloseWindow();
             RunUntil(result.IsWindowCompletelyClosed);
             Assert.Equal(200, GameController.Instance.GetCoins());
@@ -203,6 +210,31 @@ namespace Game.Tests
 
             var card = UnityEngine.Object.FindObjectsOfType<UIQuestElement>().Single(x => x.gameObject.activeInHierarchy);
             Assert.Equal(new[] { "Räume den Weg frei", "Starten" }, new[] { card.questTitle.text, card.questButtonTextElement.text });
+        }
+
+        [Fact]
+        public void WonHalloweenLevelPaysABooTicketThatTheEventsEndCountsIntoItsChest()
+        {
+            StartGame();
+            RunUntil(() => GameController.Instance.EventController.GetByKey("halloween").IsStarted());
+            // The first level (a Halloween level too), won by the swap of (2,2) to the right.
+            SceneLoader.Instance.TryStartMatch3();
+            Assert.True(Program.Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened()));
+            ((IGameInput)ControlAssistant.main).OnPointerSwap(FieldAssistant.main.GetSlot(2, 2), Side.Right);
+            RunUntil(() => LevelLoadController.Completed);
+            Assert.Equal(1, GameController.Instance.GetCurrency(SoftCurrencyType.Halloween2018));
+            var levelComplete = UIMainController.Instance.GetWindow<UILevelCompleteWindow>("LevelComplete");
+            RunUntil(levelComplete.IsWindowCompletelyOpen);
+            levelComplete.ButtonContinueAction();
+            Assert.True(Program.Run("the village", Program.InVillage));
+
+            // Halloween ends on the server while the player is away: its end counts the ticket into the first chest.
+            LocalGameServer.EndEvent("halloween");
+            PlayerLoop.SendApplicationPause(true);
+            Restart();
+            var popup = UIMainController.Instance.GetWindow<UIRecalculationOfBooTicketsPopup>("RecalculationOfBooTicketsPopup");
+            RunUntil(popup.IsWindowCompletelyOpen);
+            Assert.Equal("BoosterLightning", ((Products.Product)popup.GetComponentInChildren<UIAnimatedSendingChest>().Products.Single()).Source.Id);
         }
     }
 }
