@@ -93,6 +93,21 @@ namespace Game.Tests
             return server.data.state.progressData.Match3Level;
         }
 
+        // Another device of the same account saves a newer game (at this level) on the server.
+        private static void AnotherDeviceSaves(GameServerAccount account, int level)
+        {
+            var other = new SaveUserData();
+            other.progressData.Match3Level = level;
+            bool saved = false;
+            GameServer.Instance.API.Post(new GameServerPostRequest<SaveRequest, SaveResponce>
+            {
+                path = "state.save",
+                postData = new SaveRequest { state = other, previous = long.Parse(account.SaveDate) },
+                callback = x => saved = x.Status == GameServerResponseStatus.Ok
+            }, account, GameServerAuthType.Bearer);
+            RunUntil(() => saved);
+        }
+
         [Fact]
         public void FreshInstallTakesTheServerSave()
         {
@@ -123,16 +138,7 @@ namespace Game.Tests
         public void AnotherDevicesNewerSaveIsTakenOnlyWhenThePlayerChoosesIt()
         {
             GameServerAccount account = Online();
-            var other = new SaveUserData();
-            other.progressData.Match3Level = 20;
-            bool saved = false;
-            GameServer.Instance.API.Post(new GameServerPostRequest<SaveRequest, SaveResponce>
-            {
-                path = "state.save",
-                postData = new SaveRequest { state = other, previous = long.Parse(account.SaveDate) },
-                callback = x => saved = x.Status == GameServerResponseStatus.Ok
-            }, account, GameServerAuthType.Bearer);
-            RunUntil(() => saved);
+            AnotherDeviceSaves(account, 20);
 
             Assert.Null(Resolve(account, false));
             var window = UIMainController.Instance.GetWindow<UISavesResolver>("SavesResolverWindow");
@@ -142,6 +148,37 @@ namespace Game.Tests
             window.SelectServerSaves();
             window.askForSavesResolvePopup.selectButton.onClick.Invoke();
             Assert.Equal(20, Storage.GetLocalSaves().progressData.Match3Level);
+        }
+
+        [Fact]
+        public void TakingTheServerSaveInTheVillageReloadsItWithTheBanksOffers()
+        {
+            StartGame();
+            GameServerAccount account = GameServer.Instance.CurrentServerAcountData;
+            RunUntil(() => account.SaveDate != null && account.InProgressSaveRequestBody == null);
+            AnotherDeviceSaves(account, 7);
+            ResolveResult? result = null;
+            new SavesConflictResolver().ResolveSaveConflictOnStart(account, x => result = x);
+            var window = UIMainController.Instance.GetWindow<UISavesResolver>("SavesResolverWindow");
+            RunUntil(() => window.IsWindowCompletelyOpen());
+            // The offers' reply read after the reload logs what it throws as an error (OnGotSpecialOffers).
+            var errors = new System.Collections.Generic.List<string>();
+            Application.LogCallback log = (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
+            Application.logMessageReceived += log;
+
+            window.SelectServerSaves();
+            window.askForSavesResolvePopup.selectButton.onClick.Invoke();
+            RunUntil(() => result == ResolveResult.GetServerSaves);
+            PlayerLoop.RunFrames(60);
+            Application.logMessageReceived -= log;
+
+            Assert.Equal(7, Assets.Scripts.Core.StorageController.Instance.Progress.Match3Level);
+            Assert.DoesNotContain(errors, x => x.Contains("Object reference"));
+
+            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnCoinsButtonClick();
+            var bank = UIMainController.Instance.GetWindow<UIPackBankPopup>("BankPopup");
+            RunUntil(() => bank.IsWindowCompletelyOpen());
+            Assert.Contains(bank.GetComponentsInChildren<UISpecialPack>(), x => ((SpecialOffer)x._specialOffer).Id == "bank_pack");
         }
     }
 }
