@@ -368,5 +368,21 @@ namespace Game.Tests
             Progress.WinningStreak = 5;
             Assert.True(item.IsEventEnd());
         }
+    
+
+        // No view reaches a training step's buy (the journal's task rows only play), so the step is bought as its item does.
+        [Fact]
+        public void DogSitStepIsBoughtForItsKeysAndRefusedForTooFew()
+        {
+            StartGame();
+            var dogSit = Training.TrainingController.Instance.GetTrainingItem("dog_sit");
+            GameController.Instance.AddCurrency(2, SoftCurrencyType.Keys);
+
+            // The first step costs one key; the second costs two, one more than is left.
+            dogSit.BuyAction();
+            dogSit.BuyAction();
+            Assert.Equal(1, dogSit.upgrade.upgrade.currentProgress);
+            Assert.Equal(1, Progress.GetCurrency(SoftCurrencyType.Keys));
+        }
     }
 }
