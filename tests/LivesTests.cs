@@ -101,10 +101,13 @@ namespace Game.Tests
             return JObject.Parse(http.Send(request).Content.ReadAsStringAsync().Result);
         }
 
-        // Another player, with an account of their own on the server, sends this one a life.
-        private static void LifeFromAnotherPlayer()
+        // Another player, with an account of their own on the server and a save naming them, sends this one a life.
+        private static void LifeFromAnotherPlayer(string name)
         {
             string session = (string)Post(ConstantsNetwork.LINK_LOGIN, new JObject())["data"]["session"];
+            var save = new SaveUserData();
+            save.userData.userInputs.Add(new UserData.UserInput { key = "name", name = name });
+            Post(ConstantsNetwork.UPLOAD_SAVES, JObject.Parse(JsonUtility.ToJson(new SaveRequest { state = save })), session);
             var gift = new JObject { ["type"] = "gift", ["ids"] = new JArray(GameServer.Instance.GetActualId) };
             Assert.Equal("ok", (string)Post(ConstantsNetwork.GIFTS_SEND, gift, session)["status"]);
         }
@@ -116,8 +119,8 @@ namespace Game.Tests
             GameController game = GameController.Instance;
             Assert.True(game.TrySubstractHeart());
             Assert.True(game.TrySubstractHeart());
-            LifeFromAnotherPlayer();
-            LifeFromAnotherPlayer();
+            LifeFromAnotherPlayer("Anna");
+            LifeFromAnotherPlayer("Ben");
             var errors = new List<string>();
             Application.LogCallback log = (text, stack, type) =>
             {
@@ -130,13 +133,14 @@ namespace Game.Tests
             var inbox = UIMainController.Instance.GetWindow<UILivesInboxPopup>("LivesInboxPopup");
             try
             {
-                int[] listed = { 2, 2, 1 };
+                // Each row names its sender; Anna's gift is accepted on the second opening.
+                string[][] listed = { new[] { "Anna", "Ben" }, new[] { "Anna", "Ben" }, new[] { "Ben" } };
                 for (int open = 0; open < listed.Length; open++)
                 {
                     Hub.notificationsPanel.GetComponentInChildren<UIHeartsNotificationElement>(true).OnButtonClick();
                     PlayerLoop.RunFrames(60);
                     Assert.True(inbox.IsWindowCompletelyOpen());
-                    Assert.Equal(listed[open], inbox.RequestsContainer.GetAllItems().Count);
+                    Assert.Equal(listed[open], inbox.RequestsContainer.GetAllItems().Values.Select(x => x.NameTextElement.text));
                     if (open == 1)
                     {
                         inbox.RequestsContainer.GetAllItems().Values.First().OnButtonClick();

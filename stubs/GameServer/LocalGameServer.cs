@@ -191,8 +191,9 @@ public static partial class LocalGameServer
             case ConstantsNetwork.SPECIAL_OFFERS:
                 return Ok(SpecialOffers());
             case ConstantsNetwork.GIFTS_INCOMING:
-                // The game reads this list as a JSON string (GameServerResponse.data).
-                return Ok(new JArray(GiftsTo(account).Select(x => new JObject { ["from"] = x.From, ["type"] = x.Type })).ToString(Newtonsoft.Json.Formatting.None));
+                // The game reads this list as a JSON string (GameServerResponse.data). A sender's name is the one their kept
+                // save holds; an avatar is a picture's address, which no account here holds (none signs in to Facebook).
+                return Ok(new JArray(GiftsTo(account).Select(x => new JObject { ["from"] = x.From, ["type"] = x.Type, ["name"] = Name(x.From) })).ToString(Newtonsoft.Json.Formatting.None));
             case ConstantsNetwork.GIFTS_SEND:
                 foreach (var id in request["ids"] ?? new JArray())
                 {
@@ -306,6 +307,14 @@ public static partial class LocalGameServer
     {
         string id;
         return account.Services.TryGetValue("facebook", out id) ? id : account.Id;
+    }
+
+    // The name the player gave in the game (its "name" input), as the account's last save keeps it.
+    static string Name(string facebookId)
+    {
+        var state = s_Accounts.FirstOrDefault(x => FacebookId(x) == facebookId)?.State as JObject;
+        JToken input = (state?["userData"]?["userInputs"] as JArray)?.FirstOrDefault(x => (string)x["key"] == "name");
+        return (string)input?["name"];
     }
 
     static IEnumerable<Gift> GiftsTo(Account account)
