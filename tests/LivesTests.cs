@@ -78,13 +78,13 @@ namespace Game.Tests
             Hub.OnRewardChestButtonClick();
             PlayerLoop.RunFrames(30);
             UIRewardChestPopup chest = UIMainController.Instance.GetWindow<UIRewardChestPopup>("RewardChestPopup");
-            chest.OpenGift();
+            TapButton(chest, "OpenAdditionalButton");
             PlayerLoop.RunFrames(120);
 
             Assert.Equal(coins + 100, Progress.Coins);
             Assert.Equal(1, Keys);
             Assert.True(GameController.Instance.IsInfiniteLivesActive<StandardLives>());
-            chest.CloseWindow();
+            TapButton(chest, "GetGiftButton");
             Hub.OnRewardChestButtonClick();
             PlayerLoop.RunFrames(30);
             Assert.Equal("10/20", locked.levelsToComplete.text);
@@ -139,11 +139,11 @@ namespace Game.Tests
                     Assert.Equal(listed[open], inbox.RequestsContainer.GetAllItems().Count);
                     if (open == 1)
                     {
-                        inbox.RequestsContainer.GetAllItems().Values.First().OnButtonClick();
+                        inbox.RequestsContainer.GetAllItems().Values.First().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
                         PlayerLoop.RunFrames(30);
                         Assert.Equal(4, game.GetLivesAmount());
                     }
-                    inbox.CloseWindow();
+                    TapButton(inbox, "CloseButton");
                     PlayerLoop.RunFrames(30);
                 }
             }
@@ -174,7 +174,7 @@ namespace Game.Tests
             var letter = UIMainController.Instance.GetWindow<UIMailPopup>("MailPopup").GetComponentInChildren<UIMailWithText>();
             Assert.Equal("Thank you for painting the house!", letter.mainText.text);
             Assert.False(badge.activeInHierarchy);
-            letter.OnActionButtonClick();
+            TapButton(letter, "ActionButton");
             PlayerLoop.RunFrames(30);
             Assert.False(UIMainController.Instance.GetWindow("MailPopup").IsWindowVisible());
         }

@@ -62,7 +62,7 @@ namespace Game.Tests
         {
             var window = Window<UILevelCompleteWindow>("LevelComplete");
             Assert.True(PlayerLoop.RunUntil(window.IsWindowCompletelyOpen, 3600));
-            window.ButtonContinueAction();
+            TapButton(window, "buttonBlock/continueButton");
         }
 
         [Fact]
@@ -117,7 +117,7 @@ namespace Game.Tests
             var unlocked = Window<UIBoosterUnlockedWindow>("BoosterUnlocked");
             Assert.True(PlayerLoop.RunUntil(unlocked.IsWindowCompletelyOpen, 3600));
             Assert.Equal(3, GameController.Instance.GetBoosterCount(BoosterType.DynamiteAndLightning));
-            unlocked.OnContinueButtonClick();
+            TapButton(unlocked, "ContinueButton");
             Assert.True(Program.Run("the village", Program.InVillage));
 
             UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
@@ -150,7 +150,9 @@ namespace Game.Tests
             var chest = Window<UIRewardChestPopup>("RewardChestPopup");
             Assert.True(PlayerLoop.RunUntil(chest.IsWindowCompletelyOpen, 600));
             Assert.True(Match3ChestRewardController.Instance.ChestCutsceneIsShown);
-            chest.CloseWindow();
+            TapButton(chest, "OpenAdditionalButton");
+            PlayerLoop.RunFrames(120);
+            TapButton(chest, "GetGiftButton");
 
             UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
             Assert.True(PlayerLoop.RunUntil(Window<UIMaxMatch3LevelPopup>("MaxMatch3LevelPopup").IsWindowCompletelyOpen, 600));
@@ -182,7 +184,7 @@ namespace Game.Tests
             Assert.All(cherries, c => Assert.True(c == null));
             Assert.All(FieldAssistant.main.allSlots, s => Assert.True(s.GetChip() != null));
 
-            window.ButtonPlayAction();
+            TapButton(window, "PlayButtonTransform");
             PlayerLoop.RunFrames(10);
             Assert.Equal(90, GameController.Instance.GetCoins());
             Assert.Equal(5, SessionAssistant.Instance.MovesCount);
@@ -195,7 +197,7 @@ namespace Game.Tests
             StartLevel(0, () =>
             {
                 Window<UIMatch3TaskWindow>("TasksForLevel").BuyBoostA();
-                Window<UIBuyBoosterWindow>("BuyBooster").ButtonBuyAction();
+                TapButton(Window<UIBuyBoosterWindow>("BuyBooster"), "BuyButton");
             });
             var tutorial = Window<UIMatch3FUEWindow>("Match3FUE");
             PlayerLoop.RunUntil(tutorial.IsWindowCompletelyOpen, 600);
@@ -204,7 +206,7 @@ namespace Game.Tests
             Assert.Equal(2, FieldAssistant.main.allSlots.Count(s => s.GetChip() is SwapRocket));
 
             HUDController.Instance.hammerButton.OnButtonClickAction();
-            Window<UIBuyBoosterWindow>("BuyBooster").ButtonBuyAction();
+            TapButton(Window<UIBuyBoosterWindow>("BuyBooster"), "BuyButton");
             HUDController.Instance.hammerButton.OnButtonClickAction();
             var chip = FieldAssistant.main.allSlots.Select(s => s.GetChip()).First(c => c is SimpleChip);
             ((IGameInput)ControlAssistant.main).OnPointerClick(chip.parentSlot.slot);

@@ -87,7 +87,7 @@ namespace Game.Tests
             Quest("BuildHouse").Start();
             // The intro comic comes first; the player skips it.
             PlayerLoop.RunFrames(10);
-            Window<UIComixIntro>("IntroComix").SkipButton();
+            TapButton(Window<UIComixIntro>("IntroComix"), "SkipButton");
             PlayerLoop.RunFrames(10);
             var dialogue = Window<UICharacterDialogueWindow>("CharacterDialogue");
             Assert.True(dialogue.IsWindowVisible());
@@ -115,14 +115,14 @@ namespace Game.Tests
             fue.OnStartQuestButtonClick();
             var customize = Window<UICustomizeBuildingWindow>("CustomizeBuilding");
             Assert.True(PlayerLoop.RunUntil(() => customize.IsWindowVisible(), 300));
-            customize.OnAcceptButtonClick();
+            TapButton(customize, "AcceptButton");
             PlayerLoop.RunFrames(30);
             Assert.Equal("HouseBlue", House.CurrentSkin);
 
             House.Object.GetComponent<BuildingInteract>().OnClick(null);
             PlayerLoop.RunFrames(30);
             customize.SelectBuildingSkin(1);
-            customize.OnAcceptButtonClick();
+            TapButton(customize, "AcceptButton");
             PlayerLoop.RunFrames(30);
             Assert.Equal("HouseRed", House.CurrentSkin);
             Assert.Equal(30, GameController.Instance.GetCoins());
@@ -130,7 +130,7 @@ namespace Game.Tests
             // BuildHouse's tooltip asks the player to follow the game; the player closes it.
             var followUs = Window<UIFollowUsPopup>("FollowUsPopup");
             Assert.True(followUs.IsWindowVisible());
-            followUs.CloseWindow();
+            TapButton(followUs, "CloseButton");
             PlayerLoop.RunFrames(30);
 
             // PaintHouse ends the day: its finish cutscene gives the day's reward (25 coins).

@@ -139,7 +139,7 @@ namespace Game.Tests
             Assert.Equal("20", window.serverLevelText.text);
             Assert.Equal(5, Storage.GetLocalSaves().progressData.Match3Level);
 
-            window.SelectServerSaves();
+            TapButton(window, "ServerSavesButton");
             window.askForSavesResolvePopup.selectButton.onClick.Invoke();
             Assert.Equal(20, Storage.GetLocalSaves().progressData.Match3Level);
         }

@@ -91,7 +91,7 @@ namespace Game.Tests
             WinFirstLevel();
             var levelComplete = Window<UILevelCompleteWindow>("LevelComplete");
             Assert.True(PlayerLoop.RunUntil(() => levelComplete.IsWindowCompletelyOpen(), 1200));
-            levelComplete.ButtonContinueAction();
+            TapButton(levelComplete, "buttonBlock/continueButton");
             var popup = Window<UISpecialOfferPopup>("SpecialOfferPopup");
             var streak = Window<UIBaseWindow>("StreakConditionPopup");
             // Back in the village the streak's popup comes first; the player closes it.
@@ -197,7 +197,7 @@ namespace Game.Tests
             WinLevel();
             var levelComplete = Window<UILevelCompleteWindow>("LevelComplete");
             Assert.True(PlayerLoop.RunUntil(() => levelComplete.IsWindowCompletelyOpen(), 1200));
-            levelComplete.ButtonContinueAction();
+            TapButton(levelComplete, "buttonBlock/continueButton");
 
             // Back in the village the event's window opens on the next stage, its level button playable again.
             Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen() && block.stage == 1, 3000));
@@ -262,7 +262,7 @@ namespace Game.Tests
             item.prices[0].button.onClick.Invoke();
             var customize = Window<UICustomizeBuildingShopWindow>("CustomizeBuildingShop");
             Assert.True(PlayerLoop.RunUntil(() => customize.IsWindowVisible(), 600));
-            customize.OnAcceptButtonClick();
+            TapButton(customize, "AcceptButton");
 
             Assert.Equal(0, Progress.Coins);
             Assert.Equal(global::Shop.Status.bought, item.Origin.status);
