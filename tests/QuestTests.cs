@@ -142,6 +142,17 @@ namespace Game.Tests
             reward.CloseWindow();
             PlayerLoop.RunFrames(30);
             Assert.Equal(55, GameController.Instance.GetCoins());
+
+            // Then PaintHouse's tooltip asks for a rating: rate does nothing until a star is tapped; four stars go to the store.
+            var rate = Window<UIRateUsPopup>("RateUsPopup");
+            Assert.True(rate.IsWindowVisible());
+            TapButton(rate, "RateButton");
+            Assert.True(rate.IsWindowVisible());
+            TapButton(rate, "Stars/Star4");
+            TapButton(rate, "RateButton");
+            PlayerLoop.RunFrames(30);
+            Assert.False(rate.IsWindowVisible());
+            Assert.True(StorageController.Instance.Progress.EverRatedUs);
         }
 
         [Fact]
