@@ -168,6 +168,9 @@ namespace Game.Tests
 
             UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
             Assert.True(PlayerLoop.RunUntil(Window<UIMaxMatch3LevelPopup>("MaxMatch3LevelPopup").IsWindowCompletelyOpen, 600));
+            // Its back button offers the infinity levels' event.
+            TapButton(Window<UIMaxMatch3LevelPopup>("MaxMatch3LevelPopup"), "BackButton");
+            Assert.True(PlayerLoop.RunUntil(Window<UIBaseWindow>("InfinityLevelsPopup").IsWindowCompletelyOpen, 600));
         }
 
         [Fact]

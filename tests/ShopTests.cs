@@ -130,7 +130,7 @@ namespace Game.Tests
             EventController events = GameController.Instance.EventController;
             Assert.True(PlayerLoop.RunUntil(() => events.Events.Count > 0 && events.Events.Values.All(x => x.IsStarted()), 600));
 
-            var kinds = new[] { "piggy_bank", "triple_hamster", "hamster", "line", "halloween", "christmas", "valentine", "fairy_tale", "streak", "infinity_levels", "TournamentEvent" };
+            var kinds = new[] { "piggy_bank", "triple_hamster", "hamster", "line", "halloween", "christmas", "valentine", "fairy_tale", "streak", "InfinityLevels", "TournamentEvent" };
             Assert.Equal(kinds.OrderBy(x => x), events.Events.Keys.OrderBy(x => x));
             Assert.Equal(kinds.OrderBy(x => x), Window<UIGameWindow>("GameUI").eventNotificationController.notifications.Keys.OrderBy(x => x));
         }
@@ -185,13 +185,13 @@ namespace Game.Tests
         public void WonInfinityLevelMovesItsBlockAndTheFullBlocksStage()
         {
             StartGame();
-            var infinity = (InfinityLevelsEventItem)GameController.Instance.EventController.GetByKey("infinity_levels");
+            var infinity = (InfinityLevelsEventItem)GameController.Instance.EventController.GetByKey("InfinityLevels");
             Assert.True(PlayerLoop.RunUntil(() => infinity.IsStarted(), 600));
             LevelBlock block = infinity.GetPart<InfinityLevelEventPart>().GetBlock();
             // The block's last level.
             block.currentLevel = block.maxLevel - 1;
             var popup = Window<UIInfinityLevelsPopup>("InfinityLevelsPopup");
-            Window<UIGameWindow>("GameUI").eventNotificationController.notifications["infinity_levels"].OnSelect();
+            Window<UIGameWindow>("GameUI").eventNotificationController.notifications["InfinityLevels"].OnSelect();
             Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen(), 600));
             popup.match3Button.button.onClick.Invoke();
             var tasks = Window<UIMatch3TaskWindow>("TasksForLevel");

@@ -29,7 +29,7 @@ public static partial class LocalGameServer
         new Scheduled { Id = "valentine", FromDay = 0, ToDay = 2 },
         new Scheduled { Id = "fairy_tale", FromDay = -1, ToDay = 5 },
         new Scheduled { Id = "streak", FromDay = 0, ToDay = 3 },
-        new Scheduled { Id = "infinity_levels", FromDay = -1, ToDay = 2 },
+        new Scheduled { Id = "InfinityLevels", FromDay = -1, ToDay = 2 },
         new Scheduled { Id = "TournamentEvent", FromDay = 0, ToDay = 7 },
         new Scheduled { Id = "piggy_bank_spring", FromDay = -10, ToDay = -3 }
     };
