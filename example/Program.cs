@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Core.InputModule.InputAdapter;
 using Match3Engine;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -68,11 +69,25 @@ public static class Program
                     return true;
                 })
                 && Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened())
+                && Run("the level's tutorial", () =>
+                {
+                    if (!UIMainController.Instance.GetWindow("Match3FUE").IsWindowCompletelyOpen())
+                    {
+                        return false;
+                    }
+                    // The player taps the tutorial's button, then swaps (2,2) to the right: the three cherries level 1 asks for.
+                    Tap(UIMainController.Instance.GetWindow("Match3FUE"), "closeButton");
+                    ((IGameInput)ControlAssistant.main).OnPointerSwap(FieldAssistant.main.GetSlot(2, 2), Side.Right);
+                    return true;
+                })
                 && Run("the level's end", () =>
                 {
-                    // The player leaves the level. The first level hides the HUD's settings panel with its quit
-                    // button (UIMatch3SettingsPanel.OnEnable): no tap leaves it, so the start calls the game's own quit.
-                    GameController.Instance.QuitMatch3Level();
+                    if (!UIMainController.Instance.GetWindow("LevelComplete").IsWindowCompletelyOpen())
+                    {
+                        return false;
+                    }
+                    // The player presses continue on the won level's window.
+                    Tap(UIMainController.Instance.GetWindow("LevelComplete"), "buttonBlock/continueButton");
                     return true;
                 })
                 && Run("the village again", InVillage);
