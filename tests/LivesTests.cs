@@ -68,14 +68,14 @@ namespace Game.Tests
         {
             StartGame();
             var locked = UIMainController.Instance.GetWindow<UIRewardLockedPopup>("RewandLockedPopup");
-            Hub.OnRewardChestButtonClick();
+            TapButton(Hub, "rewardChestButton");
             PlayerLoop.RunFrames(30);
             Assert.Equal("0/10", locked.levelsToComplete.text);
             locked.CloseWindow();
 
             Progress.Match3Level = 11;
             int coins = Progress.Coins;
-            Hub.OnRewardChestButtonClick();
+            TapButton(Hub, "rewardChestButton");
             PlayerLoop.RunFrames(30);
             UIRewardChestPopup chest = UIMainController.Instance.GetWindow<UIRewardChestPopup>("RewardChestPopup");
             TapButton(chest, "OpenAdditionalButton");
@@ -85,7 +85,7 @@ namespace Game.Tests
             Assert.Equal(1, Keys);
             Assert.True(GameController.Instance.IsInfiniteLivesActive<StandardLives>());
             TapButton(chest, "GetGiftButton");
-            Hub.OnRewardChestButtonClick();
+            TapButton(Hub, "rewardChestButton");
             PlayerLoop.RunFrames(30);
             Assert.Equal("10/20", locked.levelsToComplete.text);
         }
@@ -137,7 +137,7 @@ namespace Game.Tests
                 string[][] listed = { new[] { "Anna", "Ben" }, new[] { "Anna", "Ben" }, new[] { "Ben" } };
                 for (int open = 0; open < listed.Length; open++)
                 {
-                    Hub.notificationsPanel.GetComponentInChildren<UIHeartsNotificationElement>(true).OnButtonClick();
+                    TapButton(Hub, "notificationsPanel/heartsNotificationElement");
                     PlayerLoop.RunFrames(60);
                     Assert.True(inbox.IsWindowCompletelyOpen());
                     Assert.Equal(listed[open], inbox.RequestsContainer.GetAllItems().Values.Select(x => x.NameTextElement.text));
@@ -173,7 +173,7 @@ namespace Game.Tests
             }
             Assert.True(badge.activeInHierarchy);
 
-            badge.GetComponent<UIMailNotificationElement>().OnGetMailButton();
+            TapButton(Hub, "notificationsPanel/mailNotificationElement");
             PlayerLoop.RunFrames(30);
             var letter = UIMainController.Instance.GetWindow<UIMailPopup>("MailPopup").GetComponentInChildren<UIMailWithText>();
             Assert.Equal("Thank you for painting the house!", letter.mainText.text);

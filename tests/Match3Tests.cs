@@ -24,14 +24,16 @@ namespace Game.Tests
             PlayFromHub(() => FieldCamera.Instance.IsFieldShown, onTaskWindow);
         }
 
+        private const string LevelButton = "match3LevelButtonAnimation/TargetElement/Match3LevelButton";
+
         // The hub's level button and Play, until the level plays and the given condition holds.
         private static void PlayFromHub(System.Func<bool> until, System.Action onTaskWindow = null)
         {
-            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
+            TapButton(Window<UIGameWindow>("GameUI"), LevelButton);
             var task = UIMainController.Instance.GetWindow<UIMatch3TaskWindow>("TasksForLevel");
             PlayerLoop.RunUntil(task.IsWindowCompletelyOpen, 600);
             onTaskWindow?.Invoke();
-            task.StartLevel();
+            TapButton(task, "PlayButton");
             Assert.True(PlayerLoop.RunUntil(() => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && until(), 3600));
         }
 
@@ -110,7 +112,7 @@ namespace Game.Tests
             Assert.True(PlayerLoop.RunUntil(window.IsWindowCompletelyOpen, 60 * 40));
             Assert.False(LevelLoadController.Completed);
 
-            window.ButtonPlayAction();
+            TapButton(window, "PlayButton");
             PlayerLoop.RunFrames(10);
             Assert.Equal(90, GameController.Instance.GetCoins());
             Assert.InRange(SessionAssistant.Instance.TimeLeft, 14f, 15f);
@@ -132,7 +134,7 @@ namespace Game.Tests
             TapButton(unlocked, "ContinueButton");
             Assert.True(Program.Run("the village", Program.InVillage));
 
-            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
+            TapButton(Window<UIGameWindow>("GameUI"), LevelButton);
             var tutorial = Window<UIGameFUEWindow>("GameFUE");
             Assert.True(PlayerLoop.RunUntil(tutorial.IsWindowCompletelyOpen, 600));
             Tap(tutorial.fueObjectsRoot);
@@ -166,7 +168,7 @@ namespace Game.Tests
             PlayerLoop.RunFrames(120);
             TapButton(chest, "GetGiftButton");
 
-            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnStartMatch3ButtonClick();
+            TapButton(Window<UIGameWindow>("GameUI"), LevelButton);
             Assert.True(PlayerLoop.RunUntil(Window<UIMaxMatch3LevelPopup>("MaxMatch3LevelPopup").IsWindowCompletelyOpen, 600));
             // Its back button offers the infinity levels' event.
             TapButton(Window<UIMaxMatch3LevelPopup>("MaxMatch3LevelPopup"), "BackButton");

@@ -164,9 +164,9 @@ namespace Game.Tests
         // The player picks Deutsch in the settings' language menu.
         private static void ChooseGerman()
         {
-            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
+            TapButton(UIMainController.Instance.GetWindow("GameUI"), "topElementsAnimation/TargetElement/SettingsButton");
             var settings = UIMainController.Instance.GetWindow<UISettingsWindow>("Settings");
-            settings.OnSwitchLanguage();
+            TapButton(settings, "LanguageButton");
             PlayerLoop.RunFrames(2);
             settings.languageMenu.GetComponentsInChildren<UILanguageButton>().First(x => x.text.text == "Deutsch").button.onClick.Invoke();
         }
@@ -194,7 +194,7 @@ namespace Game.Tests
             Language.SwitchLanguage(LanguageCode.EN);
             Restart();
             Assert.Equal(LanguageCode.DE, Language.CurrentLanguage());
-            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnSettingsButtonClick();
+            TapButton(UIMainController.Instance.GetWindow("GameUI"), "topElementsAnimation/TargetElement/SettingsButton");
             Assert.Equal("Verbinden", UIMainController.Instance.GetWindow<UISettingsWindow>("Settings").GetComponentInChildren<TMPro.TMP_Text>().text);
         }
 
@@ -203,9 +203,9 @@ namespace Game.Tests
         {
             StartGame();
             ChooseGerman();
-            UIMainController.Instance.GetWindow<UISettingsWindow>("Settings").CloseWindow();
+            TapButton(UIMainController.Instance.GetWindow("Settings"), "CloseButton");
             PlayerLoop.RunFrames(60);
-            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OpenJournal();
+            TapButton(UIMainController.Instance.GetWindow("GameUI"), "journalButton");
             PlayerLoop.RunFrames(60);
 
             var card = UnityEngine.Object.FindObjectsOfType<UIQuestElement>().Single(x => x.gameObject.activeInHierarchy);
@@ -225,7 +225,7 @@ namespace Game.Tests
             Assert.Equal(1, GameController.Instance.GetCurrency(SoftCurrencyType.Halloween2018));
             var levelComplete = UIMainController.Instance.GetWindow<UILevelCompleteWindow>("LevelComplete");
             RunUntil(levelComplete.IsWindowCompletelyOpen);
-            levelComplete.ButtonContinueAction();
+            TapButton(levelComplete, "buttonBlock/continueButton");
             Assert.True(Program.Run("the village", Program.InVillage));
 
             // Halloween ends on the server while the player is away: its end counts the ticket into the first chest.

@@ -26,7 +26,7 @@ namespace Game.Tests
 
         private static void OpenJournal()
         {
-            Window<UIGameWindow>("GameUI").OpenJournal();
+            TapButton(Window<UIGameWindow>("GameUI"), "journalButton");
             PlayerLoop.RunFrames(60);
         }
 
@@ -110,9 +110,9 @@ namespace Game.Tests
             Assert.Equal(State.Complete, Quest("BuildHouse").Status);
             // The finish cutscene's tutorial step comes first: the player starts PaintHouse from the journal.
             var fue = Object.FindObjectOfType<UIFUEObjectOpenJournal>();
-            fue.OnJournalButtonClick();
+            TapButton(fue, "JournalButton");
             PlayerLoop.RunFrames(60);
-            fue.OnStartQuestButtonClick();
+            TapButton(fue, "Task");
             var customize = Window<UICustomizeBuildingWindow>("CustomizeBuilding");
             Assert.True(PlayerLoop.RunUntil(() => customize.IsWindowVisible(), 300));
             TapButton(customize, "AcceptButton");
@@ -121,7 +121,7 @@ namespace Game.Tests
 
             House.Object.GetComponent<BuildingInteract>().OnClick(null);
             PlayerLoop.RunFrames(30);
-            customize.SelectBuildingSkin(1);
+            customize.GetComponentsInChildren<UICustomizeBuildingElement>().Single(x => x.SkinOption.Name == "HouseRed").button.onClick.Invoke();
             TapButton(customize, "AcceptButton");
             PlayerLoop.RunFrames(30);
             Assert.Equal("HouseRed", House.CurrentSkin);
@@ -164,13 +164,13 @@ namespace Game.Tests
             Assert.True(fue.stages[0].stageElements.activeInHierarchy);
             Assert.Equal("Tap the journal to see your tasks.", Window<UIGameFUEWindow>("GameFUE").textElement.text);
 
-            fue.OnJournalButtonClick();
+            TapButton(fue, "JournalButton");
             PlayerLoop.RunFrames(60);
             Assert.True(Window<UIQuestJournalWindow>("Journal").IsWindowVisible());
             Assert.True(fue.stages[1].stageElements.activeInHierarchy);
             Assert.Equal("Tap the task to start it.", Window<UIGameFUEWindow>("GameFUE").textElement.text);
 
-            fue.OnStartQuestButtonClick();
+            TapButton(fue, "Task");
             PlayerLoop.RunFrames(60);
             Assert.False(Window<UIGameFUEWindow>("GameFUE").IsWindowVisible());
             Assert.Equal(State.Building, Quest("PaintHouse").Status);

@@ -166,7 +166,7 @@ namespace Game.Tests
             Application.LogCallback log = (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
             Application.logMessageReceived += log;
 
-            window.SelectServerSaves();
+            TapButton(window, "ServerSavesButton");
             window.askForSavesResolvePopup.selectButton.onClick.Invoke();
             RunUntil(() => result == ResolveResult.GetServerSaves);
             PlayerLoop.RunFrames(60);
@@ -175,7 +175,7 @@ namespace Game.Tests
             Assert.Equal(7, Assets.Scripts.Core.StorageController.Instance.Progress.Match3Level);
             Assert.DoesNotContain(errors, x => x.Contains("Object reference"));
 
-            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").OnCoinsButtonClick();
+            TapButton(UIMainController.Instance.GetWindow("GameUI"), "topElementsAnimation/TargetElement/CoinsButton");
             var bank = UIMainController.Instance.GetWindow<UIPackBankPopup>("BankPopup");
             RunUntil(() => bank.IsWindowCompletelyOpen());
             Assert.Contains(bank.GetComponentsInChildren<UISpecialPack>(), x => ((SpecialOffer)x._specialOffer).Id == "bank_pack");

@@ -50,7 +50,7 @@ namespace Game.Tests
         public void BankListsTheShippedPacksAndAnUnpaidPurchaseGrantsNothing()
         {
             StartGame();
-            Window<UIGameWindow>("GameUI").OnCoinsButtonClick();
+            TapButton(Window<UIGameWindow>("GameUI"), "topElementsAnimation/TargetElement/CoinsButton");
             var bank = Window<UIPackBankPopup>("BankPopup");
             PlayerLoop.RunUntil(() => bank.IsWindowCompletelyOpen(), 600);
             var rows = bank.pages[0].coinsContainer.GetAllItems();
@@ -59,7 +59,7 @@ namespace Game.Tests
             EventManager.AddHandler(payments);
             int coins = Progress.Coins;
 
-            rows["coins_3000"].OnButtonClick();
+            rows["coins_3000"].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             PlayerLoop.RunFrames(10);
             EventManager.RemoveHandler(payments);
 
@@ -196,7 +196,7 @@ namespace Game.Tests
             popup.match3Button.button.onClick.Invoke();
             var tasks = Window<UIMatch3TaskWindow>("TasksForLevel");
             Assert.True(PlayerLoop.RunUntil(() => tasks.IsWindowCompletelyOpen(), 600));
-            tasks.StartLevel();
+            TapButton(tasks, "PlayButton");
             WinLevel();
             var levelComplete = Window<UILevelCompleteWindow>("LevelComplete");
             Assert.True(PlayerLoop.RunUntil(() => levelComplete.IsWindowCompletelyOpen(), 1200));
@@ -215,7 +215,7 @@ namespace Game.Tests
         {
             StartGame();
             var journal = Window<UIQuestJournalWindow>("Journal");
-            journal.OpenWindow();
+            TapButton(Window<UIGameWindow>("GameUI"), "journalButton");
             Assert.True(PlayerLoop.RunUntil(() => journal.IsWindowCompletelyOpen(), 600));
             journal.TrainingButton.onClick.Invoke();
             Assert.True(PlayerLoop.RunUntil(() => Window<UIBaseWindow>("ContentLockedPopup").IsWindowCompletelyOpen(), 600));
@@ -224,14 +224,14 @@ namespace Game.Tests
             // The journal checks the quest as it opens.
             journal.CloseWindow();
             Assert.True(PlayerLoop.RunUntil(() => journal.IsWindowCompletelyClosed(), 600));
-            journal.OpenWindow();
+            TapButton(Window<UIGameWindow>("GameUI"), "journalButton");
 
             journal.TrainingButton.onClick.Invoke();
             journal.trainingTypeContainer.animalBtnsParent.GetComponentInChildren<UIAnimalSchoolElement>().btn.onClick.Invoke();
             journal.trainingTypeContainer.taskBtnsParent.GetComponentInChildren<UIAnimalSchoolTaskElement>().btn.onClick.Invoke();
             var tasks = Window<UIMatch3TaskWindow>("TasksForLevel");
             Assert.True(PlayerLoop.RunUntil(() => tasks.IsWindowCompletelyOpen(), 600));
-            tasks.StartLevel();
+            TapButton(tasks, "PlayButton");
             WinLevel();
             Assert.True(PlayerLoop.RunUntil(() => Window<UILevelCompleteWindow>("LevelComplete").IsWindowCompletelyOpen(), 1200));
 
@@ -248,10 +248,10 @@ namespace Game.Tests
             quest.Start();
             UIFUEObjectOpenShop fue = null;
             Assert.True(PlayerLoop.RunUntil(() => (fue = UnityEngine.Object.FindObjectOfType<UIFUEObjectOpenShop>()) != null, 600));
-            fue.OnJournalAction();
+            TapButton(fue, "JournalButton");
             var journal = Window<UIQuestJournalWindow>("Journal");
             Assert.True(PlayerLoop.RunUntil(() => journal.IsWindowCompletelyOpen(), 600));
-            fue.OnShopAction();
+            TapButton(fue, "ShopTab");
             var item = journal.shopTypeContainer.shopItemsPanel.containers.Single().GetAllItems()["HouseRed"];
             Assert.Equal("100", item.prices[0].priceText.text);
             GameController.Instance.TrySubstractCurrency(60, SoftCurrencyType.Coins);
@@ -260,7 +260,7 @@ namespace Game.Tests
             PlayerLoop.RunFrames(30);
             Assert.True(Window<UIBaseWindow>("BankPopup").IsWindowVisible());
             Assert.Equal(40, Progress.Coins);
-            Window<UIBaseWindow>("BankPopup").CloseWindow();
+            TapButton(Window<UIBaseWindow>("BankPopup"), "CloseButton");
             GameController.Instance.AddCurrency(60, SoftCurrencyType.Coins);
             item.prices[0].button.onClick.Invoke();
             var customize = Window<UICustomizeBuildingShopWindow>("CustomizeBuildingShop");
