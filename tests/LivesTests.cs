@@ -51,13 +51,13 @@ namespace Game.Tests
             Assert.True(popup.IsWindowCompletelyOpen());
             int coins = Progress.Coins;
 
-            popup.ApplyReward();
+            TapButton(popup, "layout/Day" + popup.rewardDay);
             PlayerLoop.RunFrames(60);
             Assert.Equal(coins + 20, Progress.Coins);
 
             popup.OpenPopup();
             PlayerLoop.RunFrames(60);
-            popup.ApplyReward();
+            TapButton(popup, "layout/Day" + popup.rewardDay);
             bonus.Subscribe();
             PlayerLoop.RunFrames(60);
             Assert.Equal(coins + 20, Progress.Coins);
@@ -71,7 +71,7 @@ namespace Game.Tests
             TapButton(Hub, "rewardChestButton");
             PlayerLoop.RunFrames(30);
             Assert.Equal("0/10", locked.levelsToComplete.text);
-            locked.CloseWindow();
+            TapButton(locked, "CloseButton");
 
             Progress.Match3Level = 11;
             int coins = Progress.Coins;

@@ -45,7 +45,7 @@ namespace Game.Tests
         private static void BuildTheHouse()
         {
             StartBuildHouse();
-            Window<UISpeedUpPopup>("SpeedUpPopup").OnAcceptButtonClick();
+            TapButton(Window<UISpeedUpPopup>("SpeedUpPopup"), "AcceptButton");
             PlayerLoop.RunFrames(30);
             House.Object.GetComponent<BuildingInteract>().OnClick(null);
             PlayerLoop.RunFrames(60);
@@ -58,20 +58,20 @@ namespace Game.Tests
             Assert.Equal(State.Building, Quest("ClearPath").Status);
             OpenJournal();
             Assert.Equal(3, Window<UIQuestJournalWindow>("Journal").questJournal.dailyQuestProgress.GetComponent<UnityEngine.UI.Slider>().maxValue);
-            Card("ClearPath").OnButtonFinishClick();
+            TapButton(Card("ClearPath"), "goFinishZeroQuest");
             PlayerLoop.RunFrames(60);
             Assert.Equal(State.Available, Quest("BuildHouse").Status);
 
             OpenJournal();
-            Card("BuildHouse").OnButtonCompleteClick();
+            TapButton(Card("BuildHouse"), "ButtonComplete");
             PlayerLoop.RunFrames(30);
             Assert.True(Window<UINotEnoughKeysWindow>("NotEnoughKeys").IsWindowVisible());
             Assert.Equal(State.Available, Quest("BuildHouse").Status);
 
-            Window<UINotEnoughKeysWindow>("NotEnoughKeys").CloseWindow();
+            TapButton(Window<UINotEnoughKeysWindow>("NotEnoughKeys"), "CloseButton");
             GameController.Instance.AddCurrency(3, SoftCurrencyType.Stars);
             OpenJournal();
-            Card("BuildHouse").OnButtonCompleteClick();
+            TapButton(Card("BuildHouse"), "ButtonComplete");
             PlayerLoop.RunFrames(60);
             Assert.Equal(State.Building, Quest("BuildHouse").Status);
             Assert.Equal(2, GameController.Instance.GetCurrency(SoftCurrencyType.Stars));
@@ -135,11 +135,11 @@ namespace Game.Tests
 
             // PaintHouse ends the day: its finish cutscene gives the day's reward (25 coins).
             OpenJournal();
-            Card("PaintHouse").OnButtonFinishClick();
+            TapButton(Card("PaintHouse"), "goFinishZeroQuest");
             PlayerLoop.RunFrames(60);
             var reward = Window<UIDayCompletedRewardPopup>("DayCompletedRewardPopup");
             Assert.True(reward.IsWindowVisible());
-            reward.CloseWindow();
+            TapButton(reward, "_backButton");
             PlayerLoop.RunFrames(30);
             Assert.Equal(55, GameController.Instance.GetCoins());
 
