@@ -68,7 +68,10 @@ namespace Game.Tests
             Assert.True(Window<UINotEnoughKeysWindow>("NotEnoughKeys").IsWindowVisible());
             Assert.Equal(State.Available, Quest("BuildHouse").Status);
 
-            TapButton(Window<UINotEnoughKeysWindow>("NotEnoughKeys"), "CloseButton");
+            // Its continue offers a level, which pays stars.
+            TapButton(Window<UINotEnoughKeysWindow>("NotEnoughKeys"), "Continue");
+            Assert.True(PlayerLoop.RunUntil(Window<UIMatch3TaskWindow>("TasksForLevel").IsWindowCompletelyOpen, 120));
+            TapButton(Window<UIMatch3TaskWindow>("TasksForLevel"), "CloseButton");
             GameController.Instance.AddCurrency(3, SoftCurrencyType.Stars);
             OpenJournal();
             TapButton(Card("BuildHouse"), "ButtonComplete");

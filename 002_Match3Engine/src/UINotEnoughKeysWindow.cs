@@ -54,9 +54,9 @@ public class UINotEnoughKeysWindow : UIBaseWindow
         
         switch (currencyType)
         {
-            // Gold starts a regular match-3 game; every other currency starts an event game named
-            // after that currency.
-            case SoftCurrencyType.Gold:
+            // Stars, which levels pay, start a regular match-3 game; every other currency starts an
+            // event game named after that currency.
+            case SoftCurrencyType.Stars:
                 _gameUI.OnStartMatch3ButtonClick(Match3Engine.Match3Type.Default);
                 break;
             default:
