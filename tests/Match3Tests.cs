@@ -156,7 +156,7 @@ namespace Game.Tests
             {
                 if (offer.IsWindowCompletelyOpen())
                 {
-                    offer.CloseWindow();
+                    TapButton(offer, "CloseButton");
                 }
                 return cutscene.IsWindowCompletelyOpen();
             }, 3600));
@@ -213,7 +213,7 @@ namespace Game.Tests
         {
             StartLevel(0, () =>
             {
-                Window<UIMatch3TaskWindow>("TasksForLevel").BuyBoostA();
+                TapButton(Window<UIMatch3TaskWindow>("TasksForLevel"), "Boosters/TwoBombs");
                 TapButton(Window<UIBuyBoosterWindow>("BuyBooster"), "BuyButton");
             });
             var tutorial = Window<UIMatch3FUEWindow>("Match3FUE");
@@ -222,9 +222,9 @@ namespace Game.Tests
             PlayerLoop.RunFor(2f);
             Assert.Equal(2, FieldAssistant.main.allSlots.Count(s => s.GetChip() is SwapRocket));
 
-            HUDController.Instance.hammerButton.OnButtonClickAction();
+            HUDController.Instance.hammerButton.ActivateButton.onClick.Invoke();
             TapButton(Window<UIBuyBoosterWindow>("BuyBooster"), "BuyButton");
-            HUDController.Instance.hammerButton.OnButtonClickAction();
+            HUDController.Instance.hammerButton.ActivateButton.onClick.Invoke();
             var chip = FieldAssistant.main.allSlots.Select(s => s.GetChip()).First(c => c is SimpleChip);
             ((IGameInput)ControlAssistant.main).OnPointerClick(chip.parentSlot.slot);
             PlayerLoop.RunFor(3f);

@@ -73,12 +73,12 @@ namespace Game.Tests
             LocalGameServer.EndRounds();
             Restart();
             var result = UIMainController.Instance.GetWindow<UITournamentRewardPopup>("TournamentRewardPopup");
-            RunUntil(result.IsWindowVisible);
-            result.CloseWindow();
+            RunUntil(() => result.transform.Find("_tapToContinueButton").gameObject.activeSelf);
+            TapButton(result, "_tapToContinueButton");
             // Then the round's league.
             var league = UIMainController.Instance.GetWindow<UIBaseWindow>("TournamentResultPopup");
             RunUntil(league.IsWindowCompletelyOpen);
-            league.CloseWindow();
+            TapButton(league, "CloseButton");
             RunUntil(() => ((TournamentEventItem)GameController.Instance.EventController.Events["TournamentEvent"]).GetFirstTournamentProcessed() == null);
             Assert.Equal(200, GameController.Instance.GetCoins());
             Assert.Equal(102, Answer<UserTournamentResponce>(x => GameServer.Instance.TournamentServer.FinishTournament(day.id, x)).code);
@@ -97,7 +97,7 @@ namespace Game.Tests
             Restart();
             Score(4);
 
-            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").eventNotificationController.notifications["TournamentEvent"].OnSelect();
+            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").eventNotificationController.notifications["TournamentEvent"].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             var popup = UIMainController.Instance.GetWindow<UITournamentPopup>("TournamentPopup");
             RunUntil(popup.IsWindowCompletelyOpen);
             PlayerLoop.RunFrames(60);
@@ -120,11 +120,11 @@ namespace Game.Tests
 
             var result = UIMainController.Instance.GetWindow<UITournamentFinishPopup>("TournamentResultPopup");
             var prize = UIMainController.Instance.GetWindow<UIBaseWindow>("TournamentRewardPopup");
-            RunUntil(prize.IsWindowCompletelyOpen);
-            prize.CloseWindow();
+            RunUntil(() => prize.IsWindowCompletelyOpen() && prize.transform.Find("_tapToContinueButton").gameObject.activeSelf);
+            TapButton(prize, "_tapToContinueButton");
             RunUntil(result.IsWindowCompletelyOpen);
             Assert.Equal(new[] { "Well done!", "Bronze League", "You stay in your league." }, new[] { result.popupTitle.text, result.leagueName.text, result.description.text });
-            result.CloseWindow();
+            TapButton(result, "CloseButton");
             RunUntil(result.IsWindowCompletelyClosed);
             Assert.Equal(200, GameController.Instance.GetCoins());
             Assert.DoesNotContain("TournamentEvent", UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").eventNotificationController.notifications.Keys);

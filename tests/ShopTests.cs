@@ -99,7 +99,7 @@ namespace Game.Tests
             {
                 if (streak.IsWindowCompletelyOpen())
                 {
-                    streak.CloseWindow();
+                    TapButton(streak, "CloseButton");
                 }
                 return popup.IsWindowCompletelyOpen();
             }, 3000));
@@ -108,7 +108,7 @@ namespace Game.Tests
             var timer = TimeSpan.FromSeconds(offer.GetSecondsLeft());
             Assert.Equal(string.Format("{0:00}:{1:00}:", (int)timer.TotalHours, timer.Minutes), popup.GetComponentsInChildren<TMPro.TMP_Text>(true).Single(x => x.name == "_timerTextElement").text.Substring(0, 6));
 
-            popup.OnBuyButtonClick();
+            TapButton(popup, "BuyButton");
             PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen() && ((SpecialOffer)popup._specialOffer).Id != "starter_pack", 600);
             Assert.Equal("coins_for_boosters", ((SpecialOffer)popup._specialOffer).Id);
             // Its price is its coins; no old price shows.
@@ -117,7 +117,7 @@ namespace Game.Tests
             int coins = Progress.Coins;
             int bombs = GameController.Instance.GetBoosterCount(BoosterType.TwoBombs);
 
-            popup.OnBuyButtonClick();
+            TapButton(popup, "BuyButton");
 
             Assert.Equal(coins - 100, Progress.Coins);
             Assert.Equal(bombs + 2, GameController.Instance.GetBoosterCount(BoosterType.TwoBombs));
@@ -170,7 +170,11 @@ namespace Game.Tests
             var fairyTale = (global::FairyTale.FairyTaleEventItem)GameController.Instance.EventController.GetByKey("fairy_tale");
             Assert.True(PlayerLoop.RunUntil(() => fairyTale.IsStarted(), 600));
             var book = fairyTale.GetFairyTaleMainPopup();
-            book.OpenWindow();
+            // The hub's event button opens its start popup, whose play button opens the book.
+            Window<UIGameWindow>("GameUI").eventNotificationController.notifications["fairy_tale"].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            var start = Window<UIFairyTaleStartPopup>("FairyTaleStartPopup");
+            Assert.True(PlayerLoop.RunUntil(() => start.IsWindowCompletelyOpen(), 600));
+            start.playButton.onClick.Invoke();
             book.GetComponentInChildren<UIMatch3FairyTaleEventButton>().button.onClick.Invoke();
             var tasks = Window<UIEventsMatch3TasksWindow>("EventTasksForLevel");
             Assert.True(PlayerLoop.RunUntil(() => tasks.IsWindowCompletelyOpen(), 600));
@@ -191,7 +195,7 @@ namespace Game.Tests
             // The block's last level.
             block.currentLevel = block.maxLevel - 1;
             var popup = Window<UIInfinityLevelsPopup>("InfinityLevelsPopup");
-            Window<UIGameWindow>("GameUI").eventNotificationController.notifications["InfinityLevels"].OnSelect();
+            Window<UIGameWindow>("GameUI").eventNotificationController.notifications["InfinityLevels"].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen(), 600));
             popup.match3Button.button.onClick.Invoke();
             var tasks = Window<UIMatch3TaskWindow>("TasksForLevel");
@@ -219,10 +223,10 @@ namespace Game.Tests
             Assert.True(PlayerLoop.RunUntil(() => journal.IsWindowCompletelyOpen(), 600));
             journal.TrainingButton.onClick.Invoke();
             Assert.True(PlayerLoop.RunUntil(() => Window<UIBaseWindow>("ContentLockedPopup").IsWindowCompletelyOpen(), 600));
-            Window<UIBaseWindow>("ContentLockedPopup").CloseWindow();
+            TapButton(Window<UIBaseWindow>("ContentLockedPopup"), "CloseButton");
             Assets.Scripts.Quests.QuestSystem.Instance.GetQuestByName("PaintHouse").Status = Assets.Scripts.Quests.Quest.State.Complete;
             // The journal checks the quest as it opens.
-            journal.CloseWindow();
+            TapButton(journal, "_backTab");
             Assert.True(PlayerLoop.RunUntil(() => journal.IsWindowCompletelyClosed(), 600));
             TapButton(Window<UIGameWindow>("GameUI"), "journalButton");
 
@@ -286,7 +290,7 @@ namespace Game.Tests
             quest.Start();
             var progress = Window<UIBaseWindow>("BuildingProgressPopup");
             Assert.True(PlayerLoop.RunUntil(() => progress.IsWindowCompletelyOpen(), 600));
-            progress.CloseWindow();
+            TapButton(progress, "CloseButton");
             Assert.Equal(Business.BusinessItem.State.Built, bakery.state);
             Assert.True(bakery.Ready());
             int boosters = Boosters;
@@ -300,7 +304,7 @@ namespace Game.Tests
             Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen(), 600));
             var chests = popup.GetComponentsInChildren<UIAnimatedSendingChest>();
             Assert.Equal(3, chests.Length);
-            chests[0].Click();
+            TapButton(chests[0], "button");
 
             Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyClosed(), 1200));
             Assert.Equal(boosters + chests[0].Products[0].Count, Boosters);
