@@ -23,6 +23,7 @@ namespace Game.Tests
             typeof(GameServer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(GameController).GetField("OnChapterSwitchEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(UIMainController).GetField("OnWindowAdded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(MobileStorePaymentSystem).GetField("_mStoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             GlobalStorageController.Instance.LocalStorage.ClearSave();
             Scenes.Register();
             SceneManager.LoadScene("GameStart");

@@ -43,6 +43,9 @@ namespace Game.Tests
             // The server client too: the one left would poll through an earlier game's destroyed updater, stay offline
             // and keep the boot logging in again.
             typeof(GameServer).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // The store too: initialized by an earlier game, it would have the offers' reply look up products this game's
+            // IapController has not read yet (StoreSpecialOffer.IsAvailableOnLocation).
+            typeof(MobileStorePaymentSystem).GetField("_mStoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             LocalGameServer.Start(18080);
             Program.AcceptNativeDialogs();
             Scenes.Register();
