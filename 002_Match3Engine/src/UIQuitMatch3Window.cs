@@ -85,7 +85,6 @@ public class UIQuitMatch3Window : UIBaseWindow
 		livesIconView.sprite = MonoSingleton<GameController>.Instance.GetLoseLifeSprite();
 		livesIcon.SetActive(!isInfinityLives);
 		infinityLivesIcon.SetActive(isInfinityLives);
-		livesDescription.text = ((!isInfinityLives) ? Language.Get(LIVES_TEXT, "Match3") : Language.Get(LIVES_INFINITY_TEXT, "Facebook"));
 	}
 
 	private string GetInfinityLivesTimeLeftString()
