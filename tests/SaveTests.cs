@@ -161,9 +161,10 @@ namespace Game.Tests
             new SavesConflictResolver().ResolveSaveConflictOnStart(account, x => result = x);
             var window = UIMainController.Instance.GetWindow<UISavesResolver>("SavesResolverWindow");
             RunUntil(() => window.IsWindowCompletelyOpen());
-            // The offers' reply read after the reload logs what it throws as an error (OnGotSpecialOffers).
+            // The offers' reply read after the reload logs what it throws as an error (OnGotSpecialOffers), a frame's
+            // Update as an exception (the event's lives).
             var errors = new System.Collections.Generic.List<string>();
-            Application.LogCallback log = (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
+            Application.LogCallback log = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
             Application.logMessageReceived += log;
 
             window.SelectServerSaves();

@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the game's scene singletons. Instance answers the object already in the scene, or makes
-/// one on a new GameObject; HasInstance only looks. Init runs once per singleton: from Awake, or on
-/// first lookup when a subclass hides Awake with its own.
+/// one on a new GameObject, kept across scene loads; HasInstance only looks. Init runs once per
+/// singleton: from Awake, or on first lookup when a subclass hides Awake with its own. A copy that
+/// a reloaded scene brings beside the kept one (GameController in ZooScene) removes itself on Awake.
 /// </summary>
 public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
 {
@@ -28,6 +29,7 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
         {
             // AddComponent runs Awake, which registers the new object and calls Init.
             instance = new GameObject(typeof(T).Name).AddComponent<T>();
+            DontDestroyOnLoad(instance.gameObject);
             instance.Register();
         }
         return instance;
@@ -61,6 +63,11 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
 
     protected virtual void Awake()
     {
+        if (_instance != null && _instance != this)
+        {
+            DestroyImmediate(this);
+            return;
+        }
         Register();
     }
 
