@@ -220,7 +220,7 @@ namespace Game.Tests
             RunUntil(() => GameController.Instance.EventController.GetByKey("halloween").IsStarted());
             // The first level (a Halloween level too), won by the swap of (2,2) to the right.
             SceneLoader.Instance.TryStartMatch3();
-            Assert.True(Program.Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened()));
+            Assert.True(Program.Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened() && FieldCamera.Instance.IsFieldShown));
             ((IGameInput)ControlAssistant.main).OnPointerSwap(FieldAssistant.main.GetSlot(2, 2), Side.Right);
             RunUntil(() => LevelLoadController.Completed);
             Assert.Equal(1, GameController.Instance.GetCurrency(SoftCurrencyType.Halloween2018));

@@ -79,7 +79,7 @@ namespace Game.Tests
         // The level started wins by the first level's swap (the event and training levels are its copies).
         private static void WinLevel()
         {
-            Assert.True(Program.Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened()));
+            Assert.True(Program.Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened() && FieldCamera.Instance.IsFieldShown));
             ((IGameInput)ControlAssistant.main).OnPointerSwap(FieldAssistant.main.GetSlot(2, 2), Side.Right);
             Assert.True(PlayerLoop.RunUntil(() => LevelLoadController.Completed, 1200));
         }

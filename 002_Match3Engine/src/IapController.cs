@@ -67,8 +67,6 @@ public class IapController : MonoSingleton<IapController>
     protected override void Init()
     {
         base.Init();
-        // Kept across scene loads as GameController, which makes it once and reads its products once.
-        DontDestroyOnLoad(gameObject);
         Internal = new IAPInternal();
         PaymentSystem = new GoogleSStorePaymentSystem();
         ProductsStorage = new IAPProductsStorage();
