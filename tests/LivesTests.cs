@@ -51,13 +51,13 @@ namespace Game.Tests
             Assert.True(popup.IsWindowCompletelyOpen());
             int coins = Progress.Coins;
 
-            TapButton(popup, "layout/Day" + popup.rewardDay);
+            Program.Tap(popup, "layout/Day" + popup.rewardDay);
             PlayerLoop.RunFrames(60);
             Assert.Equal(coins + 20, Progress.Coins);
 
             popup.OpenPopup();
             PlayerLoop.RunFrames(60);
-            TapButton(popup, "layout/Day" + popup.rewardDay);
+            Program.Tap(popup, "layout/Day" + popup.rewardDay);
             bonus.Subscribe();
             PlayerLoop.RunFrames(60);
             Assert.Equal(coins + 20, Progress.Coins);
@@ -68,24 +68,24 @@ namespace Game.Tests
         {
             StartGame();
             var locked = UIMainController.Instance.GetWindow<UIRewardLockedPopup>("RewandLockedPopup");
-            TapButton(Hub, "rewardChestButton");
+            Program.Tap(Hub, "rewardChestButton");
             PlayerLoop.RunFrames(30);
             Assert.Equal("0/10", locked.levelsToComplete.text);
-            TapButton(locked, "CloseButton");
+            Program.Tap(locked, "CloseButton");
 
             Progress.Match3Level = 11;
             int coins = Progress.Coins;
-            TapButton(Hub, "rewardChestButton");
+            Program.Tap(Hub, "rewardChestButton");
             PlayerLoop.RunFrames(30);
             UIRewardChestPopup chest = UIMainController.Instance.GetWindow<UIRewardChestPopup>("RewardChestPopup");
-            TapButton(chest, "OpenAdditionalButton");
+            Program.Tap(chest, "OpenAdditionalButton");
             PlayerLoop.RunFrames(120);
 
             Assert.Equal(coins + 100, Progress.Coins);
             Assert.Equal(1, Keys);
             Assert.True(GameController.Instance.IsInfiniteLivesActive<StandardLives>());
-            TapButton(chest, "GetGiftButton");
-            TapButton(Hub, "rewardChestButton");
+            Program.Tap(chest, "GetGiftButton");
+            Program.Tap(Hub, "rewardChestButton");
             PlayerLoop.RunFrames(30);
             Assert.Equal("10/20", locked.levelsToComplete.text);
         }
@@ -137,7 +137,7 @@ namespace Game.Tests
                 string[][] listed = { new[] { "Anna", "Ben" }, new[] { "Anna", "Ben" }, new[] { "Ben" } };
                 for (int open = 0; open < listed.Length; open++)
                 {
-                    TapButton(Hub, "notificationsPanel/heartsNotificationElement");
+                    Program.Tap(Hub, "notificationsPanel/heartsNotificationElement");
                     PlayerLoop.RunFrames(60);
                     Assert.True(inbox.IsWindowCompletelyOpen());
                     Assert.Equal(listed[open], inbox.RequestsContainer.GetAllItems().Values.Select(x => x.NameTextElement.text));
@@ -147,7 +147,7 @@ namespace Game.Tests
                         PlayerLoop.RunFrames(30);
                         Assert.Equal(4, game.GetLivesAmount());
                     }
-                    TapButton(inbox, "CloseButton");
+                    Program.Tap(inbox, "CloseButton");
                     PlayerLoop.RunFrames(30);
                 }
             }
@@ -173,12 +173,12 @@ namespace Game.Tests
             }
             Assert.True(badge.activeInHierarchy);
 
-            TapButton(Hub, "notificationsPanel/mailNotificationElement");
+            Program.Tap(Hub, "notificationsPanel/mailNotificationElement");
             PlayerLoop.RunFrames(30);
             var letter = UIMainController.Instance.GetWindow<UIMailPopup>("MailPopup").GetComponentInChildren<UIMailWithText>();
             Assert.Equal("Thank you for painting the house!", letter.mainText.text);
             Assert.False(badge.activeInHierarchy);
-            TapButton(letter, "ActionButton");
+            Program.Tap(letter, "ActionButton");
             PlayerLoop.RunFrames(30);
             Assert.False(UIMainController.Instance.GetWindow("MailPopup").IsWindowVisible());
         }

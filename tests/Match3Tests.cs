@@ -29,11 +29,11 @@ namespace Game.Tests
         // The hub's level button and Play, until the level plays and the given condition holds.
         private static void PlayFromHub(System.Func<bool> until, System.Action onTaskWindow = null)
         {
-            TapButton(Window<UIGameWindow>("GameUI"), LevelButton);
+            Program.Tap(Window<UIGameWindow>("GameUI"), LevelButton);
             var task = UIMainController.Instance.GetWindow<UIMatch3TaskWindow>("TasksForLevel");
             PlayerLoop.RunUntil(task.IsWindowCompletelyOpen, 600);
             onTaskWindow?.Invoke();
-            TapButton(task, "PlayButton");
+            Program.Tap(task, "PlayButton");
             Assert.True(PlayerLoop.RunUntil(() => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && until(), 3600));
         }
 
@@ -64,7 +64,7 @@ namespace Game.Tests
         {
             var window = Window<UILevelCompleteWindow>("LevelComplete");
             Assert.True(PlayerLoop.RunUntil(window.IsWindowCompletelyOpen, 3600));
-            TapButton(window, "buttonBlock/continueButton");
+            Program.Tap(window, "buttonBlock/continueButton");
         }
 
         [Fact]
@@ -112,7 +112,7 @@ namespace Game.Tests
             Assert.True(PlayerLoop.RunUntil(window.IsWindowCompletelyOpen, 60 * 40));
             Assert.False(LevelLoadController.Completed);
 
-            TapButton(window, "PlayButton");
+            Program.Tap(window, "PlayButton");
             PlayerLoop.RunFrames(10);
             Assert.Equal(90, GameController.Instance.GetCoins());
             Assert.InRange(SessionAssistant.Instance.TimeLeft, 14f, 15f);
@@ -131,10 +131,10 @@ namespace Game.Tests
             var unlocked = Window<UIBoosterUnlockedWindow>("BoosterUnlocked");
             Assert.True(PlayerLoop.RunUntil(unlocked.IsWindowCompletelyOpen, 3600));
             Assert.Equal(3, GameController.Instance.GetBoosterCount(BoosterType.DynamiteAndLightning));
-            TapButton(unlocked, "ContinueButton");
+            Program.Tap(unlocked, "ContinueButton");
             Assert.True(Program.Run("the village", Program.InVillage));
 
-            TapButton(Window<UIGameWindow>("GameUI"), LevelButton);
+            Program.Tap(Window<UIGameWindow>("GameUI"), LevelButton);
             var tutorial = Window<UIGameFUEWindow>("GameFUE");
             Assert.True(PlayerLoop.RunUntil(tutorial.IsWindowCompletelyOpen, 600));
             Tap(tutorial.fueObjectsRoot);
@@ -156,7 +156,7 @@ namespace Game.Tests
             {
                 if (offer.IsWindowCompletelyOpen())
                 {
-                    TapButton(offer, "CloseButton");
+                    Program.Tap(offer, "CloseButton");
                 }
                 return cutscene.IsWindowCompletelyOpen();
             }, 3600));
@@ -164,14 +164,14 @@ namespace Game.Tests
             var chest = Window<UIRewardChestPopup>("RewardChestPopup");
             Assert.True(PlayerLoop.RunUntil(chest.IsWindowCompletelyOpen, 600));
             Assert.True(Match3ChestRewardController.Instance.ChestCutsceneIsShown);
-            TapButton(chest, "OpenAdditionalButton");
+            Program.Tap(chest, "OpenAdditionalButton");
             PlayerLoop.RunFrames(120);
-            TapButton(chest, "GetGiftButton");
+            Program.Tap(chest, "GetGiftButton");
 
-            TapButton(Window<UIGameWindow>("GameUI"), LevelButton);
+            Program.Tap(Window<UIGameWindow>("GameUI"), LevelButton);
             Assert.True(PlayerLoop.RunUntil(Window<UIMaxMatch3LevelPopup>("MaxMatch3LevelPopup").IsWindowCompletelyOpen, 600));
             // Its back button offers the infinity levels' event.
-            TapButton(Window<UIMaxMatch3LevelPopup>("MaxMatch3LevelPopup"), "BackButton");
+            Program.Tap(Window<UIMaxMatch3LevelPopup>("MaxMatch3LevelPopup"), "BackButton");
             Assert.True(PlayerLoop.RunUntil(Window<UIBaseWindow>("InfinityLevelsPopup").IsWindowCompletelyOpen, 600));
         }
 
@@ -201,7 +201,7 @@ namespace Game.Tests
             Assert.All(cherries, c => Assert.True(c == null));
             Assert.All(FieldAssistant.main.allSlots, s => Assert.True(s.GetChip() != null));
 
-            TapButton(window, "PlayButtonTransform");
+            Program.Tap(window, "PlayButtonTransform");
             PlayerLoop.RunFrames(10);
             Assert.Equal(90, GameController.Instance.GetCoins());
             Assert.Equal(5, SessionAssistant.Instance.MovesCount);
@@ -213,8 +213,8 @@ namespace Game.Tests
         {
             StartLevel(0, () =>
             {
-                TapButton(Window<UIMatch3TaskWindow>("TasksForLevel"), "Boosters/TwoBombs");
-                TapButton(Window<UIBuyBoosterWindow>("BuyBooster"), "BuyButton");
+                Program.Tap(Window<UIMatch3TaskWindow>("TasksForLevel"), "Boosters/TwoBombs");
+                Program.Tap(Window<UIBuyBoosterWindow>("BuyBooster"), "BuyButton");
             });
             var tutorial = Window<UIMatch3FUEWindow>("Match3FUE");
             PlayerLoop.RunUntil(tutorial.IsWindowCompletelyOpen, 600);
@@ -223,7 +223,7 @@ namespace Game.Tests
             Assert.Equal(2, FieldAssistant.main.allSlots.Count(s => s.GetChip() is SwapRocket));
 
             HUDController.Instance.hammerButton.ActivateButton.onClick.Invoke();
-            TapButton(Window<UIBuyBoosterWindow>("BuyBooster"), "BuyButton");
+            Program.Tap(Window<UIBuyBoosterWindow>("BuyBooster"), "BuyButton");
             HUDController.Instance.hammerButton.ActivateButton.onClick.Invoke();
             var chip = FieldAssistant.main.allSlots.Select(s => s.GetChip()).First(c => c is SimpleChip);
             ((IGameInput)ControlAssistant.main).OnPointerClick(chip.parentSlot.slot);

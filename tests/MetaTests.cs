@@ -75,11 +75,11 @@ namespace Game.Tests
             Restart();
             var result = UIMainController.Instance.GetWindow<UITournamentRewardPopup>("TournamentRewardPopup");
             RunUntil(() => result.transform.Find("_tapToContinueButton").gameObject.activeSelf);
-            TapButton(result, "_tapToContinueButton");
+            Program.Tap(result, "_tapToContinueButton");
             // Then the round's league.
             var league = UIMainController.Instance.GetWindow<UIBaseWindow>("TournamentResultPopup");
             RunUntil(league.IsWindowCompletelyOpen);
-            TapButton(league, "CloseButton");
+            Program.Tap(league, "CloseButton");
             RunUntil(() => ((TournamentEventItem)GameController.Instance.EventController.Events["TournamentEvent"]).GetFirstTournamentProcessed() == null);
             Assert.Equal(200, GameController.Instance.GetCoins());
             Assert.Equal(102, Answer<UserTournamentResponce>(x => GameServer.Instance.TournamentServer.FinishTournament(day.id, x)).code);
@@ -122,10 +122,10 @@ namespace Game.Tests
             var result = UIMainController.Instance.GetWindow<UITournamentFinishPopup>("TournamentResultPopup");
             var prize = UIMainController.Instance.GetWindow<UIBaseWindow>("TournamentRewardPopup");
             RunUntil(() => prize.IsWindowCompletelyOpen() && prize.transform.Find("_tapToContinueButton").gameObject.activeSelf);
-            TapButton(prize, "_tapToContinueButton");
+            Program.Tap(prize, "_tapToContinueButton");
             RunUntil(result.IsWindowCompletelyOpen);
             Assert.Equal(new[] { "Well done!", "Bronze League", "You stay in your league." }, new[] { result.popupTitle.text, result.leagueName.text, result.description.text });
-            TapButton(result, "CloseButton");
+            Program.Tap(result, "CloseButton");
             RunUntil(result.IsWindowCompletelyClosed);
             Assert.Equal(200, GameController.Instance.GetCoins());
             Assert.DoesNotContain("TournamentEvent", UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").eventNotificationController.notifications.Keys);
@@ -165,9 +165,9 @@ namespace Game.Tests
         // The player picks Deutsch in the settings' language menu.
         private static void ChooseGerman()
         {
-            TapButton(UIMainController.Instance.GetWindow("GameUI"), "topElementsAnimation/TargetElement/SettingsButton");
+            Program.Tap(UIMainController.Instance.GetWindow("GameUI"), "topElementsAnimation/TargetElement/SettingsButton");
             var settings = UIMainController.Instance.GetWindow<UISettingsWindow>("Settings");
-            TapButton(settings, "LanguageButton");
+            Program.Tap(settings, "LanguageButton");
             PlayerLoop.RunFrames(2);
             settings.languageMenu.GetComponentsInChildren<UILanguageButton>().First(x => x.text.text == "Deutsch").button.onClick.Invoke();
         }
@@ -195,7 +195,7 @@ namespace Game.Tests
             Language.SwitchLanguage(LanguageCode.EN);
             Restart();
             Assert.Equal(LanguageCode.DE, Language.CurrentLanguage());
-            TapButton(UIMainController.Instance.GetWindow("GameUI"), "topElementsAnimation/TargetElement/SettingsButton");
+            Program.Tap(UIMainController.Instance.GetWindow("GameUI"), "topElementsAnimation/TargetElement/SettingsButton");
             Assert.Equal("Verbinden", UIMainController.Instance.GetWindow<UISettingsWindow>("Settings").GetComponentInChildren<TMPro.TMP_Text>().text);
         }
 
@@ -204,9 +204,9 @@ namespace Game.Tests
         {
             StartGame();
             ChooseGerman();
-            TapButton(UIMainController.Instance.GetWindow("Settings"), "CloseButton");
+            Program.Tap(UIMainController.Instance.GetWindow("Settings"), "CloseButton");
             PlayerLoop.RunFrames(60);
-            TapButton(UIMainController.Instance.GetWindow("GameUI"), "journalButton");
+            Program.Tap(UIMainController.Instance.GetWindow("GameUI"), "journalButton");
             PlayerLoop.RunFrames(60);
 
             var card = UnityEngine.Object.FindObjectsOfType<UIQuestElement>().Single(x => x.gameObject.activeInHierarchy);
@@ -226,7 +226,7 @@ namespace Game.Tests
             Assert.Equal(1, GameController.Instance.GetCurrency(SoftCurrencyType.Halloween2018));
             var levelComplete = UIMainController.Instance.GetWindow<UILevelCompleteWindow>("LevelComplete");
             RunUntil(levelComplete.IsWindowCompletelyOpen);
-            TapButton(levelComplete, "buttonBlock/continueButton");
+            Program.Tap(levelComplete, "buttonBlock/continueButton");
             Assert.True(Program.Run("the village", Program.InVillage));
 
             // Halloween ends on the server while the player is away: its end counts the ticket into the first chest.

@@ -26,7 +26,7 @@ namespace Game.Tests
 
         private static void OpenJournal()
         {
-            TapButton(Window<UIGameWindow>("GameUI"), "journalButton");
+            Program.Tap(Window<UIGameWindow>("GameUI"), "journalButton");
             PlayerLoop.RunFrames(60);
         }
 
@@ -45,7 +45,7 @@ namespace Game.Tests
         private static void BuildTheHouse()
         {
             StartBuildHouse();
-            TapButton(Window<UISpeedUpPopup>("SpeedUpPopup"), "AcceptButton");
+            Program.Tap(Window<UISpeedUpPopup>("SpeedUpPopup"), "AcceptButton");
             PlayerLoop.RunFrames(30);
             House.Object.GetComponent<BuildingInteract>().OnClick(null);
             PlayerLoop.RunFrames(60);
@@ -58,23 +58,23 @@ namespace Game.Tests
             Assert.Equal(State.Building, Quest("ClearPath").Status);
             OpenJournal();
             Assert.Equal(3, Window<UIQuestJournalWindow>("Journal").questJournal.dailyQuestProgress.GetComponent<UnityEngine.UI.Slider>().maxValue);
-            TapButton(Card("ClearPath"), "goFinishZeroQuest");
+            Program.Tap(Card("ClearPath"), "goFinishZeroQuest");
             PlayerLoop.RunFrames(60);
             Assert.Equal(State.Available, Quest("BuildHouse").Status);
 
             OpenJournal();
-            TapButton(Card("BuildHouse"), "ButtonComplete");
+            Program.Tap(Card("BuildHouse"), "ButtonComplete");
             PlayerLoop.RunFrames(30);
             Assert.True(Window<UINotEnoughKeysWindow>("NotEnoughKeys").IsWindowVisible());
             Assert.Equal(State.Available, Quest("BuildHouse").Status);
 
             // Its continue offers a level, which pays stars.
-            TapButton(Window<UINotEnoughKeysWindow>("NotEnoughKeys"), "Continue");
+            Program.Tap(Window<UINotEnoughKeysWindow>("NotEnoughKeys"), "Continue");
             Assert.True(PlayerLoop.RunUntil(Window<UIMatch3TaskWindow>("TasksForLevel").IsWindowCompletelyOpen, 120));
-            TapButton(Window<UIMatch3TaskWindow>("TasksForLevel"), "CloseButton");
+            Program.Tap(Window<UIMatch3TaskWindow>("TasksForLevel"), "CloseButton");
             GameController.Instance.AddCurrency(3, SoftCurrencyType.Stars);
             OpenJournal();
-            TapButton(Card("BuildHouse"), "ButtonComplete");
+            Program.Tap(Card("BuildHouse"), "ButtonComplete");
             PlayerLoop.RunFrames(60);
             Assert.Equal(State.Building, Quest("BuildHouse").Status);
             Assert.Equal(2, GameController.Instance.GetCurrency(SoftCurrencyType.Stars));
@@ -90,7 +90,7 @@ namespace Game.Tests
             Quest("BuildHouse").Start();
             // The intro comic comes first; the player skips it.
             PlayerLoop.RunFrames(10);
-            TapButton(Window<UIComixIntro>("IntroComix"), "SkipButton");
+            Program.Tap(Window<UIComixIntro>("IntroComix"), "SkipButton");
             PlayerLoop.RunFrames(10);
             var dialogue = Window<UICharacterDialogueWindow>("CharacterDialogue");
             Assert.True(dialogue.IsWindowVisible());
@@ -113,19 +113,19 @@ namespace Game.Tests
             Assert.Equal(State.Complete, Quest("BuildHouse").Status);
             // The finish cutscene's tutorial step comes first: the player starts PaintHouse from the journal.
             var fue = Object.FindObjectOfType<UIFUEObjectOpenJournal>();
-            TapButton(fue, "JournalButton");
+            Program.Tap(fue, "JournalButton");
             PlayerLoop.RunFrames(60);
-            TapButton(fue, "Task");
+            Program.Tap(fue, "Task");
             var customize = Window<UICustomizeBuildingWindow>("CustomizeBuilding");
             Assert.True(PlayerLoop.RunUntil(() => customize.IsWindowVisible(), 300));
-            TapButton(customize, "AcceptButton");
+            Program.Tap(customize, "AcceptButton");
             PlayerLoop.RunFrames(30);
             Assert.Equal("HouseBlue", House.CurrentSkin);
 
             House.Object.GetComponent<BuildingInteract>().OnClick(null);
             PlayerLoop.RunFrames(30);
             customize.GetComponentsInChildren<UICustomizeBuildingElement>().Single(x => x.SkinOption.Name == "HouseRed").button.onClick.Invoke();
-            TapButton(customize, "AcceptButton");
+            Program.Tap(customize, "AcceptButton");
             PlayerLoop.RunFrames(30);
             Assert.Equal("HouseRed", House.CurrentSkin);
             Assert.Equal(30, GameController.Instance.GetCoins());
@@ -133,26 +133,26 @@ namespace Game.Tests
             // BuildHouse's tooltip asks the player to follow the game; the player closes it.
             var followUs = Window<UIFollowUsPopup>("FollowUsPopup");
             Assert.True(followUs.IsWindowVisible());
-            TapButton(followUs, "CloseButton");
+            Program.Tap(followUs, "CloseButton");
             PlayerLoop.RunFrames(30);
 
             // PaintHouse ends the day: its finish cutscene gives the day's reward (25 coins).
             OpenJournal();
-            TapButton(Card("PaintHouse"), "goFinishZeroQuest");
+            Program.Tap(Card("PaintHouse"), "goFinishZeroQuest");
             PlayerLoop.RunFrames(60);
             var reward = Window<UIDayCompletedRewardPopup>("DayCompletedRewardPopup");
             Assert.True(reward.IsWindowVisible());
-            TapButton(reward, "_backButton");
+            Program.Tap(reward, "_backButton");
             PlayerLoop.RunFrames(30);
             Assert.Equal(55, GameController.Instance.GetCoins());
 
             // Then PaintHouse's tooltip asks for a rating: rate does nothing until a star is tapped; four stars go to the store.
             var rate = Window<UIRateUsPopup>("RateUsPopup");
             Assert.True(rate.IsWindowVisible());
-            TapButton(rate, "RateButton");
+            Program.Tap(rate, "RateButton");
             Assert.True(rate.IsWindowVisible());
-            TapButton(rate, "Stars/Star4");
-            TapButton(rate, "RateButton");
+            Program.Tap(rate, "Stars/Star4");
+            Program.Tap(rate, "RateButton");
             PlayerLoop.RunFrames(30);
             Assert.False(rate.IsWindowVisible());
             Assert.True(StorageController.Instance.Progress.EverRatedUs);
@@ -167,13 +167,13 @@ namespace Game.Tests
             Assert.True(fue.stages[0].stageElements.activeInHierarchy);
             Assert.Equal("Tap the journal to see your tasks.", Window<UIGameFUEWindow>("GameFUE").textElement.text);
 
-            TapButton(fue, "JournalButton");
+            Program.Tap(fue, "JournalButton");
             PlayerLoop.RunFrames(60);
             Assert.True(Window<UIQuestJournalWindow>("Journal").IsWindowVisible());
             Assert.True(fue.stages[1].stageElements.activeInHierarchy);
             Assert.Equal("Tap the task to start it.", Window<UIGameFUEWindow>("GameFUE").textElement.text);
 
-            TapButton(fue, "Task");
+            Program.Tap(fue, "Task");
             PlayerLoop.RunFrames(60);
             Assert.False(Window<UIGameFUEWindow>("GameFUE").IsWindowVisible());
             Assert.Equal(State.Building, Quest("PaintHouse").Status);

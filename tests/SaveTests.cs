@@ -145,7 +145,7 @@ namespace Game.Tests
             Assert.Equal("20", window.serverLevelText.text);
             Assert.Equal(5, Storage.GetLocalSaves().progressData.Match3Level);
 
-            TapButton(window, "ServerSavesButton");
+            Program.Tap(window, "ServerSavesButton");
             window.askForSavesResolvePopup.selectButton.onClick.Invoke();
             Assert.Equal(20, Storage.GetLocalSaves().progressData.Match3Level);
         }
@@ -167,7 +167,7 @@ namespace Game.Tests
             Application.LogCallback log = (text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
             Application.logMessageReceived += log;
 
-            TapButton(window, "ServerSavesButton");
+            Program.Tap(window, "ServerSavesButton");
             window.askForSavesResolvePopup.selectButton.onClick.Invoke();
             RunUntil(() => result == ResolveResult.GetServerSaves);
             PlayerLoop.RunFrames(60);
@@ -176,7 +176,7 @@ namespace Game.Tests
             Assert.Equal(7, Assets.Scripts.Core.StorageController.Instance.Progress.Match3Level);
             Assert.DoesNotContain(errors, x => x.Contains("Object reference"));
 
-            TapButton(UIMainController.Instance.GetWindow("GameUI"), "topElementsAnimation/TargetElement/CoinsButton");
+            Program.Tap(UIMainController.Instance.GetWindow("GameUI"), "topElementsAnimation/TargetElement/CoinsButton");
             var bank = UIMainController.Instance.GetWindow<UIPackBankPopup>("BankPopup");
             RunUntil(() => bank.IsWindowCompletelyOpen());
             Assert.Contains(bank.GetComponentsInChildren<UISpecialPack>(), x => ((SpecialOffer)x._specialOffer).Id == "bank_pack");

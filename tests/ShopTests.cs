@@ -50,7 +50,7 @@ namespace Game.Tests
         public void BankListsTheShippedPacksAndAnUnpaidPurchaseGrantsNothing()
         {
             StartGame();
-            TapButton(Window<UIGameWindow>("GameUI"), "topElementsAnimation/TargetElement/CoinsButton");
+            Program.Tap(Window<UIGameWindow>("GameUI"), "topElementsAnimation/TargetElement/CoinsButton");
             var bank = Window<UIPackBankPopup>("BankPopup");
             PlayerLoop.RunUntil(() => bank.IsWindowCompletelyOpen(), 600);
             var rows = bank.pages[0].coinsContainer.GetAllItems();
@@ -91,7 +91,7 @@ namespace Game.Tests
             WinFirstLevel();
             var levelComplete = Window<UILevelCompleteWindow>("LevelComplete");
             Assert.True(PlayerLoop.RunUntil(() => levelComplete.IsWindowCompletelyOpen(), 1200));
-            TapButton(levelComplete, "buttonBlock/continueButton");
+            Program.Tap(levelComplete, "buttonBlock/continueButton");
             var popup = Window<UISpecialOfferPopup>("SpecialOfferPopup");
             var streak = Window<UIBaseWindow>("StreakConditionPopup");
             // Back in the village the streak's popup comes first; the player closes it.
@@ -99,7 +99,7 @@ namespace Game.Tests
             {
                 if (streak.IsWindowCompletelyOpen())
                 {
-                    TapButton(streak, "CloseButton");
+                    Program.Tap(streak, "CloseButton");
                 }
                 return popup.IsWindowCompletelyOpen();
             }, 3000));
@@ -108,7 +108,7 @@ namespace Game.Tests
             var timer = TimeSpan.FromSeconds(offer.GetSecondsLeft());
             Assert.Equal(string.Format("{0:00}:{1:00}:", (int)timer.TotalHours, timer.Minutes), popup.GetComponentsInChildren<TMPro.TMP_Text>(true).Single(x => x.name == "_timerTextElement").text.Substring(0, 6));
 
-            TapButton(popup, "BuyButton");
+            Program.Tap(popup, "BuyButton");
             PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen() && ((SpecialOffer)popup._specialOffer).Id != "starter_pack", 600);
             Assert.Equal("coins_for_boosters", ((SpecialOffer)popup._specialOffer).Id);
             // Its price is its coins; no old price shows.
@@ -117,7 +117,7 @@ namespace Game.Tests
             int coins = Progress.Coins;
             int bombs = GameController.Instance.GetBoosterCount(BoosterType.TwoBombs);
 
-            TapButton(popup, "BuyButton");
+            Program.Tap(popup, "BuyButton");
 
             Assert.Equal(coins - 100, Progress.Coins);
             Assert.Equal(bombs + 2, GameController.Instance.GetBoosterCount(BoosterType.TwoBombs));
@@ -200,11 +200,11 @@ namespace Game.Tests
             popup.match3Button.button.onClick.Invoke();
             var tasks = Window<UIMatch3TaskWindow>("TasksForLevel");
             Assert.True(PlayerLoop.RunUntil(() => tasks.IsWindowCompletelyOpen(), 600));
-            TapButton(tasks, "PlayButton");
+            Program.Tap(tasks, "PlayButton");
             WinLevel();
             var levelComplete = Window<UILevelCompleteWindow>("LevelComplete");
             Assert.True(PlayerLoop.RunUntil(() => levelComplete.IsWindowCompletelyOpen(), 1200));
-            TapButton(levelComplete, "buttonBlock/continueButton");
+            Program.Tap(levelComplete, "buttonBlock/continueButton");
 
             // Back in the village the event's window opens on the next stage, its level button playable again.
             Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen() && block.stage == 1, 3000));
@@ -219,23 +219,23 @@ namespace Game.Tests
         {
             StartGame();
             var journal = Window<UIQuestJournalWindow>("Journal");
-            TapButton(Window<UIGameWindow>("GameUI"), "journalButton");
+            Program.Tap(Window<UIGameWindow>("GameUI"), "journalButton");
             Assert.True(PlayerLoop.RunUntil(() => journal.IsWindowCompletelyOpen(), 600));
             journal.TrainingButton.onClick.Invoke();
             Assert.True(PlayerLoop.RunUntil(() => Window<UIBaseWindow>("ContentLockedPopup").IsWindowCompletelyOpen(), 600));
-            TapButton(Window<UIBaseWindow>("ContentLockedPopup"), "CloseButton");
+            Program.Tap(Window<UIBaseWindow>("ContentLockedPopup"), "CloseButton");
             Assets.Scripts.Quests.QuestSystem.Instance.GetQuestByName("PaintHouse").Status = Assets.Scripts.Quests.Quest.State.Complete;
             // The journal checks the quest as it opens.
-            TapButton(journal, "_backTab");
+            Program.Tap(journal, "_backTab");
             Assert.True(PlayerLoop.RunUntil(() => journal.IsWindowCompletelyClosed(), 600));
-            TapButton(Window<UIGameWindow>("GameUI"), "journalButton");
+            Program.Tap(Window<UIGameWindow>("GameUI"), "journalButton");
 
             journal.TrainingButton.onClick.Invoke();
             journal.trainingTypeContainer.animalBtnsParent.GetComponentInChildren<UIAnimalSchoolElement>().btn.onClick.Invoke();
             journal.trainingTypeContainer.taskBtnsParent.GetComponentInChildren<UIAnimalSchoolTaskElement>().btn.onClick.Invoke();
             var tasks = Window<UIMatch3TaskWindow>("TasksForLevel");
             Assert.True(PlayerLoop.RunUntil(() => tasks.IsWindowCompletelyOpen(), 600));
-            TapButton(tasks, "PlayButton");
+            Program.Tap(tasks, "PlayButton");
             WinLevel();
             Assert.True(PlayerLoop.RunUntil(() => Window<UILevelCompleteWindow>("LevelComplete").IsWindowCompletelyOpen(), 1200));
 
@@ -252,10 +252,10 @@ namespace Game.Tests
             quest.Start();
             UIFUEObjectOpenShop fue = null;
             Assert.True(PlayerLoop.RunUntil(() => (fue = UnityEngine.Object.FindObjectOfType<UIFUEObjectOpenShop>()) != null, 600));
-            TapButton(fue, "JournalButton");
+            Program.Tap(fue, "JournalButton");
             var journal = Window<UIQuestJournalWindow>("Journal");
             Assert.True(PlayerLoop.RunUntil(() => journal.IsWindowCompletelyOpen(), 600));
-            TapButton(fue, "ShopTab");
+            Program.Tap(fue, "ShopTab");
             var item = journal.shopTypeContainer.shopItemsPanel.containers.Single().GetAllItems()["HouseRed"];
             Assert.Equal("100", item.prices[0].priceText.text);
             GameController.Instance.TrySubstractCurrency(60, SoftCurrencyType.Coins);
@@ -264,12 +264,12 @@ namespace Game.Tests
             PlayerLoop.RunFrames(30);
             Assert.True(Window<UIBaseWindow>("BankPopup").IsWindowVisible());
             Assert.Equal(40, Progress.Coins);
-            TapButton(Window<UIBaseWindow>("BankPopup"), "CloseButton");
+            Program.Tap(Window<UIBaseWindow>("BankPopup"), "CloseButton");
             GameController.Instance.AddCurrency(60, SoftCurrencyType.Coins);
             item.prices[0].button.onClick.Invoke();
             var customize = Window<UICustomizeBuildingShopWindow>("CustomizeBuildingShop");
             Assert.True(PlayerLoop.RunUntil(() => customize.IsWindowVisible(), 600));
-            TapButton(customize, "AcceptButton");
+            Program.Tap(customize, "AcceptButton");
 
             Assert.Equal(0, Progress.Coins);
             Assert.Equal(global::Shop.Status.bought, item.Origin.status);
@@ -290,7 +290,7 @@ namespace Game.Tests
             quest.Start();
             var progress = Window<UIBaseWindow>("BuildingProgressPopup");
             Assert.True(PlayerLoop.RunUntil(() => progress.IsWindowCompletelyOpen(), 600));
-            TapButton(progress, "CloseButton");
+            Program.Tap(progress, "CloseButton");
             Assert.Equal(Business.BusinessItem.State.Built, bakery.state);
             Assert.True(bakery.Ready());
             int boosters = Boosters;
@@ -304,7 +304,7 @@ namespace Game.Tests
             Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen(), 600));
             var chests = popup.GetComponentsInChildren<UIAnimatedSendingChest>();
             Assert.Equal(3, chests.Length);
-            TapButton(chests[0], "button");
+            Program.Tap(chests[0], "button");
 
             Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyClosed(), 1200));
             Assert.Equal(boosters + chests[0].Products[0].Count, Boosters);

@@ -52,11 +52,5 @@ namespace Game.Tests
             SceneManager.LoadScene("GameStart");
             Assert.True(Program.Run("the village", Program.InVillage));
         }
-
-        // The player's tap on the Button at the given path below the window: the calls its prefab names.
-        protected static void TapButton(Component window, string button)
-        {
-            window.transform.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Events (UnityAction, UnityEvent): the calls a prefab sets (a method of an object of the
-// prefab, given the event's arguments, or the prefab's own int, float, string or bool by m_Mode as in Unity), then the
-// listeners added at run time, called in order by Invoke.
+// prefab, given the event's arguments, or the prefab's own int or bool by m_Mode as in Unity), then the listeners
+// added at run time, called in order by Invoke.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,8 +19,6 @@ namespace UnityEngine.Events
     class ArgumentCache
     {
         public int m_IntArgument;
-        public float m_FloatArgument;
-        public string m_StringArgument = "";
         public bool m_BoolArgument;
     }
 
@@ -30,19 +28,18 @@ namespace UnityEngine.Events
         // A GameObject target calls the first of its components that has the method.
         public Object m_Target;
         public string m_MethodName;
-        // Unity's PersistentListenerMode: 0 the event's arguments, 1 none, 3 int, 4 float, 5 string, 6 bool.
+        // Unity's PersistentListenerMode: 0 the event's arguments, 3 int, 6 bool.
         public int m_Mode;
         public ArgumentCache m_Arguments = new ArgumentCache();
 
         internal void Invoke(object[] args)
         {
-            object[] values = m_Mode == 1 ? new object[0] : m_Mode == 3 ? new object[] { m_Arguments.m_IntArgument } : m_Mode == 4 ? new object[] { m_Arguments.m_FloatArgument }
-                : m_Mode == 5 ? new object[] { m_Arguments.m_StringArgument } : m_Mode == 6 ? new object[] { m_Arguments.m_BoolArgument } : args;
+            object[] values = m_Mode == 3 ? new object[] { m_Arguments.m_IntArgument } : m_Mode == 6 ? new object[] { m_Arguments.m_BoolArgument } : args;
             var go = m_Target as GameObject;
             Func<Object, MethodInfo> find = o => o.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(m => m.Name == m_MethodName
-                && m.GetParameters().Length == values.Length && m.GetParameters().Select((p, i) => values[i] == null ? !p.ParameterType.IsValueType : p.ParameterType.IsInstanceOfType(values[i])).All(ok => ok));
+                && m.GetParameters().Length == values.Length && m.GetParameters().Select((p, i) => p.ParameterType.IsInstanceOfType(values[i])).All(ok => ok));
             Object target = go != null ? go.m_Components.FirstOrDefault(c => find(c) != null) : m_Target;
-            if (target && find(target) != null)
+            if (target)
             {
                 try
                 {
@@ -52,11 +49,6 @@ namespace UnityEngine.Events
                 {
                     ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                 }
-            }
-            else if (m_Mode == 0 && values.Length > 0)
-            {
-                // A method without arguments takes no part of the event's, as the inspector's "No Function Arguments" list.
-                new PersistentCall { m_Target = m_Target, m_MethodName = m_MethodName, m_Mode = 1 }.Invoke(args);
             }
         }
     }
