@@ -200,6 +200,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AvatarPickedInTheSettingsIsKeptAcrossARestart()
+        {
+            // The player opens the name window by the settings' change name, as it shows the avatars.
+            Func<UIAvatarElement[]> openAvatars = () =>
+            {
+                Program.Tap(UIMainController.Instance.GetWindow("GameUI"), "topElementsAnimation/TargetElement/SettingsButton");
+                Program.Tap(UIMainController.Instance.GetWindow("Settings"), "ChangeNameButton");
+                return UIMainController.Instance.GetWindow<UIUserInputWindow>("UserInput").avatarController.GetComponentsInChildren<UIAvatarElement>();
+            };
+            StartGame();
+            var avatars = openAvatars();
+            Assert.Equal(3, avatars.Length);
+            avatars[2].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Program.Tap(UIMainController.Instance.GetWindow("UserInput"), "okButton");
+
+            Restart();
+            Assert.Equal(new[] { false, false, true }, openAvatars().Select(x => x.selected.gameObject.activeSelf));
+        }
+
+        [Fact]
         public void JournalsQuestCardShowsItsTitleAndButtonInTheLanguageChosen()
         {
             StartGame();
