@@ -131,6 +131,8 @@ namespace Game.Tests
             var unlocked = Window<UIBoosterUnlockedWindow>("BoosterUnlocked");
             Assert.True(PlayerLoop.RunUntil(unlocked.IsWindowCompletelyOpen, 3600));
             Assert.Equal(3, GameController.Instance.GetBoosterCount(BoosterType.DynamiteAndLightning));
+            Assert.Equal("New booster unlocked!", unlocked.titleText.text);
+            Assert.Equal("BoosterDynamiteAndLightning", unlocked.boosterImage.sprite.name);
             Program.Tap(unlocked, "ContinueButton");
             Assert.True(Program.Run("the village", Program.InVillage));
 
