@@ -9,6 +9,7 @@
 //   its serialized fields...}], "children": [...]}. A reference in it is a string: an asset path ("Assets/...") or the
 //   path of an object of the same prefab ("" its root, "A/B" below it), taking that object's component of the field's type.
 //   Its GameObjects are assets (outside every scene, no lifecycle) until Instantiate copies them.
+// - A Sprite loads from an image with a texture of the image's size (a PNG's header; the pixels read as clear).
 // - Other asset types load as an empty instance of the requested type, named after the file; an .anim file (an
 //   AnimationClip) is JSON holding its serialized values ("length").
 // - An asset bundle is a text file listing its asset paths, one a line (a folder path ending in '/' lists the
@@ -272,6 +273,13 @@ namespace UnityEngine
             else if (ext == ".asset" || typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 asset = LoadScriptableObject(File.ReadAllText(file), type);
+            }
+            else if (type == typeof(Sprite))
+            {
+                // A sprite imported from an image: its texture has the image's size, the whole image its rect.
+                var texture = new Texture2D(1, 1) { name = name };
+                texture.LoadImage(File.ReadAllBytes(file));
+                asset = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             }
             else if (!type.IsAbstract && type != typeof(Object) && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
             {
