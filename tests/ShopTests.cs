@@ -215,6 +215,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ChristmasWindowsLevelButtonPlaysItsLevelAndTheHolidayCountsIt()
+        {
+            StartGame();
+            var christmas = (HolidayEventItem)GameController.Instance.EventController.GetByKey("christmas");
+            Assert.True(PlayerLoop.RunUntil(() => christmas.IsStarted(), 600));
+            var popup = Window<UISpecialEventPopup>("ChristmasPopup");
+            Window<UIGameWindow>("GameUI").eventNotificationController.notifications["christmas"].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen(), 600));
+            Program.Tap(popup, "match3Button/button");
+            var tasks = Window<UIMatch3TaskWindow>("TasksForLevel");
+            Assert.True(PlayerLoop.RunUntil(() => tasks.IsWindowCompletelyOpen(), 600));
+            Program.Tap(tasks, "PlayButton");
+            WinLevel();
+
+            Assert.Equal(1, christmas.CurrentLevel);
+        }
+
+        [Fact]
         public void TrainingOpensWithPaintHouseAndItsLevelCounts()
         {
             StartGame();
