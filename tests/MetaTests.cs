@@ -109,6 +109,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TournamentsPlayOnTheFirstOpenShowsTheRoundsTimeLeftAndOpensALevelsTasks()
+        {
+            StartGame();
+            UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").eventNotificationController.notifications["TournamentEvent"].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            var popup = UIMainController.Instance.GetWindow<UITournamentPopup>("TournamentPopup");
+            RunUntil(popup.IsWindowCompletelyOpen);
+            // The day round, not joined before a first score, ends at midnight (UTC).
+            Func<string> left = () =>
+            {
+                var t = TimeSpan.FromSeconds(86400 - DateTimeUtils.GetCurrentTime() % 86400);
+                return t.Hours > 0 ? t.Hours + "h " + t.Minutes + "m" : t.Minutes + "m " + t.Seconds + "s";
+            };
+            RunUntil(() => popup.timerTextElement.text == left());
+            Assert.Equal("Play", popup.playTextComponent.text);
+
+            Program.Tap(popup, "playButton");
+            RunUntil(UIMainController.Instance.GetWindow("TasksForLevel").IsWindowCompletelyOpen);
+            Assert.False(popup.IsWindowVisible());
+        }
+
+        [Fact]
         public void TournamentEndedOnTheServerShowsItsResultAndPrizeOnceAndLeavesTheHub()
         {
             StartGame();

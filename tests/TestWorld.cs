@@ -46,6 +46,8 @@ namespace Game.Tests
             // The store too: initialized by an earlier game, it would have the offers' reply look up products this game's
             // IapController has not read yet (StoreSpecialOffer.IsAvailableOnLocation).
             typeof(MobileStorePaymentSystem).GetField("_mStoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // The tournaments' ended rounds too: one an earlier game left unfinished would be finished by this player's.
+            typeof(TournamentEventItem).GetField("m_ProcessedParts", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Collections.Generic.List<TournamentPart>());
             LocalGameServer.Start(18080);
             Program.AcceptNativeDialogs();
             Scenes.Register();

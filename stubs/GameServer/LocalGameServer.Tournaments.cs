@@ -25,6 +25,8 @@ public static partial class LocalGameServer
 
     static readonly Dictionary<Account, List<Tournament>> s_Tournaments = new Dictionary<Account, List<Tournament>>();
     static readonly Dictionary<Account, List<JObject>> s_Tracked = new Dictionary<Account, List<JObject>>();
+    // The rounds EndRounds ended, by id: their end.
+    static readonly Dictionary<string, long> s_RoundsEnded = new Dictionary<string, long>();
 
     /// <summary>
     /// What "track" and "track.offline" received from the account with this id, oldest first.
@@ -48,6 +50,10 @@ public static partial class LocalGameServer
         lock (s_Lock)
         {
             long now = Now() / 1000;
+            foreach (string type in s_Rounds.Keys)
+            {
+                s_RoundsEnded[Round(type, now).Id] = now;
+            }
             foreach (Tournament t in s_Tournaments.Values.SelectMany(x => x).Where(x => x.Status == "active"))
             {
                 t.End = now;
@@ -90,7 +96,8 @@ public static partial class LocalGameServer
                         Join(mine, type, now);
                     }
                 }
-                return Ok(List(mine));
+                // The rounds running now that the account has not joined yet are listed too, unscored.
+                return Ok(new JArray(mine.Concat(s_Rounds.Keys.Select(type => Round(type, now)).Where(x => x.End > now && !mine.Any(t => t.Id == x.Id))).Select(Data)));
             case TournamentGameServerConstants.TOURNAMENT_SCORE:
                 foreach (JToken score in request["scores"] ?? new JArray())
                 {
@@ -157,15 +164,22 @@ public static partial class LocalGameServer
     // The account's round of this type running now, joined if it was not.
     static Tournament Join(List<Tournament> mine, string type, long now)
     {
-        long start = now - now % s_Rounds[type];
-        string id = type + "-" + start;
-        Tournament t = mine.FirstOrDefault(x => x.Id == id);
+        Tournament round = Round(type, now);
+        Tournament t = mine.FirstOrDefault(x => x.Id == round.Id);
         if (t == null)
         {
-            t = new Tournament { Id = id, Type = type, Start = start, End = start + s_Rounds[type] };
+            t = round;
             mine.Add(t);
         }
         return t;
+    }
+
+    // The round of this type running now, as an account that joins it starts it.
+    static Tournament Round(string type, long now)
+    {
+        long start = now - now % s_Rounds[type];
+        string id = type + "-" + start;
+        return new Tournament { Id = id, Type = type, Start = start, End = s_RoundsEnded.ContainsKey(id) ? s_RoundsEnded[id] : start + s_Rounds[type] };
     }
 
     // The accounts in a round, best score first.

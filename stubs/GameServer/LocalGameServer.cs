@@ -67,6 +67,7 @@ public static partial class LocalGameServer
             s_Accounts.Clear();
             s_Gifts.Clear();
             s_Ended.Clear();
+            s_RoundsEnded.Clear();
         }
     }
 
