@@ -248,6 +248,14 @@ namespace Game.Tests
             Assert.True(PlayerLoop.RunUntil(() => journal.IsWindowCompletelyClosed(), 600));
             Program.Tap(Window<UIGameWindow>("GameUI"), "journalButton");
 
+            WinDogsTask(journal);
+
+            Assert.Equal(1, Training.TrainingController.Instance.GetTrainingItem("dog_sit").upgrade.upgrade.currentProgress);
+        }
+
+        // From the journal the player starts the dog's first task, plays its level and wins it.
+        private static void WinDogsTask(UIQuestJournalWindow journal)
+        {
             journal.TrainingButton.onClick.Invoke();
             journal.trainingTypeContainer.animalBtnsParent.GetComponentInChildren<UIAnimalSchoolElement>().btn.onClick.Invoke();
             journal.trainingTypeContainer.taskBtnsParent.GetComponentInChildren<UIAnimalSchoolTaskElement>().btn.onClick.Invoke();
@@ -256,8 +264,32 @@ namespace Game.Tests
             Program.Tap(tasks, "PlayButton");
             WinLevel();
             Assert.True(PlayerLoop.RunUntil(() => Window<UILevelCompleteWindow>("LevelComplete").IsWindowCompletelyOpen(), 1200));
+        }
 
-            Assert.Equal(1, Training.TrainingController.Instance.GetTrainingItem("dog_sit").upgrade.upgrade.currentProgress);
+        [Fact]
+        public void TrainingSharePopupWritesItsPictureAndClosesOnFacebooksAnswer()
+        {
+            StartGame();
+            Assets.Scripts.Quests.QuestSystem.Instance.GetQuestByName("PaintHouse").Status = Assets.Scripts.Quests.Quest.State.Complete;
+            // The dog's first task: its three levels won from the journal, the village shows the task's share popup.
+            var journal = Window<UIQuestJournalWindow>("Journal");
+            for (int level = 1; level <= 3; level++)
+            {
+                Program.Tap(Window<UIGameWindow>("GameUI"), "journalButton");
+                Assert.True(PlayerLoop.RunUntil(() => journal.IsWindowCompletelyOpen(), 600));
+                WinDogsTask(journal);
+                Program.Tap(Window<UILevelCompleteWindow>("LevelComplete"), "buttonBlock/continueButton");
+                Assert.True(Program.Run("the village", Program.InVillage));
+            }
+            var popup = Window<UITrainingSharePopup>("TrainingSharePopup");
+            Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen(), 600));
+
+            Program.Tap(popup, "SharingNativeButton");
+            PlayerLoop.RunFrames(10);
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "share_village.png")));
+            Program.Tap(popup, "SharingToFacebookButton");
+            PlayerLoop.RunFrames(30);
+            Assert.False(popup.IsWindowVisible());
         }
 
         [Fact]
