@@ -224,11 +224,19 @@ namespace Game.Tests
             Window<UIGameWindow>("GameUI").eventNotificationController.notifications["christmas"].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen(), 600));
             Program.Tap(popup, "match3Button/button");
-            var tasks = Window<UIMatch3TaskWindow>("TasksForLevel");
+            var tasks = Window<UIEventsMatch3TasksWindow>("EventTasksForLevel");
             Assert.True(PlayerLoop.RunUntil(() => tasks.IsWindowCompletelyOpen(), 600));
-            Program.Tap(tasks, "PlayButton");
+            tasks.playButton.onClick.Invoke();
             WinLevel();
 
+            var levelComplete = Window<UILevelCompleteWindow>("LevelComplete");
+            Assert.True(PlayerLoop.RunUntil(() => levelComplete.IsWindowCompletelyOpen(), 1200));
+            Program.Tap(levelComplete, "buttonBlock/continueButton");
+
+            // Back in the village the hub's button opens the window again, which keeps the count.
+            Assert.True(Program.Run("the village again", Program.InVillage));
+            Window<UIGameWindow>("GameUI").eventNotificationController.notifications["christmas"].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen(), 600));
             Assert.Equal(1, christmas.CurrentLevel);
         }
 
