@@ -127,6 +127,7 @@ namespace Game.Tests
             Program.Tap(popup, "playButton");
             RunUntil(UIMainController.Instance.GetWindow("TasksForLevel").IsWindowCompletelyOpen);
             Assert.False(popup.IsWindowVisible());
+            Assert.Equal(LevelLoadController.CurrentLevel.ToString(), popup.match3Button.numberText.text);
         }
 
         [Fact]

@@ -1156,8 +1156,8 @@ public class GameController : MonoSingleton<GameController> {
             return 0;
         }
 
-        // Business levels with no key use the main match-3 level and fails counter.
-        if (type == Match3Type.Business && string.IsNullOrEmpty(key)) { //Business, because it doesn't have separate LevelKey
+        // Business and main (Default) levels with no key use the main match-3 level and fails counter.
+        if ((type == Match3Type.Business || type == Match3Type.Default) && string.IsNullOrEmpty(key)) { //Business, because it doesn't have separate LevelKey
             return GetMatch3Level();
         }
 
