@@ -76,7 +76,7 @@ public static class Scenes
             return go.AddComponent<T>();
         }
         ContentAssistant content = Add<ContentAssistant>();
-        foreach (string item in new[] { "SlotEmpty", "SimpleChip", "Bomb_R0", "Bomb_R1", "Bomb_R2", "Bomb_R3", "SwapRocket", "Rainbow", "SmoothLightning", "Rainbow_Crush", "Rainbow_CrushOut", "EmptyChip", "Bomb_Appear", "Raker", "Chip_Clone", "FlyCoin", "Colba_Line_Light_Effect", "Tile_energy_effect" })
+        foreach (string item in new[] { "SlotEmpty", "SimpleChip", "Bomb_R0", "Bomb_R1", "Bomb_R2", "Bomb_R3", "SwapRocket", "Rainbow", "SmoothLightning", "Rainbow_Crush", "Rainbow_CrushOut", "EmptyChip", "Bomb_Appear", "Raker", "Chip_Clone", "FlyCoin", "Colba_Line_Light_Effect", "Tile_energy_effect", "Clock_Ray_glow", "Clock_Ray_glow_finish", "Clock_energy_effect" })
         {
             content.cItems.Add(Resources.LoadAssetAtPath<GameObject>("Assets/Prefabs/Match3/" + item + ".prefab"));
         }

@@ -278,5 +278,28 @@ namespace Game.Tests
             RunUntil(popup.IsWindowCompletelyOpen);
             Assert.Equal("BoosterLightning", ((Products.Product)popup.GetComponentInChildren<UIAnimatedSendingChest>().Products.Single()).Source.Id);
         }
+
+        [Fact]
+        public void EnergyCountersContinuePlaysTheEnergyLevelWhoseWinGrowsTheCounter()
+        {
+            StartGame();
+            var counter = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").currencyController.GetCurrencyItem(SoftCurrencyType.Energy);
+            Assert.Equal("0", counter.text.text);
+            counter.currencyButton.onClick.Invoke();
+            var popup = UIMainController.Instance.GetWindow<UIReceiveCurrencyPopup>("ReceiveCurrencyPopup");
+            RunUntil(popup.IsWindowCompletelyOpen);
+            Program.Tap(popup, "ContinueButton");
+            var tasks = UIMainController.Instance.GetWindow<UIEventsMatch3TasksWindow>("EventTasksForLevel");
+            RunUntil(tasks.IsWindowCompletelyOpen);
+            Program.Tap(tasks, "playButton");
+            Assert.True(Program.Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened() && FieldCamera.Instance.IsFieldShown));
+            ((IGameInput)ControlAssistant.main).OnPointerSwap(FieldAssistant.main.GetSlot(2, 2), Side.Right);
+            var levelComplete = UIMainController.Instance.GetWindow<UILevelCompleteWindow>("LevelComplete");
+            RunUntil(levelComplete.IsWindowCompletelyOpen);
+            Program.Tap(levelComplete, "buttonBlock/continueButton");
+            Assert.True(Program.Run("the village", Program.InVillage));
+
+            Assert.Equal("5", UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").currencyController.GetCurrencyItem(SoftCurrencyType.Energy).text.text);
+        }
     }
 }
