@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace Facebook.Unity
@@ -137,12 +138,19 @@ namespace Facebook.Unity
         {
         }
 
+        // The game passes a null form to this one (FB.API(..., null)), which would match the WWWForm one as well.
+        [OverloadResolutionPriority(1)]
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
         {
             if (callback != null)
             {
                 callback(FacebookResult.Fail(NOT_LOGGED_IN));
             }
+        }
+
+        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, WWWForm formData)
+        {
+            API(query, method, callback);
         }
 
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null,

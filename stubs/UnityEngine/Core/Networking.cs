@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Networking (UnityWebRequest, download handlers) and WWW. Real HTTP through HttpClient, but
+// Stand-in for UnityEngine.Networking (UnityWebRequest, download handlers), WWW and WWWForm. Real HTTP through HttpClient, but
 // only to this machine (127.0.0.1, localhost): any other host fails as unreachable without a packet sent. A URL
 // without a scheme or with file:// reads the file. The transfer is made at once (so the host's server must answer
 // from another thread); a UnityWebRequest's operation then completes on the next frame, a WWW is done at once.
@@ -242,6 +242,23 @@ namespace UnityEngine.Networking
 
 namespace UnityEngine
 {
+    // A form's fields and files, held as added; nothing here sends one.
+    public class WWWForm
+    {
+        internal readonly Dictionary<string, string> m_Fields = new Dictionary<string, string>();
+        internal readonly Dictionary<string, byte[]> m_Files = new Dictionary<string, byte[]>();
+
+        public void AddField(string fieldName, string value)
+        {
+            m_Fields[fieldName] = value;
+        }
+
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName)
+        {
+            m_Files[fieldName] = contents;
+        }
+    }
+
     public class WWW : CustomYieldInstruction
     {
         readonly Networking.Transfer m_Transfer;
