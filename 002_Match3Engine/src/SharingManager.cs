@@ -46,7 +46,7 @@ public class SharingManager : MonoSingleton<SharingManager>
     public void PostToFaceBook(string title, string body, string path, Texture2D texture, FacebookDelegate<IGraphResult> callback)
     {
         var formData = new WWWForm();
-        if (texture != null) formData.AddBinaryData("image", texture.EncodeToPNG(), Path.GetFileName(path));
+        formData.AddBinaryData("image", texture.EncodeToPNG(), Path.GetFileName(path));
         formData.AddField("caption", string.Format("{0}\n{1}", title, body));
         FB.API("me/photos", HttpMethod.POST, callback, formData);
     }
