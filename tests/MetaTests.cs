@@ -261,10 +261,7 @@ namespace Game.Tests
             StartGame();
             RunUntil(() => GameController.Instance.EventController.GetByKey("halloween").IsStarted());
             // The first level (a Halloween level too), won by the swap of (2,2) to the right.
-            SceneLoader.Instance.TryStartMatch3();
-            Assert.True(Program.Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened() && FieldCamera.Instance.IsFieldShown));
-            ((IGameInput)ControlAssistant.main).OnPointerSwap(FieldAssistant.main.GetSlot(2, 2), Side.Right);
-            RunUntil(() => LevelLoadController.Completed);
+            WinFirstLevel();
             Assert.Equal(1, GameController.Instance.GetCurrency(SoftCurrencyType.Halloween2018));
             var levelComplete = UIMainController.Instance.GetWindow<UILevelCompleteWindow>("LevelComplete");
             RunUntil(levelComplete.IsWindowCompletelyOpen);
@@ -293,8 +290,7 @@ namespace Game.Tests
             var tasks = UIMainController.Instance.GetWindow<UIEventsMatch3TasksWindow>("EventTasksForLevel");
             RunUntil(tasks.IsWindowCompletelyOpen);
             Program.Tap(tasks, "playButton");
-            Assert.True(Program.Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened() && FieldCamera.Instance.IsFieldShown));
-            ((IGameInput)ControlAssistant.main).OnPointerSwap(FieldAssistant.main.GetSlot(2, 2), Side.Right);
+            WinLevel();
             var levelComplete = UIMainController.Instance.GetWindow<UILevelCompleteWindow>("LevelComplete");
             RunUntil(levelComplete.IsWindowCompletelyOpen);
             Program.Tap(levelComplete, "buttonBlock/continueButton");

@@ -68,22 +68,6 @@ namespace Game.Tests
             Assert.False(StorageController.Instance.IAPHistory.IsDepositor());
         }
 
-        // The player plays the first level from the hub and wins it: the swap of (2,2) to the right lines up the three
-        // cherries it asks for.
-        private static void WinFirstLevel()
-        {
-            SceneLoader.Instance.TryStartMatch3();
-            WinLevel();
-        }
-
-        // The level started wins by the first level's swap (the event and training levels are its copies).
-        private static void WinLevel()
-        {
-            Assert.True(Program.Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened() && FieldCamera.Instance.IsFieldShown));
-            ((IGameInput)ControlAssistant.main).OnPointerSwap(FieldAssistant.main.GetSlot(2, 2), Side.Right);
-            Assert.True(PlayerLoop.RunUntil(() => LevelLoadController.Completed, 1200));
-        }
-
         [Fact]
         public void OffersFromTheServerShowWithTheirTimerAndOneForCoinsIsBought()
         {

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Core.InputModule.InputAdapter;
+using Match3Engine;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -53,6 +55,22 @@ namespace Game.Tests
             Scenes.Register();
             SceneManager.LoadScene("GameStart");
             Assert.True(Program.Run("the village", Program.InVillage));
+        }
+
+        // The player plays the first level from the hub and wins it: the swap of (2,2) to the right lines up the three
+        // cherries it asks for.
+        protected static void WinFirstLevel()
+        {
+            SceneLoader.Instance.TryStartMatch3();
+            WinLevel();
+        }
+
+        // The level started wins by the first level's swap (the event and training levels are its copies).
+        protected static void WinLevel()
+        {
+            Assert.True(Program.Run("a match-3 level", () => SessionAssistant.HasInstance && SessionAssistant.Instance.isPlaying && !SceneLoader.Instance.SceneLoadingScreenOpened() && FieldCamera.Instance.IsFieldShown));
+            ((IGameInput)ControlAssistant.main).OnPointerSwap(FieldAssistant.main.GetSlot(2, 2), Side.Right);
+            Assert.True(PlayerLoop.RunUntil(() => LevelLoadController.Completed, 1200));
         }
     }
 }
