@@ -180,12 +180,15 @@ namespace Game.Tests
         [Fact]
         public void WonLevelOpensLevelCompleteAndIsRecorded()
         {
-            StartLevel();
+            // The goal row and the reward rows are copies of hidden templates, and they show.
+            StartLevel(0, () => Assert.True(Window<UIMatch3TaskWindow>("TasksForLevel").LevelTasksContainer.GetChild(0).gameObject.activeInHierarchy));
             Assert.Equal(1, LevelLoadController.CurrentLevel);
 
             Swap(2, 2, Side.Right);
             var window = Window<UILevelCompleteWindow>("LevelComplete");
             PlayerLoop.RunUntil(window.IsWindowCompletelyOpen, 3600);
+            var rewards = window.GetComponentsInChildren<UICurrencyItem>().Where(r => r.name == "templateReward(Clone)").Select(r => r.type).ToArray();
+            Assert.Equal(new[] { SoftCurrencyType.Stars, SoftCurrencyType.Coins }, rewards);
 
             Assert.Equal(2, GameController.Instance.GetMatch3Level());
             Assert.True(GameController.Instance.GetCoins() > 100);

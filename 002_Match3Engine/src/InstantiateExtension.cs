@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Copies a template (a component's whole object) under a parent, by default the template's own
-/// parent. The clone keeps the template's active state unless setActive asks to show it.
+/// parent. The clone is shown, as a template is kept hidden beside its copies, unless setActive is false.
 /// </summary>
 public static class InstantiateExtension
 {
@@ -12,7 +12,7 @@ public static class InstantiateExtension
     }
 
     public static T InstantiateClone<T>(this Object owner, T template, Transform parent = null,
-        Sibling sibling = Sibling.SetAsLastSibling, bool setActive = false) where T : Object
+        Sibling sibling = Sibling.SetAsLastSibling, bool setActive = true) where T : Object
     {
         Transform templateTransform = GetTransform(template);
         if (parent == null && templateTransform != null)
