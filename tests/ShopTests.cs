@@ -207,6 +207,9 @@ namespace Game.Tests
             var popup = Window<UISpecialEventPopup>("ChristmasPopup");
             Window<UIGameWindow>("GameUI").eventNotificationController.notifications["christmas"].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen(), 600));
+            // The count shows as the progress line's elements whose "done" state is shown.
+            Func<int> done = () => ((UIProgressLine)popup.progressBar).elements.Count(x => x.GetState(2).activeInHierarchy);
+            int doneBefore = done();
             Program.Tap(popup, "match3Button/button");
             var tasks = Window<UIEventsMatch3TasksWindow>("EventTasksForLevel");
             Assert.True(PlayerLoop.RunUntil(() => tasks.IsWindowCompletelyOpen(), 600));
@@ -222,6 +225,7 @@ namespace Game.Tests
             Window<UIGameWindow>("GameUI").eventNotificationController.notifications["christmas"].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.True(PlayerLoop.RunUntil(() => popup.IsWindowCompletelyOpen(), 600));
             Assert.Equal(1, christmas.CurrentLevel);
+            Assert.Equal(doneBefore + 1, done());
         }
 
         [Fact]
