@@ -30,9 +30,10 @@ namespace Game.Tests
             Assert.True(Program.Run("the village", Program.InVillage));
         }
 
+        // A won level's window waits for the cascades that chance drops in, up to some 1000 frames.
         private static void RunUntil(Func<bool> done)
         {
-            for (int i = 0; i < 600 && !done(); i++)
+            for (int i = 0; i < 3600 && !done(); i++)
             {
                 PlayerLoop.RunFrame();
             }

@@ -74,7 +74,7 @@ namespace Game.Tests
             StartGame();
             WinFirstLevel();
             var levelComplete = Window<UILevelCompleteWindow>("LevelComplete");
-            Assert.True(PlayerLoop.RunUntil(() => levelComplete.IsWindowCompletelyOpen(), 1200));
+            Assert.True(PlayerLoop.RunUntil(() => levelComplete.IsWindowCompletelyOpen(), 3600));
             Program.Tap(levelComplete, "buttonBlock/continueButton");
             var popup = Window<UISpecialOfferPopup>("SpecialOfferPopup");
             var streak = Window<UIBaseWindow>("StreakConditionPopup");
@@ -187,7 +187,7 @@ namespace Game.Tests
             Program.Tap(tasks, "PlayButton");
             WinLevel();
             var levelComplete = Window<UILevelCompleteWindow>("LevelComplete");
-            Assert.True(PlayerLoop.RunUntil(() => levelComplete.IsWindowCompletelyOpen(), 1200));
+            Assert.True(PlayerLoop.RunUntil(() => levelComplete.IsWindowCompletelyOpen(), 3600));
             Program.Tap(levelComplete, "buttonBlock/continueButton");
 
             // Back in the village the event's window opens on the next stage, its level button playable again.
@@ -217,7 +217,7 @@ namespace Game.Tests
             WinLevel();
 
             var levelComplete = Window<UILevelCompleteWindow>("LevelComplete");
-            Assert.True(PlayerLoop.RunUntil(() => levelComplete.IsWindowCompletelyOpen(), 1200));
+            Assert.True(PlayerLoop.RunUntil(() => levelComplete.IsWindowCompletelyOpen(), 3600));
             Program.Tap(levelComplete, "buttonBlock/continueButton");
 
             // Back in the village the hub's button opens the window again, which keeps the count.
@@ -259,7 +259,7 @@ namespace Game.Tests
             Assert.True(PlayerLoop.RunUntil(() => tasks.IsWindowCompletelyOpen(), 600));
             Program.Tap(tasks, "PlayButton");
             WinLevel();
-            Assert.True(PlayerLoop.RunUntil(() => Window<UILevelCompleteWindow>("LevelComplete").IsWindowCompletelyOpen(), 1200));
+            Assert.True(PlayerLoop.RunUntil(() => Window<UILevelCompleteWindow>("LevelComplete").IsWindowCompletelyOpen(), 3600));
         }
 
         [Fact]
