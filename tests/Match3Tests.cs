@@ -180,8 +180,13 @@ namespace Game.Tests
         [Fact]
         public void WonLevelOpensLevelCompleteAndIsRecorded()
         {
-            // The goal row and the reward rows are copies of hidden templates, and they show.
-            StartLevel(0, () => Assert.True(Window<UIMatch3TaskWindow>("TasksForLevel").LevelTasksContainer.GetChild(0).gameObject.activeInHierarchy));
+            // The goal row and the reward rows are copies of hidden templates, and they show; an unmet goal shows no tick.
+            StartLevel(0, () =>
+            {
+                var row = Window<UIMatch3TaskWindow>("TasksForLevel").LevelTasksContainer.GetChild(0).GetComponent<UICollectTaskInfo>();
+                Assert.True(row.gameObject.activeInHierarchy);
+                Assert.False(row.CompleteIcon.gameObject.activeInHierarchy);
+            });
             Assert.Equal(1, LevelLoadController.CurrentLevel);
 
             Swap(2, 2, Side.Right);
