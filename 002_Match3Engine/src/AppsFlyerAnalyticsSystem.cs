@@ -72,7 +72,7 @@ public class AppsFlyerAnalyticsSystem : MonoBehaviour, IAnalyticsEnable
         // localizedPrice is a decimal and is narrowed to float before it is turned into text.
         Dictionary<string, string> eventValues = new Dictionary<string, string>
         {
-            { "af_revenue", Convert.ToSingle(product.metadata.localizedPrice).ToString() },
+            { "af_revenue", Convert.ToSingle(product.metadata.localizedPrice).ToString(System.Globalization.CultureInfo.InvariantCulture) },
             { "af_content_id", product.definition.id },
             { "af_currency", product.metadata.isoCurrencyCode },
             { "af_quantity", "1" },
@@ -105,7 +105,7 @@ public class AppsFlyerAnalyticsSystem : MonoBehaviour, IAnalyticsEnable
             return;
         Dictionary<string, string> eventValues = new Dictionary<string, string>
         {
-            { "af_revenue", revenue.ToString() },
+            { "af_revenue", revenue.ToString(System.Globalization.CultureInfo.InvariantCulture) },
             { "af_content_id", productId },
             { "af_currency", currency },
             { "af_quantity", "1" },

@@ -285,7 +285,7 @@ public class IapController : MonoSingleton<IapController>
                 product.definition.id,
                 product.transactionID,
                 test || ResourceManager.GetGeneralSettings().environment != GeneralSettings.Environment.Production);
-	        MonoSingleton<Assets.Scripts.Server.Server>.Instance.SaveMoney(iapProduct.Key, metaData.localizedPrice, metaData.currencyCode, iapProduct.PriceUSD.ToString());
+	        MonoSingleton<Assets.Scripts.Server.Server>.Instance.SaveMoney(iapProduct.Key, metaData.localizedPrice, metaData.currencyCode, iapProduct.PriceUSD.ToString(System.Globalization.CultureInfo.InvariantCulture));
             MonoSingleton<StorageController>.Instance.IAPHistory.AddNewPurchase(iapProduct.HistoryKey, iapProduct.PriceUSD, 
                 iapProduct.OfferVersion, true);
             MonoSingleton<GameController>.Instance.SpecialOffers.UpdateSpecialOfferNotificationOnDefaultLocation();
