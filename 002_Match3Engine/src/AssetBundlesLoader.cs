@@ -578,7 +578,16 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader>
                 _bundlesLoadingWWW[bundleName] = new RequestData(w, null);
                 yield return w.SendWebRequest();
 
-                var bundle = DownloadHandlerAssetBundle.GetContent(w);
+                AssetBundle bundle = null;
+                if (string.IsNullOrEmpty(w.error))
+                {
+                    bundle = DownloadHandlerAssetBundle.GetContent(w);
+                }
+                if (bundle == null)
+                {
+                    _bundlesLoadingWWW.Remove(bundleName);
+                    yield break;
+                }
 
                 Debug.Log("Download from streamingAssetsPath " + bundleName);
 
@@ -644,7 +653,7 @@ public class AssetBundlesLoader : MonoSingleton<AssetBundlesLoader>
                     }
                 }
 
-                if (w.isNetworkError || timeOutError)
+                if (w.isNetworkError || w.isHttpError || timeOutError)
                 {
                     // Removed from the in-flight set on failure so a later LoadAssetBundle can
                     // start again.
