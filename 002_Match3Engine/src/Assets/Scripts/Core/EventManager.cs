@@ -93,17 +93,18 @@ namespace Assets.Scripts.Core
 
 
 		/// <summary>
-		/// Only handlers implementing T are called; a handler that removes itself during the loop
-		/// makes the next one be skipped.
+		/// Only handlers implementing T are called; the loop runs over a copy, so a handler
+		/// may remove itself during the loop without the next one being skipped.
 		/// </summary>
 		private void HandleListeners<T>(Action<T> method) where T : IEventHandler
 		{
 			var t = typeof(T);
-			for (int i = 0; i < m_HandleList.Count; i++)
+			var handlers = m_HandleList.ToArray();
+			for (int i = 0; i < handlers.Length; i++)
 			{
-				if (m_HandleList[i] is T)
+				if (handlers[i] is T && m_HandleList.Contains(handlers[i]))
 				{
-					method((T)m_HandleList[i]);
+					method((T)handlers[i]);
 				}
 			}
 		}
