@@ -34,8 +34,15 @@ namespace Assets.Scripts.Cutscene
     public override void ForceFinish()
     {
       base.ForceFinish();
-      // Adds the particle again when the node is force-finished.
-      this.AddParticle();
+      // Removes the particle when the node is force-finished.
+      MonoSingleton<GameController>.Instance.RemoveParticleFromScene(this.particleName);
+    }
+
+    public override void Finish()
+    {
+      base.Finish();
+      // A skipped stage finishes a running node early, so the particle goes with it.
+      MonoSingleton<GameController>.Instance.RemoveParticleFromScene(this.particleName);
     }
 
     public override  void Update()
