@@ -40,6 +40,7 @@ namespace Assets.Scripts.Cutscene
         {
             if (character == null)
             {
+                base.Update();
                 return;
             }
 
