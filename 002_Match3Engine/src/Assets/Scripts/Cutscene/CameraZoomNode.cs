@@ -30,6 +30,7 @@ namespace Assets.Scripts.Cutscene
             // An immediate zoom finishes in the same frame and never touches zoomLerpValue.
             if (immediately)
             {
+                _cashedZoomLerpValue = _cameraController.zoomLerpValue;
                 _cameraController.ZoomCameraImmediately(zoomValue);
                 Finish();
             }
@@ -47,7 +48,7 @@ namespace Assets.Scripts.Cutscene
         public override void Finish()
         {
             base.Finish();
-            // After an immediate zoom, _cashedZoomLerpValue is still zero and is written into the
+            // The zoom speed saved in Start is written back into the
             // controller.
             _cameraController.zoomLerpValue = _cashedZoomLerpValue;
         }
