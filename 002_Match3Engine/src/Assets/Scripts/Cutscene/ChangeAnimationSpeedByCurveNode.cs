@@ -22,8 +22,8 @@ namespace Assets.Scripts.Cutscene
             if(!character)
             {
                 Debug.LogWarning("Not find character for set directions:" + CharacterName);
-                // Returns without Finish, so a missing character leaves this node unfinished and
-                // Update does nothing.
+                // A missing character finishes this node at once.
+                Finish();
                 return;
             }
 
