@@ -67,6 +67,7 @@ namespace Assets.Scripts.Cutscene
 			if (!stageNode)
 			{
 				Debug.LogError(string.Format("Stage with name: '{0}' not found.", stageName));
+				return null;
 			}
 
 			var actionStage = new ActionStage();
