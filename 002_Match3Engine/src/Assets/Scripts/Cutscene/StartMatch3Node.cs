@@ -60,6 +60,7 @@ namespace Assets.Scripts.Cutscene
             Finish();
             MonoSingleton<GameController>.Instance.OnMatch3Completed -= Match3Completed;
             MonoSingleton<SceneLoader>.Instance.OnSceneChanged -= Match3Loaded;
+            MonoSingleton<SceneLoader>.Instance.OnSceneChanged -= Match3Completed;
         }
 
         /// <summary>
@@ -69,9 +70,9 @@ namespace Assets.Scripts.Cutscene
         private void Match3Completed(string arg1, string arg2)
         {
             Finish();
-            // Match3Completed(string, string) stays subscribed to OnSceneChanged after this.
+            // Match3Completed(string, string) is removed from OnSceneChanged here.
             MonoSingleton<GameController>.Instance.OnMatch3Completed -= Match3Completed;
-            MonoSingleton<SceneLoader>.Instance.OnSceneChanged -= Match3Loaded;
+            MonoSingleton<SceneLoader>.Instance.OnSceneChanged -= Match3Completed;
         }
 
         public override void Finish()
