@@ -26,13 +26,21 @@ public class BuildingSkinFadeComponent : BuildingSkinComponent
 		_value = value;
 		if (value)
 		{
+			for (int i = 0; i < renderers.Length; i++)
+			{
+				SpriteRenderer shown = renderers[i].GetComponent<SpriteRenderer>();
+				shown.DOKill();
+				var color = shown.color;
+				color.a = 1f;
+				shown.color = color;
+			}
 			OnComplete(); return;
 		}
 		var endColor = new Color(1, 1, 1, 0);
 		for (int i = 0; i < renderers.Length; i++)
 		{
 			SpriteRenderer render = renderers[i].GetComponent<SpriteRenderer>();
-			var tween = DOTween.To(() => render.color, x => render.color = x, endColor, duration).SetEase(ease);
+			var tween = DOTween.To(() => render.color, x => render.color = x, endColor, duration).SetEase(ease).SetTarget(render);
 			if (i == 0)
 			{
 				tween.OnComplete(OnComplete);
