@@ -39,6 +39,10 @@ public class BuildingSpineTransitionAnimation : BuildingTransitionAnimation
 
     private void OnDestroy()
     {
+        if (MonoSingleton<SceneLoader>.HasInstance)
+        {
+            MonoSingleton<SceneLoader>.Instance.OnSceneChanged -= OnSceneChanged;
+        }
     }
 
     /// <summary>
