@@ -142,12 +142,13 @@ public class BundlesStorage {
 	{
 		Clear();
 		
-		JSONNode json = SimpleJSON.JSONNode.Parse(resultString);
+		JSONNode json = null;
 		
 		int count = 0;
 		
 		try
 		{
+			json = SimpleJSON.JSONNode.Parse(resultString);
 			JSONClass bundles = json.AsObject["data"] as JSONClass;
 			foreach (var bundle in bundles)
 			{
