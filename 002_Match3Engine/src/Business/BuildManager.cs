@@ -114,14 +114,19 @@ namespace Business
                     businessBuilding.item = item;
                     businessBuilding.Disable();
                 }
+                else
+                {
+                    item.Build();
+                    return;
+                }
             }
             else
             {
                 businessBuilding = item.businessBuilding;
             }
 
-            // If no scene building was found and the item had none linked, businessBuilding still
-            // holds the previous value, or null, and ConfirmBuild acts on that.
+            // If no scene building was found and the item had none linked, the item is built
+            // directly above and ConfirmBuild is not reached.
             ConfirmBuild();
         }
 
