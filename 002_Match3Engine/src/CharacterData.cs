@@ -99,9 +99,8 @@ public class CharacterData : BaseData
             MonoSingleton<GameController>.Instance.CreateCharacterInScene(preafbName, character.Position, character.Rotation,
                 character.IdleEnabled);
             
-            // Looked up by prefab name, so this assumes the spawned character is registered under
-            // it.
-            MonoSingleton<GameController>.Instance.GetCharacterByName(preafbName).SetDefaultSkin();
+            // Looked up by character name, the key the scene registers characters under.
+            MonoSingleton<GameController>.Instance.GetCharacterByName(character.CharacterName).SetDefaultSkin();
         }
     }
 
