@@ -33,7 +33,7 @@ public class CharacterIdlePart : EventPart
         {
             var data = characterDatas[i];
             var system = MonoSingleton<GameController>.Instance.GetCharacterByName(data.name);
-            if (system.CharacterAI)
+            if (system != null && system.CharacterAI)
             {
                 system.CharacterAI.idleChapter = data.idleChapter;
                 system.CharacterAI.LoadStartGameActions();
@@ -48,7 +48,7 @@ public class CharacterIdlePart : EventPart
         {
             var data = characterDatas[i];
             var system = MonoSingleton<GameController>.Instance.GetCharacterByName(data.name);
-            if (system.CharacterAI)
+            if (system != null && system.CharacterAI)
             {
                 // Clearing the chapter and reloading puts the character back on its default idle
                 // once the event ends.
