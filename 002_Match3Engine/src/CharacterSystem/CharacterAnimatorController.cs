@@ -108,7 +108,7 @@ namespace CharacterSystem
                     this.Animator.SetBool(animName, true);
                     _lastBoolAnim = animName;
                     currentAnimation = animName;
-                    InvokeHelper.Invoke(SetBoolFalse, animTime);
+                    InvokeHelper.Invoke(SetBoolFalse, animName, animTime);
                 }
                 else
                 {
@@ -121,8 +121,12 @@ namespace CharacterSystem
                 isWaitEndAnimation = false;
                 isSetAnimationEnd = true;
                 MovementAgent.ForceStop();
-                MovementAgent.baseCharacter.CharacterAI.Finish();
-                MovementAgent.baseCharacter.CharacterAI.StartIdle();
+                var characterAI = MovementAgent.baseCharacter.CharacterAI;
+                if (characterAI != null)
+                {
+                    characterAI.Finish();
+                    characterAI.StartIdle();
+                }
             }
         }
 
@@ -170,21 +174,22 @@ namespace CharacterSystem
 
         public void ResetAnimations()
         {
-            SetBoolFalse();
+            SetBoolFalse(currentAnimation);
         }
 
         /// <summary>
         /// This runs delayed, so the Animator may already be gone or disabled by then.
         /// </summary>
-        private void SetBoolFalse()
+        private void SetBoolFalse(string animName)
         {
             if(Animator==null || !Animator.isActiveAndEnabled)
                 return;
 
-            if (!string.IsNullOrEmpty(currentAnimation))
-                this.Animator.SetBool(currentAnimation, false);
+            if (!string.IsNullOrEmpty(animName))
+                this.Animator.SetBool(animName, false);
 
-            AnimationEnd(currentAnimation);
+            if (currentAnimation == animName)
+                AnimationEnd(currentAnimation);
         }
 
         /// <summary>
