@@ -63,10 +63,13 @@ namespace Core.InputModule.Handlers
                 {
                     if (_selectedSlot.GetChip())
                     {
-                        // The squash plays first and then the idle loop is queued, so the chip
+                        // The squash plays first and then the chip's own idle loop is queued, so the chip
                         // settles back into its looping idle state after the tap.
                         _selectedSlot.GetChip().animController.PlayAnimation("ChipTapSquash");
-                        _selectedSlot.GetChip().animController.PlayAnimation("BombIdle", true);
+                        if (_selectedSlot.GetChip().animations)
+                        {
+                            _selectedSlot.GetChip().animations.PlayIdleAnimation(_selectedSlot.GetChip().animController, true);
+                        }
                     }
                     DeselectSelectedSlot();
                 }
