@@ -99,7 +99,7 @@ namespace Core.InputModule.Handlers
                 {
                     // A swap is made only with an adjacent powerup piece; a plain piece, or a
                     // powerup further along the line, fires the rocket toward it.
-                    if (!slot.GetChip().powerup.Equals(Chip.PowerupType.None) && nearestSide != Side.Null)
+                    if (slot.GetChip() && !slot.GetChip().powerup.Equals(Chip.PowerupType.None) && nearestSide != Side.Null)
                     {
                         this.OnSwap(_selectedRocket, swapSide);
                     }
