@@ -63,8 +63,8 @@ namespace CustomTween {
             points = new Vector3[curve.keys.Length];
 
             // Vector3.Angle returns degrees while Mathf.Cos and Mathf.Sin take radians, so the
-            // angle is used in radians as given.
-            float angle = Vector3.Angle(startPoint, endPoint);
+            // angle is converted to radians.
+            float angle = Vector3.Angle(startPoint, endPoint) * Mathf.Deg2Rad;
             Vector3 diff = endPoint - startPoint;
             for (int i = 0; i < curve.keys.Length; ++i) {
                 // Example: start (0,0), end (10,0), key time 0.5 gives the base point (5,0) before
