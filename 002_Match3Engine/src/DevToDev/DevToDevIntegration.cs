@@ -73,11 +73,29 @@ public class DevToDevIntegration : MonoSingleton<DevToDevIntegration>
         InitPush();
 
         //validate credentials for analytics initialization
-        if (androidKey == null || androidSecret == null)
+        string appKey = androidKey;
+        string appSecret = androidSecret;
+#if UNITY_IOS
+        appKey = iosKey;
+        appSecret = iosSecret;
+#elif UNITY_STANDALONE_OSX
+        appKey = macKey;
+        appSecret = macSecret;
+#elif UNITY_STANDALONE_WIN
+        appKey = winKey;
+        appSecret = winSecret;
+#elif UNITY_WSA
+        appKey = wsKey;
+        appSecret = wsSecret;
+#elif UNITY_WEBGL
+        appKey = webKey;
+        appSecret = webSecret;
+#endif
+        if (appKey == null || appSecret == null)
             return;
-        // Android credentials are used on every platform. Only null is rejected, so an empty key
+        // Credentials are chosen per build platform. Only null is rejected, so an empty key
         // still reaches Initialize.
-        DevToDev.Analytics.Initialize(androidKey, androidSecret);
+        DevToDev.Analytics.Initialize(appKey, appSecret);
     }
 
     private void PushReceived(IDictionary<string, string> pushAdditionalData)
