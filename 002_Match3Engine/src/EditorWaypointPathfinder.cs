@@ -65,8 +65,8 @@ public class EditorWaypointPathfinder : MonoBehaviour
             pathfinder.Map[i].neighbors_id = new System.Collections.Generic.List<int>();
             foreach (var item in Map[i].neighbors)
             {
-                // A neighbour outside this hierarchy keeps whatever ID it last held, so the stored
-                // index may point at the wrong node or past the array.
+                // CheckGraph has confirmed every neighbour is in this Map, so its ID indexes this
+                // array.
                 pathfinder.Map[i].neighbors_id.Add(item.ID);
             }
         }
@@ -101,6 +101,11 @@ public class EditorWaypointPathfinder : MonoBehaviour
                 {
                     result = false;
                     Debug.Log(node.ID, node.gameObject);
+                }
+                else if (!Map.Contains(wp2))
+                {
+                    result = false;
+                    Debug.Log(node.nodeName + " neighbour not in this map, waipont name: " + node.gameObject.name, node.gameObject);
                 }
             }
 
