@@ -97,7 +97,7 @@ public class EnergyBottle : MonoBehaviour
             yield return 0;
         }
         _filling = false;
-        if (Full)
+        if (!Full)
         {
             if (OnBottleUnfill != null)
                 OnBottleUnfill.Invoke(this);
