@@ -282,6 +282,7 @@ namespace FairyTale
             MonoSingleton<GameController>.Instance.RefillHearts<FairyTaleLives>();
             // reset match3 progress of the event
             ResetEventMatch3Progress();
+            PrevFinishedPagesCount = FinishedPagesCount;
         }
 
         public override void UpdateEvent()
