@@ -282,6 +282,12 @@ namespace Game.Tests
         public void EnergyCountersContinuePlaysTheEnergyLevelWhoseWinGrowsTheCounter()
         {
             StartGame();
+            // The main levels won so far reach the one that unlocks a booster, given three times.
+            for (int i = 0; i < 4; i++)
+            {
+                GameController.Instance.CompleteMatch3Level(0, 0);
+            }
+            Assert.Equal(3, GameController.Instance.GetBoosterCount(BoosterType.DynamiteAndLightning));
             var counter = UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").currencyController.GetCurrencyItem(SoftCurrencyType.Energy);
             Assert.Equal("0", counter.text.text);
             counter.currencyButton.onClick.Invoke();
@@ -298,6 +304,8 @@ namespace Game.Tests
             Assert.True(Program.Run("the village", Program.InVillage));
 
             Assert.Equal("5", UIMainController.Instance.GetWindow<UIGameWindow>("GameUI").currencyController.GetCurrencyItem(SoftCurrencyType.Energy).text.text);
+            // The energy level leaves the main level where it was, so its booster is not given again.
+            Assert.Equal(3, GameController.Instance.GetBoosterCount(BoosterType.DynamiteAndLightning));
         }
     }
 }

@@ -951,12 +951,11 @@ public class GameController : MonoSingleton<GameController> {
                 case Match3Type.Business:
                 default:
                     AddMatch3Level(); //also here could be booster rewards
+                    // This runs after the level has advanced, so unlocking is checked against the new main
+                    // level.
+                    AddBoostersReward();
                     break;
             }
-
-            // This runs after the level has advanced, so unlocking is checked against the new main
-            // level.
-            AddBoostersReward();
 
             MonoSingleton<Assets.Scripts.Core.StorageController>.Instance.Progress.WinningStreak++;
             ResetLosingStreakValue();
@@ -1591,8 +1590,8 @@ public class GameController : MonoSingleton<GameController> {
     }
 
     public void CreateCharacterInScene(string characterPrefabName, string instanceName, Vector3 position, Vector3 rotation, bool idleEnabled = true) {
-        if (_characters.ContainsKey(characterPrefabName) && _characters[characterPrefabName] != null) {
-            CharacterSystem.BaseCharacter existingCharacter = _characters[characterPrefabName];
+        if (_characters.ContainsKey(instanceName) && _characters[instanceName] != null) {
+            CharacterSystem.BaseCharacter existingCharacter = _characters[instanceName];
 
             if (existingCharacter.MovementController != null) {
                 existingCharacter.MovementController.ResetMovement();
@@ -1645,7 +1644,7 @@ public class GameController : MonoSingleton<GameController> {
     public void CreateCharacterInScene(string characterPrefabName, string instanceName, Vector3 position, Vector3 rotation, out CharacterSystem.BaseCharacter character, bool idleEnabled = true) {
         character = null;
         CreateCharacterInScene(characterPrefabName, instanceName, position, rotation, idleEnabled);
-        character = GetCharacterByName(characterPrefabName);
+        character = GetCharacterByName(instanceName);
     }
 
     public void CreateInstanceCharacterInScene(string characterPrefabName, string instanceName, Vector3 position, Vector3 rotation, out CharacterSystem.BaseCharacter character, bool idleEnabled = true) {
