@@ -852,6 +852,7 @@ public class GameServer
                 return null;
             }
 
+            account.DelayedSaveRequestBody = null;
             account.InProgressSaveRequestBody = requestBody;
             return JsonUtility.ToJson(requestBody);
         }
