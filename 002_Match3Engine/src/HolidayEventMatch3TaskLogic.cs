@@ -34,6 +34,10 @@ public class HolidayEventMatch3TaskLogic : Match3TaskLogicEventPart
                 // is given.
                 this.holidayEventItem.CurrentLevel++;
             }
+            else
+            {
+                return;
+            }
         }
 
         if (activePart.Reward.ChildPacks.Find(x => x.Level.Equals(this.holidayEventItem.CurrentLevel)) != null){

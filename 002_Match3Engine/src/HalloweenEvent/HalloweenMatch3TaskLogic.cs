@@ -40,6 +40,10 @@ namespace HalloweenEvent
                     base.SendRewardsBeforeConvert(rewards);
                     m_HalloweenItem.CurrentLevel += 1;                    
                 }
+                else
+                {
+                    return;
+                }
             }
             
             // The pack lookup uses the level after any advance above, so the reward granted is for
