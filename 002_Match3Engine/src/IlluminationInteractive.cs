@@ -32,6 +32,7 @@ public class IlluminationInteractive : MonoBehaviour
 	public void FadeEffect(bool bomb = false)
 	{
 		base.gameObject.SetActive(value: true);
+		_colorSequence.Kill();
 		if (!bomb)
 		{
 			mySr.color = startColor;
