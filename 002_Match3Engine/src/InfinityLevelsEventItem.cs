@@ -90,7 +90,7 @@ public class InfinityLevelsEventItem : SpecialEventItem
                     {
                         // On a collision the block list is cleared when it is full for the range
                         // or has reached tailSize, so recent levels are not kept forever.
-                        if (block.GetGeneratedLevelsCount() == maxRandomLevel - 1 || block.GetGeneratedLevelsCount() >= tailSize)
+                        if (block.GetGeneratedLevelsCount() == maxRandomLevel - minRandomLevel || block.GetGeneratedLevelsCount() >= tailSize)
                         {    
                             block.randomGeneratedLevels.Clear();  
                             lastLevels = 0;
