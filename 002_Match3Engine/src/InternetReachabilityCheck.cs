@@ -103,7 +103,7 @@ public class InternetReachabilityCheck
 		}
 
 		// A ping still running at the maximum time counts as unreachable.
-		EventHelper.SafeCall(resultCallback, _ping.isDone);
+		EventHelper.SafeCall(resultCallback, _ping.isDone && _ping.time >= 0);
 		_ping = null;
 	}
 
