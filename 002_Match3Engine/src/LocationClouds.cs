@@ -56,7 +56,7 @@ public class LocationClouds : MonoBehaviour
     public void CashAll()
     {
         // Includes inactive children, and also the cloud renderers under CloudsRoot when it is a
-        // child, so those get disabled too when clouds are active.
+        // child; SetLocationCloudsActive leaves those enabled.
         SpriteRenderer[] spriteRenders = gameObject.GetComponentsInChildren<SpriteRenderer>(true);
         CashedItems = new LocCashedItem[spriteRenders.Length];
         for (int i = 0; i < spriteRenders.Length; i++)
@@ -78,7 +78,7 @@ public class LocationClouds : MonoBehaviour
     {
         for (var index = 0; index < CashedItems.Length; index++)
         {
-            if (CashedItems[index].Renderer != null)
+            if (CashedItems[index].Renderer != null && !CashedItems[index].Renderer.transform.IsChildOf(CloudsRoot.transform))
             {
                 // Location sprites are the inverse of the clouds: visible exactly when clouds are
                 // off.

@@ -94,6 +94,18 @@ namespace UnityEngine
             return m_Children[index];
         }
 
+        public bool IsChildOf(Transform parent)
+        {
+            for (Transform t = this; t != null; t = t.parent)
+            {
+                if (t == parent)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         public Transform Find(string n)
         {
             Transform current = this;
