@@ -38,16 +38,17 @@ namespace LogSystem.Utilities
                 {
                     foreach (var item in _lightWeightLevel)
                     {
-                        if (item.probability <= 0) continue;
+                        var baseProbability = _weightLevel[_lightWeightLevel.IndexOf(item)].probability;
+                        if (baseProbability <= 0) continue;
                         var coefficient = GetСoefficient(item.num);
                         // Coefficients below 1.5 count as non-goal colours; if every colour is
                         // one, a random colour is boosted to 1.5 times its base chance.
                         if (coefficient < 1.5)
                             requiredChips++;
                         
-                        // Weights are scaled from the previous call's result, so they compound on
-                        // every call; for example 100 becomes 50, then 25.
-                        item.probability = (int) (item.probability * coefficient);
+                        // Weights are scaled from the base weights, so repeated calls give the
+                        // same result; for example 100 becomes 50 every time.
+                        item.probability = (int) (baseProbability * coefficient);
                     }
 
                     if (_lightWeightLevel.Count == requiredChips)
