@@ -65,7 +65,7 @@ namespace Match3Engine
 		{
 			// The event counter allows only one hit per board event. Once the level has finished,
 			// hits are ignored.
-			if (eventCountBorn > MonoSingleton<SessionAssistant>.Instance.EventCount || MonoSingleton<SessionAssistant>.Instance.logic.IsFinished) return;
+			if (eventCountBorn >= MonoSingleton<SessionAssistant>.Instance.EventCount || MonoSingleton<SessionAssistant>.Instance.logic.IsFinished) return;
 			eventCountBorn = MonoSingleton<SessionAssistant>.Instance.EventCount;
 				
 			if(level <= 0) return;
