@@ -14,7 +14,7 @@ namespace Match3Engine
     {
         private System.Predicate<Slot> _replaceCondition;
         private List<Slot> targetSlots = new List<Slot>();
-        private List<MonoBehaviour> _cachedButterflyList;
+        private List<MonoBehaviour> _cachedButterflyList = new List<MonoBehaviour>();
 
         public ButterflyMiniLogic() { }
 
