@@ -112,7 +112,7 @@ namespace Match3Engine
         {
             // Accepts at most one hit per event count and none after the level ends, so a single
             // cascade cannot strip several layers.
-            if (eventCountBorn <= MonoSingleton<SessionAssistant>.Instance.EventCount &&
+            if (eventCountBorn < MonoSingleton<SessionAssistant>.Instance.EventCount &&
                 !MonoSingleton<SessionAssistant>.Instance.logic.IsFinished)
             {
                 eventCountBorn = MonoSingleton<SessionAssistant>.Instance.EventCount;
