@@ -35,9 +35,8 @@ namespace Match3Engine
 			}
 			else
 			{
-				// Detaches the previous composite's transform, not this item's, so it needs a
-				// parent to have been set before.
-				_rootComposite.transform.SetParent(null,false);
+				// Detaches this item's transform from the previous composite.
+				transform.SetParent(null,false);
 			}
 			_rootComposite = composite;
 		}
