@@ -63,7 +63,10 @@ namespace Match3Engine
         }
         private void Start () {
             // If no camera is assigned in the inspector, Camera.main is used.
-            controlCamera = controlCamera ?? Camera.main;
+            if (controlCamera == null)
+            {
+                controlCamera = Camera.main;
+            }
         }
 
         private void Update () {
