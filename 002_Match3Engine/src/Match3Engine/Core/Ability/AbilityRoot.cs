@@ -400,12 +400,12 @@ namespace Match3Engine.Core.Ability
         {
             SetInstanceLayer(layer);
             var nextLayer = GetInstanceLayer() + 2;
-            for (var index = 0; index < _abilities.Count; index++)
+            for (var index = _abilities.Count - 1; index >= 0; index--)
             {
                 var ability = _abilities[index];
                 ability.SetLayer(nextLayer);
                 // The next layer is read back from the ability, so an ability that holds its own
-                // stack pushes the ones below higher still.
+                // stack pushes the ones above it higher still.
                 nextLayer = ability.GetLayer() + 2;
             }
         }
