@@ -45,12 +45,12 @@ namespace Match3Engine.Core.EventSystem
 
 		public void Remove(ResponsibilityHandler handler)
 		{
-			// Unlinks every handler that pointed at the removed one; the chain ends there rather
-			// than skipping over it.
+			// Relinks every handler that pointed at the removed one to its successor, so the chain
+			// skips over it.
 			for (int i = 0; i < _handlers.Count; i++) 
 			{
 				if (_handlers [i].Next == handler) {
-					_handlers [i].Next = null;
+					_handlers [i].Next = handler.Next;
 				}
 			}
 			_handlers.Remove (handler);
