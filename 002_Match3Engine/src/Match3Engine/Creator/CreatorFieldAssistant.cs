@@ -465,7 +465,7 @@ namespace Match3Engine.Creator
 
 					int chipNum = field.GetChip(x, y);
 						// Reverses the +1 from the first pass; 21 passes through unchanged.
-						chipNum = chipNum > 11 ? chipNum : chipNum-1;
+						chipNum = cell.fruit <= 11 && chipNum == cell.fruit + 1 ? chipNum-1 : chipNum;
 
 					if(chipNum != -1)
 						slot.AddChip(chipNum);
@@ -685,6 +685,8 @@ namespace Match3Engine.Creator
 						}
 					}
                     // A single-cell line or a diagonal step leaves lineObject null here.
+                    if (lineObject == null)
+                        continue;
                     CreatorTransporterLine obj = GameObject.Instantiate(lineObject, tempArrayTransportLine[i][j].slot.transform.position, tempArrayTransportLine[i][j].slot.transform.rotation, tempArrayTransportLine[i][j].slot.transform).GetComponent<CreatorTransporterLine>();
 					// Line color is indexed by id - 1, matching the 1-based line ids.
 					obj.SetParams(tempArrayTransportLine[i][j].id, tempArrayTransportLine[i][j].slot, TransporterLinesCore.Init.LineColors[tempArrayTransportLine[i][j].id - 1], tempArrayTransportLine[i][j].step, tempArrayTransportLine[i][j].locked);
