@@ -40,6 +40,13 @@ namespace Match3Engine.FUE
 			else if (centerSlot.Slot[Side.Bottom] && !MonoSingleton<SessionAssistant>.Instance.IsSlotLocked(centerSlot.Slot[Side.Bottom], false))
 				nearSlot = new SceneSlot(centerSlot.Slot[Side.Bottom]);
 
+			// Without a free partner above or below, the board stays playable and the step ends.
+			if (nearSlot == null)
+			{
+				SetAllColliders(true);
+				yield break;
+			}
+
 			MonoSingleton<HUDController>.Instance.DisableButtons();
 			// Both colliders stay off while the mask and popup appear, so the swap cannot start
 			// early. They are re-enabled after the popup is shown.
