@@ -171,7 +171,7 @@ namespace Match3Engine
         {
             // Levels without honey have no cached list, so only start the routine when honey
             // exists.
-            if (0 < _cachedHoneyList.Count)
+            if (_cachedHoneyList != null && 0 < _cachedHoneyList.Count)
             {
                 StartCoroutine(MainRoutine());
             }           
