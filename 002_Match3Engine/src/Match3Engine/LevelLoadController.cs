@@ -310,11 +310,11 @@ namespace Match3Engine
 
         public static void SetCurrentLevelNum()
         {
-            // Without a GameController the level is set to 0, but the switch below still reads the
-            // instance.
+            // Without a GameController the level is set to 0 and the switch below is skipped.
             if (!MonoSingleton<GameController>.HasInstance)
             {
                 CurrentLevel = 0;
+                return;
             }
 
             switch (Match3Type)
