@@ -42,11 +42,18 @@ namespace Match3Engine
 		
 			if( _inputStream == null )
 			{
-				_inputStream = new FileStream(_filename, FileMode.Open);
+				_inputStream = new FileStream(_filename, FileMode.Open, FileAccess.Read);
 			}
 			
-			T result = (T)deserializer.Deserialize(_inputStream);
-			_inputStream.Close();
+			T result;
+			try
+			{
+				result = (T)deserializer.Deserialize(_inputStream);
+			}
+			finally
+			{
+				_inputStream.Close();
+			}
 			return result;
 		}
 
