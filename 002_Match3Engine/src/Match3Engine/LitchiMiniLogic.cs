@@ -17,8 +17,8 @@ namespace Match3Engine
         public override bool IsComplete{ get{ return true; } }
 
         /// <summary>
-        /// Litchis are cached by type when the level starts. If none are cached the list stays
-        /// null, and the ForEach below then throws.
+        /// Litchis are cached by type when the level starts. If none are cached the list starts
+        /// empty.
         /// </summary>
         public override void Initialize(Match3Level.FieldData fd)
         {
@@ -27,6 +27,10 @@ namespace Match3Engine
             if (FieldAssistant.main.HasCachedItems(typeof(LitchiAbility)))
             {
                 cachedLitchiList = FieldAssistant.main.GetCachedItems(typeof(LitchiAbility)).Cast<LitchiAbility>().ToList();
+            }
+            else
+            {
+                cachedLitchiList = new System.Collections.Generic.List<LitchiAbility>();
             }
 
             // Runs after every move-count change. TryFinishAll itself acts only when the count
