@@ -251,6 +251,8 @@ namespace Match3Engine
             if(_chip.parentSlot == null)
             {
                 Destroy(gameObject);
+                MonoSingleton<SessionAssistant>.Instance.animate--;
+                yield break;
             }
             
             // The slot is stored before ParentRemove, because the chip no longer knows its slot
@@ -440,6 +442,8 @@ namespace Match3Engine
             if(_chip.parentSlot == null)
             {
                 Destroy(gameObject);
+                MonoSingleton<SessionAssistant>.Instance.animate--;
+                yield break;
             }
             
             Slot s = _chip.parentSlot.slot;
