@@ -55,8 +55,8 @@ namespace Match3Engine
         {
             get
             {
-                // The collider is looked up once and reused while it exists.
-                if (!collider && slot)
+                // The collider is looked up once and reused while it exists and belongs to the current slot.
+                if (slot && (!collider || collider.gameObject != slot.gameObject))
                     collider = slot.GetComponent<Collider2D>();
                 return collider;
             }
