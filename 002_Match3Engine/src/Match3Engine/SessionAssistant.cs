@@ -187,6 +187,8 @@ namespace Match3Engine
 			// Handlers are removed before the logic is destroyed; isPlaying is set true even while
 			// the object is being destroyed.
 			EventManager.RemoveHandlers(taskLogic);
+			EventManager.RemoveHandlers(explodeLogic);
+			EventManager.RemoveHandlers(matchLogic);
 			Destroy(logic);
 			isPlaying = true;
 		}
@@ -711,8 +713,8 @@ namespace Match3Engine
 		}
 
 		/// <summary>
-		/// Same rules as FindMoves, plus the chip, lock-swap and slot-lock checks. Only wallsV is
-		/// read, whatever the swap direction.
+		/// Same rules as FindMoves, plus the chip, lock-swap and slot-lock checks. wallsV is read
+		/// for horizontal swaps and wallsH for vertical ones.
 		/// </summary>
 		public bool CanMakeSwap(int fromX, int fromY, int toX, int toY)
 		{//checks whether it is possible to make a swap in this place
@@ -743,7 +745,11 @@ namespace Match3Engine
 				return false;
 			}
 
-			if (field.wallsV[fromX, fromY])
+			if (fromY == toY && field.wallsV[fromX, fromY])
+			{
+				return false;
+			}
+			if (fromX == toX && field.wallsH[fromX, Mathf.Min(fromY, toY)])
 			{
 				return false;
 			}
