@@ -119,6 +119,7 @@ namespace Match3Engine
                 {
                     startColor.a = endColor.a = endColor.a - (Time.deltaTime * fadeSpeed);
                     line.SetColors(startColor, endColor);
+                    yield return null;
                 }
                 Destroy(gameObject);
             }
