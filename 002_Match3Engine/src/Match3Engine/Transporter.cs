@@ -65,7 +65,10 @@ namespace Match3Engine
             // UpdateArrow has to run first, since it sets _mySide, the direction the arrow
             // animation uses.
             UpdateArrow();
-            DoArrowAnimation(_mySide);
+            if (arrow)
+            {
+                DoArrowAnimation(_mySide);
+            }
             SetChip(slot.GetChip());
             // Only the Main tile subscribes, so a move shifts the track once and not once per
             // tile.
