@@ -59,12 +59,12 @@ public class ParticleData : BaseData
 
     public override void Apply()
     {
-        Dictionary<string, BaseCharacter> sceneChars = MonoSingleton<GameController>.Instance.GetAllCharacters();
+        var sceneParticles = MonoSingleton<GameController>.Instance.GetAllParticles();
         for (int i = 0; i < particles.Count; i++)
         {
             SParticle particle = particles[i];
-            // A saved name that matches a live, non-null character is not spawned again.
-            if (sceneChars.ContainsKey(particle.ParticleName) && sceneChars[particle.ParticleName] != null)
+            // A saved name that matches a live, non-null particle is not spawned again.
+            if (sceneParticles.ContainsKey(particle.ParticleName) && sceneParticles[particle.ParticleName] != null)
                 continue;
             if (ResourceManager.GetGeneralSettings().DebugMode)
             {
