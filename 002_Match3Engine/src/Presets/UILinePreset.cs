@@ -47,7 +47,10 @@ namespace Presets
         {
             // Clears the points but not data settings such as thickness or colour; Set overwrites
             // those.
-            line.layout.lineRenderer.Points = null;
+            if (line != null)
+            {
+                line.layout.lineRenderer.Points = null;
+            }
             if (stageElementReference)
             {
                 stageElementReference.Clear();
