@@ -25,6 +25,7 @@ namespace Products
         /// </summary>
         void OnEnable()
         {
+            base.OnEnable();
             m_WeightedPacks.Clear();
             m_WeightedPacks.AddRange(m_ChildPacks);
         }
