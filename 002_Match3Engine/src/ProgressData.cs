@@ -245,7 +245,7 @@ public class ProgressData : BaseData
 			SoftCurrencyType type = Currencys[i].type;
 			CurrencySettings currencySettings = ResourceManager.GetCurrencySettings();
 			// Only currencies whose settings item has a sprite are restored; a type missing from
-			// settings would make Find return null and throw.
+			// settings finds the default item, which has no sprite, and is skipped.
 			if (currencySettings.availableCurrency.Find((CurrencySettings.CurrencySettingsItem x) => x.type == type).sprite != null)
 			{
 				SetAndAddCurrency(Currencys[i].value, Currencys[i].type);
