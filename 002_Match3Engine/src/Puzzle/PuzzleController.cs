@@ -104,9 +104,8 @@ public class PuzzleController : MonoSingleton<PuzzleController>
             journal.CloseWindow();
         }
 
-        // Journal is dereferenced here even when it was not found above, so a missing journal
-        // window throws in this wait.
-        yield return new WaitUntil(() => journal.CurrentState == UIBaseWindow.WindowState.Closed);
+        // A journal window that was not found above counts as closed in this wait.
+        yield return new WaitUntil(() => !journal || journal.CurrentState == UIBaseWindow.WindowState.Closed);
 
         MonoSingleton<UIMainController>.Instance.GetWindow<UIGameWindow>("GameUI").HideHUD();
 
