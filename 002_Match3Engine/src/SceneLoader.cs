@@ -204,8 +204,6 @@ public class SceneLoader : MonoSingleton<SceneLoader>
             yield return new WaitWhile(waitWhile);
         }
 
-        OnSceneStartChanged.SafeCall(LastSceneName, CurrentSceneName);
-
         // Leaving the additive puzzle scene only unloads it; the scene underneath stays loaded and
         // becomes active again, so no new load follows.
         if (LastSceneName == "Match3Scene")
@@ -359,6 +357,7 @@ public class SceneLoader : MonoSingleton<SceneLoader>
 
     public void StartFacebook()
     {
+        FacebookActions.OnFbLogin -= FbLoginCallBack;
         FacebookActions.OnFbLogin += FbLoginCallBack;
         FacebookActions.LoginToFbWithInternetChecking(FacebookActions.FbLoginRewardedType.None);
     }
