@@ -50,12 +50,12 @@ public class SelectAdvertisementSource : IAdvertisement
         {
             ironSourceAds.Show(placement);
         }
-        // CacheVideo uses this value, which stays null until Show(string) has run.
+        // Holds the most recent placement shown; stays null until Show(string) has run.
         lastPlacement = placement;
     }
 
     public void CacheVideo(string placement = "rewardedVideo")
     {
-        guruTraffAds.CacheVideo(lastPlacement);
+        guruTraffAds.CacheVideo(placement);
     }
 }
