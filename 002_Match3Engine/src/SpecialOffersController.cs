@@ -104,7 +104,7 @@ public class SpecialOffersController : IEmerging
         }
         // The list is in ascending priority, so its last element has the highest priority.
         List<SpecialOffer> offers = GetOfferWithHighestPriority(location);
-        if (offers != null && offers.Count > 1)
+        if (offers != null && offers.Count >= 1)
         {
             ShowSpecialOffer(offers[offers.Count - 1]);
         }
