@@ -96,7 +96,7 @@ public class StandardLives : BaseLives
 	{
 		if (MonoSingleton<StorageController>.Instance.Progress.Hearts + value > MaxLivesLimit)
 		{
-			value = 5 - lives;
+			value = MaxLivesLimit - lives;
 		}
 		// Zero or negative amounts change nothing and raise no event.
 		if (value < 1)
