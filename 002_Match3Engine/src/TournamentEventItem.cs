@@ -82,7 +82,7 @@ public class TournamentEventItem : SpecialEventItem
         UpdateTournaments();
         // Shows the popup only while joined, in the match-3 scene, and on a level listed in
         // match3Data.
-        if (showPopupWhenUpPosition && Joined && SceneCondition && IsLogicActive)
+        if (showPopupWhenUpPosition && Joined && SceneCondition && IsLogicActive && IsIncreasedPosition())
         {
             ShowPopup();
         }
@@ -224,7 +224,7 @@ public class TournamentEventItem : SpecialEventItem
                 // An ended tournament resets the goal of the live part of the same type, so the
                 // next round starts fresh.
                 TournamentPart replacedPart = GetTournamentPartByType(type);
-                if (replacedPart.tournamentGoal != null)
+                if (replacedPart != null && replacedPart.tournamentGoal != null)
                 {
                     replacedPart.tournamentGoal.ResetGoal();
                 }
