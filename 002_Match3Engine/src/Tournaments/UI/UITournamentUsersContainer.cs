@@ -99,6 +99,7 @@ namespace Tournaments.UI
 			int lastPos = LastPosition - 1;
 
 			planksCount = 0;
+			m_selfPos = 0;
 
 			Clear();
 			m_leaderBoardData = data;
@@ -160,13 +161,16 @@ namespace Tournaments.UI
 			}
 
 			scrollrect.content.sizeDelta = new Vector2(0, (userHeight * m_count + planksCount * leaguePlankHeight));
+			if (m_userPanels.Count == 0)
+			{
+				return;
+			}
 			if (lastPos < 0 || lastPos >= m_userPanels.Count) 
 			{
 				lastPos = m_selfPos;
 			}
 			ScrollToPosition(lastPos);
-			// If no row in the list is marked mine, m_selfPos keeps its value from the previous
-			// call, or 0 on the first call.
+			// If no row in the list is marked mine, m_selfPos is 0.
 			selfPanel.SetTarget(m_userPanels[lastPos].transform);
 			selfPanel.UpdatePos();
 			// The view first jumps to the last seen place, then scrolls to the player after
