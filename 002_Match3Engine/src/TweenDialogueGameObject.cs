@@ -108,7 +108,7 @@ public class TweenDialogueGameObject : BaseDialogueGameObject
 
     private void MoveToPosition(Vector2 targetPosition, float tweenDuration)
     {
-        _rectTransform.DOAnchorPos(targetPosition, tweenDuration);
+        _lastTween = _rectTransform.DOAnchorPos(targetPosition, tweenDuration);
     }
     
     private void Scale(float scaleValue, float tweenDuration)
