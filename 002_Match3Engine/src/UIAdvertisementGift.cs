@@ -17,9 +17,11 @@ public class UIAdvertisementGift : MonoBehaviour
 	private UIPopupWindow popup;
 
 	/// <summary>
-	/// Static, so one open gift blocks clicks on every gift instance until CloseWindow resets it.
+	/// Static, so one open gift blocks clicks on every gift instance until CloseWindow or OnDisable resets it.
 	/// </summary>
 	private static bool wasUsed;
+
+	private bool usedHere;
 
 	private const float DURATION_PART_1 = 0.4f;
 	private const float DURATION_PART_2 = 0.4f;
@@ -46,6 +48,8 @@ public class UIAdvertisementGift : MonoBehaviour
 	private void OnDisable()
 	{
 		onSend = null;
+		if (usedHere) wasUsed = false;
+		usedHere = false;
 	}
 	#endregion
 
@@ -67,6 +71,7 @@ public class UIAdvertisementGift : MonoBehaviour
 		{
 			animController.Play("Open");
 			wasUsed = true;
+			usedHere = true;
 			StartCoroutine(SendReward());
 		}
 	}
