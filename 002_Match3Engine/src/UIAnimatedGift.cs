@@ -25,9 +25,13 @@ public class UIAnimatedGift : MonoBehaviour
 
     public UIBaseGift gift = null;
 
+    private bool isPlaying;
+
     public void OnGiftClick()
     {
-        // Clicking again before the animation ends starts a second overlapping run.
+        // Clicking again before the animation ends is ignored.
+        if (isPlaying) return;
+        isPlaying = true;
         StartCoroutine(PlayAnimation());
     }
 
@@ -39,12 +43,23 @@ public class UIAnimatedGift : MonoBehaviour
     {
         yield return StartCoroutine(OpenGift());
         yield return StartCoroutine(SendGiftStart());
-        StartCoroutine(SendGiftEnd());
+        StartCoroutine(SendGiftEndAndRelease());
         
         // Throws if no callback was assigned.
         callback.Invoke(this);
     }
     
+    private IEnumerator SendGiftEndAndRelease()
+    {
+        yield return StartCoroutine(SendGiftEnd());
+        isPlaying = false;
+    }
+
+    private void OnDisable()
+    {
+        isPlaying = false;
+    }
+
     public virtual IEnumerator SendGiftStart()
     {
         Spawn();
