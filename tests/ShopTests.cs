@@ -69,6 +69,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BankWhoseConnectionCheckFailsAnswersItsCallerOnce()
+        {
+            StartGame();
+            int answers = 0;
+            var bank = Window<UIBankPopup>("BankPopup");
+            bank.OpenPopup("coins_button", "coins", "none", x => answers++);
+            // The check has started; its ping then gets no reply.
+            Application.internetReachability = NetworkReachability.NotReachable;
+            try
+            {
+                PlayerLoop.RunFrames(600);
+            }
+            finally
+            {
+                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            }
+            Assert.False(bank.IsWindowVisible());
+            Assert.Equal(1, answers);
+        }
+
+        [Fact]
         public void OffersFromTheServerShowWithTheirTimerAndOneForCoinsIsBought()
         {
             StartGame();

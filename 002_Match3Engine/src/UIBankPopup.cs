@@ -85,9 +85,6 @@ public abstract class UIBankPopup : UIPopupWindow {
         }
 
         ShowLostConnectionPopup();
-        // The caller's callback still fires with default parameters when no check could start, so
-        // callers never wait forever.
-        EventHelper.SafeCall(_callback, default(PopupCallbackParameters));
     }
 
     public void OnCoinsButtonClickResult(bool result) {
@@ -95,6 +92,7 @@ public abstract class UIBankPopup : UIPopupWindow {
             OpenPopup(_callback);
         } else {
             ShowLostConnectionPopup();
+            EventHelper.SafeCall(_callback, default(PopupCallbackParameters));
         }
     }
 
