@@ -34,15 +34,16 @@ public class UIBlackoutScreen : MonoBehaviour
 
         // Both blinds reset to open before tweening, so a repeated Show always animates from fully
         // open.
+        DOTween.Kill(this);
         topBlind.anchorMin = new Vector2(0, 1);
         DOTween.To(() => { return topBlind.anchorMin; },
                     v2 => { topBlind.anchorMin = v2; },
-                    new Vector2(0, 0.45f), animDuration);
+                    new Vector2(0, 0.45f), animDuration).SetTarget(this);
 
         bottomBlind.anchorMax = new Vector2(1, 0);
         _topTweener = DOTween.To(() => { return bottomBlind.anchorMax; },
                     v2 => { bottomBlind.anchorMax = v2; },
-                    new Vector2(1, 0.55f), animDuration).OnComplete(ShowTextElement);
+                    new Vector2(1, 0.55f), animDuration).SetTarget(this).OnComplete(ShowTextElement);
     }
 
     /// <summary>
@@ -52,13 +53,14 @@ public class UIBlackoutScreen : MonoBehaviour
     public void Hide()
     {
         textElement.gameObject.SetActive(false);
+        DOTween.Kill(this);
         DOTween.To(() => { return topBlind.anchorMin; },
                     v2 => { topBlind.anchorMin = v2; },
-                    new Vector2(0, 1), animDuration);
+                    new Vector2(0, 1), animDuration).SetTarget(this);
 
         _topTweener = DOTween.To(() => { return bottomBlind.anchorMax; },
                     v2 => { bottomBlind.anchorMax = v2; },
-                    new Vector2(1, 0), animDuration).OnComplete(SetGameObjectNotActive);
+                    new Vector2(1, 0), animDuration).SetTarget(this).OnComplete(SetGameObjectNotActive);
     }
 
     void ShowTextElement()
