@@ -15,6 +15,15 @@ public class UIBuildingScreen: MonoBehaviour
 
     private Tweener _topTweener;
 
+    private Vector2 _topAnchorMin;
+    private Vector2 _bottomAnchorMax;
+
+    private void Awake()
+    {
+        _topAnchorMin = topBlind.anchorMin;
+        _bottomAnchorMax = bottomBlind.anchorMax;
+    }
+
     public float animDuration = 1;
 
     public void Show(string textKey)
@@ -34,6 +43,8 @@ public class UIBuildingScreen: MonoBehaviour
 
         // Both blinds snap back to zero first, so a repeated Show always animates the full 690
         // units.
+        topBlind.anchorMin = _topAnchorMin;
+        bottomBlind.anchorMax = _bottomAnchorMax;
         topBlind.anchoredPosition = new Vector2(0, 0);
         DG.Tweening.DOTween.To(() => topBlind.anchoredPosition,
             v2 =>topBlind.anchoredPosition = v2,
