@@ -120,12 +120,11 @@ public abstract class UIContainer<T, TOrigin, TKey> : MonoBehaviour where T : UI
     
     protected virtual void DestroyAllInstances()
     {
-        // The base version destroys the children of this component's own transform, not
-        // elementsRoot.
-        foreach (Transform itemTransform in GetComponent<Transform>())
+        // The base version destroys the tracked elements.
+        foreach (var element in _elements.Values)
         {
-            itemTransform.gameObject.SetActive(false);
-            Destroy(itemTransform.gameObject);
+            element.gameObject.SetActive(false);
+            Destroy(element.gameObject);
         }
 
         _elements.Clear();
