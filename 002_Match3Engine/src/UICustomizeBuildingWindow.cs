@@ -177,6 +177,9 @@ public class UICustomizeBuildingWindow : UIBaseWindow
 
     public override void TryCloseWindowByEscapeButton()
     {
+        if(!_freeCustomization)
+            _targetBuilding.UpdateGameObjectCurrentSkin(BuildingTransitionType.None);
+
         CloseCustomizeBuildingWindow();
     }
 }
