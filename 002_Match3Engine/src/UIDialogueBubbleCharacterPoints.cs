@@ -22,7 +22,7 @@ public class UIDialogueBubbleCharacterPoints : UIMapAttachedElement
 	public void EnableSpots(bool value)
 	{
 		// Skips redundant SetActive calls when the state already matches.
-		if (Spots == null || Spots.activeInHierarchy == value)
+		if (Spots == null || Spots.activeSelf == value)
 			return;
 		Spots.SetActive(value);
 	}
