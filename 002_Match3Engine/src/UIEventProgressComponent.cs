@@ -74,12 +74,12 @@ public class UIEventProgressComponent : UIEventWindow
         if (!isInit)
         {
             int[] stepLevels = new int[productsList.Count];
-            for (int i = 0; i < uiChestsList.Count; i++)
+            for (int i = 0; i < uiChestsList.Count && i < productsList.Count; i++)
             {
                 // GetGiftPlacement returns null once the index reaches the bar's part count, so
                 // chests beyond the rewarded parts get no bar placement.
                 var placement = GetGiftPlacement(i);
-                var level = productsList.Count > 0 ? productsList[Mathf.Clamp(i, 0, productsList.Count)].Level : 0;
+                var level = productsList.Count > 0 ? productsList[Mathf.Clamp(i, 0, productsList.Count - 1)].Level : 0;
                 var chest = this.InstantiateClone(uiChestsList[i], placement, Sibling.SetAsLastSibling, true) as UIAnimatedSendingChest;
 
                 chest.Init(productsList[i].Products);
