@@ -137,6 +137,7 @@ public class UIGameFUEWindow : UIBaseWindow
     public void SetCustomTipWindow(GameObject customTipWindow)
     {
         tipWindow.SetActive(false);
+        if (_customTipWindow) Destroy(_customTipWindow);
         _customTipWindow = Instantiate(customTipWindow, textPanel);
         _customTipWindow.transform.SetAsLastSibling();
         textElement = _customTipWindow.GetComponentInChildren<TMP_Text>();
