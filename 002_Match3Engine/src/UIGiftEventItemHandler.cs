@@ -40,7 +40,7 @@ public class UIGiftEventItemHandler : UIInfinityLevelsEventItemHandler
         {
             var levelBlock = levelPart.GetBlock();
             // The reward is read once, then cleared again in ApplyRewardOnUI.
-            if (_reward == null)
+            if (_reward == null && rewardPart)
             {
                 _reward = rewardPart.Reward;
             }
