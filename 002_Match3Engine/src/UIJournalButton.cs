@@ -72,6 +72,7 @@ public class UIJournalButton : MonoBehaviour
         questNotificationSign.gameObject.SetActive(true);
         glow.SetActive(true);
 
+        _pulseSignAnim?.Kill();
         _showSignAnim = DOTween.Sequence();
         _showSignAnim.Append(questNotificationSign.DOScale(signAppeareValue, signAppeareTime));
         _showSignAnim.OnComplete(() =>
