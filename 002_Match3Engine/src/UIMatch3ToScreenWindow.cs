@@ -17,7 +17,7 @@ public class UIMatch3ToScreenWindow : UIBaseWindow
 
 	/// <summary>
 	/// A row is hidden when its count is exactly zero, but it still gets the coin type and text.
-	/// This method never re-activates a row.
+	/// A row with a nonzero count is shown again.
 	/// </summary>
 	public void Init(string text = "", float levelBonusCount = 0, float moveBonusCount = 0, float timerBonusCount = 0)
 	{
@@ -32,6 +32,10 @@ public class UIMatch3ToScreenWindow : UIBaseWindow
 		{
 			levelBonus.gameObject.SetActive(false);
 		}
+		else
+		{
+			levelBonus.gameObject.SetActive(true);
+		}
 		levelBonus.SetType(SoftCurrencyType.Coins);
 		levelBonus.SetText(levelBonusCount.ToString());
 
@@ -39,12 +43,20 @@ public class UIMatch3ToScreenWindow : UIBaseWindow
 		{
 			moveBonus.gameObject.SetActive(false);
 		}
+		else
+		{
+			moveBonus.gameObject.SetActive(true);
+		}
 		moveBonus.SetType(SoftCurrencyType.Coins);
 		moveBonus.SetText(moveBonusCount.ToString());
 
 		if (timerBonusCount == 0)
 		{
 			timerBonus.gameObject.SetActive(false);
+		}
+		else
+		{
+			timerBonus.gameObject.SetActive(true);
 		}
 		timerBonus.SetType(SoftCurrencyType.Coins);
 		timerBonus.SetText(timerBonusCount.ToString());
