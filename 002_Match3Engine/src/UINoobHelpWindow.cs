@@ -27,7 +27,11 @@ public class UINoobHelpWindow : MonoBehaviour
         boosterSettings = MonoSingleton<GameController>.Instance.BoostersSettings;
         if (levelBoosterSettings == null)
         {
-            // boosterWindow is still unassigned here, since it is only fetched further down.
+            // boosterWindow is fetched here, since the main fetch comes further down.
+            if (boosterWindow == null)
+            {
+                boosterWindow = GetComponent<UIBuyBoosterWindow>();
+            }
             boosterWindow.CloseWindow();
             return;
         }
