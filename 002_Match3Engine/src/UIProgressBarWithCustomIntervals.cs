@@ -52,11 +52,11 @@ public class UIProgressBarWithCustomIntervals : UIProgress
             }
 
             // Values at or below the first bound are interpolated from the start position; a zero
-            // left bound makes k infinite or NaN.
+            // left bound places the marker on the first checkpoint.
             if (value <= left)
             {
                 // Only the chosen axis moves; the other coordinate keeps its current value.
-                var k = value / (float)left;
+                var k = left == 0 ? 1f : value / (float)left;
                 target.position =  axis != UIHorizontalGridLayout.Axis.Vertical ? new Vector3((leftPos.x - startTargetPosition.x) * k + startTargetPosition.x, target.position.y) : new Vector3(target.position.x, (leftPos.y - startTargetPosition.y) * k + startTargetPosition.y);
                 return;
             }
