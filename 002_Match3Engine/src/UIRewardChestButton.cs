@@ -98,8 +98,12 @@ public class UIRewardChestButton : MonoBehaviour
     {
         if (startPlay)
         {
-            // Each call with true builds a new looping sequence. Only the last one is held in
-            // chestPulseAnim, so only that one is stopped by a call with false.
+            // A call with true builds a looping sequence only if none is running, so the one held in
+            // chestPulseAnim is the one stopped by a call with false.
+            if (chestPulseAnim != null && chestPulseAnim.IsActive())
+            {
+                return;
+            }
             chestPulseAnim = DOTween.Sequence();
             chestPulseAnim.Append(chest.DOScaleX(1.035f, chestPulseTime));
             chestPulseAnim.Join(chest.DOScaleY(1.08f, chestPulseTime));
