@@ -100,7 +100,7 @@ public class UIScrollRect : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 
     public virtual void Update()
     {
-        movement = !Mathf.Approximately(transform.position.x, tabWidth * current);
+        movement = !Mathf.Approximately(content.anchoredPosition.x, startPos.x - delta);
 
         if (movement)
         {
