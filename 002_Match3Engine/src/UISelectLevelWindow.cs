@@ -10,6 +10,8 @@ public class UISelectLevelWindow : UIBaseWindow
 
 	public GameObject LevelButtonTemplate;
 	public Transform ChildsContainer;
+
+	private bool buttonsCreated;
 	
 	public override void OpenWindow()
 	{
@@ -23,6 +25,10 @@ public class UISelectLevelWindow : UIBaseWindow
 		// until it does.
 		while (!LevelLoadController.HasInstance)
 			yield return 0;
+
+		if (this.buttonsCreated)
+			yield break;
+		this.buttonsCreated = true;
 		
 		for (int i = 0; i < this.LevelsCount; i++)
 		{
