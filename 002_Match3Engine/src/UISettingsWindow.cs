@@ -49,9 +49,9 @@ public class UISettingsWindow : UIBaseWindow, ILocalize
 	private void OnDestroy()
 	{
 		
-		// The callback stays subscribed while logged in so the button text remains correct after a
-		// login that finishes later.
-		if (_fbCallBackIsSetted && !FacebookActions.IsFacebookLoggedIn())
+		// The callback is always unsubscribed here, since a destroyed window can no longer show a
+		// login result.
+		if (_fbCallBackIsSetted)
 		{
 			_fbCallBackIsSetted = false;
 			FacebookActions.OnFbLogin -= FbLoginCallBack;
