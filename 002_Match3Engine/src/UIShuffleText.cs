@@ -26,8 +26,9 @@ public class UIShuffleText : UIElementBaseAnimation {
 
     public override void ShowElement(UIAnimationMode mode = UIAnimationMode.Default) {
         SetObjectActiveState(true);
-        // Replaces the sequence reference without killing the previous one, so a running hide
-        // tween can still deactivate the object.
+        // Kills the previous sequence before replacing the reference, so a running hide
+        // tween cannot deactivate the object.
+        _sizeSequence.Kill();
         _sizeSequence = DOTween.Sequence();
         _sizeSequence.Append(transform.DOScale(maxScaleValue, animDuration));
     }
