@@ -91,8 +91,18 @@ public class UISpecialPack : UIBaseSpecialOfferPopup, IWithLayout
             // items.
             var other = rewards.Where(x => !(x is CoinsReward)).ToList();
 
-            // The array is only sized here and is never filled in this loop.
+            foreach (var oldReward in _rewards)
+            {
+                if (oldReward != null)
+                {
+                    _layout.RemoveChild(oldReward.transform as RectTransform);
+                    Destroy(oldReward.gameObject);
+                }
+            }
+
+            // The array is sized here and filled in this loop.
             _rewards = new UISpecialOfferReward[other.Count];
+            int rewardIndex = 0;
 
             foreach (var item in other)
             {
@@ -102,6 +112,7 @@ public class UISpecialPack : UIBaseSpecialOfferPopup, IWithLayout
                 var asset = MonoSingleton<AssetBundlesLoader>.Instance.GetBundleAssetByName<GameObject>("uibundle", prefabName);
 
                 UISpecialOfferReward reward = Instantiate(asset, _layout.transform, false).GetComponent<UISpecialOfferReward>();
+                _rewards[rewardIndex++] = reward;
 
                 reward.SetAmount(item.GetAmount());
 
