@@ -224,9 +224,9 @@ public class UITournamentPopup : UISpecialEventPopup
 
     private void SetupLeagueSprite()
     {
-        // The league is clamped to between 0 and Count, both included. With 5 sprites, league 9
-        // becomes 5.
-        int league = Mathf.Clamp(m_tornament.GetFirstTournament().League, 0, leagueSprites.Count());
+        // The league is clamped to between 0 and Count - 1, both included. With 5 sprites, league 9
+        // becomes 4.
+        int league = Mathf.Clamp(m_tornament.GetFirstTournament().League, 0, leagueSprites.Count() - 1);
         leagueView.sprite = leagueSprites.GetAsset(league);
         leagueView.enabled = true;
         leagueStick.enabled = true;
