@@ -59,6 +59,7 @@ public class UITrainingContainer : MonoBehaviour
     {
         var settings = TrainingController.Instance.settings;
         _animals = new List<Animal>();
+        _hasUncompletedAnimals = false;
         var animalSettings = settings.trainings;
         // Sorts the settings list in place, so the loop below and any other reader of
         // settings.trainings see animals in SortingOrderIndex order.
@@ -106,8 +107,8 @@ public class UITrainingContainer : MonoBehaviour
             }
 
             animal.isComplete = IsAnimalTasksComplete(animal.tasks);
-            // The flag is only ever OR-ed and never reset here, so once true it stays true for
-            // this component even after later Inits find every animal complete.
+            // The flag is cleared at the start of each build and OR-ed per animal, so it reflects
+            // the animals found by the latest Init.
             _hasUncompletedAnimals |= animal.available && !animal.isComplete;
 
             // Tasks are built in settings order and sorted afterwards; the animal's completion
