@@ -64,15 +64,29 @@ public class UITrainingSharePopup: UIPopupWindow
 
 		// The copy is a new RGB24 texture without mipmaps, so any alpha in the source is dropped.
 		Texture2D texture = new Texture2D (FotoImage.sprite.texture.width, FotoImage.sprite.texture.height, TextureFormat.RGB24, false);
-		texture.SetPixels32	(FotoImage.sprite.texture.GetPixels32()); 
 		// Each side is divided by four using integer division, so a 1024x768 source becomes
 		// 256x192.
 		texture.Resize 		(FotoImage.sprite.texture.width / 4, FotoImage.sprite.texture.height / 4);
+		texture.SetPixels32	(DownscalePixels(FotoImage.sprite.texture, texture.width, texture.height));
 		texture.Compress	(true);
 		texture.Apply 		();
 
         // The popup closes only through OnPostToFacebookCallback, after the post returns a result.
         MonoSingleton<SharingManager>.Instance.PostToFaceBook(title, body, snapshot, texture, OnPostToFacebookCallback);
+	}
+
+	private static Color32[] DownscalePixels(Texture2D source, int width, int height)
+	{
+		Color32[] sourcePixels = source.GetPixels32();
+		Color32[] result = new Color32[width * height];
+		for (int y = 0; y < height; y++)
+		{
+			for (int x = 0; x < width; x++)
+			{
+				result[y * width + x] = sourcePixels[(y * source.height / height) * source.width + (x * source.width / width)];
+			}
+		}
+		return result;
 	}
 
 
