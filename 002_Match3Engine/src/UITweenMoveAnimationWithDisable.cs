@@ -27,7 +27,8 @@ public class UITweenMoveAnimationWithDisable : UITweenMoveAnimation
 
         // Deactivation is chained to the last tween so the object stays visible until the hide
         // animation ends.
-        GetLastTween().OnComplete(() => { gameObject.SetActive(false); });
+        if (GetLastTween() != null)
+            GetLastTween().onComplete += () => { if (!isElementShown) gameObject.SetActive(false); };
     }
 
     /// <summary>
