@@ -81,15 +81,14 @@ public class UIWindowAnimation : UIBaseWindowAnimation
                 // Speed is reset to 1 because PlayCloseAnimation may have left it at -1.
                 animations[i][OPEN_ANIMATION_NAME].speed = 1;
                 animations[i].Play(OPEN_ANIMATION_NAME);
-                if (timedEventsBlock != null)
+                if (timedEventsBlock != null && animations.Length <= 1)
                 {
                     timedEventsBlock.CallEventsWithId(OPEN_ANIMATION_NAME);
                 }
             }
         }
 
-        // Events are fired here again only with more than one Animation, on top of the calls made
-        // per clip above.
+        // With more than one Animation, events are fired once here instead of per clip above.
         if (timedEventsBlock != null && animations.Length > 1)
         {
             timedEventsBlock.CallEventsWithId(OPEN_ANIMATION_NAME);
@@ -113,6 +112,8 @@ public class UIWindowAnimation : UIBaseWindowAnimation
                 // starts close at 0.7, so nothing jumps.
                 if (animations[i].IsPlaying(OPEN_ANIMATION_NAME))
                     normalizedTime = animations[i][OPEN_ANIMATION_NAME].normalizedTime;
+                else
+                    normalizedTime = 1f;
                 animations[i][CLOSE_ANIMATION_NAME].normalizedTime = 1f - normalizedTime;
                 animations[i].Play(CLOSE_ANIMATION_NAME);
             }
