@@ -134,11 +134,12 @@ namespace UnityEngine.UI
                             if ( !yUvs.Contains( t ) )
                             {
                                 yUvs.Add( t );
+                                yPositions.Add( posL );
                             }
+
+                            break;
                         }
                     }
-
-                    yPositions.Add( posL );
                 }
             }
 
