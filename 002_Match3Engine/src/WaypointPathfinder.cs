@@ -198,6 +198,10 @@ public class WaypointPathfinder : ScriptableObject
     /// </summary>
     public bool TryFindPath(Vector3 startPos, Vector3 endPos, ref List<IWaypoint> returnPath, bool ignoreLock = false)
     {
+        if (!init)
+        {
+            Init();
+        }
         // Cleared first, so a failed search leaves the caller's list empty.
         returnPath.Clear();
 
