@@ -31,7 +31,7 @@ public class WeightedCollection<T> where T : IWeightObject
     public T GetRandomWeightedItem()
     {
         // An empty collection rebuilds the cache on every call.
-        if (_weights == null || _weights.Length == 0)
+        if (_weights == null || _weights.Length == 0 || _weights.Length != Collection.Count)
         {
             Init();
         }
@@ -52,7 +52,7 @@ public class WeightedCollection<T> where T : IWeightObject
 
     public T GetRandomWeightedItem(out int index)
     {
-        if (_weights == null || _weights.Length == 0)
+        if (_weights == null || _weights.Length == 0 || _weights.Length != Collection.Count)
         {
             Init();
         }
