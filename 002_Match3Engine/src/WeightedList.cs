@@ -21,7 +21,7 @@ public class WeightedList<T> : List<T> where T : IWeightObject
     {
         // A cache of length 0 is rebuilt on every pick, so an empty list re-reads its weights each
         // time.
-        if (_weights == null || _weights.Length == 0)
+        if (_weights == null || _weights.Length == 0 || _weights.Length != Count)
         {
             Init();
         }
@@ -44,7 +44,7 @@ public class WeightedList<T> : List<T> where T : IWeightObject
 
     public T GetRandomWeightedItem(out int index)
     {
-        if (_weights == null || _weights.Length == 0)
+        if (_weights == null || _weights.Length == 0 || _weights.Length != Count)
         {
             Init();
         }
