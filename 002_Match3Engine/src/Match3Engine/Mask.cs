@@ -21,16 +21,16 @@ namespace Match3Engine
 
 		public static int GetMask(params int[] layers)
 		{
-			int num = 0;
+			int mask = 0;
 			for (int i = 0; i < layers.Length; i++)
 			{
 				// Layers 32 and above are skipped because an int holds only 32 bits.
 				if (layers[i] < 32)
 				{
-					num |= (0x1 << layers[i]);
+					mask |= (0x1 << layers[i]);
 				}
 			}
-			return num;
+			return mask;
 		}
 	}
 }

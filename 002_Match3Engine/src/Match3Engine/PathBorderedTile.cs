@@ -13,28 +13,28 @@ namespace Match3Engine
 		/// </summary>
 		public override void UpdateState()
 		{
-			int num = 0;
+			int neighbourKey = 0;
 			foreach (KeyValuePair<Utils.TileBorder, int[]> groundBorderNear in Utils.GroundBorderNears)
 			{
 				Utils.TileBorder key = groundBorderNear.Key;
-				int[] value = groundBorderNear.Value;
-				num = 0;
-				foreach (int index in value)
+				int[] nearIndices = groundBorderNear.Value;
+				neighbourKey = 0;
+				foreach (int index in nearIndices)
 				{
 					if (Env[index])
 					{
-						num |= index;
+						neighbourKey |= index;
 					}
 				}
 				// Sides without a renderer are skipped.
 				if (!(borders[(int)key] == null))
 				{
-					int[] array = Utils.PathBorderMasks[key];
-					int num2 = Array.IndexOf(array, num);
-					if (num2 >= 0)
+					int[] masks = Utils.PathBorderMasks[key];
+					int spriteIndex = Array.IndexOf(masks, neighbourKey);
+					if (spriteIndex >= 0)
 					{
 						borders[(int)key].enabled = true;
-						borders[(int)key].sprite = borderSprites[key][num2];
+						borders[(int)key].sprite = borderSprites[key][spriteIndex];
 					}
 					else
 					{

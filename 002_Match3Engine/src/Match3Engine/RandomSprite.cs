@@ -12,8 +12,8 @@ namespace Match3Engine
 		/// </summary>
 		private void Start()
 		{
-			int num = Random.Range(0, sprites.Length);
-			GetComponent<SpriteRenderer>().sprite = sprites[num];
+			int index = Random.Range(0, sprites.Length);
+			GetComponent<SpriteRenderer>().sprite = sprites[index];
 			UnityEngine.Object.Destroy(this);
 		}
 	}

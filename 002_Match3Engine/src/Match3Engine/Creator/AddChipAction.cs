@@ -13,31 +13,31 @@ namespace Match3Engine.Creator
 			if (slot.exist)
 			{
 				CreatorFieldAssistant.main.Ischanged = true;
-				int num = (int)chipType;
+				int chipId = (int)chipType;
 				// A different chip is removed first, so each cell holds one chip.
-				if (slot.color != -1 && slot.color != num)
+				if (slot.color != -1 && slot.color != chipId)
 				{
 					slot.RemoveChip(slot.color);
 				}
 				switch (creatorActionType)
 				{
 				case CreatorActionType.Add:
-					slot.AddChip(num);
+					slot.AddChip(chipId);
 					break;
 				case CreatorActionType.Remove:
-					slot.RemoveChip(num);
+					slot.RemoveChip(chipId);
 					break;
 				default:
 					// Auto toggles: clicking the same chip removes it, any other chip places it.
 					if (creatorActionType == CreatorActionType.Auto)
 					{
-						if (slot.color == num)
+						if (slot.color == chipId)
 						{
-							slot.RemoveChip(num);
+							slot.RemoveChip(chipId);
 						}
 						else
 						{
-							slot.AddChip(num);
+							slot.AddChip(chipId);
 						}
 					}
 					break;

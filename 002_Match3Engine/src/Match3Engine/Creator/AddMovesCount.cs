@@ -13,23 +13,23 @@ namespace Match3Engine.Creator
 				return;
 			}
 			CreatorFieldAssistant.main.Ischanged = true;
-			int num = FieldAssistant.main.field.chips[slot.Slot.x, slot.Slot.y];
+			int chipNum = FieldAssistant.main.field.chips[slot.Slot.x, slot.Slot.y];
 			// The chip array stores the type as id+1, so only cells holding this chip type get
 			// counted.
-			if (num - 1 != (int)chipType)
+			if (chipNum - 1 != (int)chipType)
 			{
 				return;
 			}
-			Cap componentInChildren = slot.Slot.GetComponentInChildren<Cap>();
-			if ((bool)componentInChildren)
+			Cap cap = slot.Slot.GetComponentInChildren<Cap>();
+			if ((bool)cap)
 			{
-				componentInChildren.MovesCount++;
+				cap.MovesCount++;
 				// Wraps back to 1 once the count passes the sprite count.
-				if (componentInChildren.MovesCount - 1 < 0 || componentInChildren.MovesCount - 1 >= componentInChildren.sprites.Length)
+				if (cap.MovesCount - 1 < 0 || cap.MovesCount - 1 >= cap.sprites.Length)
 				{
-					componentInChildren.MovesCount = 1;
+					cap.MovesCount = 1;
 				}
-				componentInChildren.Initialize();
+				cap.Initialize();
 			}
 		}
 	}

@@ -21,29 +21,29 @@ namespace Match3Engine.Creator
 				AddRandomChip(slot);
 				return;
 			}
-			int num = (int)chipType;
-			if (slot.color != -1 && slot.color != num)
+			int chipId = (int)chipType;
+			if (slot.color != -1 && slot.color != chipId)
 			{
 				slot.RemoveChip(slot.color);
 			}
 			switch (creatorActionType)
 			{
 			case CreatorActionType.Add:
-				slot.AddChip(num);
+				slot.AddChip(chipId);
 				break;
 			case CreatorActionType.Remove:
-				slot.RemoveChip(num);
+				slot.RemoveChip(chipId);
 				break;
 			default:
 				if (creatorActionType == CreatorActionType.Auto)
 				{
-					if (slot.color == num)
+					if (slot.color == chipId)
 					{
-						slot.RemoveChip(num);
+						slot.RemoveChip(chipId);
 					}
 					else
 					{
-						slot.AddChip(num);
+						slot.AddChip(chipId);
 					}
 				}
 				break;
@@ -52,28 +52,28 @@ namespace Match3Engine.Creator
 
 		public void AddRandomChip(CreatorSlot slot)
 		{
-			bool flag = slot.Slot.GetChip() != null;
-			int num = (int)chipType;
+			bool hasChip = slot.Slot.GetChip() != null;
+			int chipId = (int)chipType;
 			switch (creatorActionType)
 			{
 			case CreatorActionType.Add:
-				slot.AddChip(num);
+				slot.AddChip(chipId);
 				break;
 			case CreatorActionType.Remove:
-				slot.RemoveChip(num);
+				slot.RemoveChip(chipId);
 				break;
 			default:
 				if (creatorActionType == CreatorActionType.Auto)
 				{
 					// Also requires a chip on the board, since color alone may be stale after the
 					// chip was removed elsewhere.
-					if (slot.color == num && flag)
+					if (slot.color == chipId && hasChip)
 					{
-						slot.RemoveChip(num);
+						slot.RemoveChip(chipId);
 					}
 					else
 					{
-						slot.AddChip(num);
+						slot.AddChip(chipId);
 					}
 				}
 				break;

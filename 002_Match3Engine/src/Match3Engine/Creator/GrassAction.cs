@@ -10,40 +10,39 @@ namespace Match3Engine.Creator
 		{
 			CreatorFieldAssistant.main.Ischanged = true;
 			Field field = FieldAssistant.main.field;
-			int num = slot.Slot.x;
-			int num2 = slot.Slot.y;
-			if (!field.slots[num, num2])
+			int x = slot.Slot.x;
+			int y = slot.Slot.y;
+			if (!field.slots[x, y])
 			{
 				return;
 			}
-			int num3 = field.jellies[num, num2];
-			if (num3 == 0)
+			int jellyLevel = field.jellies[x, y];
+			if (jellyLevel == 0)
 			{
 				// Grass is stored in the jellies array. It cycles through levels like blocks and
 				// is removed once it passes the sprite count, but only on existing cells.
-				field.jellies[num, num2] = ++num3;
+				field.jellies[x, y] = ++jellyLevel;
 				GameObject item = ContentAssistant.main.GetItem("Jelly");
 				item.transform.position = slot.Slot.transform.position;
-				item.name = "Jelly_" + num + "x" + num2;
+				item.name = "Jelly_" + x + "x" + y;
 				item.transform.parent = slot.Slot.transform;
 				Jelly component = item.GetComponent<Jelly>();
-				component.level = num3;
+				component.level = jellyLevel;
 				component.slot = slot.Slot;
 				component.Initialize();
 				return;
 			}
-			field.jellies[num, num2] = ++num3;
-			Jelly componentInChildren = slot.GetComponentInChildren<Jelly>();
-			componentInChildren.level = num3;
-			int num4 = componentInChildren.sprites.Length;
-			if (num3 > num4)
+			field.jellies[x, y] = ++jellyLevel;
+			Jelly jelly = slot.GetComponentInChildren<Jelly>();
+			jelly.level = jellyLevel;
+			if (jellyLevel > jelly.sprites.Length)
 			{
-				Object.DestroyImmediate(componentInChildren.gameObject);
-				field.jellies[num, num2] = 0;
+				Object.DestroyImmediate(jelly.gameObject);
+				field.jellies[x, y] = 0;
 			}
 			else
 			{
-				componentInChildren.Initialize();
+				jelly.Initialize();
 			}
 		}
 	}

@@ -8,19 +8,19 @@ namespace Match3Engine.Creator
 		{
 			CreatorFieldAssistant.main.Ischanged = true;
 			Field field = FieldAssistant.main.field;
-			int num = slot.Slot.x;
-			int num2 = slot.Slot.y;
+			int x = slot.Slot.x;
+			int y = slot.Slot.y;
 			// Skips cells that are missing or have no block. The change flag is still set either
 			// way.
-			if (!field.slots[num, num2] || field.blocks[num, num2] == 0)
+			if (!field.slots[x, y] || field.blocks[x, y] == 0)
 			{
 				return;
 			}
-			field.blocks[num, num2] = 0;
-			Block componentInChildren = slot.GetComponentInChildren<Block>();
-			if ((bool)componentInChildren)
+			field.blocks[x, y] = 0;
+			Block block = slot.GetComponentInChildren<Block>();
+			if ((bool)block)
 			{
-				Object.DestroyImmediate(componentInChildren.gameObject);
+				Object.DestroyImmediate(block.gameObject);
 			}
 		}
 	}
