@@ -63,21 +63,21 @@ public class QuestData : BaseData
             // also unlock their finish-linked quests. Keys missing from AllQuests are ignored.
             if (note.State == Quest.State.Building || note.State == Quest.State.Complete)
             {
-                foreach (string num in q.QuestsOnStart)
+                foreach (string questKey in q.QuestsOnStart)
                 {
-                    if (questsToApplyOn.ContainsKey(num))
+                    if (questsToApplyOn.ContainsKey(questKey))
                     {
-                        questsToApplyOn[num].MakeAvailable(false);
+                        questsToApplyOn[questKey].MakeAvailable(false);
                     }
                 }
             }
             if (note.State == Quest.State.Complete)
             {
-                foreach (string num in q.QuestsOnFinish)
+                foreach (string questKey in q.QuestsOnFinish)
                 {
-                    if (questsToApplyOn.ContainsKey(num))
+                    if (questsToApplyOn.ContainsKey(questKey))
                     {
-                        questsToApplyOn[num].MakeAvailable(false);
+                        questsToApplyOn[questKey].MakeAvailable(false);
                     }
                 }
             }

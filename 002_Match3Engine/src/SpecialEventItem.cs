@@ -72,26 +72,26 @@ public class SpecialEventItem : EventItem, IEmerging
 
   public bool HasPart<T>() where T : EventPart
   {
-    return this.parts.Find((Predicate<EventPart>) (x => x is T)) != null;
+    return this.parts.Find(x => x is T) != null;
   }
 
   public T GetPart<T>() where T : EventPart
   {
     // Returns the first part of type T, or null when there is none; callers that dereference it
     // need the part to exist.
-    return (T) this.parts.Find((Predicate<EventPart>) (x => x is T));
+    return (T) this.parts.Find(x => x is T);
   }
 
   public T GetPart<T>(Predicate<T> predicate) where T : EventPart
   {
     // A null predicate never matches, so the result is then null.
-    return (T) this.parts.Find((Predicate<EventPart>) (x => x is T && predicate != null && predicate(x as T)));
+    return (T) this.parts.Find(x => x is T && predicate != null && predicate(x as T));
   }
 
   public List<T> GetParts<T>() where T : EventPart
   {
-    List<EventPart> list = this.parts.FindAll((Predicate<EventPart>) (x => x is T));
-    return list.Select<EventPart, T>((Func<EventPart, T>) (x => x as T)).ToList<T>();
+    List<EventPart> list = this.parts.FindAll(x => x is T);
+    return list.Select(x => x as T).ToList();
   }
 
   public override void StartEvent()
@@ -143,14 +143,14 @@ public class SpecialEventItem : EventItem, IEmerging
   public virtual UIEventNotification GetNotificationElementPrefab()
   {
     GameObject source = this.notificationObject.GetSource();
-    return (bool) (UnityEngine.Object) source ? source.GetComponent<UIEventNotification>() : (UIEventNotification) null;
+    return (bool) source ? source.GetComponent<UIEventNotification>() : null;
   }
 
   public override UIPopupWindow GetSpecialEventPopup()
   {
     UISpecialEventPopup window = MonoSingleton<UIMainController>.Instance.GetWindow<UISpecialEventPopup>(this.popupName);
     window.Init(this);
-    return (UIPopupWindow) window;
+    return window;
   }
 
   public void InitSpecialEventPopup()
@@ -178,14 +178,14 @@ public class SpecialEventItem : EventItem, IEmerging
   public override bool IsConditionsEnd()
   {
     // Updates every node before reading any state, the same as IsCondition.
-    this.ConditionsEnd.ForEach((Action<ConditionNode>) (x => x.Update()));
-    return this.ConditionsEnd.All<ConditionNode>((Func<ConditionNode, bool>) (x => x.GetState()));
+    this.ConditionsEnd.ForEach(x => x.Update());
+    return this.ConditionsEnd.All(x => x.GetState());
   }
 
   public virtual bool IsCondition()
   {
-    this.Conditions.ForEach((Action<ConditionNode>) (x => x.Update()));
-    return this.Conditions.All<ConditionNode>((Func<ConditionNode, bool>) (x => x.GetState()));
+    this.Conditions.ForEach(x => x.Update());
+    return this.Conditions.All(x => x.GetState());
   }
 
   /// <summary>
@@ -206,7 +206,7 @@ public class SpecialEventItem : EventItem, IEmerging
 
   public void Subscribe()
   {
-    MonoSingleton<EmergingHandler>.Instance.Add((IEmerging) this);
+    MonoSingleton<EmergingHandler>.Instance.Add(this);
   }
 
   public virtual void Play()
@@ -228,6 +228,6 @@ public class SpecialEventItem : EventItem, IEmerging
 
   public void PlayFinished()
   {
-    MonoSingleton<EmergingHandler>.Instance.OnPlayFinished((IEmerging) this);
+    MonoSingleton<EmergingHandler>.Instance.OnPlayFinished(this);
   }
 }

@@ -91,19 +91,18 @@ namespace Assets.Scripts.Core
 			// Entries are keyed by character name; a second character with the same name
 			// overwrites the first entry.
 			CharacterData.SCharacter sCharacter = list.Find((CharacterData.SCharacter x) => x.CharacterName == chr.characterName);
-			bool flag = false;
+			bool isNew = false;
 			if (sCharacter == null)
 			{
 				sCharacter = new CharacterData.SCharacter();
-				flag = true;
+				isNew = true;
 			}
 			sCharacter.CharacterName = chr.characterName;
 			sCharacter.PrefabName = chr.gameObject.name;
-			bool isEnabled = chr.CharacterAI != null && chr.CharacterAI.IsEnabled;
-			sCharacter.IdleEnabled = isEnabled;
+			sCharacter.IdleEnabled = chr.CharacterAI != null && chr.CharacterAI.IsEnabled;
 			sCharacter.Position = chr.GetPosition();
 			sCharacter.Rotation = chr.GetRotation();
-			if (flag)
+			if (isNew)
 			{
 				list.Add(sCharacter);
 			}
@@ -112,10 +111,10 @@ namespace Assets.Scripts.Core
 		public void RemoveCharacterFromCache(CharacterSystem.BaseCharacter chr)
 		{
 			List<CharacterData.SCharacter> list = data.characterData.сharacters;
-			int num = list.FindIndex((CharacterData.SCharacter x) => x.CharacterName == chr.characterName);
-			if (num != -1)
+			int index = list.FindIndex((CharacterData.SCharacter x) => x.CharacterName == chr.characterName);
+			if (index != -1)
 			{
-				list.RemoveAt(num);
+				list.RemoveAt(index);
 			}
 		}
 
@@ -123,17 +122,17 @@ namespace Assets.Scripts.Core
 		{
 			List<ParticleData.SParticle> list = data.particleData.particles;
 			ParticleData.SParticle sParticle = list.Find((ParticleData.SParticle x) => x.ParticleName == prt.ParticleName);
-			bool flag = false;
+			bool isNew = false;
 			if (sParticle == null)
 			{
 				sParticle = new ParticleData.SParticle();
-				flag = true;
+				isNew = true;
 			}
 			sParticle.ParticleName = prt.ParticleName;
 			sParticle.PrefabName = prt.gameObject.name;
 			sParticle.Position = prt.GetPosition();
 			sParticle.Rotation = prt.GetRotation();
-			if (flag)
+			if (isNew)
 			{
 				list.Add(sParticle);
 			}
@@ -142,10 +141,10 @@ namespace Assets.Scripts.Core
 		public void RemoveParticleFromCache(BaseParticle prt)
 		{
 			List<ParticleData.SParticle> list = data.particleData.particles;
-			int num = list.FindIndex((ParticleData.SParticle x) => x.ParticleName == prt.ParticleName);
-			if (num != -1)
+			int index = list.FindIndex((ParticleData.SParticle x) => x.ParticleName == prt.ParticleName);
+			if (index != -1)
 			{
-				list.RemoveAt(num);
+				list.RemoveAt(index);
 			}
 		}
 

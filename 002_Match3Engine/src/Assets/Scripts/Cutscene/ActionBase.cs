@@ -85,16 +85,16 @@ namespace Assets.Scripts.Cutscene
 
 		public bool IsCompleted()
 		{
-			bool flag = CurrentState == State.Completed;
+			bool completed = CurrentState == State.Completed;
 			// In debug mode, every call on a completed action logs.
 			if (ResourceManager.GetGeneralSettings().DebugMode)
 			{
-				if (flag)
+				if (completed)
 				{
 					Debug.LogErrorFormat("Action {0} Completed", GetType());
 				}
 			}
-			return flag;
+			return completed;
 		}
 
 		public State CurrentState;

@@ -49,7 +49,7 @@ namespace Assets.Scripts.Cutscene
     {
       base.Update();
       // Removal happens on the first Update after the end time passes.
-      if ((double) this._endTime >= (double) Time.time)
+      if (this._endTime >= Time.time)
         return;
       MonoSingleton<GameController>.Instance.RemoveParticleFromScene(this.particleName);
       this.Finish();
@@ -57,15 +57,15 @@ namespace Assets.Scripts.Cutscene
 
     void AddParticle()
     {
-      string key1 = this.particlePrefabName;
+      string prefabKey = this.particlePrefabName;
       // Falls back to particleName as the prefab key when no prefab name is set.
       if (string.IsNullOrEmpty(this.particlePrefabName))
-        key1 = this.particleName;
-      MonoSingleton<GameController>.Instance.CreateParticleInScene(key1, new Vector3(this._particlePosition.x, this._particlePosition.y, this._particlePosition.z), Vector3.zero);
+        prefabKey = this.particleName;
+      MonoSingleton<GameController>.Instance.CreateParticleInScene(prefabKey, new Vector3(this._particlePosition.x, this._particlePosition.y, this._particlePosition.z), Vector3.zero);
       BaseParticle particleByName = MonoSingleton<GameController>.Instance.GetParticleByName(this.particleName);
-      if ((UnityEngine.Object) particleByName == (UnityEngine.Object) null)
+      if (particleByName == null)
       {
-        Debug.Log((object) "particle: null");
+        Debug.Log("particle: null");
       }
       else
       {

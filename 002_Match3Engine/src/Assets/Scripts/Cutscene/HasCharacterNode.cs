@@ -16,9 +16,9 @@ namespace Assets.Scripts.Cutscene
     public override void Update()
     {
       BaseCharacter characterByName = MonoSingleton<GameController>.Instance.GetCharacterByName(this.CharacterName);
-      bool flag = characterByName != null;
+      bool exists = characterByName != null;
       // With IsExist set to false, the node holds while the character is absent.
-      this._state = flag == this.IsExist;
+      this._state = exists == this.IsExist;
     }
   }
 }

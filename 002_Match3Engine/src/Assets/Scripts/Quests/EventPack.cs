@@ -48,7 +48,7 @@ namespace Assets.Scripts.Quests
         if (reader.NodeType == XmlNodeType.Element)
         {
           // Quest.ReadXml may return null for an entry; such entries are not added.
-          Quest quest = Quest.ReadXml(reader.ReadSubtree(), (BaseQuestPack) this);
+          Quest quest = Quest.ReadXml(reader.ReadSubtree(), this);
           if (quest != null)
             this.AddQuest(quest);
         }
@@ -66,9 +66,9 @@ namespace Assets.Scripts.Quests
     /// </summary>
     public bool IsEventPackUnlocked()
     {
-      this.Conditions.ForEach((Action<ConditionNode>) (x => x.Update()));
+      this.Conditions.ForEach(x => x.Update());
       // With no conditions, All returns true and the pack counts as unlocked.
-      return this.Conditions.All<ConditionNode>((Func<ConditionNode, bool>) (x => x.GetState()));
+      return this.Conditions.All(x => x.GetState());
     }
 
     public void TryRunEventPack()
