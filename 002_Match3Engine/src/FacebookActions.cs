@@ -276,21 +276,21 @@ public static class FacebookActions
     {
         // Each missing string field becomes an empty string, so the event always carries every
         // key.
-        string socialId = Facebook.Unity.Utilities.GetValueOrDefault<string>((IDictionary<string, object>) result.ResultDictionary, "id", true) ??
+        string socialId = Facebook.Unity.Utilities.GetValueOrDefault<string>(result.ResultDictionary, "id", true) ??
                           string.Empty;
-        string gender = Facebook.Unity.Utilities.GetValueOrDefault<string>((IDictionary<string, object>) result.ResultDictionary, "gender", true) ??
+        string gender = Facebook.Unity.Utilities.GetValueOrDefault<string>(result.ResultDictionary, "gender", true) ??
                         string.Empty;
-        string firstName = Facebook.Unity.Utilities.GetValueOrDefault<string>((IDictionary<string, object>) result.ResultDictionary, "first_name", true) ??
+        string firstName = Facebook.Unity.Utilities.GetValueOrDefault<string>(result.ResultDictionary, "first_name", true) ??
                            string.Empty;
-        string lastName = Facebook.Unity.Utilities.GetValueOrDefault<string>((IDictionary<string, object>) result.ResultDictionary, "last_name", true) ??
+        string lastName = Facebook.Unity.Utilities.GetValueOrDefault<string>(result.ResultDictionary, "last_name", true) ??
                           string.Empty;
-        string email = Facebook.Unity.Utilities.GetValueOrDefault<string>((IDictionary<string, object>) result.ResultDictionary, "email", true) ??
+        string email = Facebook.Unity.Utilities.GetValueOrDefault<string>(result.ResultDictionary, "email", true) ??
                        string.Empty;
-        string locale = Facebook.Unity.Utilities.GetValueOrDefault<string>((IDictionary<string, object>) result.ResultDictionary, "locale", true) ??
+        string locale = Facebook.Unity.Utilities.GetValueOrDefault<string>(result.ResultDictionary, "locale", true) ??
                         string.Empty;
 
         var pictureNode =
-            Facebook.Unity.Utilities.GetValueOrDefault<Dictionary<string, object>>((IDictionary<string, object>) result.ResultDictionary, "picture", true);
+            Facebook.Unity.Utilities.GetValueOrDefault<Dictionary<string, object>>(result.ResultDictionary, "picture", true);
         // The picture is read from data.url inside the picture node, the shape requested in
         // SendUserProfile.
         var datanode = pictureNode["data"] as Dictionary<string, object>;
@@ -298,7 +298,7 @@ public static class FacebookActions
 
         string town = string.Empty;
         var hometown =
-            Facebook.Unity.Utilities.GetValueOrDefault<Dictionary<string, object>>((IDictionary<string, object>) result.ResultDictionary, "hometown", true);
+            Facebook.Unity.Utilities.GetValueOrDefault<Dictionary<string, object>>(result.ResultDictionary, "hometown", true);
         if (hometown != null)
         {
             // Town stays empty when the profile has no hometown.
@@ -640,8 +640,7 @@ public static class FacebookActions
     {
         InternetReachabilityCheck internetReachabilityCheck =
             new InternetReachabilityCheck(1f, 3f, windowCallback, "8.8.8.8");
-        bool flag = internetReachabilityCheck.CheckReachability(true);
-        if (flag)
+        if (internetReachabilityCheck.CheckReachability(true))
         {
             FacebookActions.SwitchWaitLoadingWindow(true);
             // Combined with windowCallback, so both the popup opening and the wait window closing

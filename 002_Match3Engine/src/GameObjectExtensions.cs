@@ -19,21 +19,21 @@ public static class GameObjectExtensions
 	/// </summary>
 	public static Tween FlyToPoint(this GameObject flyObject, GameObject from, GameObject to, float duration = 1f, PathType pathType = PathType.CatmullRom, PathMode pathMode = PathMode.Full3D)
 	{
-		var array = new Vector3[3];
-		array[0] = from.transform.position;
-		array[2] = to.transform.position;
-		// num is 1 only when the start is above the target, which lifts the middle point well
+		var path = new Vector3[3];
+		path[0] = from.transform.position;
+		path[2] = to.transform.position;
+		// startAbove is 1 only when the start is above the target, which lifts the middle point well
 		// above both ends.
-		int num = ((array[0].y > array[2].y) ? 1 : 0);
+		int startAbove = ((path[0].y > path[2].y) ? 1 : 0);
 		// Mathf.Sin takes radians, so this is sin(45 rad) ≈ 0.851, not sin 45°. For example, with
 		// x from 100 to 300 the middle x is 400 × 0.851 / 2 ≈ 170.
-		float x = (array[0].x + array[2].x) * Mathf.Sin(45f) / 2f;
-		// With y from 100 to 300 and num 0, the middle y is 400 × 0.425 ≈ 170. With num 1 it is
+		float x = (path[0].x + path[2].x) * Mathf.Sin(45f) / 2f;
+		// With y from 100 to 300 and startAbove 0, the middle y is 400 × 0.425 ≈ 170. With startAbove 1 it is
 		// 400 × 1.425 ≈ 570.
-		float y = (array[0].y + array[2].y) * ((float)num + Mathf.Sin(45f) / 2f);
-		float z = array[2].z;
-		array[1] = new Vector3(x, y, z);
-		return flyObject.transform.DOPath(array, duration, pathType, pathMode);
+		float y = (path[0].y + path[2].y) * ((float)startAbove + Mathf.Sin(45f) / 2f);
+		float z = path[2].z;
+		path[1] = new Vector3(x, y, z);
+		return flyObject.transform.DOPath(path, duration, pathType, pathMode);
 	}
 
 	/// <summary>

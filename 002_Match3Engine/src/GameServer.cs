@@ -733,13 +733,13 @@ public class GameServer
         }
 
         /// <summary>
-        /// Returns 0 when the string is null or not a number, because TryParse leaves num at 0.
+        /// Returns 0 when the string is null or not a number, because TryParse leaves result at 0.
         /// </summary>
         private long ParseLongFixed(string s)
         {
-            long num;
-            long.TryParse(s, out num);
-            return num;
+            long result;
+            long.TryParse(s, out result);
+            return result;
         }
 
         private string GetLoginPostData(string gameToken, UserAccountData uaData)

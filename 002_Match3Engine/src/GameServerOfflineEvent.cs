@@ -104,7 +104,7 @@ public class GameServerOfflineEvent
 		{
 			if (value != null)
 			{
-				Dictionary<string, int> dictionary = new Dictionary<string, int>(10)
+				Dictionary<string, int> indexByName = new Dictionary<string, int>(10)
 				{
 					{
 						"CONNECT",
@@ -151,10 +151,10 @@ public class GameServerOfflineEvent
 						10
 					}
 				};
-				int num;
-				if (dictionary.TryGetValue(value, out num))
+				int index;
+				if (indexByName.TryGetValue(value, out index))
 				{
-					switch (num)
+					switch (index)
 					{
 					case 0:
 						this.eventType = GameServerOfflineEventType.Connect;

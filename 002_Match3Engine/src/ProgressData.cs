@@ -152,7 +152,7 @@ public class ProgressData : BaseData
 		// Writes through a ref because devToDev is a struct field; a copy would lose the update.
 		ref DevToDev reference = ref devToDev;
 		int coinsSpent = devToDev.coinsSpent;
-		int num = (reference.coinsSpent = coinsSpent + coins);
+		reference.coinsSpent = coinsSpent + coins;
 	}
 
 	public void ResetDevToDevStats()
@@ -205,12 +205,12 @@ public class ProgressData : BaseData
 		// Rebuilt from scratch each save, so currencies removed from the dictionary are dropped
 		// from the file.
 		Currencys.Clear();
-		foreach (KeyValuePair<int, int> item2 in Currency)
+		foreach (KeyValuePair<int, int> entry in Currency)
 		{
 			Currencys.Add(new CurrencyData
 			{
-				type = (SoftCurrencyType)item2.Key,
-				value = item2.Value
+				type = (SoftCurrencyType)entry.Key,
+				value = entry.Value
 			});
 		}
 		// Also runs here so modes added to settings after the save was made are stored.
@@ -316,11 +316,10 @@ public class ProgressData : BaseData
 	public void AddCurrency(int value, SoftCurrencyType type = SoftCurrencyType.Stars)
 	{
 		Dictionary<int, int> currency = Currency;
-		int num = (int)type;
+		int key = (int)type;
 		// Throws for a missing type, unlike SetAndAddCurrency, which inserts it.
-		int num2 = currency[(int)type];
-		int value2 = num2 + value;
-		currency[num] = value2;
+		int oldValue = currency[(int)type];
+		currency[key] = oldValue + value;
 	}
 
 	public void SetCurrency(int value, SoftCurrencyType type = SoftCurrencyType.Stars)

@@ -22,13 +22,13 @@ public class UnlimitedLivesReward : BaseReward
       if (hours != 0)
       {
         string format = Language.Get("TimerFormat.OnlyHours", "Common");
-        leftTime = string.Format(format, (object) hours);
+        leftTime = string.Format(format, hours);
       }
       else
       {
         string format = Language.Get("TimerFormat.OnlyMinutes", "Common");
         // Leftover seconds are dropped, so 59 seconds shows as 0 minutes.
-        leftTime = string.Format(format, (object) timeSpan.Minutes);
+        leftTime = string.Format(format, timeSpan.Minutes);
       }
     }
     return leftTime;

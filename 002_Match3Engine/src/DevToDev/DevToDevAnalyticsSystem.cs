@@ -238,9 +238,9 @@ namespace DevToDev
 			CustomEventParams customEventParams = new CustomEventParams();
 			AddParam(customEventParams, "level_ver", data.levelVersion);
 			AddParam(customEventParams, "abgroup", data.ABGroupName ?? "none");
-			string text = data.type.ToString();
+			string typeName = data.type.ToString();
 			// The default match3 type is reported as "main".
-			AddParam(customEventParams, "type", (!text.Equals(Match3Engine.Match3Type.Default.ToString())) ? text : "main");
+			AddParam(customEventParams, "type", (!typeName.Equals(Match3Engine.Match3Type.Default.ToString())) ? typeName : "main");
 			AddParam(customEventParams, "type_id", (!string.IsNullOrEmpty(data.type_id)) ? data.type_id : "main");
 			AddParam(customEventParams, "level_id", data.levelId);
 			// Exactly two tile parameters are always sent; goals missing from the list report 0.
@@ -262,8 +262,8 @@ namespace DevToDev
 			AddParam(customEventParams, "level_ver", data.levelVersion);
 			AddParam(customEventParams, "abgroup", (!string.IsNullOrEmpty(data.ABGroupName)) ? data.ABGroupName : "none");
 			AddParam(customEventParams, "is_tutorial", data.isTutorial ? 1 : 0);
-			string text = data.type.ToString();
-			AddParam(customEventParams, "type", (!text.Equals(Match3Engine.Match3Type.Default.ToString())) ? text : "main");
+			string typeName = data.type.ToString();
+			AddParam(customEventParams, "type", (!typeName.Equals(Match3Engine.Match3Type.Default.ToString())) ? typeName : "main");
 			AddParam(customEventParams, "type_id", (!string.IsNullOrEmpty(data.type_id)) ? data.type_id : "main");
 			AddParam(customEventParams, "level_id", data.levelId);
 			AddParam(customEventParams, "x_booster_speed", data.x_booster_speed);
@@ -275,24 +275,24 @@ namespace DevToDev
 			CustomEventParams customEventParams = new CustomEventParams();
 			AddParam(customEventParams, "level_new", data.levelIdNew);
 			AddParam(customEventParams, "level_last", data.levelIdOld);
-			foreach (KeyValuePair<int, int> item in data.currencyNew)
+			foreach (KeyValuePair<int, int> newCurrency in data.currencyNew)
 			{
 				// Keys are shifted by 1 in the name, so key 0 is reported as currency1.
-				AddParam(customEventParams, $"currency{item.Key + 1}_new", item.Value);
+				AddParam(customEventParams, $"currency{newCurrency.Key + 1}_new", newCurrency.Value);
 			}
-			foreach (KeyValuePair<int, int> item2 in data.currencyOld)
+			foreach (KeyValuePair<int, int> oldCurrency in data.currencyOld)
 			{
-				AddParam(customEventParams, $"currency{item2.Key + 1}_last", item2.Value);
+				AddParam(customEventParams, $"currency{oldCurrency.Key + 1}_last", oldCurrency.Value);
 			}
 			// Key 1 must be present in both dictionaries or the indexer throws.
-			int num = data.currencyNew[1];
-			int num2 = data.currencyOld[1];
-			int num3 = data.levelIdNew;
-			int num4 = data.levelIdOld;
+			int coinsNew = data.currencyNew[1];
+			int coinsOld = data.currencyOld[1];
+			int levelNew = data.levelIdNew;
+			int levelOld = data.levelIdOld;
 			// Labels compare old to new: "higher" means the new value exceeds the old one.
 			// Example: old 5, new 8 gives "higher".
-			AddParam(customEventParams, "unsync_coins", (num2 == num) ? "equal" : ((num2 <= num) ? "higher" : "less"));
-			AddParam(customEventParams, "unsync_level_main", (num4 == num3) ? "equal" : ((num4 <= num3) ? "higher" : "less"));
+			AddParam(customEventParams, "unsync_coins", (coinsOld == coinsNew) ? "equal" : ((coinsOld <= coinsNew) ? "higher" : "less"));
+			AddParam(customEventParams, "unsync_level_main", (levelOld == levelNew) ? "equal" : ((levelOld <= levelNew) ? "higher" : "less"));
 			AddParam(customEventParams, "is_depositor", data.isDepositor ? 1 : 0);
 			CustomEvent("unsync", customEventParams);
 		}
@@ -494,20 +494,20 @@ namespace DevToDev
 				// are left out.
 				locationEventParams.SetSuccessfulCompletion(complete);
 				locationEventParams.SetDuration(data.durationSeconds);
-				Dictionary<string, int> dictionary = new Dictionary<string, int>();
-				dictionary.Add("Coins", data.coinsEarned);
-				locationEventParams.SetEarned(dictionary);
-				Dictionary<string, int> dictionary2 = new Dictionary<string, int>();
-				dictionary2.Add("Coins", data.coinsSpent);
-				foreach (KeyValuePair<BoosterType, int> item in data.boostersUsage)
+				Dictionary<string, int> earned = new Dictionary<string, int>();
+				earned.Add("Coins", data.coinsEarned);
+				locationEventParams.SetEarned(earned);
+				Dictionary<string, int> spent = new Dictionary<string, int>();
+				spent.Add("Coins", data.coinsSpent);
+				foreach (KeyValuePair<BoosterType, int> booster in data.boostersUsage)
 				{
-					string boosterParamName = GetBoosterParamName(item.Key);
+					string boosterParamName = GetBoosterParamName(booster.Key);
 					if (boosterParamName != null)
 					{
-						dictionary2.Add(boosterParamName, item.Value);
+						spent.Add(boosterParamName, booster.Value);
 					}
 				}
-				locationEventParams.SetSpent(dictionary2);
+				locationEventParams.SetSpent(spent);
 				Analytics.EndProgressionEvent(levelID.ToString(), locationEventParams);
 			}
 		}
