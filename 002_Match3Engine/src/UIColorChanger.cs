@@ -27,11 +27,11 @@ public class UIColorChanger : MonoBehaviour
 		}
 	}
 
-	public void SwichColor(int num)
+	public void SwichColor(int index)
 	{
 		foreach (var img in _images)
 		{
-			img.color = _colors[num];
+			img.color = _colors[index];
 		}
 	}
 	

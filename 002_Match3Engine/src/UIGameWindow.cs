@@ -258,13 +258,13 @@ public class UIGameWindow : UISimpleWindow, ILocalize, IUIDisableAutoClose
         {
             window.CloseWindow();
         }
-        int num = ResourceManager.GetGameSettings().GetMaxMatch3Level(type, key);
+        int maxMatch3Level = ResourceManager.GetGameSettings().GetMaxMatch3Level(type, key);
         int match3Level = MonoSingleton<GameController>.Instance.GetMatch3Level(key, type);
-        if (match3Level >= num)
+        if (match3Level >= maxMatch3Level)
         {
-            UIMaxMatch3LevelPopup window2 = MonoSingleton<UIMainController>.Instance.GetWindow<UIMaxMatch3LevelPopup>("MaxMatch3LevelPopup");
-            window2.blockType = UIMaxMatch3LevelPopup.BlockProgressType.Level;
-            window2.OpenPopup(delegate
+            UIMaxMatch3LevelPopup maxLevelPopup = MonoSingleton<UIMainController>.Instance.GetWindow<UIMaxMatch3LevelPopup>("MaxMatch3LevelPopup");
+            maxLevelPopup.blockType = UIMaxMatch3LevelPopup.BlockProgressType.Level;
+            maxLevelPopup.OpenPopup(delegate
             {
             });
             return;
@@ -274,8 +274,8 @@ public class UIGameWindow : UISimpleWindow, ILocalize, IUIDisableAutoClose
         LevelLoadController.SetKey(key);
         LevelLoadController.SetMatch3Type(type);
         LevelLoadController.SetCurrentLevelNum();
-        UIMatch3TaskWindow window3 = MonoSingleton<UIMainController>.Instance.GetWindow<UIMatch3TaskWindow>("TasksForLevel");
-        window3.OpenWindowInQueue();
+        UIMatch3TaskWindow tasksWindow = MonoSingleton<UIMainController>.Instance.GetWindow<UIMatch3TaskWindow>("TasksForLevel");
+        tasksWindow.OpenWindowInQueue();
         HideBottomElements();
     }
 
@@ -304,16 +304,16 @@ public class UIGameWindow : UISimpleWindow, ILocalize, IUIDisableAutoClose
     public void OnStartEvenMatch3ButtonClick(Match3Type type, string key)
     {
         CharactersOnOff.SetOffChars();
-        UIBaseWindow window2 = MonoSingleton<UIMainController>.Instance.GetWindow("Journal");
-        if ((bool)window2)
+        UIBaseWindow journalWindow = MonoSingleton<UIMainController>.Instance.GetWindow("Journal");
+        if ((bool)journalWindow)
         {
-            window2.CloseWindow();
+            journalWindow.CloseWindow();
         }
         LevelLoadController.SetKey(key);
         LevelLoadController.SetMatch3Type(type);
         LevelLoadController.SetCurrentLevelNum();
-        UIEventsMatch3TasksWindow window3 = MonoSingleton<UIMainController>.Instance.GetWindow<UIEventsMatch3TasksWindow>("EventTasksForLevel");
-        window3.OpenWindowInQueue();
+        UIEventsMatch3TasksWindow tasksWindow = MonoSingleton<UIMainController>.Instance.GetWindow<UIEventsMatch3TasksWindow>("EventTasksForLevel");
+        tasksWindow.OpenWindowInQueue();
         HideBottomElements();
     }
 
@@ -327,8 +327,8 @@ public class UIGameWindow : UISimpleWindow, ILocalize, IUIDisableAutoClose
             return;
         }
 
-        UIRewardLockedPopup window2 = MonoSingleton<UIMainController>.Instance.GetWindow<UIRewardLockedPopup>("RewandLockedPopup");
-        window2.OpenPopup();
+        UIRewardLockedPopup lockedPopup = MonoSingleton<UIMainController>.Instance.GetWindow<UIRewardLockedPopup>("RewandLockedPopup");
+        lockedPopup.OpenPopup();
     }
 
     public void ShowDefaultPanel()
@@ -564,12 +564,12 @@ public class UIGameWindow : UISimpleWindow, ILocalize, IUIDisableAutoClose
     private void PlayCoinAnimation()
     {
         global::UICurrencyItem uiSoftCurrency = currencyController.GetCurrencyItem(SoftCurrencyType.Coins);
-        Vector3 localPosition = uiSoftCurrency.GetIconTransform().localPosition;
-        Vector3 localPosition2 = uiSoftCurrency.GetIconTransform().localPosition;
+        Vector3 startPosition = uiSoftCurrency.GetIconTransform().localPosition;
+        Vector3 endPosition = uiSoftCurrency.GetIconTransform().localPosition;
         // Control point a quarter of the way along x and halfway along y between start and end.
         // Both ends read the same icon position, so here the midpoint equals that point.
-        Vector3 middlePathPoint = new Vector3((localPosition2.x - localPosition.x) / 4f + localPosition.x, localPosition.y + (localPosition2.y - localPosition.y) / 2f);
-        Vector3[] path = new Vector3[3] { localPosition, middlePathPoint, localPosition2 };
+        Vector3 middlePathPoint = new Vector3((endPosition.x - startPosition.x) / 4f + startPosition.x, startPosition.y + (endPosition.y - startPosition.y) / 2f);
+        Vector3[] path = new Vector3[3] { startPosition, middlePathPoint, endPosition };
         Transform rewardedCoinsAnimation = uiSoftCurrency.transform;
         rewardedCoinsAnimation.gameObject.SetActive(true);
         // The tween starts after a 1 s delay, runs 1 s, and hides the object on completion.
@@ -582,10 +582,10 @@ public class UIGameWindow : UISimpleWindow, ILocalize, IUIDisableAutoClose
 
     private void PlayStarAnimation()
     {
-        Vector3 localPosition = currencyController.GetCurrencyItem(SoftCurrencyType.Stars).GetIconTransform().localPosition;
-        Vector3 localPosition2 = currencyController.GetCurrencyItem(SoftCurrencyType.Stars).GetIconTransform().localPosition;
-        Vector3 middlePathPoint = new Vector3((localPosition2.x - localPosition.x) / 4f + localPosition.x, localPosition.y + (localPosition2.y - localPosition.y) / 2f);
-        Vector3[] path = new Vector3[3] { localPosition, middlePathPoint, localPosition2 };
+        Vector3 startPosition = currencyController.GetCurrencyItem(SoftCurrencyType.Stars).GetIconTransform().localPosition;
+        Vector3 endPosition = currencyController.GetCurrencyItem(SoftCurrencyType.Stars).GetIconTransform().localPosition;
+        Vector3 middlePathPoint = new Vector3((endPosition.x - startPosition.x) / 4f + startPosition.x, startPosition.y + (endPosition.y - startPosition.y) / 2f);
+        Vector3[] path = new Vector3[3] { startPosition, middlePathPoint, endPosition };
         Transform rewardedStarsAnimation = currencyController.GetCurrencyItem(SoftCurrencyType.Stars).rewardedAnimation;
         rewardedStarsAnimation.gameObject.SetActive(true);
         rewardedStarsAnimation.DOLocalPath(path, 1f, PathType.CatmullRom).SetDelay(1f).OnComplete(delegate

@@ -19,10 +19,10 @@ public class UIImageMaterialChanger : MonoBehaviour
             SwichMaterial(1);
     }
 
-    public void SwichMaterial(int num)
+    public void SwichMaterial(int index)
     {
         foreach (var image in _images)
-            image.material = _materials[num];
+            image.material = _materials[index];
     }
 
     [ContextMenu("FillData")]

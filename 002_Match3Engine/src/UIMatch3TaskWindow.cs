@@ -45,7 +45,7 @@ public class UIMatch3TaskWindow : UIBaseWindow
         fromMatch3 = false;
         string reckonedLevelKey = LevelLoadController.LevelKey;
         Match3Type matchType = LevelLoadController.Match3Type;
-        int num = LevelLoadController.GetCurrentLevelNum();
+        int currentLevelNum = LevelLoadController.GetCurrentLevelNum();
         int levelOverride = LevelLoadController.CurrentOverrideLevel;
 
         // Update level numbers
@@ -53,14 +53,14 @@ public class UIMatch3TaskWindow : UIBaseWindow
         if (matchType == Match3Type.Default || matchType == Match3Type.Additional || matchType == Match3Type.Event)
         {
             // A nonzero override level is shown in place of the current level number.
-            levelNumTemplate = $"{Language.Get("TasksForLevelWindow.TitleFmt", "Common")} {(levelOverride != 0 ? levelOverride : num)}";
+            levelNumTemplate = $"{Language.Get("TasksForLevelWindow.TitleFmt", "Common")} {(levelOverride != 0 ? levelOverride : currentLevelNum)}";
         }
         else
         {
             var settings = ResourceManager.GetGameSettings();
             // The stored maximum is reduced by one before display.
             var maxOutsideLevel = settings.GetMaxMatch3Level(matchType, reckonedLevelKey) - 1;
-            levelNumTemplate = $"{(levelOverride != 0 ? levelOverride : num)}/{maxOutsideLevel}";
+            levelNumTemplate = $"{(levelOverride != 0 ? levelOverride : currentLevelNum)}/{maxOutsideLevel}";
             if (maxOutsideLevel == 0)
                 levelNumTemplate = levelNumTemplate.Remove(levelNumTemplate.Length - 2, 2);
         }
@@ -72,7 +72,7 @@ public class UIMatch3TaskWindow : UIBaseWindow
             // Old task rows are destroyed and rebuilt each time the window opens, not pooled.
             Destroy(t.gameObject);
         }
-        var levelTasks = LevelLoadController.GetLevelTasks(levelOverride != 0 ? levelOverride : num);
+        var levelTasks = LevelLoadController.GetLevelTasks(levelOverride != 0 ? levelOverride : currentLevelNum);
         if (levelTasks != null)
         {
             foreach (KeyValuePair<string, KeyValuePair<int, int>> t in levelTasks)
@@ -150,15 +150,15 @@ public class UIMatch3TaskWindow : UIBaseWindow
         {
             var settings = ResourceManager.GetGameSettings();
             var maxOutsideLevel = settings.GetMaxMatch3Level(LevelLoadController.Match3Type, LevelLoadController.LevelKey) - 1;
-            var num = (levelOverride != 0 ? levelOverride : LevelLoadController.GetCurrentLevelNum());
+            var shownLevel = (levelOverride != 0 ? levelOverride : LevelLoadController.GetCurrentLevelNum());
             // Infinity levels show "Level N" with no maximum.
             if (LevelLoadController.LevelKey == "InfinityLevels")
             {
-                LevelNum.text = Language.Get("PopupTitle.Level", "Match3") + " " + num;
+                LevelNum.text = Language.Get("PopupTitle.Level", "Match3") + " " + shownLevel;
                 return;
             }
 
-            LevelNum.text = num + "/" + maxOutsideLevel;
+            LevelNum.text = shownLevel + "/" + maxOutsideLevel;
             if (maxOutsideLevel == 0)
                 LevelNum.text = LevelNum.text.Remove(LevelNum.text.Length - 2, 2);
         }
@@ -227,8 +227,8 @@ public class UIMatch3TaskWindow : UIBaseWindow
             // The level reloads only with at least one life; with none the window still closes.
             if (MonoSingleton<GameController>.Instance.GetLivesAmount() >= 1)
             {
-                int num = MonoSingleton<GameController>.Instance.GetMatch3Level();
-                LevelLoadController.LoadLevel(num);
+                int match3Level = MonoSingleton<GameController>.Instance.GetMatch3Level();
+                LevelLoadController.LoadLevel(match3Level);
                 MonoSingleton<FieldCamera>.Instance.ShowField();
                 MonoSingleton<HUDController>.Instance.HideInventory();
                 MonoSingleton<HUDController>.Instance.ShowHUD();
@@ -239,8 +239,8 @@ public class UIMatch3TaskWindow : UIBaseWindow
 
     public void ButtonAdvertisementAction()
     {
-        int num = MonoSingleton<GameController>.Instance.GetMatch3Level();
-        LevelLoadController.LoadLevel(num);
+        int match3Level = MonoSingleton<GameController>.Instance.GetMatch3Level();
+        LevelLoadController.LoadLevel(match3Level);
         MonoSingleton<FieldCamera>.Instance.ShowField();
         MonoSingleton<HUDController>.Instance.HideInventory();
         MonoSingleton<HUDController>.Instance.ShowHUD();

@@ -27,23 +27,23 @@ public class UIMultiRewardPopup : UIBaseMailPopup
             Object.Destroy(plusItem);
         }
         _plusItems.Clear();
-        int num = 0;
+        int rewardIndex = 0;
         foreach (MailRewardBase reward in mail.Rewards)
         {
             // A plus goes before every reward except the first: three rewards give two plus signs.
-            if (num != 0)
+            if (rewardIndex != 0)
             {
-                GameObject original = global::ResourceManager.GetResource<GameObject>("RewardPrefabs", "DayCompletePlus");
-                GameObject obj = Object.Instantiate(original);
-                obj.transform.SetParent(layourGroup.transform, worldPositionStays: false);
-                _plusItems.Add(obj);
+                GameObject plusPrefab = global::ResourceManager.GetResource<GameObject>("RewardPrefabs", "DayCompletePlus");
+                GameObject plusItem = Object.Instantiate(plusPrefab);
+                plusItem.transform.SetParent(layourGroup.transform, worldPositionStays: false);
+                _plusItems.Add(plusItem);
             }
-            GameObject original2 = global::ResourceManager.GetResource<GameObject>("RewardPrefabs", reward.GetUIPrefabName());
-            UIRewardItem component = Object.Instantiate(original2).GetComponent<UIRewardItem>();
-            component.SetReward(reward);
-            component.transform.SetParent(layourGroup.transform, worldPositionStays: false);
-            _rewardItems.Add(component);
-            num++;
+            GameObject rewardPrefab = global::ResourceManager.GetResource<GameObject>("RewardPrefabs", reward.GetUIPrefabName());
+            UIRewardItem rewardItem = Object.Instantiate(rewardPrefab).GetComponent<UIRewardItem>();
+            rewardItem.SetReward(reward);
+            rewardItem.transform.SetParent(layourGroup.transform, worldPositionStays: false);
+            _rewardItems.Add(rewardItem);
+            rewardIndex++;
         }
         // Rebuilt once after all children are added so positions reflect the final set.
         layourGroup.RebuildLayout();

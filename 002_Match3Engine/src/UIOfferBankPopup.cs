@@ -41,24 +41,24 @@ public class UIOfferBankPopup : UIBankPopup
     public void UpdateTabs()
     {
         int size = scrollRect.GetSize();
-        bool flag = packsContainer.Count() > 0;
-        bool flag2 = size > 1;
-        bool flag3 = size > 1 + ((!flag) ? 0 : 1);
-        offersTabButton.gameObject.SetActive(flag3);
-        packsTabButton.gameObject.SetActive(flag);
+        bool hasPacks = packsContainer.Count() > 0;
+        bool showCoins = size > 1;
+        bool showOffers = size > 1 + ((!hasPacks) ? 0 : 1);
+        offersTabButton.gameObject.SetActive(showOffers);
+        packsTabButton.gameObject.SetActive(hasPacks);
         coinsTabButton.gameObject.SetActive(size > 1);
         // Active tabs are rebuilt in order offers, packs, coins; tabs must hold at least three
         // entries.
         scrollRect.activeTabs.Clear();
-        if (flag3)
+        if (showOffers)
         {
             scrollRect.activeTabs.Add(scrollRect.tabs[2]);
         }
-        if (flag)
+        if (hasPacks)
         {
             scrollRect.activeTabs.Add(scrollRect.tabs[1]);
         }
-        if (flag2)
+        if (showCoins)
         {
             scrollRect.activeTabs.Add(scrollRect.tabs[0]);
         }

@@ -121,14 +121,14 @@ public class UIQuitMatch3Window : UIBaseWindow
 	/// </summary>
 	public void SetData(List<CollectingTask> collectingData)
 	{
-		foreach (CollectingTask collectingDatum in collectingData)
+		foreach (CollectingTask task in collectingData)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(TaskItemTemplate, TaskItemsContainer, worldPositionStays: false);
-			UICollectTaskInfo component = gameObject.GetComponent<UICollectTaskInfo>();
-			component.SetIcon(collectingDatum.TargetId);
-			component.SetData(collectingDatum.Collected, collectingDatum.Need);
-			component.parentWindow = this;
-			component.SubscribeForBaseEvents();
+			GameObject taskItem = UnityEngine.Object.Instantiate(TaskItemTemplate, TaskItemsContainer, worldPositionStays: false);
+			UICollectTaskInfo taskInfo = taskItem.GetComponent<UICollectTaskInfo>();
+			taskInfo.SetIcon(task.TargetId);
+			taskInfo.SetData(task.Collected, task.Need);
+			taskInfo.parentWindow = this;
+			taskInfo.SubscribeForBaseEvents();
 		}
 	}
 
@@ -140,8 +140,8 @@ public class UIQuitMatch3Window : UIBaseWindow
 			return;
 		}
 		// The failure is counted before the try-again handlers decide how the exit goes.
-		int num = MonoSingleton<GameController>.Instance.GetMatch3Fails(LevelLoadController.LevelKey, LevelLoadController.Match3Type);
-		MonoSingleton<GameController>.Instance.SetMatch3Fails(LevelLoadController.LevelKey, LevelLoadController.Match3Type, ++num);
+		int fails = MonoSingleton<GameController>.Instance.GetMatch3Fails(LevelLoadController.LevelKey, LevelLoadController.Match3Type);
+		MonoSingleton<GameController>.Instance.SetMatch3Fails(LevelLoadController.LevelKey, LevelLoadController.Match3Type, ++fails);
 		EventManager.NotifyResponsibilityQueue<ITryAgainHandler>((ITryAgainHandler x) => x.CanShow(), delegate(ITryAgainHandler x)
 		{
 			x.Exit(delegate
