@@ -101,14 +101,14 @@ namespace Game.Tests
             return JObject.Parse(http.Send(request).Content.ReadAsStringAsync().Result);
         }
 
-        // Another player, with an account of their own on the server and a save naming them, sends this one a life.
-        private static void LifeFromAnotherPlayer(string name)
+        // Another player, with an account of their own on the server and a save naming them, sends this one a life (or asks for one).
+        private static void LifeFromAnotherPlayer(string name, string type = "gift")
         {
             string session = (string)Post(ConstantsNetwork.LINK_LOGIN, new JObject())["data"]["session"];
             var save = new SaveUserData();
             save.userData.userInputs.Add(new UserData.UserInput { key = "name", name = name });
             Post(ConstantsNetwork.UPLOAD_SAVES, JObject.Parse(JsonUtility.ToJson(new SaveRequest { state = save })), session);
-            var gift = new JObject { ["type"] = "gift", ["ids"] = new JArray(GameServer.Instance.GetActualId) };
+            var gift = new JObject { ["type"] = type, ["ids"] = new JArray(GameServer.Instance.GetActualId) };
             Assert.Equal("ok", (string)Post(ConstantsNetwork.GIFTS_SEND, gift, session)["status"]);
         }
 
@@ -156,6 +156,24 @@ namespace Game.Tests
                 Application.logMessageReceived -= log;
             }
             Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void LivesInboxClosesOnceItsLastRequestIsAnsweredWithALife()
+        {
+            StartGame();
+            LifeFromAnotherPlayer("Anna", "request");
+            LifeFromAnotherPlayer("Ben", "request");
+            var inbox = UIMainController.Instance.GetWindow<UILivesInboxPopup>("LivesInboxPopup");
+            Program.Tap(Hub, "notificationsPanel/heartsNotificationElement");
+            PlayerLoop.RunFrames(60);
+            foreach (string left in new[] { "Ben", null })
+            {
+                inbox.RequestsContainer.GetAllItems().Values.First().GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                PlayerLoop.RunFrames(60);
+                Assert.Equal(left != null, inbox.IsWindowVisible());
+                Assert.Equal(left == null ? new string[0] : new[] { left }, inbox.RequestsContainer.GetAllItems().Values.Select(x => x.NameTextElement.text));
+            }
         }
 
         [Fact]

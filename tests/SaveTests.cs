@@ -156,11 +156,16 @@ namespace Game.Tests
             StartGame();
             GameServerAccount account = GameServer.Instance.CurrentServerAcountData;
             RunUntil(() => account.SaveDate != null && account.InProgressSaveRequestBody == null);
+            // Coins won since the last save stay while the popup shows the saved count.
+            GameController.Instance.AddCoins(50, false, true);
+            int coins = GameController.Instance.GetCoins();
             AnotherDeviceSaves(account, 7);
             ResolveResult? result = null;
             new SavesConflictResolver().ResolveSaveConflictOnStart(account, x => result = x);
             var window = UIMainController.Instance.GetWindow<UISavesResolver>("SavesResolverWindow");
             RunUntil(() => window.IsWindowCompletelyOpen());
+            Assert.Equal((coins - 50).ToString(), window.currentCoinsText.text);
+            Assert.Equal(coins, GameController.Instance.GetCoins());
             // The offers' reply read after the reload logs what it throws as an error (OnGotSpecialOffers), a frame's
             // Update as an exception (the event's lives).
             var errors = new System.Collections.Generic.List<string>();

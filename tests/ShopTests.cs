@@ -110,6 +110,7 @@ namespace Game.Tests
             }, 3000));
             var offer = (SpecialOffer)popup._specialOffer;
             Assert.Equal("starter_pack", offer.Id);
+            Assert.Equal(offer.GetSecondsLeft(), GameController.Instance.SpecialOffers.GetTimeToEnd());
             var timer = TimeSpan.FromSeconds(offer.GetSecondsLeft());
             Assert.Equal(string.Format("{0:00}:{1:00}:", (int)timer.TotalHours, timer.Minutes), popup.GetComponentsInChildren<TMPro.TMP_Text>(true).Single(x => x.name == "_timerTextElement").text.Substring(0, 6));
 

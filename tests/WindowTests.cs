@@ -61,6 +61,11 @@ namespace Game.Tests
             var music = settings.transform.Find("MusicToggle").GetComponent<UnityEngine.UI.Toggle>();
 
             music.onValueChanged.Invoke(false);
+            // Sound switched off and on again lets the scene's sounds play.
+            var sound = settings.transform.Find("SoundToggle").GetComponent<UnityEngine.UI.Toggle>();
+            sound.onValueChanged.Invoke(false);
+            sound.onValueChanged.Invoke(true);
+            Assert.True(AudioManager.Instance.sceneAudioSource.enabled);
             Program.Tap(settings, "CloseButton");
             PlayerLoop.RunFrames(30);
             Program.Tap(hub, "topElementsAnimation/TargetElement/SettingsButton");

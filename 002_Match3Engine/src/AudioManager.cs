@@ -27,7 +27,7 @@ public class AudioManager : MonoSingleton<AudioManager>
     private bool m_musicOn;
     private bool m_soundOn;
 
-    private bool m_scene;
+    private bool m_scene = true;
 
     private AudioContainer uiAudioContainer;
 
@@ -299,7 +299,7 @@ public class AudioManager : MonoSingleton<AudioManager>
     private void UpdateSceneSource()
     {
         // Scene sounds need both the sound setting and m_scene. Nothing shown sets m_scene, so it
-        // keeps its default.
+        // stays true.
         sceneAudioSource.enabled = m_soundOn && m_scene;
     }
     

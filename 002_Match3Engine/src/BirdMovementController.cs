@@ -26,8 +26,8 @@ public class BirdMovementController : MovementController
         List<IWaypoint> source = new List<IWaypoint>(Path);
         for (int i = 0, count = source.Count - 1; i < count; i++)
         {
-            int listIndex = 0;
             IWaypoint waypoint = source[i];
+            int listIndex = Path.IndexOf(waypoint);
             IWaypoint waypoint2 = source[i + 1];
             // Start angle grows with length: distance 10, deltaAngle 0.2 gives 2π, radius 20,
             // about 32 points.
@@ -59,7 +59,7 @@ public class BirdMovementController : MovementController
 
                 if (distance > maxDistance)
                 {
-                    Path.Remove(Path[j]);
+                    Path.Remove(Path[j--]);
                 }
                 else
                 {

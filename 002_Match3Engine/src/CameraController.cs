@@ -277,15 +277,15 @@ public class CameraController : MonoBehaviour
 
                 if (inputController.ZoomOut) {
                     if (needHandleInput) {
-                        // ZoomOut decreases the orthographic size here; this frame's change is
+                        // ZoomOut increases the orthographic size here; this frame's change is
                         // clamped in the easing block below.
-                        _targetOrthograpicSize -= zoomSpeed;
+                        _targetOrthograpicSize += zoomSpeed;
                     }
                 }
 
                 if (inputController.ZoomIn) {
                     if (needHandleInput) {
-                        _targetOrthograpicSize += zoomSpeed;
+                        _targetOrthograpicSize -= zoomSpeed;
                     }
                 }
             }

@@ -106,10 +106,10 @@ public class LiquidBottle : MonoBehaviour, ILiquidBottle
         if (Filled)
         {
             EventHelper.SafeCall(OnFilled, this);
-            EventHelper.SafeCall(OnEmptied, this);
         }
         else if (Emptied)
         {
+            EventHelper.SafeCall(OnEmptied, this);
         }
     }
 }

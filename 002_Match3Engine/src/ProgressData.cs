@@ -273,10 +273,10 @@ public class ProgressData : BaseData
 	{
 		get
 		{
-			// Reapplies the serialized list first, so this returns the stored coin count rather
-			// than unsaved changes.
-			Apply();
-			return GetCurrency(SoftCurrencyType.Coins);
+			// Read from the serialized list, so this returns the stored coin count rather than
+			// unsaved changes, and leaves those changes in place.
+			CurrencyData coins = Currencys.Find((CurrencyData x) => x.type == SoftCurrencyType.Coins);
+			return coins != null ? coins.value : GetCurrency(SoftCurrencyType.Coins);
 		}
 	}
 

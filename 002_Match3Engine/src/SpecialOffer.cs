@@ -120,9 +120,6 @@ public abstract class SpecialOffer : ISpecialOffer
 
 	public virtual bool IsAvailableOnLocation(SpecialOfferLocation location)
 	{
-		// The flags must equal the requested location exactly, so a combined value matches only
-		// the same combined value.
-		if (!LocationFlags.Equals(location)) return false;
 		if ((LocationFlags & location) == 0) return false;
 		if (MonoSingleton<GameController>.Instance.GetMatch3Level() < MinLevel) return false;
 		if (!CheckWastedMoney()) return false;

@@ -266,7 +266,7 @@ public class SpecialOffersController : IEmerging
             (SpecialOffer x) => x.IsTimedOffer() && x.IsAvailableOnLocation(SpecialOfferLocation.Game));
         if (so.Count > 0)
         {
-            result = !IsOfferAvailable ? -1 : so[0].EndTime - DateTimeUtils.GetCurrentTime();
+            result = !IsOfferAvailable ? -1 : so[so.Count - 1].EndTime - DateTimeUtils.GetCurrentTime();
         }
         return result;
     }

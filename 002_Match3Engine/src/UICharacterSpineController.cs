@@ -82,8 +82,10 @@ public class UICharacterSpineController
     private void SetIdleAnim(TrackEntry entry)
     {
         _skeletonGraphic.AnimationState.Complete -= SetIdleAnim;
-        // SetIdle uses loop false, so idle plays once and then stays on its last frame.
+        // SetIdle uses loop false, so idle plays once and then stays on its last frame. The idle's
+        // own completion is not reported; OnComplete below reports this request once.
         SetIdle();
+        _skeletonGraphic.AnimationState.Complete -= CallBack;
         if (OnComplete != null)
             OnComplete(_lastIdle);
     }

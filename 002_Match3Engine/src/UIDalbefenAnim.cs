@@ -37,12 +37,12 @@ public class UIDalbefenAnim : MonoBehaviour
     {
         if (skelAnim != null)
         {
-            skelData = skelAnim.SkeletonData;
             actionNames = new string[actionsAmount];
             idleNames = new string[idlesAmount];
             skelAnim.initialSkinName = m_SkinNameDefault;
             
             skelAnim.Initialize(true);
+            skelData = skelAnim.SkeletonData;
             
             totalAnimationsAmount = skelData.Animations.Items.Length;
 

@@ -171,14 +171,14 @@ public class UILivesInboxPopup : UIPopupWindow
                             totalFriendsCount = FacebookActions.GetFacebookFriendsCount(),
                             selectedFriendsCount = 1
                         });
-                        // Checked before the item is removed, so it sees the item still present;
-                        // the check after the send call runs before the callback arrives.
-                        CheckForClose();
+                        // Checked after the item is removed; the check after the send call runs
+                        // before the callback arrives.
                         SimpleMonoSingleton<MessagesManager>.Instance.CloseRequest(new List<string>
                         {
                             info.Origin.Sender.Id
                         });
                         RequestsContainer.Remove(info);
+                        CheckForClose();
                     }
                 });
             }

@@ -40,6 +40,10 @@ namespace LineEvent
 					MonoSingleton<AnalyticsController>.Instance.ParrotProgress();
 				}
 			}
+			else
+			{
+				return;
+			}
 
 			// Checked after the increment, so reaching a key level grants that pack's reward in
 			// the same call.

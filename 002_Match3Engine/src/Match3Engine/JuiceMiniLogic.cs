@@ -36,7 +36,7 @@ namespace Match3Engine
             _maxOnField = fd.jam.max;
             _total = fd.jam.total;
             
-            if(_jamId == (int)BasicType.JuiceBox)
+            if(_jamId == (int)BasicType.JuiceBox || _jamId == (int)BasicType.Juice)
                 _cachedJuices = FieldAssistant.main.ForceCachedItemsList(typeof(Juice));
                 
             // Pieces already on the board count toward the total.

@@ -168,6 +168,10 @@ namespace Match3Engine
             else
             {
                 int val = 0;
+                if (this[Side.Top] == null) val |= Utils.NearTop;
+                if (this[Side.Right] == null) val |= Utils.NearRight;
+                if (this[Side.Bottom] == null) val |= Utils.NearBottom;
+                if (this[Side.Left] == null) val |= Utils.NearLeft;
 
                 int sp = System.Array.IndexOf(Utils.SimpleSideMask, val);
                 // The sprite is kept unchanged when the index is not found or exceeds the sprites

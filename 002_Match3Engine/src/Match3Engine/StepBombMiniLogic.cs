@@ -41,8 +41,7 @@ namespace Match3Engine
 
             MonoSingleton<SessionAssistant>.Instance.OnMovesCountWasChanged += this.DoBombStep;
             
-            // ApplySavedMoves is subscribed to OnBuyExtraMoves here, and ResetAll and OnDestroy
-            // remove it from OnMovesCountWasChanged.
+            // ApplySavedMoves is subscribed to OnBuyExtraMoves here; ResetAll and OnDestroy remove it.
             MonoSingleton<SessionAssistant>.Instance.logic.OnBuyExtraMoves += ApplySavedMoves;
             
             // Filled here so CanGenerateItem has a list before the first move.
@@ -147,7 +146,7 @@ namespace Match3Engine
             UnsubscribeFormGenerators();
 
             if (MonoSingleton<SessionAssistant>.HasInstance) MonoSingleton<SessionAssistant>.Instance.OnMovesCountWasChanged -= DoBombStep;
-            if (MonoSingleton<SessionAssistant>.HasInstance) MonoSingleton<SessionAssistant>.Instance.OnMovesCountWasChanged -= ApplySavedMoves;
+            if (MonoSingleton<SessionAssistant>.HasInstance) MonoSingleton<SessionAssistant>.Instance.logic.OnBuyExtraMoves -= ApplySavedMoves;
         }
 
         void SubscribeToGenerators()
@@ -175,7 +174,7 @@ namespace Match3Engine
 
             if (MonoSingleton<SessionAssistant>.HasInstance) MonoSingleton<SessionAssistant>.Instance.OnMovesCountWasChanged -= DoBombStep;
 
-            if (MonoSingleton<SessionAssistant>.HasInstance) MonoSingleton<SessionAssistant>.Instance.OnMovesCountWasChanged -= ApplySavedMoves;
+            if (MonoSingleton<SessionAssistant>.HasInstance) MonoSingleton<SessionAssistant>.Instance.logic.OnBuyExtraMoves -= ApplySavedMoves;
         }
 
         void ChipGenerationHandler(Chip generatedChip, SlotGenerator sg)
